@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class LightProbeProxy : MonoBehaviour {
+	public GameObject[] _Objects = new GameObject[3];
+}

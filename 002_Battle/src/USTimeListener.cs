@@ -1,0 +1,37 @@
+using UnityEngine;
+
+/// <summary>
+/// A one-shot timer placed on a GameObject.
+/// </summary>
+public class USTimeListener : MonoBehaviour
+{
+	public delegate void VoidDelegate (USTimeListener go);
+	
+	/// <summary>
+	/// Callback triggered when the time runs out.
+	/// </summary>
+	
+	public VoidDelegate onTimeOut;	
+	
+	void OnTimeOut()
+	{
+		if (onTimeOut != null) onTimeOut(this);		
+		// The listener component removes itself after firing, so every timeout needs another call
+		// to Get.
+		DestroyObject(this);
+	}
+	
+	/// <summary>
+	/// Helper function -- get or add the specified listener
+	/// </summary>
+	
+	static public USTimeListener Get (GameObject go , float time)
+	{
+		USTimeListener listener = go.GetComponent<USTimeListener>();
+		if (listener == null) listener = go.AddComponent<USTimeListener>();
+		// Each call schedules one more timeout, even when the component already exists on the
+		// object.
+		listener.Invoke("OnTimeOut" , time);
+		return listener;
+	}
+}
