@@ -65,7 +65,7 @@ public partial class AuctionUI : UI, NetListener, NetListenerEx, TouchListener
                 _speed_title = -30f;
                 
                 // The state is written last, after the panels have been rebuilt for the new tab.
-                this._state = STATE_AuctionUI._STATE_Buy;
+                _state = STATE_AuctionUI._STATE_Buy;
             }
             return true;
         }
@@ -91,7 +91,7 @@ public partial class AuctionUI : UI, NetListener, NetListenerEx, TouchListener
                 {
                     _state = STATE_AuctionUI._STATE_Sale;
                     this.selectObj(null);
-                    this.SetTitle(this.sale_title);
+                    this.SetTitle(sale_title);
                 }
                 // The pet property pages and their toggle buttons are hidden on entry, because the
                 // sale tab always builds the goods list first (InitSaleGoods).
@@ -145,7 +145,7 @@ public partial class AuctionUI : UI, NetListener, NetListenerEx, TouchListener
                 {
                     _state = STATE_AuctionUI._STATE_Auction;
                     this.selectObj(null);
-                    this.SetTitle(this.auction_title);
+                    this.SetTitle(auction_title);
                 }
 
                 _obj_BuyParent.SetActive(false);
@@ -588,14 +588,14 @@ public partial class AuctionUI : UI, NetListener, NetListenerEx, TouchListener
                 // Goods are sent only when an item is selected, and pets only when a pet is
                 // selected. With no selection the tap does nothing after all the checks have
                 // passed.
-                if( this._state_Second == STATE_Second._STATE_Sale_Goods )
+                if( _state_Second == STATE_Second._STATE_Sale_Goods )
                 {
                     if (this._curObj != null)
                     {
                         SendAuctionGoods();
                     }
                 }
-                else if( this._state_Second == STATE_Second._STATE_Sale_Pet )
+                else if( _state_Second == STATE_Second._STATE_Sale_Pet )
                 {
                     if (this._curPetObj != null)
                     {
@@ -1215,7 +1215,7 @@ public partial class AuctionUI : UI, NetListener, NetListenerEx, TouchListener
                         }
                         count += GameData.mainRole.CollectGoods.Length;
 
-                        if (count >= this.maxCollect)
+                        if (count >= maxCollect)
                         {
                             //您的收藏夹已满
                             UI_Alert.ShowAlert(SysMsg.GetAlertContentByNum(50), 1f);
@@ -1259,7 +1259,7 @@ public partial class AuctionUI : UI, NetListener, NetListenerEx, TouchListener
                         }
                         count += GameData.mainRole.CollectPet.Count;
 
-                        if (count >= this.maxCollect)
+                        if (count >= maxCollect)
                         {
                             //您的收藏夹已满
                             UI_Alert.ShowAlert(SysMsg.GetAlertContentByNum(50), 1f);
@@ -2008,7 +2008,7 @@ public partial class AuctionUI : UI, NetListener, NetListenerEx, TouchListener
                 }
                 else if (_state == STATE_AuctionUI._STATE_Sale)
                 {
-                    if (this._state_Second == STATE_Second._STATE_Sale_Goods)
+                    if (_state_Second == STATE_Second._STATE_Sale_Goods)
                     {
                         // Tapping the goods entry that is already selected does not refresh it.
                         if (sender != this._curObj)
@@ -2034,7 +2034,7 @@ public partial class AuctionUI : UI, NetListener, NetListenerEx, TouchListener
                 }
                 else if (_state == STATE_AuctionUI._STATE_Auction)
                 {
-                    if (this._state_Second == STATE_Second._STATE_Auction_Center)
+                    if (_state_Second == STATE_Second._STATE_Auction_Center)
                     {
                         for (int i = 0; this._AuctionGoods != null && i < this._AuctionGoods.Count; ++i)
                         {
@@ -2077,7 +2077,7 @@ public partial class AuctionUI : UI, NetListener, NetListenerEx, TouchListener
                             }
                         }
                     }
-                    else if (this._state_Second == STATE_Second._STATE_Auction_Price)
+                    else if (_state_Second == STATE_Second._STATE_Auction_Price)
                     {
                         for (int i = 0; this._BidCenterGoods != null && i < this._BidCenterGoods.Count; ++i)
                         {
@@ -2119,7 +2119,7 @@ public partial class AuctionUI : UI, NetListener, NetListenerEx, TouchListener
                         }
                     }
                     //收藏莱单
-                    else if (this._state_Second == STATE_Second._STATE_Auction_Collect)
+                    else if (_state_Second == STATE_Second._STATE_Auction_Collect)
                     {
                         for (int i = 0; this._CollectGoods != null && i < this._CollectGoods.Count; ++i)
                         {

@@ -2760,7 +2760,7 @@ public class BagUI:UI, NetListener, NetListenerEx, TouchListener
                     Print.printArray(lifeSkItemCount,"arr ==>");
                     // For life-skill learning items, a first field other than 0 in the use state
                     // blocks use and shows the message in its second field.
-                    if(lifeSkItemCount!=null && lifeSkItemCount[0]==(int)LifeSkProduce.MySkill._Spikenard_LearnItem)
+                    if(lifeSkItemCount!=null && lifeSkItemCount[0]==(int)Item.MY_LOGIC._LOGIC_0_16)
                     { 
                         string[] _lineArr=LifeSkProduce.GetLifeSkellItemUseState(_curGrid.good.Number);
                         Print.printArray(_lineArr,"strArr ==>");

@@ -830,7 +830,7 @@ public class BattleHangUpInfoUI : UI, NetListener, NetListenerEx, TouchListener 
 				{
 					for (int j = 0; j < finishCond.Length; j++)
 					{
-						if (finishCond[j][0] == (int)Task.TASK_DIALOG_FINISH_TYPE.TYPE_KILL)
+						if (finishCond[j][0] == (int)Task.TYPE_FinishCond.Type_KillEnemy)
 						{
 							int num = finishCond[j][3];
 							if (Tools.intArrContain(enemyNums, num))
@@ -838,7 +838,7 @@ public class BattleHangUpInfoUI : UI, NetListener, NetListenerEx, TouchListener 
 								getTask = TaskManager.AddTaskToArr(getTask, accpetedTask[i]);
 								break;
 							}
-						}else if (finishCond[j][0] == (int)Task.TASK_DIALOG_FINISH_TYPE.TYPE_CAMPAIGN_FINISH)
+						}else if (finishCond[j][0] == (int)Task.TYPE_FinishCond.Type_KillEnemyGetTaskItem)
 						{
 							int num = finishCond[j][3];
 							if (Tools.intArrContain(enemyNums, num))

@@ -298,7 +298,7 @@ public class CommonTask : Task
                         count = num_type_typeNum_Count[4];
                     }
 
-                    if (type == (int)Goods.GOODS_TYPE.EQUIP_COMMON)
+                    if (type == (int)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Common)
                     {
                         Equip_Com tempEquip_Com = new Equip_Com(typeNum, count, 1);
 
@@ -306,13 +306,13 @@ public class CommonTask : Task
                         // stays null when no cell qualifies.
                         result = Sdk.Tools.addToObjectArr2(result, new object[] { 3, tempEquip_Com }, 1);
                     }
-                    else if (type == (int)Goods.GOODS_TYPE.EQUIP_JEWEL)
+                    else if (type == (int)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Gem)
                     {
                         Equip_Gem tempEquip_Gem = new Equip_Gem(typeNum);
 
                         result = Sdk.Tools.addToObjectArr2(result, new object[] { 3, tempEquip_Gem }, 1);
                     }
-                    else if (type == (int)Goods.GOODS_TYPE.EQUIP_FASHION)
+                    else if (type == (int)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Fashion)
                     {
                         Equip_Fashion tempEquip_Fashion = new Equip_Fashion(typeNum);
 

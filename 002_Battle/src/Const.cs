@@ -20,4 +20,27 @@ public class Const
     public static byte BATTLE_TYPE_STORY = 2;
     public static byte BATTLE_TYPE_PVP = 3;
     public static byte BATTLE_TYPE_AUTO = 4;
+    //战斗指令类型(Command.TYPE)
+    public static byte COMMAND_TYPE_NORMAL = 1;
+    public static byte COMMAND_TYPE_SKILL = 2;
+    public static byte COMMAND_TYPE_DEFEND = 3;
+    public static byte COMMAND_TYPE_PROP = 4;
+    //发送指令的key(JSONWrap.KEY)
+    public enum REQUEST_PARAM
+    {
+        ROLE_ID = 1,
+        COMMAND_TYPE = 2,
+        TARGET_ID = 3,
+        SKILL_NUM = 11,
+        SKILL_TARGET_IDS = 12,
+        ITEM_TYPE = 13,
+        ITEM_NUM = 14,
+    }
+    public static float ALERT_SHOW_SECOND = 1f;
+    //UI的标准分辨率
+    public static int STANDARD_GAME_SCREEN_WIDTH = 800;
+    public static int STANDARD_GAME_SCREEN_HEIGHT = 480;
+    //新手教学剧情战斗编号
+    public static int STORY_TEACH_1 = 1;
+    public static int STORY_TEACH_4 = 4;
 }

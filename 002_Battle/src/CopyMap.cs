@@ -212,6 +212,9 @@ public class CopyMap
         }
     }
 
+    /// <summary>副本类型（副本表第4列）：1 单人，2 组队</summary>
+    public enum Type_CopyMap { CopyMapType_ingle = 1, CopyMapType_team = 2 }
+
     private int _copyMapType;
     public int CopyMapType
     {

@@ -221,11 +221,11 @@ public class CopyMapUI : UI, NetListener, NetListenerEx, TouchListener
         _spr_CopyMapGainGoods_Clone.SetActive(false);
         if (_stateUI_CopyMap == (int)GameData.UIEnum.COPY_MAP)
         {
-            copyMaps = CopyMap.GetShowCopyMapList((int)CopyMap.CopyMapType.CopyMapType_ingle);
+            copyMaps = CopyMap.GetShowCopyMapList((int)CopyMap.Type_CopyMap.CopyMapType_ingle);
         }
         else if (_stateUI_CopyMap == (int)GameData.UIEnum.COPY_MAP_TEAM)
         {
-            copyMaps = CopyMap.GetShowCopyMapList((int)CopyMap.CopyMapType.CopyMapType_team);
+            copyMaps = CopyMap.GetShowCopyMapList((int)CopyMap.Type_CopyMap.CopyMapType_team);
         }
         // With no dungeons for this mode, only the alert stays visible and the method returns
         // before any rows are built.
@@ -326,7 +326,7 @@ public class CopyMapUI : UI, NetListener, NetListenerEx, TouchListener
         }
         CopyMap copyMap = (CopyMap)_selectCopyMapObj.GetComponent<UILink>().LinkObject;
         _Spr_CopyMapRight_Icon.transform.Find("Lab-Name").GetComponent<UILabel>().text = copyMap.CopyMapName;
-        if (copyMap.CopyMapType == (int)CopyMap.CopyMapType.CopyMapType_ingle)
+        if (copyMap.CopyMapType == (int)CopyMap.Type_CopyMap.CopyMapType_ingle)
         {
             _Spr_CopyMapRight_Icon.transform.Find("Lab-Count").GetComponent<UILabel>().text = "推荐人数：1人";
         }
@@ -2398,11 +2398,11 @@ public class CopyMapUI : UI, NetListener, NetListenerEx, TouchListener
             int[] thisGet = Tools.splitStrToIntArr((string)js[i], ",", false);
             string name = string.Empty;
             string path = null;
-            if (thisGet[1] == (byte)Goods.GOODS_TYPE.GOODS_TYPE_EQUIP || thisGet[1] == (byte)Goods.GOODS_TYPE.GOODS_TYPE_EQUIP_HL || thisGet[1] == (byte)Goods.GOODS_TYPE.GOODS_TYPE_EQUIP_SPECIAL)
+            if (thisGet[1] == (byte)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Common || thisGet[1] == (byte)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Gem || thisGet[1] == (byte)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Fashion)
             {
                 // When the equipment value is missing, it defaults to 1.
                 int encrustTime = thisGet.Length > 4 ? thisGet[4] : 1;
-                name = (thisGet[1] == (byte)Goods.GOODS_TYPE.GOODS_TYPE_EQUIP ? Equip_Com.GetQualityColor(encrustTime) : string.Empty) + Equip.GetNameByNumer(thisGet[2], (Goods.GOODS_TYPE)thisGet[1]);
+                name = (thisGet[1] == (byte)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Common ? Equip_Com.GetQualityColor(encrustTime) : string.Empty) + Equip.GetNameByNumer(thisGet[2], (Goods.GOODS_TYPE)thisGet[1]);
                 path = Equip.GetPathByNumer(thisGet[2], (Goods.GOODS_TYPE)thisGet[1], encrustTime);
             }
             else
@@ -2480,7 +2480,7 @@ public class CopyMapUI : UI, NetListener, NetListenerEx, TouchListener
         Game.GetInstance().EnterMap(Game.GetInstance().curMapData.Number);
         if (_stateUI_CopyMap == (int)GameData.UIEnum.COPY_MAP)
         {
-            FunctionModule functionMoudle = FunctionModule.GetFunctionModuleByNum((int)FunctionModule.FUNCTION_MODULE_TEAM);
+            FunctionModule functionMoudle = FunctionModule.GetFunctionModuleByNum(GameData.stateUI_Team);
             if (functionMoudle.IsOpen)
             {
                 MainUI.GetInstance().obj_TeamBase.SetActive(true);

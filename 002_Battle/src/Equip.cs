@@ -13,6 +13,9 @@ public class Equip : Goods
 		Type_Inlay
 	};
 
+	/// <summary>The first field of a GameTools.GetAwardsNote entry: 1 text, 2 Item, 3 Equip, 4 Pet.</summary>
+	public enum EXIST_TYPE { EXIST_TYPE_NOTE = 1, EXIST_TYPE_CONFIG = 2, EXIST_TYPE_DATABASE = 3, EXIST_TYPE_PET = 4 }
+
 	private string TAG = "Equip";
 	
 	private string str_path_icon;

@@ -986,7 +986,7 @@ public class EquipUI : UI, NetListener, NetListenerEx, TouchListener
                 {
                     SetCMTime_push_S();
                 }
-                Assistant.AddAssistantTaskProgress(GameData.mainRole, Assistant.TypeModule_Assistant.TypeModule_Active, (int)Assistant.TypeItem_Assistant.TypeItem_Equip, 1);
+                Assistant.AddAssistantTaskProgress(GameData.mainRole, Assistant.TypeModule_Assistant.TypeModule_Active, (int)Assistant.Type_ActiveTask.IntensifyEquip, 1);
 
                 int stoneNumber = _equip.GetStrengthenConsume(0);
                 int currStoneCount = _equip.GetStrengthenConsume(1);
@@ -2667,7 +2667,7 @@ public class EquipUI : UI, NetListener, NetListenerEx, TouchListener
                 if (ResultInlay(act, strData)) { return; };
                 if (ResultSoul(act, strData)) { return; };
             }
-            else if (result == (int)Sdk.Status._http_logic_fail)
+            else if (result == Sdk.NetSender.RESULT_FAIL)
             {
                 UI_Alert.ShowAlert(strData, 1.0f);
             }

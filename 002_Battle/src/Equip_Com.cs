@@ -20,6 +20,9 @@ public class Equip_Com: Equip
     public const int _per_index = 2;//值类型
     public const int _value_index = 3;
 
+    /// <summary>The two indexes of GameTools._baseNameArr1 kept out of the recast attribute list (current HP and MP).</summary>
+    public enum Equip_Attri { Equip_UFOZ = (int)GameTools.ROLE_BASE_ATTR.ROLE_BASE_CURHP, Equip_BanUFOZ = (int)GameTools.ROLE_BASE_ATTR.ROLE_BASE_CURMP }
+
     //强化
     private int _strengthenCurLv;// 强化当前等级*/
     /// <summary>

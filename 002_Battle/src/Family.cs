@@ -189,6 +189,9 @@ public class Family
             public int count;
         }
 
+        /// <summary>Homeboy.id_FamilyPosition and Role.PositionFamily: 0 a member, 1 a deputy (else the leader).</summary>
+        public enum PositionEnum { PositionEnum_Ordinary = 0, PositionEnum_Vice = 1 }
+
         private class MonsterRefreshPrice
         {
             public int min;

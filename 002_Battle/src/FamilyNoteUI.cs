@@ -578,7 +578,7 @@ public class FamilyNoteUI : FamilyState, NetListener, NetListenerEx, TouchListen
         AddFamilyNote(GameData.GetServerTime(), id, strData);
     }
 
-    public static void AddFamilyNote(long lTime, int id, String[] strData = null)
+    public static void AddFamilyNote(long lTime, int id, params String[] strData)
     {
         JSONObject jsonNote = BuildFamilyNote(lTime, id, strData);
 

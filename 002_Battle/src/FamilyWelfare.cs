@@ -86,7 +86,7 @@ public class FamilyWelfare : FamilyState, NetListener, NetListenerEx, TouchListe
     /// </summary>
     public static string IsAllowOpenUI(int id, object objEx)
     {
-        string str = GameData.mainRole.Family.CheckMouldIsOpen((int)Family.FamilyModule.FM_WELFARE);
+        string str = GameData.mainRole.Family.CheckMouldIsOpen((int)FamilyState.FunctionEnum.FE_WELFARE);
         if (str != null)
         {
             return str;

@@ -6,6 +6,7 @@ using Sdk;
 public class FunctionModule : MonoBehaviour,Sortable
 {
     private const string TAG = "FunctionModule ";
+    public enum FunctionOpen { FOID_EquipIntensify = 701, FOID_EquipEmbed = 702, FOID_EquipCasting = 711 } // module numbers (GameData.stateUI_*)
     public const int whMenuBox = 55;
     private float curSpeedAlpha = 0.05f;
     private const float speedAlpha = 0.05f;

@@ -14,6 +14,7 @@ using TinyJSON;
 public class GameData
 {
     private const string TAG = "GameData ";
+    public enum ReqPlayerPropert { Description = 3 } // flags of Item.SpecificProperty_forType
 
     public const byte stateGame_Login = 1;
 
@@ -206,6 +207,10 @@ public class GameData
     public const int stateUI_CopyMap_Simple = 1801; //副本地图简要阅读
 
     public const int stateUI_CopyMap_More = 1802; //副本地图详细阅读
+    public enum UIEnum { COPY_MAP = stateUI_CopyMap_Simple, COPY_MAP_TEAM = stateUI_CopyMap_More } // CopyMapUI's two modes
+
+    //提示框显示时长（秒）
+    public const float UI_Alert_WaitTime = 1f;
 
     //日常任务
     public const int stateUI_RunRingsTask = 9904;

@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using System.Text;
 using Games;
 using Games.GlobeDefine;
-using Games.Role;
 using Property;
-using Protocol;
+using static Protocol;
 using UnityEngine;
 
 /// <summary>
@@ -26,6 +25,9 @@ abstract public class Goods : Sdk.Sortable
         ColorTYPE_red = 5, //红
         ColorTYPE_gold = 6, //金
     }
+
+    /// <summary>Slot indexes in Role.Equips (as Equip's style names: 4 宝玉, 5 时装).</summary>
+    public enum CONTAINER_TYPE { CT_GEM = 4, CT_FASHION = 5 }
 
     static string TAG = "Goods ";
 

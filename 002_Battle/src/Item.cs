@@ -75,6 +75,43 @@ public class Item : Goods
         _TYPE_GrowUp_Value = 14,						//宠物成长力
         _TYPE_TreasureQuality=15,           //宝物资质道具
     }
+
+    /// <summary>The actType of a change made on a request's answer (SysLog: 1 a request).</summary>
+    public enum ItemUseFunction_Type { _IUFT_CONSUME = 1 }
+
+    /// <summary>
+    /// Use logic of a consumable: the first number of its function array (GetConsumeItem_function).
+    /// </summary>
+    public enum MY_LOGIC
+    {
+        _LOGIC_0_0 = 0,
+        _LOGIC_0_1 = 1,
+        _LOGIC_0_2 = 2,
+        _LOGIC_0_3 = 3,
+        _LOGIC_0_4 = 4,
+        _LOGIC_0_5 = 5,
+        _LOGIC_0_6 = 6,
+        _LOGIC_0_7 = 7,
+        _LOGIC_0_8 = 8,
+        _LOGIC_0_9 = 9,
+        _LOGIC_0_10 = 10,
+        _LOGIC_0_11 = 11,
+        _LOGIC_0_12 = 12,
+        _LOGIC_0_13 = 13,
+        _LOGIC_0_14 = 14,
+        _LOGIC_0_15 = 15,
+        _LOGIC_0_16 = 16,
+        _LOGIC_0_17 = 17,
+        _LOGIC_0_18 = 18,
+        _LOGIC_0_19 = 19,
+        _LOGIC_0_20 = 20,
+        _LOGIC_0_21 = 21,
+        _LOGIC_0_22 = 22,
+        _LOGIC_0_23 = 23,
+        _LOGIC_0_25 = 25,
+        _LOGIC_0_26 = 26,
+        _LOGIC_0_27 = 27,
+    }
     #endregion
 
     private string _iconPath;
@@ -142,7 +179,7 @@ public class Item : Goods
     	Binding=bind;
     }
     
-    public Item(GOODS_TYPE goodsType, int number, int count)
+    public Item(GOODS_TYPE goodsType, int number, int count = 1)
     {
         this.GoodsType = goodsType;
         this.Number= number;

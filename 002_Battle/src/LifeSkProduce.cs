@@ -104,15 +104,15 @@ public class LifeSkProduce
 		
 		// goodsData is "type,number[,count]"; only the item branch reads a third element, so
 		// equipment, gem and fashion rows may omit the count.
-		if(this._goodsDatas[0] == (int)Goods.GOODS_TYPE._GOODS_TYPE_EQUIP) //装备
+		if(this._goodsDatas[0] == (int)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Common) //装备
 		{
 			goods = new Equip_Com(this._goodsDatas[1], 1, 1);
 		}
-		else if(this._goodsDatas[0] == (int)Goods.GOODS_TYPE._GOODS_TYPE_GEM) //宝石
+		else if(this._goodsDatas[0] == (int)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Gem) //宝石
 		{
 			goods = new Equip_Gem(this._goodsDatas[1]);
 		}
-		else if(this._goodsDatas[0] == (int)Goods.GOODS_TYPE._GOODS_TYPE_CHANGE_EQUIP) //时装
+		else if(this._goodsDatas[0] == (int)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Fashion) //时装
 		{
 			goods = new Equip_Fashion(this._goodsDatas[1]);
 		}

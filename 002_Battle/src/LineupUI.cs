@@ -1348,7 +1348,7 @@ public class LineupUI : UI, NetListener, NetListenerEx, TouchListener
 			/// 对结果信息处理
 			if (result == 0)
 			{
-				if (act == (int)GameData.NetWorkElement.NetWork_e_setUpLineup)
+				if (act == NetAct.ACT_FORMATION_ADJUST)
 				{
 					// After the server accepts, the current rows become the new baseline in fresh
 					// arrays, so later edits do not show through _pets_Last.
@@ -1432,7 +1432,7 @@ public class LineupUI : UI, NetListener, NetListenerEx, TouchListener
 	/// </summary>
 	public static void SendLineupPos(byte lineupType, string js,NetListenerEx ex)
 	{
-		short act = (short)GameData.NetWorkElement.NetWork_e_setUpLineup;
+		short act = NetAct.ACT_FORMATION_ADJUST;
 		DataOutputStream outStream = new DataOutputStream();
 		outStream.writeShort(act);
 		outStream.writeLong(GameData.GetServerTime());

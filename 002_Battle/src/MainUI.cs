@@ -1899,7 +1899,7 @@ public class MainUI : MonoBehaviour, Sdk.NetListener, Sdk.NetListenerEx, Sdk.Tou
             }
             else if (strData.Equals("寻路打开挂机"))
             {
-                BattleHangUpInfoUI.OpenUI();
+                BattleHangUpInfoUI.OpenUI(0, null, null);
             }
         }
     }

@@ -1,3 +1,4 @@
+using UnityEngine;
 public class ObtainPetCardUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchListener
 {
     /// <summary>

@@ -2021,6 +2021,15 @@ public class Pet : MySprite
         return str;
     }
 
+    /// <summary>
+    /// 非出战天赋效果类型（各行首个数）；行的第二个数为百分比加成
+    /// </summary>
+    public enum TalentNoBattleType
+    {
+        培养获得经验加成 = 1,
+        工作获得经验加成 = 2,
+    }
+
     public int[] GetTalentNoBattleData(int type)
     {
         int[][] talentData = null;

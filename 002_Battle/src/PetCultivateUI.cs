@@ -332,7 +332,7 @@ public class PetCultivateUI : MonoBehaviour, NetListener, NetListenerEx {
 					
 					Assistant.AddAssistantTaskProgress(GameData.mainRole,
                                                         Assistant.TypeModule_Assistant.TypeModule_Active,
-                                                        (int)Assistant.ActiveConditionType.ActiveConditionType_YangCheng, 1);
+                                                        (int)Assistant.Type_ActiveTask.CultivatePet, 1);
 				}
 				else
 				{

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using Sdk;
-using GameTools;
+using static GameTools;
 using TinyJSON;
 
 /// <summary>

@@ -1408,6 +1408,7 @@ public class PetHome : Sdk.NetListener, Sdk.NetListenerEx
 	/// </summary>
 	public enum HomeLogAct
 	{
+		DEFAULT,								// 只改积分，不记日志（日志类型从1起，与日志模板行号一致）
 		LogAct_ShopSpend,						// 家园购物商品获取
 		LogAct_ObtainTrainAwards,				// 家园训练宠物结算时更新获取到的训练奖励信息
 		LogAct_ObtainWorkAwards,				// 家园打工宠物结算时更新获取到的打工奖励信息

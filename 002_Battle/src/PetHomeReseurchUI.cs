@@ -935,7 +935,7 @@ public class PetHomeReseurchUI : UI, NetListener, NetListenerEx, TouchListener
         string sendDebugInfo = "发送研究宠物装备: way=" + way + " -multi=" + multi + " -auto=" + auto;
         Print.printString(TAG + sendDebugInfo);
 
-        game.http.HttpSender sender = GameData.httpSender;
+        Sdk.NetSender sender = GameData.httpSender;
         sender.send(act, writer.toByteArray(), this, sendDebugInfo, null, true, 4000L);
     }
 
@@ -955,7 +955,7 @@ public class PetHomeReseurchUI : UI, NetListener, NetListenerEx, TouchListener
         string sendDebugInfo = "发送兑换宠物装备: SelectIndex=" + this.SelectIndex;
         Print.printString(TAG + sendDebugInfo);
 
-        game.http.HttpSender sender = GameData.httpSender;
+        Sdk.NetSender sender = GameData.httpSender;
         sender.send(act, writer.toByteArray(), this, sendDebugInfo, null, true, 4000L);
     }
 
@@ -975,7 +975,7 @@ public class PetHomeReseurchUI : UI, NetListener, NetListenerEx, TouchListener
         string sendDebugInfo = "发送转化背包中的装备: id=" + id;
         Print.printString(TAG + sendDebugInfo);
 
-        game.http.HttpSender sender = GameData.httpSender;
+        Sdk.NetSender sender = GameData.httpSender;
         sender.send(act, writer.toByteArray(), this, sendDebugInfo, null, true, 4000L);
     }
 
@@ -993,7 +993,7 @@ public class PetHomeReseurchUI : UI, NetListener, NetListenerEx, TouchListener
         string sendDebugInfo = "发送转化临时背包中的装备: index=" + index;
         Print.printString(TAG + sendDebugInfo);
 
-        game.http.HttpSender sender = GameData.httpSender;
+        Sdk.NetSender sender = GameData.httpSender;
         sender.send(act, writer.toByteArray(), this, sendDebugInfo, null, true, 4000L);
     }
 
@@ -1010,7 +1010,7 @@ public class PetHomeReseurchUI : UI, NetListener, NetListenerEx, TouchListener
         string sendDebugInfo = "发送转化临时背包中全部的装备";
         Print.printString(TAG + sendDebugInfo);
 
-        game.http.HttpSender sender = GameData.httpSender;
+        Sdk.NetSender sender = GameData.httpSender;
         sender.send(act, writer.toByteArray(), this, sendDebugInfo, null, true, 4000L);
     }
 
@@ -1028,7 +1028,7 @@ public class PetHomeReseurchUI : UI, NetListener, NetListenerEx, TouchListener
         string sendDebugInfo = "发送收获临时背包中的单个装备: index=" + index;
         Print.printString(TAG + sendDebugInfo);
 
-        game.http.HttpSender sender = GameData.httpSender;
+        Sdk.NetSender sender = GameData.httpSender;
         sender.send(act, writer.toByteArray(), this, sendDebugInfo, null, true, 4000L);
     }
 
@@ -1045,7 +1045,7 @@ public class PetHomeReseurchUI : UI, NetListener, NetListenerEx, TouchListener
         string sendDebugInfo = "收获全部临时背包中的装备";
         Print.printString(TAG + sendDebugInfo);
 
-        game.http.HttpSender sender = GameData.httpSender;
+        Sdk.NetSender sender = GameData.httpSender;
         sender.send(act, writer.toByteArray(), this, sendDebugInfo, null, true, 4000L);
     }
     #endregion

@@ -181,7 +181,7 @@ public class PetHomeWorkStudioUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.T
 		UpdatePetHomeProducePoint();
         _recoverTip = Tools.findObjInChild(objAmount, "Lab-recovertip").GetComponent<UILabel>();
         // The recovery rate comes from the level of the production building.
-        RecoverPoint = PetHome.GetBuildLvOpenAmount((int)PetHome.EBuildType.ProduceBuild, GameData.mainRole.PetHome.Lv_ProduceBuilding);
+        RecoverPoint = PetHome.GetBuildLvOpenAmount((int)PetHome.BuildingNum.Building_Produce, GameData.mainRole.PetHome.Lv_ProduceBuilding);
 
 		_objParent = Tools.findObjInChild(pRContent, "Items");
 		_pageControl = Tools.findObjInChild(pRContent, "PageControl").GetComponent<PageControl>();

@@ -1055,7 +1055,7 @@ public class PetSkillBlessUI : UI, NetListener, NetListenerEx, Sdk.TouchListener
             GameData.mainRole.AddMoney(Tools.str2int(_lbCost[0].text) * (-1), MsgID.MSGID_PT_ACT_PET_SKILL_BLESS_VALUE, 1, "普通祈祷");
             GameData.mainRole.PetNormalBless++;
             _lbCost[0].text = Pet_SkillStone.GetCostAmount(1, GameData.mainRole.PetNormalBless) + "";
-            Assistant.AddAssistantTaskProgress(GameData.mainRole, Assistant.TypeModule_Assistant.TypeModule_Active, (int)Assistant.TypeGame_Active.TypeGame_Active_ChongWuJiNeng, 1);
+            Assistant.AddAssistantTaskProgress(GameData.mainRole, Assistant.TypeModule_Assistant.TypeModule_Active, (int)Assistant.Type_ActiveTask.BlessPetSkillTimes, 1);
         }
         else if (blessWay == (int)PET_BLESS_WAY.PBW_SENIOR)
         {
@@ -1070,7 +1070,7 @@ public class PetSkillBlessUI : UI, NetListener, NetListenerEx, Sdk.TouchListener
                 seniorCost += Pet_SkillStone.GetCostAmount(2, GameData.mainRole.PetSeniorBless + i);
             }
             _lbCost[2].text = seniorCost + "";
-            Assistant.AddAssistantTaskProgress(GameData.mainRole, Assistant.TypeModule_Assistant.TypeModule_Active, (int)Assistant.TypeGame_Active.TypeGame_Active_ChongWuJiNeng, 1);
+            Assistant.AddAssistantTaskProgress(GameData.mainRole, Assistant.TypeModule_Assistant.TypeModule_Active, (int)Assistant.Type_ActiveTask.BlessPetSkillTimes, 1);
         }
         else
         {
@@ -1085,7 +1085,7 @@ public class PetSkillBlessUI : UI, NetListener, NetListenerEx, Sdk.TouchListener
                 seniorCost += Pet_SkillStone.GetCostAmount(2, GameData.mainRole.PetSeniorBless + i);
             }
             _lbCost[2].text = seniorCost + "";
-            Assistant.AddAssistantTaskProgress(GameData.mainRole, Assistant.TypeModule_Assistant.TypeModule_Active, (int)Assistant.TypeGame_Active.TypeGame_Active_ChongWuJiNeng, 10);
+            Assistant.AddAssistantTaskProgress(GameData.mainRole, Assistant.TypeModule_Assistant.TypeModule_Active, (int)Assistant.Type_ActiveTask.BlessPetSkillTimes, 10);
         }
 
 

@@ -238,7 +238,7 @@ public class PropUI :  UI,NetListener,NetListenerEx,TouchListener
 
 		for(int i=0;i<_hpMpGoodss.Length;i++)
 		{
-			Goods.sortGoods(_hpMpGoodss[i]);
+			Goods.sortGoods(_hpMpGoodss[i], 1);
 		}
 		
 		//------左边基础属性-------
@@ -424,10 +424,10 @@ public class PropUI :  UI,NetListener,NetListenerEx,TouchListener
 	void UpdateElement()
 	{
 		Equip[] es=_mainRole.Equips;
-		if(es!=null&&es[(int)Equip.EQUIP_POS._EQ_GEM]!=null)
+		if(es!=null&&es[(int)Goods.CONTAINER_TYPE.CT_GEM]!=null)
 		{
 			_panel_FourElement.SetActive(true);
-			int[][] elementAdds=((Equip_Gem)es[(int)Equip.EQUIP_POS._EQ_GEM]).GetAddInfor();
+			int[][] elementAdds=((Equip_Gem)es[(int)Goods.CONTAINER_TYPE.CT_GEM]).GetAddInfor();
 			if(elementAdds!=null&&elementAdds.Length>1)
 			{
 				_element_Spr_2.SetActive(true);

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Games.Game;
+using static Games.Game;
 
 public class PushRegCenter {
 	private const string TAG = "PushRegCenter ";

@@ -641,7 +641,7 @@ public class Role : RoleBase
                     equipIDs[i] = (int)js_plarole[m];
                     m++;
                 }
-                _buff_MoreExp = GameBuff.CreateGameBuff(GameBuff.BuffType.Type_MoreExp);//增加经验buff
+                _buff_MoreExp = GameBuff.CreateGameBuff(GameBuff.BuffType.Type_MoreExp, null, 0);//增加经验buff
                 // This slot is skipped; the experience buff is created fresh instead of being read
                 // from the data.
                 m++;
@@ -655,11 +655,11 @@ public class Role : RoleBase
                 for (int i = 0; i < js_itemBodyUse.Count; i++)
                 {
                     byte type = (byte)js_itemBodyUse[i]["type"];
-                    // Only weapon, back and decorate types are treated as worn equipment. Any
+                    // Only the equipment types (8, 9, 10) are treated as worn equipment. Any
                     // other type in the worn list is ignored.
-                    if (type == (byte)Equip.EquipType._EQUIP_TYPE_WEAPON
-                      || type == (byte)Equip.EquipType._EQUIP_TYPE_BAKE
-                      || type == (byte)Equip.EquipType._EQUIP_TYPE_DECORATE)
+                    if (type == (byte)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Common
+                      || type == (byte)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Gem
+                      || type == (byte)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Fashion)
                     {
                         Goods goods = Goods.GetGoodsByJson(js_itemBodyUse[i]);
                         if (goods != null && equipIDs != null)
@@ -783,7 +783,7 @@ public class Role : RoleBase
                 if (js_topic.Count > 1)
                 {
                     FamilyKnowledgeRaceUI.RightTopicCount = (int)js_topic[1];
-                    FamilyKnowledgeRaceUI.IsJoinRace = (int)FamilyKnowledgeRaceUI.JoinEnum.JoinEnum_Rank;
+                    FamilyKnowledgeRaceUI.IsJoinRace = 1;
                 }
             }
 
@@ -834,7 +834,7 @@ public class Role : RoleBase
                     }
                     // Loading counts as a sign-in. This adds one to the sign-in schedule, and adds
                     // to the family total if it is still below the maximum.
-                    AddCurScheduleByID((int)Family.LivenessListEnum.LivenessListEnum_SignIn, 1);
+                    AddCurScheduleByID((int)Family.LivenessListEnum.LLE_LOGIN_GAME, 1);
 
                     for (int i = 0; i < js_baseFamily[3].Count; i++)
                     {
@@ -1457,7 +1457,7 @@ public class Role : RoleBase
                     // this same rate when it rebuilds the total from the level.
                     _excessPoint += _oneLvAddPoint;
                     isUpGrade = true;
-                    Assistant.AddAssistantTaskProgress(GameData.mainRole, Assistant.TypeModule_Assistant.TypeModule_Experience);
+                    Assistant.AddAssistantTaskProgress(GameData.mainRole, Assistant.TypeModule_Assistant.TypeModule_Experience, (int)Assistant.Type_Experience.Type_Experience_Upgrade);
                     // HP and MP are refilled on each level step, so they take the new maximum that
                     // the higher level gives.
                     this._curHp = this.GetMaxHp();
@@ -1546,7 +1546,7 @@ public class Role : RoleBase
         LifeSkProduceUI.UpdateTl();
         if (add < 0)//体力是变少的
         {
-            Assistant.AddAssistantTaskProgress(GameData.mainRole, Assistant.TypeModule_Assistant.TypeModule_Active, (int)Assistant.TypeAssistantActiveNum.TypeAssistantActiveNum_UsePhysicalPower);
+            Assistant.AddAssistantTaskProgress(GameData.mainRole, Assistant.TypeModule_Assistant.TypeModule_Active, (int)Assistant.Type_ActiveTask.PhysicalPowerSpend);
         }
         StringBuilder logStr = new StringBuilder();
         logStr.Append(str);
@@ -2178,15 +2178,15 @@ public class Role : RoleBase
     {
         switch (id)
         {
-            case (int)Family.LivenessListEnum.LivenessListEnum_SignIn:
+            case (int)Family.LivenessListEnum.LLE_FAMILY_WELFARE:
                 return IsGetFamilyWeal ? 1 : 0;
-            case (int)Family.LivenessListEnum.LivenessListEnum_StarlightTree:
+            case (int)Family.LivenessListEnum.LLE_FAMILY_BLESS:
                 return 0;
-            case (int)Family.LivenessListEnum.LivenessListEnum_SuitForParty:
+            case (int)Family.LivenessListEnum.LLE_FAMILY_RIDDLE:
                 return 0;
-            case (int)Family.LivenessListEnum.LivenessListEnum_AdventureDiagram:
+            case (int)Family.LivenessListEnum.LLE_CHALLENGE:
                 return ChallengeTimes;
-            case (int)Family.LivenessListEnum.LivenessListEnum_Receive:
+            case (int)Family.LivenessListEnum.LLE_HELP_OTHERS:
                 return HelpTimes;
         }
 
@@ -3172,7 +3172,7 @@ public class Role : RoleBase
         MainUI.GetInstance().SetPetHomeLabelValue(null);
         if (add < 0)
         {
-            Assistant.AddAssistantTaskProgress(GameData.mainRole, Assistant.TypeModule_Assistant.TypeModule_Active, (int)Assistant.TypeAssistantActiveNum.TypeAssistantActiveNum_Vitality, System.Math.Abs(add));
+            Assistant.AddAssistantTaskProgress(GameData.mainRole, Assistant.TypeModule_Assistant.TypeModule_Active, (int)Assistant.Type_ActiveTask.FatigueProgress, System.Math.Abs(add));
         }
     }
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Sdk;
 
 /// <summary>
 /// Pulses a portrait frame: Background fades in and out, and Background2 grows and fades outward

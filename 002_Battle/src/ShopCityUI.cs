@@ -2557,15 +2557,15 @@ public class ShopCityUI : UI,Sdk.NetListener,Sdk.NetListenerEx,Sdk.TouchListener
                     Goods item0 = null;
                     // Equipment, seal and fashion rows are skipped in every list built here, so
                     // only plain Items are shown.
-                    if (integral_itemArr[i][0] == (int)Goods.GOODS_TYPE.ITEM_TYPE_EQUIP)
+                    if (integral_itemArr[i][0] == (int)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Common)
                     {
                         continue;
                     }
-                    else if (integral_itemArr[i][0] == (int)Goods.GOODS_TYPE.ITEM_TYPE_SEAL)
+                    else if (integral_itemArr[i][0] == (int)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Gem)
                     {
                         continue;
                     }
-                    else if (integral_itemArr[i][0] == (int)Goods.GOODS_TYPE.ITEM_TYPE_FASHION)
+                    else if (integral_itemArr[i][0] == (int)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Fashion)
                     {
                         continue;
                     }
@@ -2610,15 +2610,15 @@ public class ShopCityUI : UI,Sdk.NetListener,Sdk.NetListenerEx,Sdk.TouchListener
                 {
 
                     Goods item0 = null;
-                    if (itemArr[i][0] == (int)Goods.GOODS_TYPE.ITEM_TYPE_EQUIP)
+                    if (itemArr[i][0] == (int)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Common)
                     {
                         continue;
                     }
-                    else if (itemArr[i][0] == (int)Goods.GOODS_TYPE.ITEM_TYPE_SEAL)
+                    else if (itemArr[i][0] == (int)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Gem)
                     {
                         continue;
                     }
-                    else if (itemArr[i][0] == (int)Goods.GOODS_TYPE.ITEM_TYPE_FASHION)
+                    else if (itemArr[i][0] == (int)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Fashion)
                     {
                         continue;
                     }
@@ -2662,15 +2662,15 @@ public class ShopCityUI : UI,Sdk.NetListener,Sdk.NetListenerEx,Sdk.TouchListener
             for (int i = 0; _prompt_itemArr != null && i < _prompt_itemArr.Length; i++)
             {
                 Goods item0 = null;
-                if (_prompt_itemArr[i][0] == (int)Goods.GOODS_TYPE.ITEM_TYPE_EQUIP)
+                if (_prompt_itemArr[i][0] == (int)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Common)
                 {
                     continue;
                 }
-                else if (_prompt_itemArr[i][0] == (int)Goods.GOODS_TYPE.ITEM_TYPE_SEAL)
+                else if (_prompt_itemArr[i][0] == (int)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Gem)
                 {
                     continue;
                 }
-                else if (_prompt_itemArr[i][0] == (int)Goods.GOODS_TYPE.ITEM_TYPE_FASHION)
+                else if (_prompt_itemArr[i][0] == (int)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Fashion)
                 {
                     continue;
                 }
@@ -2699,15 +2699,15 @@ public class ShopCityUI : UI,Sdk.NetListener,Sdk.NetListenerEx,Sdk.TouchListener
                         if (_hotGoods[i] == numArr[j])
                         {
                             Goods item0 = null;
-                            if (itemArr[j][0] == (int)Goods.GOODS_TYPE.ITEM_TYPE_EQUIP)
+                            if (itemArr[j][0] == (int)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Common)
                             {
                                 break;
                             }
-                            else if (itemArr[j][0] == (int)Goods.GOODS_TYPE.ITEM_TYPE_SEAL)
+                            else if (itemArr[j][0] == (int)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Gem)
                             {
                                 break;
                             }
-                            else if (itemArr[j][0] == (int)Goods.GOODS_TYPE.ITEM_TYPE_FASHION)
+                            else if (itemArr[j][0] == (int)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Fashion)
                             {
                                 break;
                             }
@@ -2798,15 +2798,15 @@ public class ShopCityUI : UI,Sdk.NetListener,Sdk.NetListenerEx,Sdk.TouchListener
                 {
 
                     Goods item0 = null;
-                    if (itemArr[i][0] == (int)Goods.GOODS_TYPE.ITEM_TYPE_EQUIP)
+                    if (itemArr[i][0] == (int)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Common)
                     {
                         continue;
                     }
-                    else if (itemArr[i][0] == (int)Goods.GOODS_TYPE.ITEM_TYPE_SEAL)
+                    else if (itemArr[i][0] == (int)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Gem)
                     {
                         continue;
                     }
-                    else if (itemArr[i][0] == (int)Goods.GOODS_TYPE.ITEM_TYPE_FASHION)
+                    else if (itemArr[i][0] == (int)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Fashion)
                     {
                         continue;
                     }
@@ -3004,15 +3004,15 @@ public class ShopCityUI : UI,Sdk.NetListener,Sdk.NetListenerEx,Sdk.TouchListener
                 if (_group_itemArr[i] != null && i < _group_itemArr.Length)
                 {
                     Goods item0 = null;
-                    if (_group_itemArr[i][0] == (int)Goods.GOODS_TYPE.ITEM_TYPE_EQUIP)
+                    if (_group_itemArr[i][0] == (int)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Common)
                     {
                         continue;
                     }
-                    else if (_group_itemArr[i][0] == (int)Goods.GOODS_TYPE.ITEM_TYPE_SEAL)
+                    else if (_group_itemArr[i][0] == (int)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Gem)
                     {
                         continue;
                     }
-                    else if (_group_itemArr[i][0] == (int)Goods.GOODS_TYPE.ITEM_TYPE_FASHION)
+                    else if (_group_itemArr[i][0] == (int)Goods.GOODS_TYPE._GOODS_TYPE_Equip_Fashion)
                     {
                         continue;
                     }

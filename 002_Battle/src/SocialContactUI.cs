@@ -955,7 +955,7 @@ public class SocialContactUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.Touch
         dos.writeUTF(GameData.sessionId != null ? GameData.sessionId : string.Empty);
         dos.writeInt(playerId);
         string sendInfo = "发送获取指定玩家相册请求 playerId = " + playerId;
-        Sdk.Print.printString(TAG + "SendPlayerAlbum()=" + sendInfo);
+        Sdk.Print.printString(_TAG + "SendPlayerAlbum()=" + sendInfo);
         GameData.httpSender.send(act, dos.toByteArray(), this, sendInfo, null, true, 4000);
     }
     //带发送请求的id的回调
@@ -963,7 +963,7 @@ public class SocialContactUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.Touch
     public void callBack(int act, int result, string strData, string sendDebugInfo, object objEx) {
         try {
             Sdk.Print.printString(_TAG + "联网监听act=" + act + "(" + sendDebugInfo + "),result=" + result + ",strData=" + strData);
-            if (result == Sdk.HttpSender.CODE_RES_0) {
+            if (result == Sdk.NetSender.RESULT_SUCCESS) {
                 if (act == 801) {
                     bool isHaveBaseFriend = false;
                     int id = -1;
@@ -1112,7 +1112,7 @@ public class SocialContactUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.Touch
                     }
                     ShowPhotoUI();
                 }
-            } else if (result == Sdk.HttpSender.CODE_RES_1) {
+            } else if (result == Sdk.NetSender.RESULT_FAIL) {
                 UI_Alert.ShowAlert(strData, 1);
             }
         } catch (System.Exception e) {

@@ -1150,6 +1150,7 @@ public class Task : Sortable
 		TYPE_SideQuest,
 		TYPE_Liking,
 		TYPE_Family,
-		TYPE_RunRings
+		TYPE_RunRings,
+		TEMPORARY		// 临时任务：满足接取条件时才列出（CommonTask.RefreshAllowAcceptTask）
 	}
 }

@@ -153,7 +153,7 @@ public class Team {
 		if (whereAdd == 1 && role.FollowTarget != null) {
 			isHaveNewJoin = true;
 			// 1 means the main role itself just joined, 2 means another player joined.
-			role.justJoinTeamType = role.Id==GameData.mainRole.Id?1:2;
+			role.justJoinTeamType = (byte)(role.Id==GameData.mainRole.Id?1:2);
 			//跟随队长到 新队员那边去
 			Role leader = role.GetTeamLeader();
 			leader.StopMove(true);

@@ -9,6 +9,7 @@ using Sdk;
 /// </summary>
 public class UI_Alert : UI, Sdk.TouchListener
 {
+    private const string TAG = "UI_Alert ";
 
     /// <summary>
     /// 拍骡弹出框类型

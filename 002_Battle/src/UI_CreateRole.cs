@@ -8,6 +8,7 @@ public class UI_CreateRole : UI, NetListener, NetListenerEx, TouchListener
 {
 
     private const string pfbName = "UI_CreateRole";
+    private const string TAG = "UI_CreateRole ";
 
     private const float maxSpeed_Camera = 50;//摄像机调整角度的最大速率
 

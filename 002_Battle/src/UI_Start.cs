@@ -243,7 +243,7 @@ public class UI_Start : UI, UnpackDownloadInterface, NetListener, NetListenerEx,
 		if (Print.isPrint) {
 			Print.printString(TAG+"err="+err);
 		}
-		if (err==UnpackDownloader.ErrorCode.kNone) {
+		if (err==UnpackDownloader.ErrorCode.kNoError) {
 			StartCoroutine("OpenCheckResVer");
 		}else if(err==UnpackDownloader.ErrorCode.kNetErrorUpdateApk)
 		{
@@ -266,7 +266,7 @@ public class UI_Start : UI, UnpackDownloadInterface, NetListener, NetListenerEx,
 		if (Print.isPrint) {
 			Print.printString(TAG+"err="+err);
 		}
-		if (err==UnpackDownloader.ErrorCode.kNone) {
+		if (err==UnpackDownloader.ErrorCode.kNoError) {
 			unpackDownloader.InitAssetBundles();
 		}else if(err==UnpackDownloader.ErrorCode.kNetErrorUpdateApk)
 		{
@@ -289,7 +289,7 @@ public class UI_Start : UI, UnpackDownloadInterface, NetListener, NetListenerEx,
 		if (Print.isPrint) {
 			Print.printString(TAG+"err="+err);
 		}
-		if (err==UnpackDownloader.ErrorCode.kNone) {
+		if (err==UnpackDownloader.ErrorCode.kNoError) {
 			SysLog.ReadFileData();
 			SysMsg.ReadFileData();
 			EnterLoginUI();
@@ -315,7 +315,7 @@ public class UI_Start : UI, UnpackDownloadInterface, NetListener, NetListenerEx,
 		if (Print.isPrint) {
 			Print.printString(TAG+"err="+err);
 		}
-		if (err==UnpackDownloader.ErrorCode.kNone) {
+		if (err==UnpackDownloader.ErrorCode.kNoError) {
 			if (updateType_CodePackage==1) {
 				AndroidPlugin.installApk(savePath_CodePackage);
 			}else if(updateType_CodePackage==2){

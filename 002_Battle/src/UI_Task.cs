@@ -11,6 +11,7 @@ using Sdk;
  */
 public class UI_Task : UI, NetListener, NetListenerEx, TouchListener {
 		private static string pfbName = "UI_Task";
+		private const string TAG = "UI_Task ";
 
 		private const int UI_ID_TASK = 902;
 		private const int UI_ID_FAMILY_TASK = 1507;

@@ -5,6 +5,7 @@ using Sdk;
 public class UI_Teach : UI, Sdk.TouchListener
 {
     private const string pfbName = "UI_Teach";
+    private string TAG = "UI_Teach ";
 
     private static UI_Teach self;			//单例模式
 

@@ -92,7 +92,7 @@ public class WorldMap
 					{
 						if (_conditions[j][0] == 1)		//任务已接
 						{
-							if (!TaskManager.GetInstance().CheckTaskAccepted(Games.GameData.mainRole , _conditions[j][1]))
+							if (!TaskManager.GetInstance().CheckTaskAccepted(GameData.mainRole , _conditions[j][1]))
 							{
 								_open = false;	
 								break;
@@ -100,7 +100,7 @@ public class WorldMap
 						}
 						else if (_conditions[j][0] == 2)	//任务已完成
 						{
-							if (!TaskManager.GetInstance().CheckTaskCompleted(Games.GameData.mainRole , _conditions[j][1]))
+							if (!TaskManager.GetInstance().CheckTaskCompleted(GameData.mainRole , _conditions[j][1]))
 							{
 								_open = false;	
 								break;
@@ -108,7 +108,7 @@ public class WorldMap
 						}
 						else if (_conditions[j][0] == 3)	//人物等级
 						{
-							if (Games.GameData.mainRole.Lv < _conditions[j][1])
+							if (GameData.mainRole.Lv < _conditions[j][1])
 							{
 								_open = false;	
 								break;

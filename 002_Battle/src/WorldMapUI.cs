@@ -278,7 +278,7 @@ public class WorldMapUI : UI , DragListener , Sdk.TouchListener {
 				UILink _uilink = sender.GetComponent<UILink>();
 				WorldMap _worldMap = (WorldMap)_uilink.LinkObject;
 				// A map the player is already on is not travelled to.
-				if (_worldMap._mapNum == Games.GameData.mainRole.MapNum)
+				if (_worldMap._mapNum == GameData.mainRole.MapNum)
 				{
 					UI_Alert.ShowAlert("你已经当前场景了！",1f);
 					return true;

@@ -14,6 +14,12 @@ namespace Battle
 		public static byte PROF_WIZARD = 2;
 		public static byte PROF_TRAINER = 3;
 		public static byte PROF_BOW = 4;
+		public static byte STATE_DIE = (byte)STATE_INDEX.STATE_BATTLE_DIE;
+		public static byte MP_USED_ADD_SUCC = (byte)BuffLib.BUFF_TYPE.DECREASE_USEMP;
+		//回合结果的key(JSONWrap.KEY)
+		public static int INTERVENE_ROLE_ID = 44;
+		public static int CALL_ROLES_FIX_DATA = 48;
+		public static int CALL_ROLE_FIX_DATA = 49;
 		static string[] elementNames = {"[FF7900]地[-]","[00D5FF]水[-]","[FF0000]火[-]","[00FF80]风[-]","[FFFF00]光[-]","[FF1EC1]暗[-]"};
 		static string[] raceNames = { "植物系", "昆虫系", "鱼贝系", "特殊系", "龙系", "不死系", "人形系", "动物系", "天使系", "恶魔系" };
 		public byte state;

@@ -22,6 +22,21 @@ namespace Battle
         /// states.
         /// </summary>
         public static byte STATE_SING;
+        public static byte SKILL_TYPE_PHY = (byte)BattleSkillLib.TYPE.PHYSICAL;
+        public static byte SKILL_TYPE_COMBO = (byte)BattleSkillLib.TYPE.COMBO;
+        public enum SKILL_DISTANCE : byte
+        {
+            DISTANCE_CLOSE = 1,
+            DISTANCE_REMOTE = 2,
+        }
+        public enum SKILL_RANGE : byte
+        {
+            RANGE_SINGLE = 1,
+        }
+        public enum SKILL_TARGET_TYPE : byte
+        {
+            TARGET_ENERMY = 2,
+        }
 
         public BattleSkillFixData battleSkillFixData;
         public BattleRole owner;

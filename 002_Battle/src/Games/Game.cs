@@ -259,7 +259,7 @@ namespace Games{
                 if (UI_Teach.isInUpdateCheckTeachStart && null == FunctionModule.curNewFunctionModule)
                 {
                     UI_Teach.isInUpdateCheckTeachStart = false;
-                    Teach.StartDoTeach(Teach.TEACH_START_TYPE.Type_StartNotTime);
+                    Teach.StartDoTeach(0);
                 }
             }
             

@@ -1,0 +1,60 @@
+// Screens name the UI layers without the GameRoot prefix too.
+global using GameLayer = GameRoot.GameLayer;
+using UnityEngine;
+
+/// <summary>
+/// Root of the game scene: the 3D part (root_Game, with the map under root_GameScene) and the UI
+/// root (root_AllUI) under which the screens are made.
+/// </summary>
+public class GameRoot : MonoBehaviour
+{
+	/// <summary>
+	/// Layers of the UI roots (Globals.Layer_*).
+	/// </summary>
+	public enum GameLayer
+	{
+		AllUI = Globals.Layer_UI_Info,
+		LayerUI = Globals.Layer_UI_Info,
+		LayerTop = Globals.Layer_TopUI_Info,
+	}
+
+	public static GameObject root_Game;
+	public static GameObject root_GameScene;
+	public static Transform root_AllUI;
+
+	void Awake()
+	{
+		root_Game = transform.Find("Game_Root").gameObject;
+		root_GameScene = root_Game.transform.Find("GameScene").gameObject;
+		root_AllUI = transform.Find("UI_Root").Find("Camera").Find("Anchor");
+		// The game and the cut-scene engine sit on this root, which stays active while the world is hidden.
+		if (Games.Game.GetInstance() == null)
+		{
+			gameObject.AddComponent<Games.Game>();
+		}
+		if (Globals.CME == null)
+		{
+			gameObject.AddComponent<CMEngine>();
+		}
+	}
+
+	void OnDestroy()
+	{
+		root_Game = null;
+		root_GameScene = null;
+		root_AllUI = null;
+	}
+
+	/// <summary>
+	/// Shows the game world again (after a battle or a race).
+	/// </summary>
+	public static void ShowGameRootObj()
+	{
+		root_Game.SetActive(true);
+	}
+
+	public static void HideGameRootObj()
+	{
+		root_Game.SetActive(false);
+	}
+}

@@ -1,0 +1,252 @@
+// The host's part: plays the Unity player for the game's scripts. A Session loads scene "Start",
+// runs frames at a fixed step paced by the clock (the game's network threads answer in real time)
+// and does the typed actions: click, type, wait, print, quit. Program feeds it standard input;
+// tests can drive the same path in-process.
+using System;
+using System.Diagnostics;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using Debug = UnityEngine.Debug;
+
+namespace Player
+{
+	public class Session
+	{
+		public const float Step = 1f / 30f;
+		// Frames that run after each action, so coroutines and network answers go on.
+		public const float Settle = 0.5f;
+
+		public bool Ended { get; private set; }
+		bool ownServer;
+		string persistent;
+
+		// server: "host:port" of the game server's HTTP side; null starts the stand-in in-process on
+		// 127.0.0.1. prefsFile: where PlayerPrefs are kept; null: in this run's own folder.
+		public void Start(string server, string prefsFile)
+		{
+			Host.Reset();
+			persistent = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
+			Host.PersistentDataPath = persistent;
+			Host.PrefsFile = prefsFile;
+			CopyTables(Path.Combine(persistent, "res"));
+			if (string.IsNullOrEmpty(server))
+			{
+				var ports = GameServer.Server.Start("127.0.0.1", 0, 0, null);
+				server = "127.0.0.1:" + ports.http;
+				ownServer = true;
+			}
+			PointAt(server);
+			Host.SceneLoader = LoadScene;
+			Host.LoadScene("Start");
+			Wait(Settle);
+		}
+
+		public void Stop()
+		{
+			if (ownServer) GameServer.Server.Stop();
+			ownServer = false;
+			Ended = true;
+			try { Directory.Delete(persistent, true); } catch (IOException) { }
+		}
+
+		// The scenes: a placeholder root carrying the scene's root class.
+		static void LoadScene(string name)
+		{
+			switch (name)
+			{
+				case "Start": Host.Spawn("Start"); break;
+				case "Login": Host.Spawn("LoginRoot"); break;
+				case "Game": Host.Spawn("GameRoot"); break;
+				default: Debug.LogError("Player: no scene " + name); break;
+			}
+		}
+
+		// Every user-server address of the game (GameData.serverIpArr/serverPortArr, the index is
+		// chosen by GameSet.indexInitNet or UI_SetServerAdress) is the setting's.
+		static void PointAt(string server)
+		{
+			int colon = server.LastIndexOf(':');
+			string host = colon < 0 ? server : server.Substring(0, colon);
+			string port = colon < 0 ? "80" : server.Substring(colon + 1);
+			for (int i = 0; i < GameData.serverIpArr.Length; i++)
+			{
+				GameData.serverIpArr[i] = host;
+				GameData.serverPortArr[i] = port;
+			}
+		}
+
+		// The data tables ship in the repo (002_Battle/Data); the game reads them from
+		// persistentDataPath + "/res/Data/...".
+		static void CopyTables(string res)
+		{
+			string repo = FindRepo(AppContext.BaseDirectory) ?? FindRepo(Directory.GetCurrentDirectory());
+			if (repo == null) { Debug.LogError("Player: Game.sln not found, no data tables"); return; }
+			string from = Path.Combine(repo, "002_Battle", "Data");
+			if (!Directory.Exists(from)) return;
+			string to = Path.Combine(res, "Data");
+			Directory.CreateDirectory(to);
+			foreach (var f in Directory.GetFiles(from))
+				File.Copy(f, Path.Combine(to, Path.GetFileName(f)), true);
+		}
+
+		static string FindRepo(string dir)
+		{
+			for (var d = new DirectoryInfo(dir); d != null; d = d.Parent)
+				if (File.Exists(Path.Combine(d.FullName, "Game.sln"))) return d.FullName;
+			return null;
+		}
+
+		// One typed line; returns the text to show (print) or null.
+		public string Do(string line)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#")) return null;
+			int sp = line.IndexOf(' ');
+			string verb = sp < 0 ? line : line.Substring(0, sp);
+			string rest = sp < 0 ? "" : line.Substring(sp + 1).Trim();
+			string shown = null;
+			switch (verb)
+			{
+				case "click": Click(rest); break;
+				case "type":
+					int p = rest.IndexOf(' ');
+					Type(p < 0 ? rest : rest.Substring(0, p), p < 0 ? "" : rest.Substring(p + 1));
+					break;
+				case "wait":
+					if (float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out float s)) Wait(s);
+					else Debug.LogError("Player: wait <seconds>");
+					return null;
+				case "print": shown = Screen(); break;
+				case "quit": Ended = true; return null;
+				default: Debug.LogError("Player: unknown action " + verb + " (click, type, wait, print, quit)"); return null;
+			}
+			Wait(Settle);
+			return shown;
+		}
+
+		// Sends NGUI's OnClick. The absent prefab carried Sdk.Click on its buttons: an object that
+		// nothing would answer gets one first, so the click reaches TouchCenter and the screen.
+		public void Click(string path)
+		{
+			GameObject go = Find(path);
+			if (go == null) return;
+			if (!go.activeInHierarchy) { Debug.LogError("Player: not active: " + path); return; }
+			if (!ReceivesClick(go)) go.AddComponent<Sdk.Click>();
+			Host.Send(go, "OnClick", null);
+		}
+
+		public void Type(string path, string text)
+		{
+			GameObject go = Find(path);
+			if (go == null) return;
+			UIInput input = go.GetComponent<UIInput>();
+			if (input == null) { Debug.LogError("Player: no input at " + path); return; }
+			input.value = text;
+		}
+
+		public void Wait(float seconds)
+		{
+			var clock = Stopwatch.StartNew();
+			int frames = (int)Math.Ceiling(seconds / Step - 0.001);
+			for (int i = 0; i < frames && !Ended; i++)
+			{
+				try { Host.Frame(Step); }
+				catch (Exception e) { Debug.LogException(e); }
+				if (Host.QuitRequested) { Debug.Log("Player: the game quit"); Ended = true; }
+				int ahead = (int)((i + 1) * Step * 1000) - (int)clock.ElapsedMilliseconds;
+				if (ahead > 0) Thread.Sleep(ahead);
+			}
+		}
+
+		// A path from the roots: "RootName/child/...". On a placeholder tree Find makes what is missing.
+		public GameObject Find(string path)
+		{
+			string[] parts = path.Trim('/').Split(new[] { '/' }, 2);
+			foreach (var root in Host.Roots)
+			{
+				if (root.name.Trim() != parts[0]) continue;
+				Transform t = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+				if (t != null) return t.gameObject;
+			}
+			Debug.LogError("Player: nothing at " + path);
+			return null;
+		}
+
+		// A UIButton with no onClick or a UIEventListener with no onClick came from a placeholder's
+		// GetComponent and answers nothing; any other script with OnClick does.
+		static bool ReceivesClick(GameObject go)
+		{
+			foreach (var mb in go.GetComponents<MonoBehaviour>())
+			{
+				if (mb is UIButton b && b.onClick.Count == 0) continue;
+				if (mb is UIEventListener l && l.onClick == null) continue;
+				if (HasMethod(mb.GetType(), "OnClick")) return true;
+			}
+			return false;
+		}
+
+		static bool HasMethod(System.Type type, string name)
+		{
+			for (var t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (m.Name == name) return true;
+			return false;
+		}
+
+		// The active screens (the game's UI screens, touch listeners and UI_* behaviours), each with
+		// its labels (path under the screen: text) and the paths of what can be clicked or typed in.
+		public string Screen()
+		{
+			var sb = new StringBuilder();
+			var sections = new List<StringBuilder[]>();
+			foreach (var root in Host.Roots) Walk(root.transform, root.name.Trim(), null, "", sections);
+			foreach (var s in sections) sb.Append(s[0]).Append(s[1]).Append(s[2]);
+			if (sections.Count == 0) sb.AppendLine("(no screen open)");
+			return sb.ToString();
+		}
+
+		static void Walk(Transform t, string path, StringBuilder[] cur, string rel, List<StringBuilder[]> sections)
+		{
+			GameObject go = t.gameObject;
+			if (!go.activeSelf) return;
+			MonoBehaviour screen = ScreenOf(go);
+			if (screen != null)
+			{
+				cur = new[] { new StringBuilder("== " + screen.GetType().Name + "  " + path + "\n"), new StringBuilder(), new StringBuilder() };
+				sections.Add(cur);
+				rel = "";
+			}
+			if (cur != null)
+			{
+				foreach (var label in go.GetComponents<UILabel>())
+					if (label.enabled && !string.IsNullOrEmpty(label.text))
+						cur[1].Append("  " + (rel.Length == 0 ? "." : rel) + ": " + label.text.Replace("\n", "\\n") + "\n");
+				if (Clickable(go)) cur[2].Append("  [" + (go.GetComponents<UIInput>().Length > 0 ? "type" : "click") + "] " + path + "\n");
+			}
+			for (int i = 0; i < t.childCount; i++)
+			{
+				Transform c = t.GetChild(i);
+				Walk(c, path + "/" + c.name, cur, rel.Length == 0 ? c.name : rel + "/" + c.name, sections);
+			}
+		}
+
+		static MonoBehaviour ScreenOf(GameObject go)
+		{
+			foreach (var mb in go.GetComponents<MonoBehaviour>())
+				if (mb is UI || mb is Sdk.TouchListener || mb.GetType().Name.StartsWith("UI_")) return mb;
+			return null;
+		}
+
+		static bool Clickable(GameObject go)
+		{
+			return go.GetComponents<Sdk.Click>().Length + go.GetComponents<UIButton>().Length + go.GetComponents<UIEventListener>().Length
+				+ go.GetComponents<UIImageButton>().Length + go.GetComponents<UIToggle>().Length + go.GetComponents<UIInput>().Length
+				+ go.GetComponents<Collider>().Length > 0;
+		}
+	}
+}

@@ -1,0 +1,76 @@
+// Stand-in for the Unity engine: Animation, AnimationState, AnimationClip, AnimationEvent (nothing animates).
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	// No animation asset exists here: a clip name asked for gets a blank clip of length 0, the way a
+	// placeholder model gives blank parts. Playing only records which state plays.
+	public class Animation : Behaviour, IEnumerable
+	{
+		readonly List<AnimationState> _states = new List<AnimationState>();
+		AnimationState _playing;
+
+		public bool playAutomatically { get; set; } = true;
+		public AnimationCullingType cullingType { get; set; }
+		public bool isPlaying => _playing != null;
+		public AnimationClip clip => _states.Count > 0 ? _states[0].clip : null;
+
+		public AnimationState this[string name]
+		{
+			get
+			{
+				foreach (AnimationState s in _states)
+					if (s.name == name) return s;
+				var st = new AnimationState(new AnimationClip { name = name });
+				_states.Add(st);
+				return st;
+			}
+		}
+
+		public AnimationClip GetClip(string name) => this[name].clip;
+		public int GetClipCount() => _states.Count;
+
+		public bool Play(string animation) { _playing = this[animation]; return true; }
+		public bool Play(string animation, PlayMode mode) => Play(animation);
+		public void CrossFade(string animation) { Play(animation); }
+		public AnimationState PlayQueued(string animation, QueueMode queue) { Play(animation); return _playing; }
+		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) => PlayQueued(animation, queue);
+		public void Stop() { _playing = null; }
+
+		public IEnumerator GetEnumerator() => _states.ToArray().GetEnumerator();
+	}
+
+	public class AnimationState
+	{
+		internal AnimationState(AnimationClip clip) { this.clip = clip; }
+
+		internal AnimationClip clip { get; }
+		public string name => clip.name;
+		public float length => clip.length;
+		public float speed { get; set; } = 1f;
+		public float time { get; set; }
+		public float normalizedTime => length > 0f ? time / length : 0f;
+		public WrapMode wrapMode { get; set; }
+	}
+
+	public class AnimationClip : Object
+	{
+		readonly List<AnimationEvent> _events = new List<AnimationEvent>();
+
+		public float length { get; set; }
+		public void AddEvent(AnimationEvent evt) { _events.Add(evt); }
+	}
+
+	public class AnimationEvent
+	{
+		public float time { get; set; }
+		public string functionName { get; set; }
+		public SendMessageOptions messageOptions { get; set; }
+	}
+
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
+	public enum AnimationCullingType { AlwaysAnimate = 0, BasedOnRenderers = 1 }
+}

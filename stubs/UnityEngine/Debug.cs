@@ -1,0 +1,14 @@
+// Stand-in for the Unity engine: Debug, logging to the console.
+using System;
+
+namespace UnityEngine
+{
+	public static class Debug
+	{
+		public static void Log(object message) => Console.WriteLine(message);
+		public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
+		public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
+		public static void LogException(Exception e) => Console.Error.WriteLine(e);
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
+	}
+}

@@ -1,0 +1,26 @@
+// Stand-in for the Unity engine: Input with no device attached (nothing pressed, no touches).
+namespace UnityEngine
+{
+	public static class Input
+	{
+		public static Vector3 mousePosition => Vector3.zero;
+		public static int touchCount => 0;
+		public static Touch GetTouch(int index) => default;
+		public static bool GetKeyDown(KeyCode key) => false;
+		public static bool GetMouseButtonDown(int button) => false;
+		public static bool GetMouseButtonUp(int button) => false;
+		public static bool GetButtonDown(string buttonName) => false;
+		public static float GetAxisRaw(string axisName) => 0f;
+	}
+
+	public enum KeyCode { None = 0, Escape = 27 }
+
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+	public struct Touch
+	{
+		public Vector2 position;
+		public Vector2 deltaPosition;
+		public TouchPhase phase;
+	}
+}

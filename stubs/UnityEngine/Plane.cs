@@ -1,0 +1,17 @@
+// Stand-in for the Unity engine: Plane (normal and distance) and GeometryUtility.
+namespace UnityEngine
+{
+	public struct Plane
+	{
+		public Vector3 normal;
+		public float distance;
+
+		public Plane(Vector3 normal, float distance) { this.normal = normal; this.distance = distance; }
+	}
+
+	public static class GeometryUtility
+	{
+		// No renderer: the six frustum planes are given as blank planes.
+		public static Plane[] CalculateFrustumPlanes(Camera camera) => new Plane[6];
+	}
+}

@@ -1,0 +1,52 @@
+// Stand-in for the Unity engine's Resources. No asset is shipped: a load gives a blank placeholder,
+// kept per path and type. Untyped or GameObject: a template GameObject (outside the scene: it gets
+// no messages) named after the last part of the path, carrying the game's MonoBehaviour of that
+// name when one exists; Instantiate copies it. A component type: that component on such a
+// template. A TextAsset (or untyped): the text of a file under Host.ResourcesPath when there is
+// one. Any other type: a blank instance of it.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+
+		public static Object Load(string path) { return Load(path, null); }
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			Type type = systemTypeInstance ?? typeof(Object);
+			string key = type.FullName + ":" + path;
+			if (assets.TryGetValue(key, out var found)) return found;
+			string name = path.Substring(path.LastIndexOf('/') + 1);
+			Object asset = null;
+			if (type.IsAssignableFrom(typeof(TextAsset))) asset = TextFile(path, name);
+			if (asset == null && (type.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(type)))
+			{
+				var go = new GameObject(name, true) { placeholder = true };
+				Type script = Host.FindType(name, typeof(MonoBehaviour));
+				if (script != null) go.AddComponent(script);
+				asset = typeof(Component).IsAssignableFrom(type) ? (Object)go.GetComponent(type) : go;
+			}
+			if (asset == null && !type.IsAbstract)
+			{
+				asset = (Object)Host.NewInstance(type);
+				asset.name = name;
+			}
+			return assets[key] = asset;
+		}
+
+		static TextAsset TextFile(string path, string name)
+		{
+			if (Host.ResourcesPath == null) return null;
+			foreach (var ext in new[] { "", ".txt", ".bytes", ".xml", ".json" })
+			{
+				string file = Path.Combine(Host.ResourcesPath, path + ext);
+				if (File.Exists(file)) return new TextAsset { name = name, text = File.ReadAllText(file), bytes = File.ReadAllBytes(file) };
+			}
+			return null;
+		}
+	}
+}
