@@ -42,8 +42,11 @@ public class GameSet
 			return;
 		isStartDone = true;
 		Print.isPrint = runVer == 1 || isUseLogout;
-		GameData.index_defaultUserServerAddress = indexInitNet;
 		CreateResPath();
+		// The sender of every request to the user server, then the game server (GameData).
+		GameData.httpSender = new NetSender();
+		MainThreadHandler.GetInstance().RegisterNetSender(GameData.httpSender);
+		GameData.SetUserServerAddress(indexInitNet);
 	}
 
 	/// <summary>

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -82,17 +83,30 @@ namespace Player
 
 		// The data tables ship in the repo (002_Battle/Data); the game reads them from
 		// persistentDataPath + "/res/Data/...".
+		// The game's tables ship in <repo>/002_Battle/res; the game reads and writes under
+		// <persistent>/res, so each run starts from a fresh copy (links, such as data -> Data, stay links).
 		static void CopyTables(string res)
 		{
-			string repo = FindRepo(AppContext.BaseDirectory) ?? FindRepo(Directory.GetCurrentDirectory());
+			string repo = FindRepo(AppContext.BaseDirectory) ?? FindRepo(Directory.GetCurrentDirectory()) ?? FindRepo(Path.GetDirectoryName(SourceFile()));
 			if (repo == null) { Debug.LogError("Player: Game.sln not found, no data tables"); return; }
-			string from = Path.Combine(repo, "002_Battle", "Data");
-			if (!Directory.Exists(from)) return;
-			string to = Path.Combine(res, "Data");
-			Directory.CreateDirectory(to);
-			foreach (var f in Directory.GetFiles(from))
-				File.Copy(f, Path.Combine(to, Path.GetFileName(f)), true);
+			CopyFolder(new DirectoryInfo(Path.Combine(repo, "002_Battle", "res")), res);
 		}
+
+		static void CopyFolder(DirectoryInfo from, string to)
+		{
+			Directory.CreateDirectory(to);
+			foreach (var f in from.GetFiles())
+				f.CopyTo(Path.Combine(to, f.Name), true);
+			foreach (var d in from.GetDirectories())
+			{
+				if (d.LinkTarget != null)
+					Directory.CreateSymbolicLink(Path.Combine(to, d.Name), d.LinkTarget);
+				else
+					CopyFolder(d, Path.Combine(to, d.Name));
+			}
+		}
+
+		static string SourceFile([CallerFilePath] string file = "") { return file; }
 
 		static string FindRepo(string dir)
 		{
@@ -157,7 +171,7 @@ namespace Player
 			{
 				try { Host.Frame(Step); }
 				catch (Exception e) { Debug.LogException(e); }
-				if (Host.QuitRequested) { Debug.Log("Player: the game quit"); Ended = true; }
+				if (Host.QuitRequested) { Console.Error.WriteLine("Player: the game quit"); Ended = true; }
 				int ahead = (int)((i + 1) * Step * 1000) - (int)clock.ElapsedMilliseconds;
 				if (ahead > 0) Thread.Sleep(ahead);
 			}

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: Color, an RGBA float colour with real arithmetic.
-using System;
-
 namespace UnityEngine
 {
 	public struct Color
@@ -21,14 +19,9 @@ namespace UnityEngine
 
 		public static Color operator /(Color c, float d) => new Color(c.r / d, c.g / d, c.b / d, c.a / d);
 		public static Color operator *(Color x, Color y) => new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
-		public static Color operator *(Color c, float d) => new Color(c.r * d, c.g * d, c.b * d, c.a * d);
 		public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
 		public static bool operator !=(Color x, Color y) => !(x == y);
 
 		public static implicit operator Color(Vector4 v) => new Color(v.x, v.y, v.z, v.w);
-
-		public override bool Equals(object o) => o is Color c && this == c;
-		public override int GetHashCode() => HashCode.Combine(r, g, b, a);
-		public override string ToString() => string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 	}
 }

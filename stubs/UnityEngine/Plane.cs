@@ -5,8 +5,6 @@ namespace UnityEngine
 	{
 		public Vector3 normal;
 		public float distance;
-
-		public Plane(Vector3 normal, float distance) { this.normal = normal; this.distance = distance; }
 	}
 
 	public static class GeometryUtility
