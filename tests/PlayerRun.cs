@@ -1,0 +1,41 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading.Tasks;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+	/// <summary>
+	/// Runs the start command's program (stubs/Player, with the game server stand-in in its own
+	/// process) on typed lines, as a user would, and gives back what it printed.
+	/// </summary>
+	static class PlayerRun
+	{
+		public static string Play(params string[] lines)
+		{
+			var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"")
+			{
+				RedirectStandardInput = true,
+				RedirectStandardOutput = true,
+				RedirectStandardError = true,
+				UseShellExecute = false,
+			};
+			start.Environment.Remove("GAME_SERVER");
+			using var player = Process.Start(start);
+			Task<string> output = player.StandardOutput.ReadToEndAsync();
+			Task<string> errors = player.StandardError.ReadToEndAsync();
+			foreach (string line in lines)
+				player.StandardInput.WriteLine(line);
+			player.StandardInput.Close();
+			if (!player.WaitForExit(180000))
+			{
+				player.Kill(true);
+				throw new TimeoutException("the player did not end: " + errors.Result);
+			}
+			return output.Result + "\n-- errors --\n" + errors.Result;
+		}
+	}
+}
