@@ -27,6 +27,34 @@ public class GameRoot : MonoBehaviour
 		root_Game = transform.Find("Game_Root").gameObject;
 		root_GameScene = root_Game.transform.Find("GameScene").gameObject;
 		root_AllUI = transform.Find("UI_Root").Find("Camera").Find("Anchor");
+		// The world's root keeps the shadows and the occlusion (Root hands them to Globals).
+		if (root_Game.GetComponent<Root>() == null)
+		{
+			root_Game.AddComponent<MGRShadow>();
+			root_Game.AddComponent<OCCManager>();
+			root_Game.AddComponent<Root>();
+		}
+		// The world's camera follows the main role; the UI camera's pre-cull moves the names over the roles.
+		Transform camera = root_Game.transform.Find("Main Camera");
+		Globals.mainCamera = camera.GetComponent<Camera>();
+		if (camera.GetComponent<MainCameraLogic>() == null)
+		{
+			camera.gameObject.AddComponent<MainCameraLogic>();
+		}
+		Transform uiCamera = root_AllUI.parent;
+		if (uiCamera.GetComponent<USCameraEventProxy>() == null)
+		{
+			uiCamera.gameObject.AddComponent<USCameraEventProxy>();
+		}
+		if (Globals.mgrNames == null)
+		{
+			uiCamera.Find("Names").gameObject.AddComponent<MGRNames>();
+		}
+		// The gather marks sit on the screen over their points in the world.
+		if (GatherMark.GetInstance() == null)
+		{
+			uiCamera.Find("GatherMark").gameObject.AddComponent<GatherMark>();
+		}
 		// The game and the cut-scene engine sit on this root, which stays active while the world is hidden.
 		if (Games.Game.GetInstance() == null)
 		{

@@ -47,6 +47,8 @@ public class GameSet
 		GameData.httpSender = new NetSender();
 		MainThreadHandler.GetInstance().RegisterNetSender(GameData.httpSender);
 		GameData.SetUserServerAddress(indexInitNet);
+		// The default font of the names over the roles and of the chat.
+		Globals.uiFont = (Tools.Load("UI/Fonts/DroidSans_1x4y") as GameObject).GetComponent<UIFont>();
 	}
 
 	/// <summary>

@@ -144,10 +144,10 @@ public class UIManager
 	}
 
 	/// <summary>
-	/// Opens screen id. With isCheck the open conditions are checked first and a refusal is shown.
-	/// Returns whether the screen opened.
+	/// Opens screen id when its open conditions allow; isShowTip: a refusal is shown (the game's own
+	/// opens, such as the offline award on entering, pass false). Returns whether the screen opened.
 	/// </summary>
-	public static bool OpenUI(int id, UI preUI = null, object objEx = null, bool isCheck = true)
+	public static bool OpenUI(int id, UI preUI = null, object objEx = null, bool isShowTip = true)
 	{
 		Type t = GetUIType(id);
 		if (t == null)
@@ -155,15 +155,12 @@ public class UIManager
 			Print.printWarning(TAG + "OpenUI no screen for " + id);
 			return false;
 		}
-		if (isCheck)
+		string err = IsAllowOpenUI(id, objEx);
+		if (!string.IsNullOrEmpty(err))
 		{
-			string err = IsAllowOpenUI(id, objEx);
-			if (!string.IsNullOrEmpty(err))
-			{
-				if (!"0".Equals(err))
-					UI_Alert.ShowAlert(err, 1);
-				return false;
-			}
+			if (isShowTip && !"0".Equals(err))
+				UI_Alert.ShowAlert(err, 1);
+			return false;
 		}
 		foreach (MethodInfo m in t.GetMethods(BindingFlags.Public | BindingFlags.Static))
 		{
@@ -177,7 +174,8 @@ public class UIManager
 			{
 				if (((string)r).Length > 0)
 				{
-					UI_Alert.ShowAlert((string)r, 1);
+					if (isShowTip)
+						UI_Alert.ShowAlert((string)r, 1);
 					return false;
 				}
 				return true;

@@ -110,16 +110,31 @@ namespace GameServer
 			return Encoding.ASCII.GetString(ms.ToArray());
 		}
 
-		/// <summary>The resource file list: "ver=N", then the files to download (none: the client's own resources stand).</summary>
+		/// <summary>The resource file list ("ver=N", then "name:unpacked size:download size" of each bundle the
+		/// client fetches), or one bundle's download: a zip of its blank file (no asset is shipped).</summary>
 		static byte[] Get(string path)
 		{
-			if (!path.EndsWith("/" + Data.ResPath + "files.zip")) return null;
+			string prefix = "/" + Data.ResPath;
+			int at = path.LastIndexOf(prefix);
+			string file = at < 0 ? "" : path.Substring(at + prefix.Length);
+			if (file == "files.zip")
+			{
+				var list = new StringBuilder("ver=" + Data.ResVersion + "\n<files>\n");
+				foreach (string b in Data.Bundles) list.Append(b + ":0:" + Bundle(b).Length + "\n");
+				return Zip("files.txt", Encoding.UTF8.GetBytes(list.Append("</files>\n").ToString()));
+			}
+			foreach (string b in Data.Bundles) if (file == b + ".zip") return Bundle(b);
+			return null;
+		}
+
+		static byte[] Bundle(string name) => Zip(name + ".dat", Array.Empty<byte>());
+
+		static byte[] Zip(string entry, byte[] content)
+		{
 			var ms = new MemoryStream();
 			using (var zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
-			using (var w = new StreamWriter(zip.CreateEntry("files.txt").Open()))
-			{
-				w.Write("ver=" + Data.ResVersion + "\n<files>\n</files>\n");
-			}
+			using (var w = zip.CreateEntry(entry).Open())
+				w.Write(content);
 			return ms.ToArray();
 		}
 	}

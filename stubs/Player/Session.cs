@@ -35,6 +35,10 @@ namespace Player
 			Host.PersistentDataPath = persistent;
 			Host.PrefsFile = prefsFile;
 			CopyTables(Path.Combine(persistent, "res"));
+			// The installed package (Application.dataPath, read as a zip): it carries no bundles to unpack,
+			// the game fetches them with its resource update from the server.
+			Host.DataPath = Path.Combine(persistent, "package.apk");
+			using (System.IO.Compression.ZipFile.Open(Host.DataPath, System.IO.Compression.ZipArchiveMode.Create)) { }
 			if (string.IsNullOrEmpty(server))
 			{
 				var ports = GameServer.Server.Start("127.0.0.1", 0, 0, null);
@@ -43,6 +47,7 @@ namespace Player
 			}
 			PointAt(server);
 			Host.SceneLoader = LoadScene;
+			Host.JavaStatic = Java;
 			Host.LoadScene("Start");
 			Wait(Settle);
 		}
@@ -65,6 +70,15 @@ namespace Player
 				case "Game": Host.Spawn("GameRoot"); break;
 				default: Debug.LogError("Player: no scene " + name); break;
 			}
+		}
+
+		// The device's Java side that the game asks: DiskUtils.freeSpace is the free space (MB) of the
+		// disk that holds the game's files.
+		object Java(string cls, string method, object[] args)
+		{
+			if (cls == "com.seldavan.sdk.DiskUtils" && method == "freeSpace")
+				return (int)Math.Min(int.MaxValue, new DriveInfo(persistent).AvailableFreeSpace / 1024 / 1024);
+			return null;
 		}
 
 		// Every user-server address of the game (GameData.serverIpArr/serverPortArr, the index is
@@ -212,7 +226,8 @@ namespace Player
 			return false;
 		}
 
-		// The active screens (the game's UI screens, touch listeners and UI_* behaviours), each with
+		// The active screens (the game's UI screens, touch listeners, UI_* behaviours and the names over
+		// the roles), each with
 		// its labels (path under the screen: text) and the paths of what can be clicked or typed in.
 		public string Screen()
 		{
@@ -252,7 +267,7 @@ namespace Player
 		static MonoBehaviour ScreenOf(GameObject go)
 		{
 			foreach (var mb in go.GetComponents<MonoBehaviour>())
-				if (mb is UI || mb is Sdk.TouchListener || mb.GetType().Name.StartsWith("UI_")) return mb;
+				if (mb is UI || mb is Sdk.TouchListener || mb is MGRNames || mb.GetType().Name.StartsWith("UI_")) return mb;
 			return null;
 		}
 

@@ -17,6 +17,8 @@
 //                                    temporary folder unless set); ResourcesPath: a folder where
 //                                    Resources.Load finds text files; PrefsFile: the file that keeps
 //                                    PlayerPrefs (default: playerprefs.txt in PersistentDataPath).
+//   Host.JavaStatic(class, method, args): answers AndroidJavaClass.CallStatic (the device's Java side);
+//                                    unset or null: the default value.
 //   Host.Reset()                     forgets every object, coroutine, timer, asset and the time.
 using System;
 using System.Collections;
@@ -29,6 +31,7 @@ namespace UnityEngine
 	public static class Host
 	{
 		public static Action<string> SceneLoader;
+		public static Func<string, string, object[], object> JavaStatic;
 		public static bool QuitRequested;
 		static readonly string Home = Path.Combine(Path.GetTempPath(), "unity-standin");
 		public static string DataPath = Path.Combine(Home, "Data");

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's Resources. No asset is shipped: a load gives a blank placeholder,
 // kept per path and type. Untyped or GameObject: a template GameObject (outside the scene: it gets
 // no messages) named after the last part of the path, carrying the game's MonoBehaviour of that
-// name when one exists; Instantiate copies it. A component type: that component on such a
+// name (without a "Panel-" prefix) when one exists; Instantiate copies it. A component type: that component on such a
 // template. A TextAsset (or untyped): the text of a file under Host.ResourcesPath when there is
 // one. Any other type: a blank instance of it.
 using System;
@@ -26,7 +26,8 @@ namespace UnityEngine
 			if (asset == null && (type.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(type)))
 			{
 				var go = new GameObject(name, true) { placeholder = true };
-				Type script = Host.FindType(name, typeof(MonoBehaviour));
+				// The game's screen prefabs are named "Panel-" and the screen's script.
+				Type script = Host.FindType(name.StartsWith("Panel-") ? name.Substring(6) : name, typeof(MonoBehaviour)) ?? Host.FindType(name, typeof(MonoBehaviour));
 				if (script != null) go.AddComponent(script);
 				asset = typeof(Component).IsAssignableFrom(type) ? (Object)go.GetComponent(type) : go;
 			}
