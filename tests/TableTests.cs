@@ -1,0 +1,16 @@
+using Xunit;
+
+namespace Tests
+{
+	public class TableTests
+	{
+		[Fact]
+		public void AnAlertNumberShowsItsTextAndAnUnknownOneNothing()
+		{
+			InProcess.Engine();
+
+			Assert.Equal("长度不能超过{0}个字", SysMsg.GetAlertContentByNum(281));
+			Assert.Equal(string.Empty, SysMsg.GetAlertContentByNum(99999));
+		}
+	}
+}
