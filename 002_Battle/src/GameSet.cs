@@ -47,8 +47,9 @@ public class GameSet
 		GameData.httpSender = new NetSender();
 		MainThreadHandler.GetInstance().RegisterNetSender(GameData.httpSender);
 		GameData.SetUserServerAddress(indexInitNet);
-		// The default font of the names over the roles and of the chat.
+		// The default font of the names over the roles and of the chat; the battle's numbers (BloodManage) use it too.
 		Globals.uiFont = (Tools.Load("UI/Fonts/DroidSans_1x4y") as GameObject).GetComponent<UIFont>();
+		Globals.battleFont = Globals.uiFont;
 	}
 
 	/// <summary>

@@ -72,6 +72,8 @@ public class MainChatUI : UI
         yMax_ChatBox = tf_ChatBox.localPosition.y;
         obj_ChannelList.SetActive(false);
         obj_NewMessage.SetActive(false);
+        // The voice panel is the strip's child (UI_RealTimeTalk.RecoverToParent puts it back here).
+        transform.Find("UI_RealTimeTalk").GetComponent<UI_RealTimeTalk>();
     }
 
     void Update()

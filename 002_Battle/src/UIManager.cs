@@ -167,7 +167,7 @@ public class UIManager
 			ParameterInfo[] ps = m.GetParameters();
 			if (m.Name != "OpenUI" || ps.Length != 3 || ps[0].ParameterType != typeof(int))
 				continue;
-			object ex = ps[2].ParameterType == typeof(object[]) && !(objEx is object[]) ? new object[] { objEx } : objEx;
+			object ex = ps[2].ParameterType == typeof(object[]) && !(objEx is object[]) ? (objEx == null ? new object[0] : new object[] { objEx }) : objEx;
 			object r = m.Invoke(null, new object[] { id, preUI, ex });
 			// A screen's OpenUI gives the screen, or an error text (empty: opened).
 			if (r is string)

@@ -57,8 +57,16 @@ public class USMinimap : MonoBehaviour
 		_player.depth = 10;
 	}
 
+	/// <summary>
+	/// Marks target; an object already marked keeps its one mark (Npc.RefreshNpcIsAppear adds
+	/// every shown NPC again).
+	/// </summary>
 	public void AddObject(GameObject target, string name, string icon, Color color, BigmapDrawType drawType)
 	{
+		if (_objects.Exists(o => o.target == target))
+		{
+			return;
+		}
 		MapObject mo = new MapObject();
 		mo.target = target;
 		mo.name = name;

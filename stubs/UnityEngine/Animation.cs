@@ -5,11 +5,17 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	// No animation asset exists here: a clip name asked for gets a blank clip of length 0, the way a
-	// placeholder model gives blank parts. Playing only records which state plays.
+	// placeholder model gives blank parts. Playing records which state plays; as the engine does when
+	// a clip plays through, the clip's AnimationEvents go by SendMessage to this object, in time
+	// order, at the next frame (Host.Frame). A clip started at once (not queued) before then replaces
+	// the earlier one's events, as it would cut that clip short. Instantiate copies the states (the
+	// clips, assets, are shared) so events set on a prefab's clips reach its copies.
 	public class Animation : Behaviour, IEnumerable
 	{
-		readonly List<AnimationState> _states = new List<AnimationState>();
+		List<AnimationState> _states = new List<AnimationState>();
 		AnimationState _playing;
+		List<AnimationEvent> _due;
+		static readonly List<Animation> withDue = new List<Animation>();
 
 		public bool playAutomatically { get; set; } = true;
 		public AnimationCullingType cullingType { get; set; }
@@ -31,21 +37,46 @@ namespace UnityEngine
 		public AnimationClip GetClip(string name) => this[name].clip;
 		public int GetClipCount() => _states.Count;
 
-		public bool Play(string animation) { _playing = this[animation]; return true; }
+		public bool Play(string animation) { Begin(animation, true); return true; }
 		public bool Play(string animation, PlayMode mode) => Play(animation);
 		public void CrossFade(string animation) { Play(animation); }
-		public AnimationState PlayQueued(string animation, QueueMode queue) { Play(animation); return _playing; }
+		public AnimationState PlayQueued(string animation, QueueMode queue) { Begin(animation, queue == QueueMode.PlayNow); return _playing; }
 		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) => PlayQueued(animation, queue);
-		public void Stop() { _playing = null; }
+		public void Stop() { _playing = null; _due = null; }
+
+		void Begin(string animation, bool now)
+		{
+			_playing = this[animation];
+			if (now) _due = null;
+			if (gameObject.isAsset) return;
+			var events = new List<AnimationEvent>(_playing.clip.events);
+			events.Sort((a, b) => a.time.CompareTo(b.time));
+			(_due ??= new List<AnimationEvent>()).AddRange(events);
+			if (!withDue.Contains(this)) withDue.Add(this);
+		}
+
+		// Host.Frame: the events of the clips played since the last frame.
+		internal static void DeliverEvents()
+		{
+			foreach (var a in withDue.ToArray())
+			{
+				withDue.Remove(a);
+				var due = a._due;
+				a._due = null;
+				if (due == null || a.destroyed) continue;
+				foreach (var e in due) a.gameObject.SendMessage(e.functionName, e.messageOptions);
+			}
+		}
 
 		public IEnumerator GetEnumerator() => _states.ToArray().GetEnumerator();
 	}
 
+	[System.Serializable]
 	public class AnimationState
 	{
 		internal AnimationState(AnimationClip clip) { this.clip = clip; }
 
-		internal AnimationClip clip { get; }
+		internal AnimationClip clip;
 		public string name => clip.name;
 		public float length => clip.length;
 		public float speed { get; set; } = 1f;
@@ -60,6 +91,7 @@ namespace UnityEngine
 
 		public float length { get; set; }
 		public void AddEvent(AnimationEvent evt) { _events.Add(evt); }
+		internal List<AnimationEvent> events => _events;
 	}
 
 	public class AnimationEvent

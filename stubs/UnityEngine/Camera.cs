@@ -12,8 +12,7 @@ namespace UnityEngine
 		public Color backgroundColor { get; set; }
 		public float[] layerCullDistances { get; set; } = new float[32];
 
-		public static Camera current { get; private set; }
-		public static void SetupCurrent(Camera cam) { current = cam; }
+		public static void SetupCurrent(Camera cam) { }
 
 		float Focal => Screen.height * 0.5f / (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 

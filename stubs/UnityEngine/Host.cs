@@ -8,7 +8,7 @@
 //   Host.Spawn(name)                 a live placeholder root object named name carrying the game's
 //                                    MonoBehaviour of that name when there is one (Awake/OnEnable run).
 //   Host.Frame(dt)                   one frame: Time advances by dt (scaled by Time.timeScale), then
-//                                    pending Start, FixedUpdate, Update, Invoke timers, coroutines,
+//                                    pending Start, FixedUpdate, Update, animation events, Invoke timers, coroutines,
 //                                    LateUpdate, end-of-frame coroutines, due Destroys, a scene load.
 //   Host.Roots                       every live root GameObject, in creation order.
 //   Host.Send(go, method, value)     calls a message on each MonoBehaviour of go (any access level).
@@ -94,6 +94,7 @@ namespace UnityEngine
 					foreach (var c in go.components) if (c is MonoBehaviour mb) live.Add(mb);
 			foreach (var mb in live) if (mb.started && mb.enabledState && !mb.destroyed) Call(mb, "FixedUpdate");
 			foreach (var mb in live) if (mb.started && mb.enabledState && !mb.destroyed) Call(mb, "Update");
+			Animation.DeliverEvents();
 			foreach (var t in invokes.ToArray())
 			{
 				if (t.at > Time.time || !invokes.Contains(t)) continue;
@@ -268,6 +269,23 @@ namespace UnityEngine
 				foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (m.Name == name && m.GetParameters().Length == argc && !m.ContainsGenericParameters) { found = m; break; }
 			return methods[key] = found;
+		}
+
+		// The game's one MonoBehaviour that declares a method of that name (null: none or several).
+		internal static Type FindReceiver(string method)
+		{
+			string key = "receiver:" + method;
+			if (types.TryGetValue(key, out var found)) return found;
+			Assembly game = null;
+			try { game = Assembly.Load("Game"); } catch (IOException) { }
+			Type[] all = new Type[0];
+			try { if (game != null) all = game.GetTypes(); } catch (ReflectionTypeLoadException e) { all = e.Types; }
+			int count = 0;
+			foreach (var t in all)
+				if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters
+					&& Array.Exists(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), m => m.Name == method))
+				{ found = t; count++; }
+			return types[key] = count == 1 ? found : null;
 		}
 
 		// A type by simple name that derives from baseType, the game's assembly first.

@@ -106,6 +106,20 @@ namespace UnityEngine
 			}
 		}
 
+		// A prefab's inspector filled its scripts' references; on a placeholder, each empty one of the
+		// game's serialized GameObject or engine/toolkit component fields gets the blank child named after the field.
+		internal static void FillReferences(Component c)
+		{
+			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					Type ft = f.FieldType;
+					if (!Serialized(f) || f.GetValue(c) != null || !(ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && IsStandIn(ft) && !ft.IsAbstract)) continue;
+					GameObject child = c.transform.Find(f.Name).gameObject;
+					f.SetValue(c, ft == typeof(GameObject) ? (object)child : child.GetComponent(ft));
+				}
+		}
+
 		static bool IsStandIn(Type t)
 		{
 			return t.Assembly == typeof(Object).Assembly && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(Transform);

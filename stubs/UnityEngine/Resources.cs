@@ -13,6 +13,35 @@ namespace UnityEngine
 	public static class Resources
 	{
 		internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+		// Screen prefabs whose name differs from the script they carried (the name their opener loads → the script that opener then finds on it).
+		static readonly Dictionary<string, string> OtherScript = new Dictionary<string, string>
+		{
+			["DailyAcitivities"] = "DailyActivitiesUI",
+			["FamilyCheckUI"] = "FamilyCheck",
+			["KnowledgeRaceUI"] = "FamilyKnowledgeRaceUI",
+			["PetApprecites"] = "PetAppreciatsUI",
+			["PetFuse"] = "PetFuseUI",
+			["PetFarm"] = "PetFarmUI",
+			["PetStoreHouse"] = "PetStoreHouseUI",
+			["PetHomeResearchUI"] = "PetHomeReseurchUI",
+			["PetHomeUpgrade"] = "PetHomeUpgradeUI",
+			["FriendPetHomeUI"] = "FriendPetHome",
+			["UI_Pay"] = "PayUI",
+			["PayUI"] = "BuyPayUI", // Pay/Panel-PayUI is the VIP panel that BuyPayUI opens; PayUI's own is Pay/UI_Pay
+			["panel-EquipUI"] = "EquipUI",
+			["EquipInfor"] = "EquipInforUI",
+			["EquipJewelryShop"] = "EquipJewelryShopUI",
+			["JewelRefine"] = "JewelRefineUI",
+			["ProEquip"] = "ProEquipUI",
+			["Prop"] = "PropUI",
+			["ObtainPetCard"] = "ObtainPetCardUI",
+		};
+
+		// Prefabs whose script finds its parts by walking its children, not by Find: those children, by name.
+		static readonly Dictionary<string, string[]> WalkedChildren = new Dictionary<string, string[]>
+		{
+			["Panel-RankUI"] = new[] { "Panel-Lv", "Panel-Dp", "Button-Dp", "Button-Lv", "Label-Title", "Label-Nothing", "Child-Clone" },
+		};
 
 		public static Object Load(string path) { return Load(path, null); }
 		public static Object Load(string path, Type systemTypeInstance)
@@ -26,8 +55,11 @@ namespace UnityEngine
 			if (asset == null && (type.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(type)))
 			{
 				var go = new GameObject(name, true) { placeholder = true };
+				if (WalkedChildren.TryGetValue(name, out var parts)) foreach (var part in parts) go.transform.Find(part);
 				// The game's screen prefabs are named "Panel-" and the screen's script.
-				Type script = Host.FindType(name.StartsWith("Panel-") ? name.Substring(6) : name, typeof(MonoBehaviour)) ?? Host.FindType(name, typeof(MonoBehaviour));
+				string scriptName = name.StartsWith("Panel-") ? name.Substring(6) : name;
+				if (OtherScript.TryGetValue(scriptName, out var other)) scriptName = other;
+				Type script = Host.FindType(scriptName, typeof(MonoBehaviour)) ?? Host.FindType(name, typeof(MonoBehaviour));
 				if (script != null) go.AddComponent(script);
 				asset = typeof(Component).IsAssignableFrom(type) ? (Object)go.GetComponent(type) : go;
 			}

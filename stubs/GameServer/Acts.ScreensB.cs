@@ -1,0 +1,41 @@
+// Stand-in for the game's server (not rebuilt): the acts of the bag, equipment, shop, pay and
+// assistant screens, answered from the request's fields and data/screensB.json. What a role gains
+// (sign-ins) is kept in memory.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	static partial class Acts
+	{
+		static JsonNode screensB;
+		static JsonNode ScreensB => screensB ??= JsonNode.Parse(File.ReadAllText(Path.Combine(Data.Dir, "screensB.json")));
+
+		static readonly Dictionary<int, JsonArray> roleItems = new Dictionary<int, JsonArray>();
+		static int nextItemId = 1;
+
+		/// <summary>The role's goods (Role.SetDataByJson's "item"): [bag, store, (unused), worn], each goods {id, type, num, amount, bind}; a new role gets the data file's.</summary>
+		static JsonNode ItemsOf(RoleRec role)
+		{
+			if (!roleItems.TryGetValue(role.Id, out var items))
+			{
+				JsonArray Goods(string where) => new JsonArray(ScreensB["newRoleItems"][where].AsArray().Select(g => (JsonNode)new JsonObject
+				{
+					["id"] = nextItemId++, ["type"] = (int)g["type"], ["num"] = (int)g["num"], ["amount"] = (int)g["amount"], ["bind"] = 1,
+				}).ToArray());
+				// Role.SetDataByJson takes the goods of [1] as out of the bag (in the store).
+				roleItems[role.Id] = items = new JsonArray(Goods("bag"), Goods("store"), new JsonArray(), new JsonArray());
+			}
+			return items.DeepClone();
+		}
+
+		/// <summary>The assistant's saved data (Assistant's constructor): [signed days of the month, claimed sign awards, activeness, task progress, claimed activeness awards, claimed experience awards].</summary>
+		static JsonNode WelfareOf(RoleRec role)
+		{
+			JsonNode w = ScreensB["welfare"];
+			return new JsonArray(w["signedDays"].DeepClone(), w["signAwards"].DeepClone(), (int)w["activeness"], new JsonArray(), new JsonArray(), new JsonArray());
+		}
+	}
+}

@@ -1,0 +1,114 @@
+// Stand-in for the game's server (not rebuilt): the acts of the family, activity and copy-map
+// screens, answered from the request's fields and data/screensC.json. Families (the data file's and
+// those the players create) and applications are kept in memory.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	static partial class Acts
+	{
+		class FamilyRec
+		{
+			public int Id, Lv;
+			public string Name, Notice;
+			public readonly List<JsonObject> Members = new List<JsonObject>();
+			public int MaxMember => Lv * 4 + 16;
+			public string Leader => (string)Members.FirstOrDefault(m => (int)m["pos"] == 2)?["name"] ?? "";
+		}
+
+		static JsonNode screensC;
+		static List<FamilyRec> families;
+		static readonly Dictionary<int, List<int>> familyApplies = new Dictionary<int, List<int>>();
+
+		static JsonNode ScreensC
+		{
+			get
+			{
+				if (screensC != null) return screensC;
+				screensC = JsonNode.Parse(File.ReadAllText(Path.Combine(Data.Dir, "screensC.json")));
+				families = screensC["families"].AsArray().Select(f =>
+				{
+					var rec = new FamilyRec { Id = (int)f["id"], Name = (string)f["name"], Lv = (int)f["lv"], Notice = (string)f["notice"] };
+					rec.Members.AddRange(f["members"].AsArray().Select(m => m.DeepClone().AsObject()));
+					return rec;
+				}).ToList();
+				return screensC;
+			}
+		}
+
+		static List<FamilyRec> Families { get { _ = ScreensC; return families; } }
+
+		static RoleRec RoleOf(string sid) => inWorld.TryGetValue(sid, out var r) ? r : null;
+
+		// Highest level first, as the list shows them ranked.
+		static List<FamilyRec> Ranked() => Families.OrderByDescending(f => f.Lv).ThenBy(f => f.Id).ToList();
+
+		// [id, name, leader name, lv, members, max members, notice]
+		static JsonArray FamilyRow(FamilyRec f) => new JsonArray(f.Id, f.Name, f.Leader, f.Lv, f.Members.Count, f.MaxMember, f.Notice);
+
+		// [id, name, lv, online, role number, vip, -, last login (java time), position, in family map, contribution]
+		static JsonArray MemberRow(JsonObject m) => new JsonArray((int)m["id"], (string)m["name"], (int)m["lv"],
+			inWorld.Values.Any(r => r.Id == (int)m["id"]) ? 1 : 0, (int)m["num"], (int)m["vip"], 0,
+			JavaTime(DateTimeOffset.Now.AddHours(-1)), (int)m["pos"], 0, (int)m["contribution"]);
+
+		static FamilyRec FamilyOfRole(int roleId) => Families.FirstOrDefault(f => f.Members.Any(m => (int)m["id"] == roleId));
+
+		static readonly bool familyActs = Register((r, sid) =>
+		{
+			// 1762: a page (8 a page) of the ranked families: [total, [family rows]]
+			int page = Math.Max(1, r.Int());
+			var ranked = Ranked();
+			return Ok(new JsonArray(ranked.Count, new JsonArray(ranked.Skip((page - 1) * 8).Take(8).Select(f => (JsonNode)FamilyRow(f)).ToArray())));
+		}, 1762) && Register((r, sid) =>
+		{
+			// 1763: a family's detail: [family row, [member rows]]
+			var f = Families.FirstOrDefault(x => x.Id == r.Int());
+			if (f == null) return Fail("该家族不存在");
+			return Ok(new JsonArray(FamilyRow(f), new JsonArray(f.Members.Select(m => (JsonNode)MemberRow(m)).ToArray())));
+		}, 1763) && Register((r, sid) =>
+		{
+			// 1752 apply to / 1753 cancel the application to a family
+			var role = RoleOf(sid);
+			if (role == null) return Fail(SessionLost);
+			int id = r.Int();
+			if (Families.All(f => f.Id != id)) return Fail("该家族不存在");
+			if (FamilyOfRole(role.Id) != null) return Fail("你已经有家族了");
+			if (!familyApplies.TryGetValue(role.Id, out var list)) familyApplies[role.Id] = list = new List<int>();
+			if (list.Contains(id)) list.Remove(id);
+			else if (list.Count >= (int)ScreensC["maxApply"]) return Fail("最多同时申请" + (int)ScreensC["maxApply"] + "个家族");
+			else list.Add(id);
+			return Ok("");
+		}, 1752, 1753) && Register((r, sid) =>
+		{
+			// 1751: create a family, the role its master: the new family's id
+			var role = RoleOf(sid);
+			if (role == null) return Fail(SessionLost);
+			string name = r.Utf().Trim();
+			int min = (int)ScreensC["familyName"]["min"], max = (int)ScreensC["familyName"]["max"];
+			if (name.Length < min || name.Length > max) return Fail("家族名需为" + min + "到" + max + "个字");
+			if (FamilyOfRole(role.Id) != null) return Fail("你已经有家族了");
+			if (Families.Any(f => f.Name == name)) return Fail("该家族名已被使用");
+			var rec = new FamilyRec { Id = Families.Max(f => f.Id) + 1, Name = name, Lv = 1, Notice = "" };
+			rec.Members.Add(new JsonObject { ["id"] = role.Id, ["name"] = role.Name, ["lv"] = (int)Data.Root["newRole"]["lv"], ["num"] = role.Number, ["vip"] = 0, ["pos"] = 2, ["contribution"] = 0 });
+			Families.Add(rec);
+			familyApplies.Remove(role.Id);
+			return Ok(rec.Id.ToString());
+		}, 1751) && Register((r, sid) =>
+		{
+			// 1766: search a family by name: its row
+			string name = r.Utf().Trim();
+			var f = Families.FirstOrDefault(x => x.Name == name);
+			return f == null ? Fail("没有找到该家族") : Ok(FamilyRow(f));
+		}, 1766) && Register((r, sid) =>
+		{
+			// 1765: a family's rank
+			int id = r.Int();
+			int rank = Ranked().FindIndex(f => f.Id == id);
+			return rank < 0 ? Fail("该家族不存在") : Ok((rank + 1).ToString());
+		}, 1765) && Register((r, sid) => RoleOf(sid) == null ? Fail(SessionLost) : Ok(""), 2852); // 2852: join the copy-map mode
+	}
+}
