@@ -5,6 +5,7 @@ using Xunit;
 
 namespace Tests
 {
+	[Collection("engine")]
 	public class NetTests
 	{
 		class Nobody : NetListener

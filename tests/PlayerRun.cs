@@ -4,7 +4,9 @@ using System.IO;
 using System.Threading.Tasks;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
+// Tests that run the player each start their own process, so they may run side by side; the tests
+// that call the game in this process share its statics and go in the collection "engine".
+[assembly: CollectionBehavior(MaxParallelThreads = 4)]
 
 namespace Tests
 {

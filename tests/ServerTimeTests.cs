@@ -4,6 +4,7 @@ using Xunit;
 
 namespace Tests
 {
+	[Collection("engine")]
 	public class ServerTimeTests
 	{
 		static long JavaTime(DateTime local)

@@ -2,6 +2,7 @@ using Xunit;
 
 namespace Tests
 {
+	[Collection("engine")]
 	public class TableTests
 	{
 		[Fact]

@@ -5,6 +5,7 @@ using Xunit;
 
 namespace Tests
 {
+	[Collection("engine")]
 	public class TouchTests
 	{
 		class Screen : TouchListener

@@ -61,7 +61,7 @@ public class MyMailManager
     }
 
     /// <summary>
-    /// A mail header: [id, title, sender name ("" for the system), run-out time (ms), read (1/0),
+    /// A mail header: [id, title, sender name ("" for the system), run-out time (java ms), read (1/0),
     /// claimed (1/0)]. type is 0 for the login data and 1 for a pushed mail, which is new and so
     /// unread.
     /// </summary>
@@ -71,7 +71,7 @@ public class MyMailManager
         mail._id = (int)js[0];
         mail._title = (string)js[1];
         mail._sendPlayerName = (string)js[2];
-        mail._time = (long)js[3];
+        mail._time = Sdk.Tools.JavaTimeToUnityTime((long)js[3]);
         mail._isRead = type == 0 && (int)js[4] == 1;
         mail._isHaveObtain = (int)js[5] == 1;
         mail._content = string.Empty;

@@ -1,5 +1,6 @@
 // Stand-in for the game's server (not rebuilt): the role's pets (in the login data) and the pet acts
-// of the pet screen (rename, release), from data/pets.json; kept in memory per role.
+// of the pet screen (rename, release), from data/pets.json; kept in memory per role. A new pet starts
+// full: its hp/mp in the data are its maximum at its level and aptitudes (pet.txt).
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -24,7 +25,7 @@ namespace GameServer
 			pets = new JsonArray();
 			foreach (JsonNode p in PetData["newRole"]["pets"].AsArray())
 			{
-				var a = new JsonArray(nextPetId++, (int)p["number"], (string)p["nick"], (int)p["nature"], 0, (int)p["lv"], 0, 0, 0,
+				var a = new JsonArray(nextPetId++, (int)p["number"], (string)p["nick"], (int)p["nature"], 0, (int)p["lv"], (int)p["hp"], (int)p["mp"], 0,
 					0, 0, 0, 0, 0, 1);
 				foreach (JsonNode v in p["aptitudes"].AsArray()) a.Add((int)v);
 				for (int i = 0; i < 6; i++) a.Add(0);

@@ -1,6 +1,6 @@
 // Stand-in for the game's server (not rebuilt): the acts of the bag, equipment, shop, pay and
-// assistant screens, answered from the request's fields and data/screensB.json. What a role gains
-// (sign-ins) is kept in memory.
+// assistant screens, answered from the request's fields and data/screensB.json. Each role's goods
+// are kept in memory.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

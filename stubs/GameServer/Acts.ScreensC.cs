@@ -109,6 +109,51 @@ namespace GameServer
 			int id = r.Int();
 			int rank = Ranked().FindIndex(f => f.Id == id);
 			return rank < 0 ? Fail("该家族不存在") : Ok((rank + 1).ToString());
-		}, 1765) && Register((r, sid) => RoleOf(sid) == null ? Fail(SessionLost) : Ok(""), 2852); // 2852: join the copy-map mode
+		}, 1765) && Register((r, sid) =>
+		{
+			// 1764: the rank of the role's own family
+			var role = RoleOf(sid);
+			if (role == null) return Fail(SessionLost);
+			var f = FamilyOfRole(role.Id);
+			return f == null ? Fail("你还没有家族") : Ok((Ranked().IndexOf(f) + 1).ToString());
+		}, 1764) && Register((r, sid) => RoleOf(sid) == null ? Fail(SessionLost) : Ok(""), 2852); // 2852: join the copy-map mode
+
+		// The role's family (plafac: [family id, liveness, [[liveness item, done]], [liveness awards
+		// taken], yesterday's liveness, welfare taken, exploit, monster quality, monster refreshes,
+		// challenges, helps, -, -, -, -, bless boss award mark (java time), bless mark]; fac: [[name,
+		// lv, exp, -, inner note, outer note, capital, liveness, wish, calls, weixin, qq, -, -, call
+		// time], [member rows], [applicants], [[building, lv]], [[skill, lv]], [notes]]). A role
+		// outside a family gets plafac [0] and fac = the families it applied to.
+		static readonly bool familyData = AddRoleData((role, json) =>
+		{
+			var f = FamilyOfRole(role.Id);
+			if (f == null)
+			{
+				json["plafac"] = new JsonArray(0);
+				json["fac"] = new JsonArray((familyApplies.TryGetValue(role.Id, out var list) ? list : new List<int>()).Select(id => (JsonNode)id).ToArray());
+				return;
+			}
+			json["plafac"] = new JsonArray(f.Id, 0, new JsonArray(), new JsonArray(), 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0L, 0);
+			json["fac"] = new JsonArray(new JsonArray(f.Name, f.Lv, 0, 0, "", f.Notice, 0, 0, 0, 0, "", "", 0, 0, 0L),
+				new JsonArray(f.Members.Select(m => (JsonNode)MemberRow(m)).ToArray()), new JsonArray(),
+				ScreensC["familyBuildings"].DeepClone(), new JsonArray(), new JsonArray());
+		});
+
+		// A new role's copy-map data (placm: [vigor, last vigor add (java time), passed map numbers,
+		// their pass counts, {map: joins today}, {map: resets left}]) and its hang-up battle
+		// settings (conf: [[auto skill, skill, hp potion, hp %, mp potion, mp %, double exp, escape,
+		// auto battle, pet auto skill, front pet defends (1 off / 2 on), auto close]]).
+		static readonly bool copyMapData = AddRoleData((role, json) =>
+		{
+			json["placm"] = new JsonArray((int)ScreensC["copyMap"]["vigor"], JavaTime(DateTimeOffset.Now), new JsonArray(), new JsonArray(), new JsonObject(), new JsonObject());
+			json["conf"] = new JsonArray(ScreensC["hangUpConf"].DeepClone());
+		});
+
+		// The daily bosses (dailyboss: [[boss number, "x,y,z,rotY", state (1 fighting, 2 appeared,
+		// 3 waiting), respawn time, kind, next time, last time, flag]]); a waiting boss respawns
+		// its minutes from now.
+		static readonly bool dailyBossData = AddRoleData((role, json) => json["dailyboss"] = new JsonArray(ScreensC["dailyBoss"].AsArray()
+			.Select(b => (JsonNode)new JsonArray((int)b["num"], (string)b["pos"], (int)b["state"],
+				JavaTime(DateTimeOffset.Now.AddMinutes((int)b["state"] == 3 ? (int)b["respawnMinutes"] : 0)), (int)b["kind"], 0L, 0L, 0)).ToArray()));
 	}
 }

@@ -1,7 +1,9 @@
 // The host's part: plays the Unity player for the game's scripts. The start command:
 //   dotnet run --project stubs/Player [-- --server host:port] [--prefs FILE] [--verbose]
 // then one action a line on standard input:
-//   click <path> | type <path> <text> | wait <seconds> | print | quit
+//   click <path> | touch <path> | type <path> <text> | wait <seconds> | print | quit
+// (touch: a finger on the world object at <path>, e.g. an NPC under GameRoot/Game_Root/GameScene/Npc;
+// the game's own touch code casts the ray and walks the role there.)
 // The game server: --server or the environment variable GAME_SERVER (host:port of its HTTP side);
 // neither: the stand-in (stubs/GameServer) starts in-process on 127.0.0.1. The game's own log
 // (Debug.Log) shows only with --verbose; errors always show (standard error).

@@ -1,6 +1,6 @@
 // The host's part: plays the Unity player for the game's scripts. A Session loads scene "Start",
 // runs frames at a fixed step paced by the clock (the game's network threads answer in real time)
-// and does the typed actions: click, type, wait, print, quit. Program feeds it standard input;
+// and does the typed actions: click, touch, type, wait, print, quit. Program feeds it standard input;
 // tests can drive the same path in-process.
 using System;
 using System.Diagnostics;
@@ -141,6 +141,7 @@ namespace Player
 			switch (verb)
 			{
 				case "click": Click(rest); break;
+				case "touch": Touch(rest); break;
 				case "type":
 					int p = rest.IndexOf(' ');
 					Type(p < 0 ? rest : rest.Substring(0, p), p < 0 ? "" : rest.Substring(p + 1));
@@ -151,7 +152,7 @@ namespace Player
 					return null;
 				case "print": shown = Screen(); break;
 				case "quit": Ended = true; return null;
-				default: Debug.LogError("Player: unknown action " + verb + " (click, type, wait, print, quit)"); return null;
+				default: Debug.LogError("Player: unknown action " + verb + " (click, touch, type, wait, print, quit)"); return null;
 			}
 			Wait(Settle);
 			return shown;
@@ -166,6 +167,26 @@ namespace Player
 			if (!go.activeInHierarchy) { Debug.LogError("Player: not active: " + path); return; }
 			if (!ReceivesClick(go)) go.AddComponent<Sdk.Click>();
 			Host.Send(go, "OnClick", null);
+		}
+
+		// A finger on a world object: it lands where the world camera (Globals.mainCamera) shows the
+		// centre of the object's collider, and the touch falls through the UI to the game scene's root
+		// (NGUI's fall-through receiver, carrying Games.Game): OnPress down, then up. The game casts
+		// its own ray from there (Physics hits colliders by their bounds).
+		public void Touch(string path)
+		{
+			GameObject go = Find(path);
+			if (go == null) return;
+			Collider[] colliders = go.GetComponentsInChildren<Collider>();
+			Camera cam = Globals.mainCamera;
+			if (colliders.Length == 0 || cam == null || Games.Game.GetInstance() == null) { Debug.LogError("Player: nothing to touch at " + path); return; }
+			Vector3 point = cam.WorldToScreenPoint(colliders[0].bounds.center);
+			if (point.z <= 0f || point.x < 0f || point.y < 0f || point.x > UnityEngine.Screen.width || point.y > UnityEngine.Screen.height)
+			{ Debug.LogError("Player: not on the screen: " + path); return; }
+			Host.Finger = point;
+			GameObject world = Games.Game.GetInstance().gameObject;
+			Host.Send(world, "OnPress", true);
+			Host.Send(world, "OnPress", false);
 		}
 
 		public void Type(string path, string text)

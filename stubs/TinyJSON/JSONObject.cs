@@ -109,6 +109,7 @@ namespace TinyJSON
 		public static implicit operator int(JSONObject j) { return (int)j.Whole(); }
 		public static implicit operator long(JSONObject j) { return j.Whole(); }
 		public static implicit operator byte(JSONObject j) { return (byte)j.Whole(); }
+		public static implicit operator short(JSONObject j) { return (short)j.Whole(); }
 		public static implicit operator string(JSONObject j) { return j == null ? null : j.ToString(); }
 		public static explicit operator float(JSONObject j) { return (float)j.Number(); }
 		public static explicit operator double(JSONObject j) { return j.Number(); }

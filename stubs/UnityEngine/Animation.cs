@@ -89,7 +89,7 @@ namespace UnityEngine
 	{
 		readonly List<AnimationEvent> _events = new List<AnimationEvent>();
 
-		public float length { get; set; }
+		public float length { get; }
 		public void AddEvent(AnimationEvent evt) { _events.Add(evt); }
 		internal List<AnimationEvent> events => _events;
 	}

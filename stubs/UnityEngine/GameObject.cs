@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's GameObject: a node of the scene tree carrying components, with
 // its active state, layer and messages. A placeholder object (a prefab or scene that isn't
-// shipped, see Resources) answers GetComponent<T>() of a missing T by adding T, and a required
-// message that nothing answers by adding the game's receiver of it.
+// shipped, see Resources) answers GetComponent<T>() of a missing T by adding T.
 using System;
 using System.Collections.Generic;
 
@@ -104,14 +103,10 @@ namespace UnityEngine
 		}
 
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-		// On a placeholder, a message that must be received and that no component answers gets the
-		// game's one MonoBehaviour that answers it, as the absent prefab carried it.
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
-			if (Host.Send(this, methodName, value) || options != SendMessageOptions.RequireReceiver) return;
-			Type receiver = placeholder ? Host.FindReceiver(methodName) : null;
-			if (receiver == null || !activeInHierarchy) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-			else { AddComponent(receiver); Host.Send(this, methodName, value); }
+			if (!Host.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
 		public static GameObject Find(string name)

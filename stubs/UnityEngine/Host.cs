@@ -12,6 +12,7 @@
 //                                    LateUpdate, end-of-frame coroutines, due Destroys, a scene load.
 //   Host.Roots                       every live root GameObject, in creation order.
 //   Host.Send(go, method, value)     calls a message on each MonoBehaviour of go (any access level).
+//   Host.Finger                      where a finger touches the screen (Input.mousePosition).
 //   Host.QuitRequested               set by Application.Quit.
 //   Host.DataPath, PersistentDataPath: what Application reports (a folder under the system's
 //                                    temporary folder unless set); ResourcesPath: a folder where
@@ -38,6 +39,7 @@ namespace UnityEngine
 		public static string PersistentDataPath = Path.Combine(Home, "persistent");
 		public static string ResourcesPath;
 		public static string PrefsFile;
+		public static Vector3 Finger { get { return Input.mousePosition; } set { Input.mousePosition = value; } }
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -63,7 +65,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear(); pendingStart.Clear();
-			pendingLevel = null; building = 0; QuitRequested = false;
+			pendingLevel = null; building = 0; QuitRequested = false; Finger = Vector3.zero;
 			Resources.assets.Clear();
 			PlayerPrefs.values = null;
 			Time.Reset();
@@ -269,23 +271,6 @@ namespace UnityEngine
 				foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (m.Name == name && m.GetParameters().Length == argc && !m.ContainsGenericParameters) { found = m; break; }
 			return methods[key] = found;
-		}
-
-		// The game's one MonoBehaviour that declares a method of that name (null: none or several).
-		internal static Type FindReceiver(string method)
-		{
-			string key = "receiver:" + method;
-			if (types.TryGetValue(key, out var found)) return found;
-			Assembly game = null;
-			try { game = Assembly.Load("Game"); } catch (IOException) { }
-			Type[] all = new Type[0];
-			try { if (game != null) all = game.GetTypes(); } catch (ReflectionTypeLoadException e) { all = e.Types; }
-			int count = 0;
-			foreach (var t in all)
-				if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters
-					&& Array.Exists(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), m => m.Name == method))
-				{ found = t; count++; }
-			return types[key] = count == 1 ? found : null;
 		}
 
 		// A type by simple name that derives from baseType, the game's assembly first.

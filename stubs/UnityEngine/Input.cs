@@ -1,9 +1,10 @@
-// Stand-in for the Unity engine: Input with no device attached (nothing pressed, no touches).
+// Stand-in for the Unity engine: Input with no device attached (nothing pressed, no touches); the
+// host places the finger of a touch (Host.Finger).
 namespace UnityEngine
 {
 	public static class Input
 	{
-		public static Vector3 mousePosition => Vector3.zero;
+		public static Vector3 mousePosition { get; internal set; }
 		public static int touchCount => 0;
 		public static Touch GetTouch(int index) => default;
 		public static bool GetKeyDown(KeyCode key) => false;

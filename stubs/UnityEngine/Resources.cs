@@ -35,12 +35,7 @@ namespace UnityEngine
 			["ProEquip"] = "ProEquipUI",
 			["Prop"] = "PropUI",
 			["ObtainPetCard"] = "ObtainPetCardUI",
-		};
-
-		// Prefabs whose script finds its parts by walking its children, not by Find: those children, by name.
-		static readonly Dictionary<string, string[]> WalkedChildren = new Dictionary<string, string[]>
-		{
-			["Panel-RankUI"] = new[] { "Panel-Lv", "Panel-Dp", "Button-Dp", "Button-Lv", "Label-Title", "Label-Nothing", "Child-Clone" },
+			["UI_NpcDialog"] = "NpcDialogUI",
 		};
 
 		public static Object Load(string path) { return Load(path, null); }
@@ -55,7 +50,6 @@ namespace UnityEngine
 			if (asset == null && (type.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(type)))
 			{
 				var go = new GameObject(name, true) { placeholder = true };
-				if (WalkedChildren.TryGetValue(name, out var parts)) foreach (var part in parts) go.transform.Find(part);
 				// The game's screen prefabs are named "Panel-" and the screen's script.
 				string scriptName = name.StartsWith("Panel-") ? name.Substring(6) : name;
 				if (OtherScript.TryGetValue(scriptName, out var other)) scriptName = other;

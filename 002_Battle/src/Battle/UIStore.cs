@@ -56,6 +56,12 @@ namespace Battle
 			escapePanel = root.transform.Find("Camera/ResultAnchor/EscapePanel").gameObject;
 			PvPPanel = root.transform.Find("Camera/ResultAnchor/PvPPanel").gameObject;
 			ReplayPanel = root.transform.Find("Camera/ResultAnchor/ReplayPanel").gameObject;
+			// The UI camera of the battle root carries the names and bars over the fighters and the
+			// numbers that jump from them; a battle root built without them gets them here.
+			if (MGRBattleNames.getInstance() == null)
+				root.transform.Find("Camera/Names").gameObject.AddComponent<MGRBattleNames>();
+			if (BloodManage.getInstance() == null)
+				root.transform.Find("Camera/Blood").gameObject.AddComponent<BloodManage>();
 		}
 	}
 }

@@ -1,0 +1,293 @@
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// Screens opened from the main screen through the game's own buttons. Each class runs its
+	/// players apart from the others.
+	/// </summary>
+	static class Screens
+	{
+		public const string Anchor = "GameRoot/UI_Root/Camera/Anchor/";
+		public const string OpenMenu = "click GameRoot/MainUI/Menus-Bottom/Btn-OpenMenu";
+
+		public static string BottomMenu(int function, params string[] more)
+		{
+			return PlayerRun.Play(Sessions.ToMainScreen.Then(OpenMenu, "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-" + function).Then(more).Then("print"));
+		}
+
+		public static string TopMenu(int function, params string[] more)
+		{
+			return PlayerRun.Play(Sessions.ToMainScreen.Then("click GameRoot/MainUI/Menus-Top/Menu-" + function).Then(more).Then("print"));
+		}
+	}
+
+	public class RoleScreenTests
+	{
+		[Fact]
+		public void PropUIShowsTheRolesAttributes()
+		{
+			string screen = Screens.BottomMenu(101);
+			Assert.Contains("== PropUI", screen);
+			Assert.Contains("云飞", screen);
+			Assert.Contains("ID:10001", screen);
+		}
+
+		[Fact]
+		public void ProEquipUIOpensFromPropUI()
+		{
+			string screen = Screens.BottomMenu(101, "click " + Screens.Anchor + "Panel-Prop/Panel-TopButton/Btn-Equip");
+			Assert.Contains("== ProEquipUI", screen);
+			Assert.Contains("Lab-RoleNameAndLv: 云飞  LV.1", screen);
+		}
+	}
+
+	public class BagScreenTests
+	{
+		[Fact]
+		public void BagUIShowsTheGoodsTheServerGave()
+		{
+			string screen = Screens.BottomMenu(201);
+			Assert.Contains("== BagUI", screen);
+			Assert.Contains("Lab-num: 2/30", screen);
+			Assert.Contains("Lab-content: 恢复100点生命", screen);
+		}
+
+		[Fact]
+		public void StoreUIOpensFromTheBag()
+		{
+			string screen = Screens.BottomMenu(201, "click " + Screens.Anchor + "Panel-BagUI/Btn-store");
+			Assert.Contains("== StoreUI", screen);
+			Assert.Contains("全队隐入烟雾", screen);
+		}
+	}
+
+	public class TradeScreenTests
+	{
+		[Fact]
+		public void AuctionUIOpens()
+		{
+			Assert.Contains("== AuctionUI", Screens.BottomMenu(601));
+		}
+
+		[Fact]
+		public void ShopCityUIOpens()
+		{
+			Assert.Contains("== ShopCityUI", Screens.TopMenu(603));
+		}
+
+		[Fact]
+		public void BuyUIShowsTodaysCount()
+		{
+			string screen = Screens.TopMenu(1403);
+			Assert.Contains("== BuyUI", screen);
+			Assert.Contains("5/5", screen);
+		}
+	}
+
+	public class EquipScreenTests
+	{
+		[Fact]
+		public void CompoundUIOpens()
+		{
+			Assert.Contains("== CompoundUI", Screens.BottomMenu(710));
+		}
+
+		[Fact]
+		public void EquipJewelryShopUIOpens()
+		{
+			Assert.Contains("== EquipJewelryShopUI", Screens.BottomMenu(703));
+		}
+
+		[Fact]
+		public void JewelRefineUIOpens()
+		{
+			Assert.Contains("== JewelRefineUI", Screens.BottomMenu(704));
+		}
+
+		[Fact]
+		public void StrengthenUIOpens()
+		{
+			Assert.Contains("== StrengthenUI", Screens.TopMenu(106));
+		}
+	}
+
+	public class PayScreenTests
+	{
+		[Fact]
+		public void PayUIShowsTheVipLevelsFromTheTables()
+		{
+			string screen = Screens.TopMenu(401);
+			Assert.Contains("== PayUI", screen);
+			Assert.Contains("VIP1", screen);
+		}
+	}
+}
+
+namespace Tests
+{
+	public class MainScreenButtonTests
+	{
+		[Fact]
+		public void UI_TaskOpensFromTheTaskFrame()
+		{
+			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then("click GameRoot/MainUI/Task/Spr_MainTaskBg1/Menu-902", "print"));
+			Assert.Contains("== UI_Task", screen);
+			Assert.Contains("无已接任务", screen);
+		}
+
+		[Fact]
+		public void UI_GameSetShowsTheServersName()
+		{
+			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then("click GameRoot/MainUI/SmallMap/Base2-SmallMap/Menu-908", "print"));
+			Assert.Contains("== UI_GameSet", screen);
+			Assert.Contains("Lab-serverName: 本地一服", screen);
+		}
+
+		[Fact]
+		public void ClickingTheMoneyShowsItInAnAlert()
+		{
+			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then("click GameRoot/MainUI/Spr-TopBar/Lab-Money", "print"));
+			Assert.Contains("Label-Content: 金币：1000", screen);
+		}
+	}
+
+	public class MailScreenTests
+	{
+		[Fact]
+		public void MyMailUIShowsTheMailTextTheServerSends()
+		{
+			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then("click GameRoot/MainUI/Menu-904", "wait 1", "print"));
+			Assert.Contains("== MyMailUI", screen);
+			Assert.Contains("欢迎来到新手村", screen);
+			Assert.Contains("少侠初入江湖，先去找杂货商看看吧。", screen);
+		}
+	}
+
+	public class SocialScreenTests
+	{
+		[Fact]
+		public void SocialContactUIFindsAPlayerByName()
+		{
+			const string add = Screens.Anchor + "Panel-SocialContactUI/Panel-AddFriendUI/TF-InputFriend/";
+			string screen = Screens.BottomMenu(501,
+				"click " + Screens.Anchor + "Panel-SocialContactUI/TF-LeftBottom/IBtn-Left",
+				"type " + add + "Input-NameOrId 凌霄",
+				"click " + add + "IBtn-SearchOne-Ok",
+				"wait 1");
+			Assert.Contains("== SocialContactUI", screen);
+			Assert.Contains("Lab-Lv: Lv.35", screen);
+		}
+
+		[Fact]
+		public void TeamUIMakesATeam()
+		{
+			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then("click GameRoot/MainUI/Team/Menu-802", "click " + Screens.Anchor + "Panel-TeamUI/ImgBtn-CreateTeam", "wait 1", "print"));
+			Assert.Contains("== TeamUI", screen);
+			Assert.Contains("已邀请玩家  0/5", screen);
+		}
+	}
+
+	public class LineupAndPetScreenTests
+	{
+		[Fact]
+		public void LineupUIShowsTheRole()
+		{
+			string screen = Screens.BottomMenu(801);
+			Assert.Contains("== LineupUI", screen);
+			Assert.Contains("0/100", screen);
+		}
+
+		[Fact]
+		public void PetUIListsTheRolesPets()
+		{
+			string screen = Screens.BottomMenu(301, "wait 1");
+			Assert.Contains("== PetUI", screen);
+			Assert.Contains("灵狐", screen);
+			Assert.Contains("72/72", screen);
+		}
+	}
+}
+
+namespace Tests
+{
+	public class ActivityScreenTests
+	{
+		const string Activities = Screens.Anchor + "Panel-DailyAcitivities/Panel-Acitivities/Grid/";
+
+		[Fact]
+		public void DailyActivitiesUIListsTheActivitiesOfTheTable()
+		{
+			string screen = Screens.TopMenu(1410);
+			Assert.Contains("== DailyActivitiesUI", screen);
+			Assert.Contains("瑶池战役", screen);
+		}
+
+		[Fact]
+		public void AthleticsUIOpensFromTheActivities()
+		{
+			string screen = Screens.TopMenu(1410, "click " + Activities + "Child-Acitivities-000/Acitivity-1301/Node-1301/Menu-1301");
+			Assert.Contains("== AthleticsUI", screen);
+			Assert.Contains("主角等级达到1级", screen);
+		}
+
+		[Fact]
+		public void DailyBossUIShowsTheBossesOfTheLoginData()
+		{
+			string screen = Screens.TopMenu(1410, "click " + Activities + "Child-Acitivities-000/Acitivity-1405/Node-1405/Menu-1405");
+			Assert.Contains("== DailyBossUI", screen);
+			Assert.Contains("啸月山魈王", screen);
+		}
+
+		[Fact]
+		public void CopyMapUIShowsItsCopyMaps()
+		{
+			string screen = Screens.TopMenu(1801);
+			Assert.Contains("== CopyMapUI", screen);
+			Assert.Contains("落霞谷·初探", screen);
+		}
+
+		[Fact]
+		public void BattleHangUpUIShowsTheRolesMp()
+		{
+			string screen = Screens.TopMenu(803);
+			Assert.Contains("== BattleHangUpUI", screen);
+			Assert.Contains("25/25", screen);
+		}
+
+		[Fact]
+		public void LifeSkProduceUIOpens()
+		{
+			Assert.Contains("== LifeSkProduceUI", Screens.BottomMenu(706));
+		}
+	}
+
+	public class FamilyScreenTests
+	{
+		const string Apply = Screens.Anchor + "Panel-FamilyApplyUI/";
+
+		[Fact]
+		public void FamilyApplyUIListsTheServersFamilies()
+		{
+			string screen = Screens.BottomMenu(1501, "wait 1");
+			Assert.Contains("== FamilyApplyUI", screen);
+			Assert.Contains("听雨楼", screen);
+		}
+
+		[Fact]
+		public void CreatingAFamilyOpensFamilyUIAndItsList()
+		{
+			string screen = Screens.BottomMenu(1501,
+				"wait 1",
+				"type " + Apply + "Panel-Right/FamilyCreator/Backgrounds/Input-create 凌云殿",
+				"click " + Apply + "Panel-Right/FamilyCreator/Backgrounds/Btn-create",
+				"wait 1",
+				"print",
+				"click " + Screens.Anchor + "Panel-FamilyUI/Panel-Top/Btn-familylist",
+				"wait 1");
+			Assert.Contains("== FamilyUI", screen);
+			Assert.Contains("Lab-people: 1/20", screen);
+			Assert.Contains("== FamilyListUI", screen);
+		}
+	}
+}
