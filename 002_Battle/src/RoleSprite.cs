@@ -290,7 +290,6 @@ public class RoleSprite : MySprite
 					}
 
 
-					System.Console.Error.WriteLine("DBG arrive main=" + (this == GameData.mainRole) + " battle=" + Game.GetInstance().isBattle + " touch=" + Game.GetInstance().obj_Touch);
 					if (this == GameData.mainRole)	// 主角
 					{
 						if (!Game.GetInstance().isBattle)
@@ -585,7 +584,7 @@ public class RoleSprite : MySprite
 			Globals.mainRole.transform.LookAt(_posNpc);
 		}
 
-		System.Console.Error.WriteLine("DBG open905 " + UIManager.OpenUI (905, null, npc, true));
+		UIManager.OpenUI (905, null, npc, true);
 	}
 
 
