@@ -27,5 +27,44 @@ namespace Tests
 			Assert.Contains("Lab-money-num: 1000", screen);
 			Assert.Contains("Lab-money-num: 900", screen);
 		}
+
+		[Fact]
+		public void AGiftToTheGrocerRaisesHisGoodFeeling()
+		{
+			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(
+				"touch GameRoot/Game_Root/GameScene/Npc/杂货商",
+				"wait 6",
+				"click " + Dialog + "Root_AllOpt/Opt_Common_赠送礼物",
+				"wait 2",
+				"print",
+				"click " + Screens.Anchor + "Panel-NpcGiveUI/List/Grid/Item990/Btn-Give",
+				"wait 2",
+				"print"));
+
+			Assert.Contains("== NpcGiveUI", screen);
+			Assert.Contains("鲜花", screen);
+			Assert.Contains("Lab_GoodFeeling: 10", screen);
+			Assert.Contains("(剩余2次)", screen);
+		}
+
+		[Fact]
+		public void TheFamilyStewardOpensTheFamilysBuildings()
+		{
+			const string apply = Screens.Anchor + "Panel-FamilyApplyUI/Panel-Right/FamilyCreator/Backgrounds/";
+			string screen = Screens.BottomMenu(1501,
+				"wait 2",
+				"type " + apply + "Input-create 凌云殿",
+				"click " + apply + "Btn-create",
+				"wait 3",
+				"click " + Screens.Anchor + "Panel-FamilyUI/Btn-close",
+				"wait 1",
+				"touch GameRoot/Game_Root/GameScene/Npc/族务管事",
+				"wait 6",
+				"click " + Dialog + "Root_AllOpt/Opt_Common_家族建设",
+				"wait 3");
+
+			Assert.Contains("== FamilyBuildingUI", screen);
+			Assert.Contains("家族人数上限：20人", screen);
+		}
 	}
 }

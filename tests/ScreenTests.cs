@@ -49,7 +49,7 @@ namespace Tests
 		{
 			string screen = Screens.BottomMenu(201);
 			Assert.Contains("== BagUI", screen);
-			Assert.Contains("Lab-num: 2/30", screen);
+			Assert.Contains("Lab-num: 3/30", screen);
 			Assert.Contains("Lab-content: 恢复100点生命", screen);
 		}
 
@@ -133,7 +133,7 @@ namespace Tests
 		{
 			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then("click GameRoot/MainUI/Task/Spr_MainTaskBg1/Menu-902", "print"));
 			Assert.Contains("== UI_Task", screen);
-			Assert.Contains("无已接任务", screen);
+			Assert.Contains("讨伐山魈王", screen);
 		}
 
 		[Fact]

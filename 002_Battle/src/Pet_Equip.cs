@@ -651,7 +651,7 @@ public class Pet_Equip : MySprite, Sortable
         {
             if (attArr[i] < _attributeName.Length)
             {
-                reArrStr = Tools.addToStrArr(reArrStr, GameTools._baseNameArr1[i]);
+                reArrStr = Tools.addToStrArr(reArrStr, GameTools._baseNameArr1[attArr[i]]);
             }
         }
 

@@ -604,12 +604,12 @@ public class Role : RoleBase
                     TinyJSON.JSONObject js_itemBagTmp = js_item[1];
                     if (js_itemBagTmp != null && js_itemBagTmp.Count > 0)
                     {
-                        Goods.InitBagGoods(js_itemBagTmp, 1, this);
+                        Goods.InitBagGoods(js_itemBagTmp, 0, this);
                     }
                     TinyJSON.JSONObject js_itemStore = js_item[2];
                     if (js_itemStore != null && js_itemStore.Count > 0)
                     {
-                        Goods.InitBagGoods(js_itemStore, 0, this);
+                        Goods.InitBagGoods(js_itemStore, 1, this);
                     }
                 }
                 js_itemBodyUse = js_item[3];

@@ -1,10 +1,11 @@
 // Stand-in for the game's server (not rebuilt): the turn-based battle. 1552 (random encounter,
-// group number) and 1553 (story battle, battle number) start a battle from data/battle.json and push
+// group number) and 1553 (story battle: an event_battle number of enemy_Event.txt) start a battle from data/battle.json and push
 // the teams (TCP 901); the battle acts to battle.do (9000 prepare, 9001 one command, 9003 batch of
 // auto commands, 9002 turn end) drive the turns: when every living role of the player has its
 // command, the turn is fought here and pushed (905 order, 906 hp/mp left, 907 results); the turn end
 // pushes 908 (next turn) or 909 (the end, with the rewards). Attack hits for attack - defence (at
-// least 1), halved on a defender; escape always works and ends the battle.
+// least 1), halved on a defender; escape always works and ends the battle. A win adds the money won
+// to the role's (Acts.Npc.cs); a story battle's win counts for the tasks that need it (Acts.Tasks.cs).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -114,6 +115,11 @@ namespace GameServer
 					else
 					{
 						fights.Remove(fight.Id);
+						if (fight.Result == 1 && inWorld.TryGetValue(sid, out var winner))
+						{
+							roleMoney[winner.Id] = MoneyOf(winner) + fight.Roles.Where(f => !f.Friend).Sum(f => f.Money);
+							if (fight.Type == 2) StoryWon(winner, fight.Num);
+						}
 						PushServer.Push(sid, 909, EndJson(fight).ToJsonString(Plain));
 					}
 					return Ok("");

@@ -16,7 +16,7 @@ namespace GameServer
 		static readonly Dictionary<int, JsonArray> roleItems = new Dictionary<int, JsonArray>();
 		static int nextItemId = 1;
 
-		/// <summary>The role's goods (Role.SetDataByJson's "item"): [bag, store, (unused), worn], each goods {id, type, num, amount, bind}; a new role gets the data file's.</summary>
+		/// <summary>The role's goods (Role.SetDataByJson's "item"): [bag, temporary bag, store, worn], each goods {id, type, num, amount, bind}; a new role gets the data file's.</summary>
 		static JsonNode ItemsOf(RoleRec role)
 		{
 			if (!roleItems.TryGetValue(role.Id, out var items))
@@ -25,8 +25,7 @@ namespace GameServer
 				{
 					["id"] = nextItemId++, ["type"] = (int)g["type"], ["num"] = (int)g["num"], ["amount"] = (int)g["amount"], ["bind"] = 1,
 				}).ToArray());
-				// Role.SetDataByJson takes the goods of [1] as out of the bag (in the store).
-				roleItems[role.Id] = items = new JsonArray(Goods("bag"), Goods("store"), new JsonArray(), new JsonArray());
+				roleItems[role.Id] = items = new JsonArray(Goods("bag"), new JsonArray(), Goods("store"), new JsonArray());
 			}
 			return items.DeepClone();
 		}

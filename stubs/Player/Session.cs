@@ -288,7 +288,7 @@ namespace Player
 		static MonoBehaviour ScreenOf(GameObject go)
 		{
 			foreach (var mb in go.GetComponents<MonoBehaviour>())
-				if (mb is UI || mb is Sdk.TouchListener || mb is MGRNames || mb.GetType().Name.StartsWith("UI_")) return mb;
+				if (mb is UI || mb is Sdk.TouchListener || mb is MGRNames || mb is Battle.Battle || mb.GetType().Name.StartsWith("UI_")) return mb;
 			return null;
 		}
 

@@ -36,6 +36,8 @@ namespace UnityEngine
 			["Prop"] = "PropUI",
 			["ObtainPetCard"] = "ObtainPetCardUI",
 			["UI_NpcDialog"] = "NpcDialogUI",
+			["pfb-tanhao"] = "QuestMark", // the marks over an NPC with a task (Npc.SetHeadTaskAni)
+			["pfb-wenhao"] = "QuestMark",
 		};
 
 		public static Object Load(string path) { return Load(path, null); }

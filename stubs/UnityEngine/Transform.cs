@@ -35,7 +35,12 @@ namespace UnityEngine
 		}
 
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
+		// On a placeholder tree a missing child at that index is made as a blank placeholder, as Find does.
+		public Transform GetChild(int index)
+		{
+			while (index >= children.Count && gameObject.placeholder) FindPath("Child" + children.Count, true);
+			return children[index];
+		}
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public Transform Find(string name) { return FindPath(name, true); }

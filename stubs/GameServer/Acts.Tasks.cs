@@ -1,0 +1,53 @@
+// Stand-in for the game's server (not rebuilt): the role's common tasks (task.txt's rows, as
+// data/tasks.json lists them: the NPC that gives and takes the task, the story battle it needs won,
+// the money it gives). 501 accepts a task, 502 hands it in once its battle is won; the login data's
+// "growtask" carries the accepted tasks with their progress and the numbers of the ended ones.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	static partial class Acts
+	{
+		static JsonNode taskData;
+		static JsonNode TaskData => taskData ??= JsonNode.Parse(File.ReadAllText(Path.Combine(Data.Dir, "tasks.json")));
+
+		static readonly Dictionary<int, HashSet<int>> acceptedTasks = new Dictionary<int, HashSet<int>>(), endedTasks = new Dictionary<int, HashSet<int>>(),
+			wonBattles = new Dictionary<int, HashSet<int>>();
+
+		static HashSet<int> SetOf(Dictionary<int, HashSet<int>> sets, RoleRec role) => sets.TryGetValue(role.Id, out var s) ? s : sets[role.Id] = new HashSet<int>();
+
+		// The story battle's win (Acts.Battle.cs) counts for the tasks that need it.
+		static void StoryWon(RoleRec role, int battleNum) => SetOf(wonBattles, role).Add(battleNum);
+
+		static bool TaskDone(RoleRec role, JsonNode task) => SetOf(wonBattles, role).Contains((int)task["battle"]);
+
+		// growtask: [[[task number, [progress of its one condition]]...], [ended task numbers], [tasks to accept (task.txt decides them)]].
+		static readonly bool taskData0 = AddRoleData((role, json) => json["growtask"] = new JsonArray(
+			new JsonArray(SetOf(acceptedTasks, role).Select(n => (JsonNode)new JsonArray(n, new JsonArray(TaskDone(role, TaskData["tasks"][n.ToString()]) ? 1 : 0))).ToArray()),
+			new JsonArray(SetOf(endedTasks, role).Select(n => (JsonNode)n).ToArray()), new JsonArray()));
+
+		static readonly bool taskActs = Register((r, sid) =>
+		{
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			int num = r.Int();
+			if (TaskData["tasks"][num.ToString()] == null) return Fail("没有这个任务");
+			if (SetOf(acceptedTasks, role).Contains(num) || SetOf(endedTasks, role).Contains(num)) return Fail("已经接过这个任务了");
+			SetOf(acceptedTasks, role).Add(num);
+			return Ok(new JsonArray()); // no goods change
+		}, 501) && Register((r, sid) =>
+		{
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			int num = r.Int();
+			JsonNode task = TaskData["tasks"][num.ToString()];
+			if (task == null || !SetOf(acceptedTasks, role).Contains(num)) return Fail("没有接这个任务");
+			if (!TaskDone(role, task)) return Fail("任务还没有完成");
+			SetOf(acceptedTasks, role).Remove(num);
+			SetOf(endedTasks, role).Add(num);
+			roleMoney[role.Id] = MoneyOf(role) + (int)task["money"];
+			return Ok(new JsonArray(new JsonArray())); // [goods changed], the award itself the client adds from task.txt
+		}, 502);
+	}
+}

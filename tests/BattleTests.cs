@@ -1,0 +1,37 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+	public class BattleTests
+	{
+		const string Grocer = "touch GameRoot/Game_Root/GameScene/Npc/杂货商";
+		const string Dialog = "GameRoot/UI_Root/Camera/Anchor/UI_NpcDialog/";
+		const string Task = Dialog + "Root_AllOpt/Opt_Task_[f2d724][主] 讨伐山魈王";
+		const string Battle = "BattleRoot/BattleUIRoot/TopCamera/Anchor/";
+
+		[Fact]
+		public void ATasksBattleRunsThroughItsRoundsToTheResultAndPays()
+		{
+			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(
+				Grocer, "wait 6",
+				"click " + Task + "[4f9aff]   (可接)", "wait 1",
+				"click " + Dialog + "Btn_Accept", "wait 4",
+				Grocer, "wait 6",
+				"click " + Task + "[f0ff00]   (点击战斗)", "wait 4",
+				"print",
+				"click " + Battle + "MenuAndInfo/Menu/btnDef", "wait 4",
+				"click " + Battle + "Auto/btnAuto",
+				// The result shows for about five seconds, some seconds after the last turn.
+				"wait 2", "print", "wait 2", "print", "wait 2", "print", "wait 2", "print",
+				"wait 2", "print", "wait 2", "print", "wait 6", "print"));
+
+			Assert.Contains("== Battle", screen);
+			Assert.Contains("第1回合", screen);
+			Assert.Contains("山魈王", screen);
+			Assert.Matches(@"\d秒后自动退出", screen);
+			var money = Regex.Matches(screen, @"Spr-TopBar/Lab-Money: (\d+)");
+			Assert.Equal("1120", money[money.Count - 1].Groups[1].Value);
+		}
+	}
+}
