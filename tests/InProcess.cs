@@ -12,11 +12,16 @@ namespace Tests
 			return Path.GetDirectoryName(Path.GetDirectoryName(file));
 		}
 
-		/// <summary>A fresh engine whose persistent data folder holds the shipped tables (res/...).</summary>
+		/// <summary>
+		/// A fresh engine whose persistent data folder, a new temporary one, holds the shipped tables
+		/// (res, a link to the repo's); the game's logs go beside it, outside the repo.
+		/// </summary>
 		public static void Engine()
 		{
 			Host.Reset();
-			Host.PersistentDataPath = Path.Combine(Repo(), "002_Battle");
+			string persistent = Directory.CreateTempSubdirectory("game-test-").FullName;
+			Directory.CreateSymbolicLink(Path.Combine(persistent, "res"), Path.Combine(Repo(), "002_Battle", "res"));
+			Host.PersistentDataPath = persistent;
 		}
 	}
 }
