@@ -49,7 +49,7 @@ namespace Tests
 		{
 			string screen = Screens.BottomMenu(201);
 			Assert.Contains("== BagUI", screen);
-			Assert.Contains("Lab-num: 3/30", screen);
+			Assert.Contains("Lab-num: 4/30", screen);
 			Assert.Contains("Lab-content: 恢复100点生命", screen);
 		}
 
@@ -87,6 +87,15 @@ namespace Tests
 
 	public class EquipScreenTests
 	{
+		[Fact]
+		public void EquipUIOffersToStrengthenTheWornSword()
+		{
+			string screen = Screens.BottomMenu(701, "wait 2");
+			Assert.Contains("== EquipUI", screen);
+			Assert.Contains("新手剑", screen);
+			Assert.Contains("Lab-Success: 95%", screen);
+		}
+
 		[Fact]
 		public void CompoundUIOpens()
 		{

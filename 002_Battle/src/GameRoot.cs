@@ -55,6 +55,10 @@ public class GameRoot : MonoBehaviour
 		{
 			uiCamera.Find("GatherMark").gameObject.AddComponent<GatherMark>();
 		}
+		// The chat's voice wave graph hangs under the UI camera's 3D effects; the chat takes its
+		// pushes from entering the world (GameData.ClearAll ends it with MGRChat.Term).
+		Globals.UIEffect3D = uiCamera.Find("UIEffect3D").gameObject;
+		MGRChat.Init();
 		// The game and the cut-scene engine sit on this root, which stays active while the world is hidden.
 		if (Games.Game.GetInstance() == null)
 		{

@@ -74,6 +74,9 @@ public class MainChatUI : UI
         obj_NewMessage.SetActive(false);
         // The voice panel is the strip's child (UI_RealTimeTalk.RecoverToParent puts it back here).
         transform.Find("UI_RealTimeTalk").GetComponent<UI_RealTimeTalk>();
+        // The box shows the last messages (USMinichat); a click on it opens the chat window.
+        tf_ChatBox.GetComponent<USMinichat>();
+        USEventListener.Get(tf_ChatBox.gameObject).onClick += sender => USBigchat.OpenUI();
     }
 
     void Update()

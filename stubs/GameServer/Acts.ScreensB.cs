@@ -25,7 +25,7 @@ namespace GameServer
 				{
 					["id"] = nextItemId++, ["type"] = (int)g["type"], ["num"] = (int)g["num"], ["amount"] = (int)g["amount"], ["bind"] = 1,
 				}).ToArray());
-				roleItems[role.Id] = items = new JsonArray(Goods("bag"), new JsonArray(), Goods("store"), new JsonArray());
+				roleItems[role.Id] = items = new JsonArray(Goods("bag"), new JsonArray(), Goods("store"), NewRoleWorn());
 			}
 			return items.DeepClone();
 		}

@@ -114,6 +114,7 @@ namespace GameServer
 		/// client fetches), or one bundle's download: a zip of its blank file (no asset is shipped).</summary>
 		static byte[] Get(string path)
 		{
+			if (path.StartsWith("/pic/")) return Array.Empty<byte>(); // the quiz's team icons (data/quiz.json): blank, no art ships
 			string prefix = "/" + Data.ResPath;
 			int at = path.LastIndexOf(prefix);
 			string file = at < 0 ? "" : path.Substring(at + prefix.Length);

@@ -1,0 +1,48 @@
+// Stand-in for the game's server (not rebuilt): the chat's act 451 (a text message), answered from the
+// request's fields and pushed (TCP 151) to the roles in the world that the channel reaches. The
+// sender shows its own message itself, so it gets the answer only.
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	static partial class Acts
+	{
+		// 451: byte channel (1 world, 2 family, 3 private, 7 team), int receiver id, text.
+		// Push 151: [channel, 1 = text, [text], sender id, sender name, sex, vip].
+		static readonly bool chatActs = Register((r, sid) =>
+		{
+			var me = RoleOf(sid);
+			if (me == null) return Fail(SessionLost);
+			int channel = r.Byte(), receiver = r.Int();
+			string text = r.Utf();
+			if (text.Trim().Length == 0) return Fail("消息不能为空");
+			IEnumerable<KeyValuePair<string, RoleRec>> to;
+			switch (channel)
+			{
+				case 1:
+					to = inWorld.Where(kv => kv.Value != me && kv.Value.VirtualId == me.VirtualId);
+					break;
+				case 3:
+					to = inWorld.Where(kv => kv.Value.Id == receiver);
+					if (!to.Any()) return Fail("对方不在线");
+					break;
+				case 2:
+					var family = FamilyOfRole(me.Id);
+					if (family == null) return Fail("你还没有加入家族");
+					to = inWorld.Where(kv => kv.Value != me && family.Members.Any(m => (int)m["id"] == kv.Value.Id));
+					break;
+				case 7:
+					if (!teamLeaders.Contains(me.Id)) return Fail("你还没有加入队伍");
+					to = Enumerable.Empty<KeyValuePair<string, RoleRec>>();
+					break;
+				default:
+					return Fail("该频道不能发言");
+			}
+			string push = new JsonArray(channel, 1, new JsonArray(text), me.Id, me.Name, 1, 0).ToJsonString(Plain);
+			foreach (var kv in to.ToList()) PushServer.Push(kv.Key, 151, push);
+			return Ok("");
+		}, 451);
+	}
+}
