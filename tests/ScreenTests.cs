@@ -34,6 +34,14 @@ namespace Tests
 		}
 
 		[Fact]
+		public void RoleSkillUIShowsTheLearnedSkillFromPropUI()
+		{
+			string screen = Screens.BottomMenu(101, "wait 1", "click " + Screens.Anchor + "Panel-Prop/Panel-TopButton/Btn-Skill", "wait 2");
+			Assert.Contains("== RoleSkillUI", screen);
+			Assert.Contains("Lab-Lv: Lv.1/5", screen);
+		}
+
+		[Fact]
 		public void ProEquipUIOpensFromPropUI()
 		{
 			string screen = Screens.BottomMenu(101, "click " + Screens.Anchor + "Panel-Prop/Panel-TopButton/Btn-Equip");
@@ -186,6 +194,23 @@ namespace Tests
 				"wait 1");
 			Assert.Contains("== SocialContactUI", screen);
 			Assert.Contains("Lab-Lv: Lv.35", screen);
+		}
+
+		[Fact]
+		public void AddingTheFoundPlayerAsAFriendShowsHisInformation()
+		{
+			const string add = Screens.Anchor + "Panel-SocialContactUI/Panel-AddFriendUI/";
+			string screen = Screens.BottomMenu(501,
+				"wait 1",
+				"click " + Screens.Anchor + "Panel-SocialContactUI/TF-LeftBottom/IBtn-Left",
+				"wait 1",
+				"type " + add + "TF-InputFriend/Input-NameOrId 凌霄",
+				"click " + add + "TF-InputFriend/IBtn-SearchOne-Ok",
+				"wait 2",
+				"click " + add + "ImgBtn-AddFriend-OK",
+				"wait 3");
+			Assert.Contains("== RoleProInforUI", screen);
+			Assert.Contains("Lab-Name: 凌霄", screen);
 		}
 
 		[Fact]

@@ -68,6 +68,20 @@ public class LuckyLotteryUI : UI
         self = this;
     }
 
+    /// <summary>
+    /// One row a draw: its name and the times the role has drawn it.
+    /// </summary>
+    void Start()
+    {
+        object[][] data = GameData.mainRole.LuckyLotteryData;
+        for (int i = 0; data != null && i < data.Length; i++)
+        {
+            Transform row = transform.Find("Grid/Lottery-" + data[i][0]);
+            row.Find("Lab-Name").GetComponent<UILabel>().text = (string)data[i][1];
+            row.Find("Lab-Times").GetComponent<UILabel>().text = "已抽" + data[i][2] + "次";
+        }
+    }
+
     void OnDestroy()
     {
         self = null;

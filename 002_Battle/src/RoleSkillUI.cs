@@ -103,6 +103,21 @@ public class RoleSkillUI : UI
         self = this;
     }
 
+    /// <summary>
+    /// One row a skill of the main role: its name, and its level or 未学习.
+    /// </summary>
+    void Start()
+    {
+        Skill[] skills = GameData.mainRole.Skills;
+        for (int i = 0; skills != null && i < skills.Length; i++)
+        {
+            Transform row = transform.Find("Grid/Skill-" + skills[i].SkillNum);
+            row.Find("Lab-Name").GetComponent<UILabel>().text = skills[i].SkillName;
+            row.Find("Lab-Lv").GetComponent<UILabel>().text = skills[i].IsLearn ? "Lv." + skills[i].SkillLv + "/" + skills[i].SkillMaxLv : "未学习";
+            row.Find("Lab-Note").GetComponent<UILabel>().text = skills[i].GetNote(1);
+        }
+    }
+
     void OnDestroy()
     {
         self = null;

@@ -194,6 +194,7 @@ public class UIManager
 		{
 			case 101: return typeof(PropUI);
 			case 102: return typeof(ProEquipUI);
+			case 103: return typeof(RoleSkillUI);
 			case 104: return typeof(EasyToWearEquipUI);
 			case 105: return typeof(PetShowInfoUI);
 			case 106: return typeof(StrengthenUI);
@@ -241,6 +242,7 @@ public class UIManager
 			case 1112: return typeof(PetHomeUpgradeUI);
 			case 1204: return typeof(WorldMapUI);
 			case 1301: return typeof(AthleticsUI);
+			case 1402: return typeof(LuckyLotteryUI);
 			case 1403: return typeof(BuyUI);
 			case 1405: return typeof(DailyBossUI);
 			case 1408: return typeof(EndlessAltarUI);

@@ -1,0 +1,73 @@
+// Stand-in for the game's server (not rebuilt): the friend lists (act 801 add to friends or the
+// black list), another player's data (act 307, in the login data's layout) and the role's skills and lucky draws in
+// the login data (data/friends.json), answered from the request, the players of data/screensA.json and the roles in the
+// world. The lists are kept in memory.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	static partial class Acts
+	{
+		static JsonNode friendsData;
+		static JsonNode FriendsData => friendsData ??= JsonNode.Parse(File.ReadAllText(Path.Combine(Data.Dir, "friends.json")));
+
+		// Role id → (player id → 1 friend / 2 black list), in the order added.
+		static readonly Dictionary<int, Dictionary<int, int>> friendsOf = new Dictionary<int, Dictionary<int, int>>();
+
+		static Dictionary<int, int> FriendsOf(int roleId) => friendsOf.TryGetValue(roleId, out var f) ? f : friendsOf[roleId] = new Dictionary<int, int>();
+
+		// A list row: [id, name, lv, sex, online 1/0, map number, vip level, type]
+		static JsonNode FriendRow(Player p, int type)
+		{
+			var inMap = inWorld.Values.FirstOrDefault(o => o.Id == p.Id);
+			return new JsonArray(p.Id, p.Name, p.Lv, p.Sex, p.Online ? 1 : 0, inMap != null ? inMap.Map : 0, 0, type);
+		}
+
+		static readonly bool friendData = AddRoleData((role, json) =>
+		{
+			var players = Players();
+			json["friend"] = new JsonArray(FriendsOf(role.Id).Select(kv => FriendRow(players.First(p => p.Id == kv.Key), kv.Value)).ToArray());
+			// The skills learned: [[skill number, level]...]
+			json["ski"] = new JsonArray(FriendsData["newRoleSkills"].AsArray().Select(s => (JsonNode)new JsonArray((int)s[0], (int)s[1])).ToArray());
+			// The lucky draws done: [[draw number, times]...]
+			json["pladraw"] = new JsonArray(FriendsData["newRoleDraws"].AsArray().Select(s => (JsonNode)new JsonArray((int)s[0], (int)s[1])).ToArray());
+		});
+
+		static readonly bool friendActs = Register((r, sid) =>
+		{
+			if (!inWorld.TryGetValue(sid, out var me)) return Fail(SessionLost);
+			string ids = r.Utf();
+			int type = r.Int();
+			if (type != 1 && type != 2) return Fail("类型错误");
+			var players = Players();
+			var list = FriendsOf(me.Id);
+			var added = new JsonArray();
+			foreach (string s in ids.Split(',', StringSplitOptions.RemoveEmptyEntries))
+			{
+				var p = int.TryParse(s, out int id) ? players.FirstOrDefault(x => x.Id == id) : null;
+				if (p == null || p.Id == me.Id) return Fail("没有找到该玩家");
+				// A player already in the other list is only moved: the client moves its own row.
+				if (!list.ContainsKey(p.Id)) added.Add(FriendRow(p, type));
+				list[p.Id] = type;
+			}
+			return Ok(added);
+		}, 801)
+		&& Register((r, sid) =>
+		{
+			if (!inWorld.ContainsKey(sid)) return Fail(SessionLost);
+			int id = r.Int();
+			var p = Players().FirstOrDefault(x => x.Id == id);
+			if (p == null) return Fail("没有找到该玩家");
+			var city = Data.Root["newRole"]["city"].AsArray();
+			var role = accounts.Values.SelectMany(a => a.Roles.Values).FirstOrDefault(o => o.Id == id)
+				?? new RoleRec { Id = p.Id, Number = p.Number, Name = p.Name, Map = (int)city[0] };
+			var json = RoleJson(role);
+			json["player"][9] = p.Lv;
+			return Ok(json);
+		}, 307);
+	}
+}
