@@ -33,11 +33,10 @@ namespace GameServer
 		}
 
 		const int CmdAttack = 1, CmdSkill = 2, CmdDefend = 3, CmdEscape = 5, CmdAuto = 6;
-		static JsonNode battleData;
 		static readonly Dictionary<long, Fight> fights = new Dictionary<long, Fight>();
 		static long nextFightId = 1000001;
 
-		static JsonNode BattleData => battleData ??= JsonNode.Parse(File.ReadAllText(Path.Combine(Data.Dir, "battle.json")));
+		static JsonNode BattleData => Data.Of("battle.json");
 
 		static readonly bool battleActs = Register((r, sid) => StartFight(sid, 1, r.Int(), 1552), 1552)
 			&& Register((r, sid) => StartFight(sid, 2, r.Int(), 1553), 1553)

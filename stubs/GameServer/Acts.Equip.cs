@@ -10,8 +10,7 @@ namespace GameServer
 {
 	static partial class Acts
 	{
-		static JsonNode equipData;
-		static JsonNode EquipData => equipData ??= JsonNode.Parse(File.ReadAllText(Path.Combine(Data.Dir, "equip.json")));
+		static JsonNode EquipData => Data.Of("equip.json");
 
 		static JsonNode EquipRow(int num) => EquipData["equips"].AsArray().First(e => (int)e["num"] == num);
 

@@ -12,8 +12,7 @@ namespace GameServer
 {
 	static partial class Acts
 	{
-		static JsonNode friendsData;
-		static JsonNode FriendsData => friendsData ??= JsonNode.Parse(File.ReadAllText(Path.Combine(Data.Dir, "friends.json")));
+		static JsonNode FriendsData => Data.Of("friends.json");
 
 		// Role id → (player id → 1 friend / 2 black list), in the order added.
 		static readonly Dictionary<int, Dictionary<int, int>> friendsOf = new Dictionary<int, Dictionary<int, int>>();

@@ -10,8 +10,7 @@ namespace GameServer
 {
 	static partial class Acts
 	{
-		static JsonNode npcData;
-		static JsonNode NpcData => npcData ??= JsonNode.Parse(File.ReadAllText(Path.Combine(Data.Dir, "npc.json")));
+		static JsonNode NpcData => Data.Of("npc.json");
 
 		static readonly Dictionary<int, int> roleMoney = new Dictionary<int, int>();
 		static int MoneyOf(RoleRec role) => roleMoney.TryGetValue(role.Id, out int m) ? m : (int)Data.Root["newRole"]["money"];

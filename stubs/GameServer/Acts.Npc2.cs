@@ -12,8 +12,7 @@ namespace GameServer
 {
 	static partial class Acts
 	{
-		static JsonNode npc2;
-		static JsonNode Npc2 => npc2 ??= JsonNode.Parse(File.ReadAllText(Path.Combine(Data.Dir, "npc2.json")));
+		static JsonNode Npc2 => Data.Of("npc2.json");
 
 		static readonly Dictionary<int, (DateTime Day, int Count)> roleGives = new Dictionary<int, (DateTime, int)>();
 		static readonly Dictionary<int, Dictionary<int, int>> roleFavour = new Dictionary<int, Dictionary<int, int>>();

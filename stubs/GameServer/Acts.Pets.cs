@@ -10,11 +10,10 @@ namespace GameServer
 {
 	static partial class Acts
 	{
-		static JsonNode petData;
 		static readonly Dictionary<int, JsonArray> petsOfRole = new Dictionary<int, JsonArray>();
 		static int nextPetId = 50001;
 
-		static JsonNode PetData => petData ??= JsonNode.Parse(File.ReadAllText(Path.Combine(Data.Dir, "pets.json")));
+		static JsonNode PetData => Data.Of("pets.json");
 
 		/// <summary>The role's pets in the layout Pet(Role, JSONObject) reads: [id, number, nick, nature,
 		/// exp, lv, hp, mp, free points, 5 added points, position (1 bag), 5 aptitudes, 6 cultivation

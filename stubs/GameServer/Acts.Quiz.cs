@@ -11,8 +11,7 @@ namespace GameServer
 {
 	static partial class Acts
 	{
-		static JsonNode quiz;
-		static JsonNode Quiz => quiz ??= JsonNode.Parse(File.ReadAllText(Path.Combine(Data.Dir, "quiz.json")));
+		static JsonNode Quiz => Data.Of("quiz.json");
 		static readonly Dictionary<int, HashSet<int>> quizClaimed = new Dictionary<int, HashSet<int>>();
 
 		static long QuizTime(JsonNode n, string key, int sign = 1) => JavaTime(DateTimeOffset.Now.AddHours(sign * (int)n[key]));

@@ -11,8 +11,7 @@ namespace GameServer
 {
 	static partial class Acts
 	{
-		static JsonNode screensA;
-		static JsonNode ScreensA => screensA ??= JsonNode.Parse(File.ReadAllText(Path.Combine(Data.Dir, "screensA.json")));
+		static JsonNode ScreensA => Data.Of("screensA.json");
 
 		// Leader role id of each team made with act 2001.
 		static readonly HashSet<int> teamLeaders = new HashSet<int>();

@@ -10,8 +10,7 @@ namespace GameServer
 {
 	static partial class Acts
 	{
-		static JsonNode screensB;
-		static JsonNode ScreensB => screensB ??= JsonNode.Parse(File.ReadAllText(Path.Combine(Data.Dir, "screensB.json")));
+		static JsonNode ScreensB => Data.Of("screensB.json");
 
 		static readonly Dictionary<int, JsonArray> roleItems = new Dictionary<int, JsonArray>();
 		static int nextItemId = 1;

@@ -29,7 +29,7 @@ namespace GameServer
 			get
 			{
 				if (screensC != null) return screensC;
-				screensC = JsonNode.Parse(File.ReadAllText(Path.Combine(Data.Dir, "screensC.json")));
+				screensC = Data.Of("screensC.json");
 				families = screensC["families"].AsArray().Select(f =>
 				{
 					var rec = new FamilyRec { Id = (int)f["id"], Name = (string)f["name"], Lv = (int)f["lv"], Notice = (string)f["notice"] };

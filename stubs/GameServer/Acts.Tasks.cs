@@ -11,8 +11,7 @@ namespace GameServer
 {
 	static partial class Acts
 	{
-		static JsonNode taskData;
-		static JsonNode TaskData => taskData ??= JsonNode.Parse(File.ReadAllText(Path.Combine(Data.Dir, "tasks.json")));
+		static JsonNode TaskData => Data.Of("tasks.json");
 
 		static readonly Dictionary<int, HashSet<int>> acceptedTasks = new Dictionary<int, HashSet<int>>(), endedTasks = new Dictionary<int, HashSet<int>>(),
 			wonBattles = new Dictionary<int, HashSet<int>>();
