@@ -34,6 +34,16 @@ namespace Tests
 		}
 
 		[Fact]
+		public void EquipInforUIShowsTheWornSwordFromProEquipUI()
+		{
+			string screen = Screens.BottomMenu(101, "wait 1",
+				"click " + Screens.Anchor + "Panel-Prop/Panel-TopButton/Btn-Equip", "wait 1",
+				"click " + Screens.Anchor + "Panel-ProEquip/TF-LeftMiddle/TF-Role-1", "wait 2");
+			Assert.Contains("== EquipInforUI", screen);
+			Assert.Contains("TF-3-Base/Lab-Value-0: 25", screen);
+		}
+
+		[Fact]
 		public void RoleSkillUIShowsTheLearnedSkillFromPropUI()
 		{
 			string screen = Screens.BottomMenu(101, "wait 1", "click " + Screens.Anchor + "Panel-Prop/Panel-TopButton/Btn-Skill", "wait 2");

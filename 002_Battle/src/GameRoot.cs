@@ -50,6 +50,11 @@ public class GameRoot : MonoBehaviour
 		{
 			uiCamera.Find("Names").gameObject.AddComponent<MGRNames>();
 		}
+		// The model that the equipment and pet screens show beside them (Globals.uIRole) sat in the scene.
+		if (Globals.uIRole == null)
+		{
+			Globals.uIRole = uiCamera.Find("UI-Role").gameObject.AddComponent<UIRole>();
+		}
 		// The gather marks sit on the screen over their points in the world.
 		if (GatherMark.GetInstance() == null)
 		{
