@@ -11,7 +11,7 @@ namespace Tests
 		const string Battle = "BattleRoot/BattleUIRoot/TopCamera/Anchor/";
 
 		[Fact]
-		public void ATasksBattleRunsThroughItsRoundsToTheResultAndPays()
+		public void ATasksBattleRunsThroughItsRoundsToTheResultAndTheTaskPays()
 		{
 			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(
 				Grocer, "wait 6",
@@ -24,14 +24,21 @@ namespace Tests
 				"click " + Battle + "Auto/btnAuto",
 				// The result shows for about five seconds, some seconds after the last turn.
 				"wait 2", "print", "wait 2", "print", "wait 2", "print", "wait 2", "print",
-				"wait 2", "print", "wait 2", "print", "wait 6", "print"));
+				"wait 2", "print", "wait 2", "print", "wait 6", "print",
+				Grocer, "wait 6",
+				"click " + Task + "[00ff00]   (已完成)",
+				"click " + Dialog + "Btn_Accept", "wait 4",
+				"print"));
 
 			Assert.Contains("== Battle", screen);
 			Assert.Contains("第1回合", screen);
 			Assert.Contains("山魈王", screen);
 			Assert.Matches(@"\d秒后自动退出", screen);
 			var money = Regex.Matches(screen, @"Spr-TopBar/Lab-Money: (\d+)");
-			Assert.Equal("1120", money[money.Count - 1].Groups[1].Value);
+			Assert.Equal("1120", money[money.Count - 2].Groups[1].Value);
+			// Handing the task in pays its award: money, and potions that the game offers to use at once.
+			Assert.Equal("1320", money[money.Count - 1].Groups[1].Value);
+			Assert.Contains("== EasyToWearEquipUI", screen);
 		}
 	}
 }

@@ -25,3 +25,25 @@ namespace Tests
 		}
 	}
 }
+
+namespace Tests
+{
+	public class ReturnTests
+	{
+		[Fact]
+		public void ARoleBackAfterALogoutGetsItsOfflineExperience()
+		{
+			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(
+				"click GameRoot/MainUI/SmallMap/Base2-SmallMap/Menu-908", "wait 1",
+				"click " + Screens.Anchor + "UI_GameSet/Panel-Right/ImgBtn-changeServer",
+				"wait 8",
+				"click LoginRoot/UI_Info_Root/Camera/Anchor/UI_Login/Root-ServerList/Root_NoLately/List/Table/ServerItem0000/Btn-Enter",
+				"wait 6",
+				"print"));
+
+			Assert.Contains("== OfflineAwardUI", screen);
+			Assert.Matches(@"Lab-ExpValue: [1-9]\d*", screen);
+			Assert.Contains("当前你已离线", screen);
+		}
+	}
+}

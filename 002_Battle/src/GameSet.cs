@@ -34,19 +34,23 @@ public class GameSet
 	private static bool isStartDone = false;
 
 	/// <summary>
-	/// Start-up settings; Start and LoginRoot both call it, it runs once.
+	/// Start-up settings; Start and LoginRoot both call it, it runs once (the sender again after a
+	/// re-login, whose GameData.ClearAll drops it in MainThreadHandler.Clear).
 	/// </summary>
 	public static void StartJustDoOnce()
 	{
+		if (GameData.httpSender == null)
+		{
+			// The sender of every request to the user server, then the game server (GameData).
+			GameData.httpSender = new NetSender();
+			MainThreadHandler.GetInstance().RegisterNetSender(GameData.httpSender);
+			GameData.SetUserServerAddress(indexInitNet);
+		}
 		if (isStartDone)
 			return;
 		isStartDone = true;
 		Print.isPrint = runVer == 1 || isUseLogout;
 		CreateResPath();
-		// The sender of every request to the user server, then the game server (GameData).
-		GameData.httpSender = new NetSender();
-		MainThreadHandler.GetInstance().RegisterNetSender(GameData.httpSender);
-		GameData.SetUserServerAddress(indexInitNet);
 		// The default font of the names over the roles and of the chat; the battle's numbers (BloodManage) use it too.
 		Globals.uiFont = (Tools.Load("UI/Fonts/DroidSans_1x4y") as GameObject).GetComponent<UIFont>();
 		Globals.battleFont = Globals.uiFont;

@@ -1,6 +1,6 @@
 // Stand-in for the game's server (not rebuilt): the role's common tasks (task.txt's rows, as
 // data/tasks.json lists them: the NPC that gives and takes the task, the story battle it needs won,
-// the money it gives). 501 accepts a task, 502 hands it in once its battle is won; the login data's
+// its award rows). 501 accepts a task, 502 hands it in once its battle is won; the login data's
 // "growtask" carries the accepted tasks with their progress and the numbers of the ended ones.
 using System.Collections.Generic;
 using System.IO;
@@ -45,8 +45,23 @@ namespace GameServer
 			if (!TaskDone(role, task)) return Fail("任务还没有完成");
 			SetOf(acceptedTasks, role).Remove(num);
 			SetOf(endedTasks, role).Add(num);
-			roleMoney[role.Id] = MoneyOf(role) + (int)task["money"];
-			return Ok(new JsonArray(new JsonArray())); // [goods changed], the award itself the client adds from task.txt
+			// The award rows as task.txt has them: {9, money} the client adds itself, {1, goods type, number, count} come as bag changes.
+			var changed = new JsonArray();
+			foreach (var row in task["award"].AsArray())
+				if ((int)row[0] == 9) roleMoney[role.Id] = MoneyOf(role) + (int)row[1];
+				else if ((int)row[0] == 1)
+				{
+					ItemsOf(role);
+					var bag = roleItems[role.Id][0].AsArray();
+					JsonNode stack = bag.FirstOrDefault(b => (int)b["type"] == (int)row[1] && (int)b["num"] == (int)row[2]);
+					if (stack == null)
+						bag.Add(stack = new JsonObject { ["id"] = nextItemId++, ["type"] = (int)row[1], ["num"] = (int)row[2], ["amount"] = 0, ["bind"] = 1 });
+					stack["amount"] = (int)stack["amount"] + (int)row[3];
+					var c = stack.DeepClone();
+					c["zone"] = 0;
+					changed.Add(c);
+				}
+			return Ok(new JsonArray(changed)); // [goods changed]
 		}, 502);
 	}
 }
