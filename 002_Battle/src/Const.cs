@@ -26,15 +26,15 @@ public class Const
     public static byte COMMAND_TYPE_DEFEND = 3;
     public static byte COMMAND_TYPE_PROP = 4;
     //发送指令的key(JSONWrap.KEY)
-    public enum REQUEST_PARAM
+    public enum REQUEST_PARAM : byte
     {
-        ROLE_ID = 1,
-        COMMAND_TYPE = 2,
-        TARGET_ID = 3,
-        SKILL_NUM = 11,
-        SKILL_TARGET_IDS = 12,
-        ITEM_TYPE = 13,
-        ITEM_NUM = 14,
+        ROLE_ID = JSONWrap.KEY.ID,
+        COMMAND_TYPE = JSONWrap.KEY.CMD,
+        TARGET_ID = JSONWrap.KEY.TARGET_ID,
+        SKILL_NUM = JSONWrap.KEY.SKILL_NUM,
+        SKILL_TARGET_IDS = JSONWrap.KEY.SKILL_TARGETID,
+        ITEM_TYPE = JSONWrap.KEY.ITEM_TYPE,
+        ITEM_NUM = JSONWrap.KEY.ITEM_NUM,
     }
     public static float ALERT_SHOW_SECOND = 1f;
     //UI的标准分辨率
