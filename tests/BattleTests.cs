@@ -40,5 +40,29 @@ namespace Tests
 			Assert.Equal("1320", money[money.Count - 1].Groups[1].Value);
 			Assert.Contains("== EasyToWearEquipUI", screen);
 		}
+
+		[Fact]
+		public void ACardThrownAtACatchablePetCatchesItAndThePetIsShownAfterTheBattle()
+		{
+			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(
+				Grocer, "wait 6",
+				"click " + Task + "[4f9aff]   (可接)", "wait 1",
+				"click " + Dialog + "Btn_Accept", "wait 4",
+				Grocer, "wait 6",
+				"click " + Task + "[f0ff00]   (点击战斗)", "wait 4",
+				"click " + Battle + "MenuAndInfo/Menu/btnItem",
+				"print",
+				"click BattleRoot/BattleUIRoot/ItemPanel/ScrollView/itemNodeSample(Clone)/btnUseItem", "wait 2",
+				"print",
+				"touch BattleRoot/灵狐 Lv1/red(Clone)", "wait 6",
+				"click " + Battle + "MenuAndInfo/Menu/btnEscape", "wait 4",
+				"print"));
+
+			Assert.Contains("itemName: 一星卡", screen);
+			Assert.Contains("tip: 抓宠目标选择", screen);
+			Assert.Contains("== PetShowInfoUI", screen);
+			Assert.Contains("Lab-PetName: [0090ff]灵狐[-]", screen);
+			Assert.Contains("TF-RaceCharacter/Lab-Race: 灵兽", screen);
+		}
 	}
 }

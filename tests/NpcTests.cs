@@ -66,5 +66,46 @@ namespace Tests
 			Assert.Contains("== FamilyBuildingUI", screen);
 			Assert.Contains("家族人数上限：20人", screen);
 		}
+
+		[Fact]
+		public void AFamilysChatLivenessRaisesItToLevelTwoWhichOpensTheSkillHall()
+		{
+			const string apply = Screens.Anchor + "Panel-FamilyApplyUI/Panel-Right/FamilyCreator/Backgrounds/";
+			const string chat = Screens.Anchor + "Panel-Bigchat/";
+			var lines = new System.Collections.Generic.List<string>
+			{
+				"wait 2",
+				"type " + apply + "Input-create 云飞阁",
+				"click " + apply + "Btn-create",
+				"wait 3",
+				"print",
+				"click " + Screens.Anchor + "Panel-FamilyUI/Btn-close",
+				"wait 1",
+				"click " + Screens.Anchor + "Panel-MainChatUI/Panel-ChatBox",
+				"click " + chat + "Tab4",
+			};
+			for (int i = 0; i < 10; i++)
+				lines.AddRange(new[] { "type " + chat + "Input 大家好" + i, "click " + chat + "Send" });
+			lines.AddRange(new[]
+			{
+				"wait 2",
+				"click " + chat + "Close",
+				"click GameRoot/MainUI/Menus-Bottom/Menus/Menu-1501",
+				"wait 2",
+				"print",
+				"click " + Screens.Anchor + "Panel-FamilyUI/Btn-close",
+				"wait 1",
+				"touch GameRoot/Game_Root/GameScene/Npc/族务管事",
+				"wait 6",
+				"click " + Dialog + "Root_AllOpt/Opt_Common_家族技能",
+				"wait 2",
+			});
+			string screen = Screens.BottomMenu(1501, lines.ToArray());
+
+			var levels = System.Text.RegularExpressions.Regex.Matches(screen, @"Lab-familyLv: (\S+)");
+			Assert.Equal(new[] { "Lv.1", "Lv.2" }, System.Linq.Enumerable.Select(levels, m => m.Groups[1].Value));
+			Assert.Contains("ExpValue: 0/3000", screen);
+			Assert.Contains("== FamilySkillUI", screen);
+		}
 	}
 }

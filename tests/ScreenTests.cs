@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests
@@ -284,11 +286,36 @@ namespace Tests
 		}
 
 		[Fact]
-		public void CopyMapUIShowsItsCopyMaps()
+		public void AWonCopyMapEndsInItsAwardWheelAndLeadsBackToTheWorld()
 		{
-			string screen = Screens.TopMenu(1801);
-			Assert.Contains("== CopyMapUI", screen);
-			Assert.Contains("落霞谷·初探", screen);
+			const string copyMap = Screens.Anchor + "Panel-CopyMapUI/";
+			const string award = Screens.Anchor + "Panel-CopyMapAwardUI/";
+			string screen = Screens.TopMenu(1801,
+				"wait 2",
+				"print",
+				"click " + copyMap + "TF-CopyMaps/TF-CopyMapLeft/IBtn-CreateRoom",
+				"wait 1",
+				"click " + copyMap + "Panel-CreateRoomUI/IBtn-SecondCreate",
+				"wait 6",
+				"touch GameRoot/Game_Root/GameScene/Npc/山贼头目",
+				"wait 6",
+				"click " + Screens.Anchor + "UI_NpcDialog/Root_AllOpt/Opt_Common_挑战山贼头目",
+				"wait 4",
+				"click BattleRoot/BattleUIRoot/TopCamera/Anchor/Auto/btnAuto",
+				"wait 25",
+				"print",
+				"click " + award + "Btn-Award",
+				"wait 30",
+				"print",
+				"click " + award + "Btn-Close",
+				"wait 8");
+
+			var maps = Regex.Matches(screen, @"Lab_MapName: (\S+)");
+			Assert.Contains("== CopyMapAwardUI", screen);
+			Assert.Contains("Lab-Alert: 还可以抽奖3次", screen);
+			Assert.Contains("妖王宝箱", screen);
+			Assert.Contains("TF-BagCount/Lab-num: 5/30", screen);
+			Assert.Equal(new[] { "新手村", "落霞谷·初探一", "落霞谷·初探一", "新手村" }, maps.Select(m => m.Groups[1].Value));
 		}
 
 		[Fact]

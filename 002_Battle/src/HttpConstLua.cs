@@ -1,6 +1,6 @@
 /// <summary>
-/// Acts of the copy-map rooms: the requests are NetAct's ACT_COPYMAP_* numbers; the pushes have no
-/// number elsewhere in the client and take 2881-2892.
+/// Acts of the copy-map rooms: the requests are NetAct's ACT_COPYMAP_* numbers; the pushes are
+/// PushAct's ACT_COPYMAP_* numbers where PushAct names them, the others take 2883-2892.
 /// </summary>
 public class HttpConstLua
 {
@@ -23,16 +23,16 @@ public class HttpConstLua
 	public const short HTTP_COPY_MAP_RESET_JOIN_COUNT = NetAct.ACT_COPYMAP_RESET_PASS;
 	public const short HTTP_COPY_MAP_BUY_VIGOR = NetAct.ACT_COPYMAP_BUY_VIGOR;
 
-	public const short HTTP_COPY_MAP_PUSH_ENTER_ROOM = 2881;
-	public const short HTTP_COPY_MAP_PUSH_LEAVE_ROOM = 2882;
+	public const short HTTP_COPY_MAP_PUSH_ENTER_ROOM = PushAct.ACT_COPYMAP_INTOROOM;
+	public const short HTTP_COPY_MAP_PUSH_LEAVE_ROOM = PushAct.ACT_COPYMAP_LEAVEROOM;
 	public const short HTTP_COPY_MAP_PUSH_BE_REMOVED = 2883;
-	public const short HTTP_COPY_MAP_PUSH_PREPARED = 2884;
-	public const short HTTP_COPY_MAP_PUSH_CANCEL_PREPARED = 2885;
-	public const short HTTP_COPY_MAP_PUSH_ROOM_COUNT = 2886;
-	public const short HTTP_COPY_MAP_PUSH_PASSWORD_CHANGE = 2887;
+	public const short HTTP_COPY_MAP_PUSH_PREPARED = PushAct.ACT_COPYMAP_PREPARE;
+	public const short HTTP_COPY_MAP_PUSH_CANCEL_PREPARED = PushAct.ACT_COPYMAP_CANCEL;
+	public const short HTTP_COPY_MAP_PUSH_ROOM_COUNT = PushAct.ACT_COPYMAP_ROOM_AMOUNT;
+	public const short HTTP_COPY_MAP_PUSH_PASSWORD_CHANGE = PushAct.ACT_COPYMAP_ROOM_PWD;
 	public const short HTTP_COPY_MAP_PUSH_SET_PASSWORD = 2888;
-	public const short HTTP_COPY_MAP_PUSH_INTO_MAP = 2889;
-	public const short HTTP_COPY_MAP_PUSH_NEXT_LAYER = 2890;
+	public const short HTTP_COPY_MAP_PUSH_INTO_MAP = PushAct.ACT_COPYMAP_INTO_CM;
+	public const short HTTP_COPY_MAP_PUSH_NEXT_LAYER = PushAct.ACT_COPYMAP_NEXTLAYER;
 	public const short HTTP_COPY_MAP_PUSH_SELECT_LEVEL = 2891;
 	public const short HTTP_COPY_MAP_PUSH_GM_END = 2892;
 }

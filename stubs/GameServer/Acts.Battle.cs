@@ -30,6 +30,7 @@ namespace GameServer
 			public string Sid;
 			public int Type, Num, From, Result = -1;
 			public List<Fighter> Roles = new List<Fighter>();
+			public JsonArray Func; // the win's goods by the battle's source (a copy map's last layer: its wheel of awards)
 		}
 
 		const int CmdAttack = 1, CmdSkill = 2, CmdDefend = 3, CmdEscape = 5, CmdAuto = 6;
@@ -45,14 +46,14 @@ namespace GameServer
 			&& Register((r, sid) => BattleAct(r, sid, 9002), 9002)
 			&& Register((r, sid) => BattleAct(r, sid, 9003), 9003);
 
-		static byte[] StartFight(string sid, int type, int num, int from)
+		static byte[] StartFight(string sid, int type, int num, int from, JsonNode group = null, JsonArray func = null)
 		{
 			if (!inWorld.TryGetValue(sid, out var me)) return Fail(SessionLost);
 			if (fights.Values.Any(f => f.Sid == sid)) return Fail("正在战斗中");
-			JsonNode group = BattleData[type == 1 ? "random" : "story"][num.ToString()];
+			group ??= BattleData[type == 1 ? "random" : "story"][num.ToString()];
 			if (group == null) return Fail("没有编号为" + num + "的战斗");
 			JsonNode p = BattleData["player"], nr = Data.Root["newRole"];
-			var fight = new Fight { Id = nextFightId++, Sid = sid, Type = type, Num = num, From = from };
+			var fight = new Fight { Id = nextFightId++, Sid = sid, Type = type, Num = num, From = from, Func = func };
 			var player = new Fighter { Id = me.Id, PlayerId = me.Id, Num = me.Number, Friend = true, Hp = (int)nr["hp"], HpMax = (int)nr["hp"],
 				Mp = (int)nr["mp"], MpMax = (int)nr["mp"], Atk = (int)p["atk"], Def = (int)p["def"] };
 			fight.Roles.Add(player);
@@ -68,6 +69,7 @@ namespace GameServer
 				enemyIds.Add(f.Id);
 				records.Add(Record(f, (string)m["name"], (int)m["level"], 0, 0));
 			}
+			CatchReady(fight, records);
 			fights[fight.Id] = fight;
 			var push = new JsonObject
 			{
@@ -169,6 +171,7 @@ namespace GameServer
 			var res = new JsonObject { ["1"] = f.Id };
 			if (type == CmdDefend) { res["2"] = CmdDefend; return res; }
 			if (type == CmdEscape) { res["2"] = CmdEscape; fight.Result = 0; return res; }
+			if (type == CmdItem) return UseCard(fight, f, res);
 			if (type != CmdAttack && type != CmdSkill) { res["2"] = 0; return res; }
 			var foes = fight.Roles.Where(x => x.Friend != f.Friend && x.Alive).ToList();
 			int wanted = type == CmdSkill ? FirstId((string)f.Cmd["12"]) : (int?)f.Cmd["3"] ?? 0;
@@ -202,7 +205,9 @@ namespace GameServer
 			{
 				awards["exp"] = new JsonArray(new JsonArray(0, enemies.Sum(f => f.Exp)));
 				awards["award"] = new JsonArray(new JsonArray(new JsonArray(9, enemies.Sum(f => f.Money))));
+				if (fight.Func != null) awards["func"] = fight.Func.DeepClone();
 			}
+			CatchEnd(fight, awards);
 			var end = new JsonObject
 			{
 				["27"] = fight.Type, ["28"] = fight.Result, ["29"] = fight.Num,

@@ -31,6 +31,7 @@ namespace GameServer
 				case 2:
 					var family = FamilyOfRole(me.Id);
 					if (family == null) return Fail("你还没有加入家族");
+					Liveness(family, me, 3, 2);
 					to = inWorld.Where(kv => kv.Value != me && family.Members.Any(m => (int)m["id"] == kv.Value.Id));
 					break;
 				case 7:

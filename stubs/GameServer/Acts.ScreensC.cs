@@ -95,6 +95,7 @@ namespace GameServer
 			var rec = new FamilyRec { Id = Families.Max(f => f.Id) + 1, Name = name, Lv = 1, Notice = "" };
 			rec.Members.Add(new JsonObject { ["id"] = role.Id, ["name"] = role.Name, ["lv"] = (int)Data.Root["newRole"]["lv"], ["num"] = role.Number, ["vip"] = 0, ["pos"] = 2, ["contribution"] = 0 });
 			Families.Add(rec);
+			AnnounceRace(sid);
 			familyApplies.Remove(role.Id);
 			return Ok(rec.Id.ToString());
 		}, 1751) && Register((r, sid) =>
@@ -133,10 +134,10 @@ namespace GameServer
 				json["fac"] = new JsonArray((familyApplies.TryGetValue(role.Id, out var list) ? list : new List<int>()).Select(id => (JsonNode)id).ToArray());
 				return;
 			}
-			json["plafac"] = new JsonArray(f.Id, 0, new JsonArray(), new JsonArray(), 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0L, 0);
-			json["fac"] = new JsonArray(new JsonArray(f.Name, f.Lv, 0, 0, "", f.Notice, 0, 0, 0, 0, "", "", 0, 0, 0L),
+			json["plafac"] = PlaFac(role, f);
+			json["fac"] = new JsonArray(FacInfo(f),
 				new JsonArray(f.Members.Select(m => (JsonNode)MemberRow(m)).ToArray()), new JsonArray(),
-				ScreensC["familyBuildings"].DeepClone(), new JsonArray(), new JsonArray());
+				FacBuildings(f), new JsonArray(), new JsonArray());
 		});
 
 		// A new role's copy-map data (placm: [vigor, last vigor add (java time), passed map numbers,

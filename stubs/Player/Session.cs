@@ -169,15 +169,18 @@ namespace Player
 			Host.Send(go, "OnClick", null);
 		}
 
-		// A finger on a world object: it lands where the world camera (Globals.mainCamera) shows the
-		// centre of the object's collider, and the touch falls through the UI to the game scene's root
-		// (NGUI's fall-through receiver, carrying Games.Game): OnPress down, then up. The game casts
-		// its own ray from there (Physics hits colliders by their bounds).
+		// A finger on a world object: it lands where the world camera (Globals.mainCamera, the battle's
+		// in a battle) shows the centre of the object's collider (a placeholder with none gets a box, as
+		// its prefab had), and the touch falls through the UI to the game scene's root (NGUI's
+		// fall-through receiver, carrying Games.Game): OnPress down, then up a frame later, the mouse
+		// button (Input, which the battle reads) with it. The game casts its own ray from there
+		// (Physics hits colliders by their bounds).
 		public void Touch(string path)
 		{
 			GameObject go = Find(path);
 			if (go == null) return;
 			Collider[] colliders = go.GetComponentsInChildren<Collider>();
+			if (colliders.Length == 0 && go.GetComponent<BoxCollider>() != null) colliders = go.GetComponents<Collider>();
 			Camera cam = Globals.mainCamera;
 			if (colliders.Length == 0 || cam == null || Games.Game.GetInstance() == null) { Debug.LogError("Player: nothing to touch at " + path); return; }
 			Vector3 point = cam.WorldToScreenPoint(colliders[0].bounds.center);
@@ -185,7 +188,10 @@ namespace Player
 			{ Debug.LogError("Player: not on the screen: " + path); return; }
 			Host.Finger = point;
 			GameObject world = Games.Game.GetInstance().gameObject;
+			Host.Press(true);
 			Host.Send(world, "OnPress", true);
+			Wait(Step);
+			Host.Press(false);
 			Host.Send(world, "OnPress", false);
 		}
 

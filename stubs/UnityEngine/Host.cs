@@ -13,6 +13,8 @@
 //   Host.Roots                       every live root GameObject, in creation order.
 //   Host.Send(go, method, value)     calls a message on each MonoBehaviour of go (any access level).
 //   Host.Finger                      where a finger touches the screen (Input.mousePosition).
+//   Host.Press(down)                 the finger goes down (or up): during the next frame Input reports
+//                                    the left mouse button's change.
 //   Host.QuitRequested               set by Application.Quit.
 //   Host.DataPath, PersistentDataPath: what Application reports (a folder under the system's
 //                                    temporary folder unless set); ResourcesPath: a folder where
@@ -40,6 +42,7 @@ namespace UnityEngine
 		public static string ResourcesPath;
 		public static string PrefsFile;
 		public static Vector3 Finger { get { return Input.mousePosition; } set { Input.mousePosition = value; } }
+		public static void Press(bool down) { if (down) Input.buttonDown = true; else Input.buttonUp = true; }
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -65,7 +68,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear(); pendingStart.Clear();
-			pendingLevel = null; building = 0; QuitRequested = false; Finger = Vector3.zero;
+			pendingLevel = null; building = 0; QuitRequested = false; Finger = Vector3.zero; Input.buttonDown = Input.buttonUp = false;
 			Resources.assets.Clear();
 			PlayerPrefs.values = null;
 			Time.Reset();
@@ -109,6 +112,7 @@ namespace UnityEngine
 			StepCoroutines(false);
 			foreach (var mb in live) if (mb.started && mb.enabledState && !mb.destroyed) Call(mb, "LateUpdate");
 			StepCoroutines(true);
+			Input.buttonDown = Input.buttonUp = false;
 			foreach (var d in pendingDestroys.ToArray())
 				if (d.Value <= Time.time) { pendingDestroys.Remove(d); DestroyNow(d.Key); }
 			objects.RemoveAll(go => go.destroyed);

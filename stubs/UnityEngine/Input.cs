@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine: Input with no device attached (nothing pressed, no touches); the
-// host places the finger of a touch (Host.Finger).
+// Stand-in for the Unity engine: Input with no device attached (no keys, no touches); the host
+// places the finger of a touch (Host.Finger) and presses it (Host.Press: the left mouse button goes
+// down or up for one frame).
 namespace UnityEngine
 {
 	public static class Input
@@ -8,8 +9,9 @@ namespace UnityEngine
 		public static int touchCount => 0;
 		public static Touch GetTouch(int index) => default;
 		public static bool GetKeyDown(KeyCode key) => false;
-		public static bool GetMouseButtonDown(int button) => false;
-		public static bool GetMouseButtonUp(int button) => false;
+		internal static bool buttonDown, buttonUp;
+		public static bool GetMouseButtonDown(int button) => button == 0 && buttonDown;
+		public static bool GetMouseButtonUp(int button) => button == 0 && buttonUp;
 		public static bool GetButtonDown(string buttonName) => false;
 		public static float GetAxisRaw(string axisName) => 0f;
 	}

@@ -114,7 +114,8 @@ namespace UnityEngine
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					Type ft = f.FieldType;
-					if (!Serialized(f) || f.GetValue(c) != null || !(ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && IsStandIn(ft) && !ft.IsAbstract)) continue;
+					bool kit = IsStandIn(ft) || ft.Assembly.GetName().Name == "NGUI" && t.Assembly.GetName().Name == "Game";
+					if (!Serialized(f) || f.GetValue(c) != null || !(ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && kit && !ft.IsAbstract)) continue;
 					GameObject child = c.transform.Find(f.Name).gameObject;
 					f.SetValue(c, ft == typeof(GameObject) ? (object)child : child.GetComponent(ft));
 				}

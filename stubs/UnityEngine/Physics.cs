@@ -1,7 +1,10 @@
 // Stand-in for the Unity engine: Physics with no physics world. A ray cast as a Ray (the game's touch
-// rays, from Camera.ScreenPointToRay) hits the nearest active collider of the masked layers by the
-// collider's bounds; the other casts (the ground probes) hit nothing: no ground ships.
+// rays, from Camera.ScreenPointToRay) hits the active colliders of the masked layers by the
+// collider's bounds (Raycast: the nearest, RaycastAll: each); the other casts (the ground probes)
+// hit nothing: no ground ships.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -14,19 +17,26 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
 			hitInfo = default;
-			bool found = false;
+			float nearest = float.MaxValue;
+			foreach (var h in Hits(ray, maxDistance, layerMask))
+				if (h.Key < nearest) { nearest = h.Key; hitInfo = h.Value; }
+			return nearest < float.MaxValue;
+		}
+
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) => Hits(ray, maxDistance, layerMask).Select(h => h.Value).ToArray();
+
+		// Each hit with its distance along the ray.
+		static List<KeyValuePair<float, RaycastHit>> Hits(Ray ray, float maxDistance, int layerMask)
+		{
+			var hits = new List<KeyValuePair<float, RaycastHit>>();
 			foreach (var go in Host.objects.ToArray())
 			{
 				if (go.destroyed || go.isAsset || !go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
 				foreach (var c in go.GetComponents<Collider>())
 					if (c.enabled && Enter(ray, c.bounds, out float d) && d <= maxDistance)
-					{
-						maxDistance = d;
-						hitInfo = new RaycastHit { point = ray.origin + ray.direction * d, collider = c };
-						found = true;
-					}
+						hits.Add(new KeyValuePair<float, RaycastHit>(d, new RaycastHit { point = ray.origin + ray.direction * d, collider = c }));
 			}
-			return found;
+			return hits;
 		}
 
 		// Where the ray enters the box (slab test); a box of no size is never hit.
@@ -52,7 +62,6 @@ namespace UnityEngine
 		}
 		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{ hitInfo = default; return false; }
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) => new RaycastHit[0];
 		public static void IgnoreLayerCollision(int layer1, int layer2) { }
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Ray and RaycastHit (no physics: hits are never filled).
+// Stand-in for the Unity engine: Ray and RaycastHit (Physics fills the hits of a Ray cast).
 namespace UnityEngine
 {
 	public struct Ray

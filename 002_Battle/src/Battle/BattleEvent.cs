@@ -87,14 +87,14 @@ namespace Battle
 				role.startPlayTargetEffect();
 		}
 
-		// The cast clip is over: the caster stands again. A skill still running ends itself
-		// (BattleSkill calls skillEnd); anything else lets the turn go on now.
+		// The cast clip is over: the caster stands again. A skill or an item still running ends
+		// itself (BattleSkill calls skillEnd, Item useItemEnd); anything else lets the turn go on now.
 		void bt_atkSkillEnd()
 		{
 			BattleRole role = getRole();
 			if (role == null)
 				return;
-			if (role.currBattleSkill == null)
+			if (role.currBattleSkill == null && role.currUsedItem == null)
 				role.setInActing(false);
 			if (role.isLive())
 				role.setState((byte)BattleRole.STATE_INDEX.STATE_BATTLE_WAIT);
