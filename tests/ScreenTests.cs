@@ -245,6 +245,12 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ObtainPetCardUIOpensFromItsTopButton()
+		{
+			Assert.Contains("== ObtainPetCardUI", Screens.TopMenu(309, "wait 3"));
+		}
+
+		[Fact]
 		public void PetUIListsTheRolesPets()
 		{
 			string screen = Screens.BottomMenu(301, "wait 1");
@@ -286,6 +292,36 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AWonWaveOfTheEndlessAltarIsMarkedPassed()
+		{
+			string screen = Screens.TopMenu(1410,
+				"click " + Activities + "Child-Acitivities-001/Acitivity-1408/Node-1408/Menu-1408",
+				"wait 3",
+				"print",
+				"click " + Screens.Anchor + "Panel-EndlessAltarUI/Content/Fourth/Btn-challenge",
+				"wait 4",
+				"click BattleRoot/BattleUIRoot/TopCamera/Anchor/Auto/btnAuto",
+				"wait 22");
+			var states = Regex.Matches(screen, @"State0/_lbState: (\S+)");
+			Assert.Contains("Lab-current: 第1层", screen);
+			Assert.Contains("_lbName: 祭坛守卫", screen);
+			Assert.Equal(new[] { "可挑战", "已通关" }, states.Select(m => m.Groups[1].Value));
+		}
+
+		[Fact]
+		public void SportQuizUIShowsItsMatchesFromFlowersGuessUI()
+		{
+			string screen = Screens.TopMenu(1410,
+				"click " + Activities + "Child-Acitivities-001/Acitivity-1409/Node-1409/Menu-1409",
+				"wait 1",
+				"click " + Screens.Anchor + "Panel-FlowersGuessUI/Btn-sportquiz",
+				"wait 3");
+			Assert.Contains("Events/1/leftName: 红星队", screen);
+			Assert.Contains("countDown: 已结束", screen);
+			Assert.Contains("countDown: 竞猜中", screen);
+		}
+
+		[Fact]
 		public void AWonCopyMapEndsInItsAwardWheelAndLeadsBackToTheWorld()
 		{
 			const string copyMap = Screens.Anchor + "Panel-CopyMapUI/";
@@ -314,7 +350,7 @@ namespace Tests
 			Assert.Contains("== CopyMapAwardUI", screen);
 			Assert.Contains("Lab-Alert: 还可以抽奖3次", screen);
 			Assert.Contains("妖王宝箱", screen);
-			Assert.Contains("TF-BagCount/Lab-num: 5/30", screen);
+			Assert.Contains("Lab-Alert: 还可以抽奖2次", screen);
 			Assert.Equal(new[] { "新手村", "落霞谷·初探一", "落霞谷·初探一", "新手村" }, maps.Select(m => m.Groups[1].Value));
 		}
 

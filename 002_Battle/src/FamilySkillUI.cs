@@ -374,9 +374,7 @@ public class FamilySkillUI : FamilyState, NetListener, NetListenerEx, TouchListe
                 return;
             }
 
-            // The funds check passes the current level, while the display and the deduction use
-            // level + 1, so this check can use a different price from the one charged.
-            int need_res = Family.GetSkillCostRes(SelectedType, s_family.GetSkillLevel(SelectedType));
+            int need_res = Family.GetSkillCostRes(SelectedType, s_family.GetSkillLevel(SelectedType) + 1);
             if (s_family.Capital < need_res)
             {
                 UI_Alert.ShowAlert(SysMsg.GetAlertContentByNum(234), 1);

@@ -175,16 +175,19 @@ public static class GameTools
 	}
 
 	#region 奖励
-	// An award row is {kind, ...}: 1 goods {1, goods type, number, count[, quality]}, 2 role
-	// experience {2, value}, 8 a pet {8, pet number}, 9-20 a game asset {kind, value} of
-	// Role.GameAssetsType (kind - 8): 9 money ... 15 DP points ... 20 athletics score.
-	private const int AWARD_GOODS = 1, AWARD_EXP = 2, AWARD_PET = 8, ASSET_OFFSET = 8;
-	private static string[] _awardNames = { string.Empty, string.Empty, "经验", string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty,
-		"金币", "绑钻", "钻石", "体力", "活力", "资材", "DP点", "宠物技能点", "宠物技能结晶", "宠物装备符石", "宠物装备星沙", "竞技积分" };
+	// An award row is {kind, ...}: 1 goods {1, goods type, number, count[, quality]}; 2-6 money,
+	// bound diamonds, diamonds, stamina, vitality {kind, value} (EndlessAltarUI's sweep credits 2-4,
+	// AssistantSignUI counts 2-6 as virtual, AssistantUI's award text); 7 role experience {7, value}
+	// (AssistantUI); 8 a pet {8, pet number} (BagUI); 14-20 the game assets 资材 ... 竞技积分, of
+	// Role.GameAssetsType kind - 8 (Game.cs sends arena points as 15 and the arena score as 20).
+	private const int AWARD_GOODS = 1, AWARD_EXP = 7, AWARD_PET = 8, ASSET_OFFSET = 8;
+	private static string[] _awardNames = { string.Empty, string.Empty, "金币", "绑钻", "钻石", "体力", "活力", "经验", string.Empty,
+		string.Empty, string.Empty, string.Empty, string.Empty, string.Empty,
+		"资材", "DP点", "宠物技能点", "宠物技能结晶", "宠物装备符石", "宠物装备星沙", "竞技积分" };
 
 	private static bool IsValueAward(int kind)
 	{
-		return kind == AWARD_EXP || (kind > ASSET_OFFSET && kind < _awardNames.Length);
+		return kind > AWARD_GOODS && kind < _awardNames.Length && _awardNames[kind].Length > 0;
 	}
 
 	/// <summary>
@@ -206,7 +209,7 @@ public static class GameTools
 				role.AddExp(value, act, actType, desc);
 				continue;
 			}
-			Role.GameAssetsType type = (Role.GameAssetsType)(row[0] - ASSET_OFFSET);
+			Role.GameAssetsType type = (Role.GameAssetsType)(row[0] < AWARD_EXP ? row[0] - 1 : row[0] - ASSET_OFFSET);
 			if (type == Role.GameAssetsType.Money)
 			{
 				role.AddMoney(value, act, actType, desc);

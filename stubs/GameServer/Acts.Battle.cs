@@ -204,7 +204,7 @@ namespace GameServer
 			if (fight.Result == 1)
 			{
 				awards["exp"] = new JsonArray(new JsonArray(0, enemies.Sum(f => f.Exp)));
-				awards["award"] = new JsonArray(new JsonArray(new JsonArray(9, enemies.Sum(f => f.Money))));
+				awards["award"] = new JsonArray(new JsonArray(new JsonArray(2, enemies.Sum(f => f.Money))));
 				if (fight.Func != null) awards["func"] = fight.Func.DeepClone();
 			}
 			CatchEnd(fight, awards);

@@ -4,7 +4,7 @@
 // Here every point of family liveness that a member earns (first login of the day, family chat,
 // welfare, knowledge race answers; each item up to its daily count) adds experience and funds to the
 // family; the stand-in applies them to the family's stored level and pushes the changes to the
-// members online (419 liveness, 417 experience, 427 funds). Also: building upgrades (1851), the
+// members online (419 liveness, 417 experience, 427 funds). Also: building and skill upgrades (1851, 1852), the
 // welfare of yesterday's family liveness (1802, by the server's date) and the knowledge race (push 701
 // of its start from the schedule; 2501-2506). Kept in memory per family.
 using System;
@@ -23,6 +23,7 @@ namespace GameServer
 			public DateTime Day = DateTime.Today;
 			public long Race;
 			public readonly Dictionary<int, int> Buildings = new Dictionary<int, int>();
+			public readonly Dictionary<int, int> Skills = new Dictionary<int, int>();
 			public readonly Dictionary<int, Dictionary<int, int>> Done = new Dictionary<int, Dictionary<int, int>>();
 			public readonly HashSet<int> Welfare = new HashSet<int>();
 			public readonly Dictionary<int, int> RaceRight = new Dictionary<int, int>();
@@ -102,6 +103,8 @@ namespace GameServer
 
 		static JsonArray FacBuildings(FamilyRec f) => new JsonArray(G(f).Buildings.Select(kv => (JsonNode)new JsonArray(kv.Key, kv.Value)).ToArray());
 
+		static JsonArray FacSkills(FamilyRec f) => new JsonArray(G(f).Skills.Select(kv => (JsonNode)new JsonArray(kv.Key, kv.Value)).ToArray());
+
 		// The race of the schedule (family.json "race": weekday, hour) that has not ended yet; the client
 		// ends it 10 minutes less 2 seconds after its start, 30 questions of 20 seconds.
 		static DateTimeOffset RaceStart()
@@ -160,6 +163,30 @@ namespace GameServer
 			foreach (var kv in MembersOnline(f)) if (kv.Value != role) PushServer.Push(kv.Key, 418, push);
 			return Ok("");
 		}, 1851) && Register((r, sid) =>
+		{
+			// 1852: the master upgrades a skill (int type) with the family's funds, once the skill hall
+			// (building 5) is at the skill's open level, up to the hall's level
+			var role = RoleOf(sid);
+			if (role == null) return Fail(SessionLost);
+			var f = FamilyOfRole(role.Id);
+			if (f == null) return Fail("你还没有家族");
+			if ((int)f.Members.First(m => (int)m["id"] == role.Id)["pos"] != 2) return Fail("只有族长才能升级家族技能");
+			int type = r.Int();
+			var s = FamilyData["skills"][type.ToString()];
+			var g = G(f);
+			g.Buildings.TryGetValue(5, out int hall);
+			if (s == null || hall < (int)s["open"]) return Fail("技能未开放");
+			g.Skills.TryGetValue(type, out int lv);
+			var cost = s["cost"].AsArray();
+			if (lv >= cost.Count) return Fail("已达上限");
+			if (lv >= hall) return Fail("家族技能屋等级不足");
+			if (g.Capital < (int)cost[lv]) return Fail("家族资金不足");
+			g.Capital -= (int)cost[lv];
+			g.Skills[type] = lv + 1;
+			string push = new JsonArray(type, lv + 1).ToJsonString(Plain);
+			foreach (var kv in MembersOnline(f)) if (kv.Value != role) PushServer.Push(kv.Key, 423, push);
+			return Ok("");
+		}, 1852) && Register((r, sid) =>
 		{
 			// 1802: the welfare of yesterday's family liveness, once a day: money and contribution
 			var role = RoleOf(sid);

@@ -84,7 +84,7 @@ namespace GameServer
 			return Ok("");
 		}, 1752, 1753) && Register((r, sid) =>
 		{
-			// 1751: create a family, the role its master: the new family's id
+			// 1751: create a family (its fee from the role's money), the role its master: the new family's id
 			var role = RoleOf(sid);
 			if (role == null) return Fail(SessionLost);
 			string name = r.Utf().Trim();
@@ -92,6 +92,9 @@ namespace GameServer
 			if (name.Length < min || name.Length > max) return Fail("家族名需为" + min + "到" + max + "个字");
 			if (FamilyOfRole(role.Id) != null) return Fail("你已经有家族了");
 			if (Families.Any(f => f.Name == name)) return Fail("该家族名已被使用");
+			int fee = (int)ScreensC["familyFee"];
+			if (MoneyOf(role) < fee) return Fail("金币不足");
+			roleMoney[role.Id] = MoneyOf(role) - fee;
 			var rec = new FamilyRec { Id = Families.Max(f => f.Id) + 1, Name = name, Lv = 1, Notice = "" };
 			rec.Members.Add(new JsonObject { ["id"] = role.Id, ["name"] = role.Name, ["lv"] = (int)Data.Root["newRole"]["lv"], ["num"] = role.Number, ["vip"] = 0, ["pos"] = 2, ["contribution"] = 0 });
 			Families.Add(rec);
@@ -137,7 +140,7 @@ namespace GameServer
 			json["plafac"] = PlaFac(role, f);
 			json["fac"] = new JsonArray(FacInfo(f),
 				new JsonArray(f.Members.Select(m => (JsonNode)MemberRow(m)).ToArray()), new JsonArray(),
-				FacBuildings(f), new JsonArray(), new JsonArray());
+				FacBuildings(f), FacSkills(f), new JsonArray());
 		});
 
 		// A new role's copy-map data (placm: [vigor, last vigor add (java time), passed map numbers,

@@ -45,10 +45,10 @@ namespace GameServer
 			if (!TaskDone(role, task)) return Fail("任务还没有完成");
 			SetOf(acceptedTasks, role).Remove(num);
 			SetOf(endedTasks, role).Add(num);
-			// The award rows as task.txt has them: {9, money} the client adds itself, {1, goods type, number, count} come as bag changes.
+			// The award rows as task.txt has them: {2, money} the client adds itself, {1, goods type, number, count} come as bag changes.
 			var changed = new JsonArray();
 			foreach (var row in task["award"].AsArray())
-				if ((int)row[0] == 9) roleMoney[role.Id] = MoneyOf(role) + (int)row[1];
+				if ((int)row[0] == 2) roleMoney[role.Id] = MoneyOf(role) + (int)row[1];
 				else if ((int)row[0] == 1)
 				{
 					ItemsOf(role);
