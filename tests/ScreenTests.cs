@@ -174,6 +174,16 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheBigMapListsTheSmallMapsObjects()
+		{
+			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then("click GameRoot/MainUI/SmallMap/Base2-SmallMap/bg_SmallMap", "wait 1", "print"));
+			Assert.Contains("== USBigmap", screen);
+			Assert.Contains("Lab-MapName: 新手村", screen);
+			Assert.Contains("List/Lab-Object: 杂货商", screen);
+			Assert.Contains("List/Lab-Object: 野外", screen);
+		}
+
+		[Fact]
 		public void ClickingTheMoneyShowsItInAnAlert()
 		{
 			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then("click GameRoot/MainUI/Spr-TopBar/Lab-Money", "print"));
@@ -245,9 +255,14 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ObtainPetCardUIOpensFromItsTopButton()
+		public void ObtainPetCardUIShowsItsCardsAndRefusesADrawWithNoDiamonds()
 		{
-			Assert.Contains("== ObtainPetCardUI", Screens.TopMenu(309, "wait 3"));
+			string screen = Screens.TopMenu(309, "wait 3", "print", "click " + Screens.Anchor + "Panel-ObtainPetCard/Button-Once", "wait 0.5");
+			Assert.Contains("Result/Child-Once-Spend/Label: 20", screen);
+			Assert.Contains("Result/Child-TenTimes-Spend/Label: 200", screen);
+			Assert.Contains("灵狐兑换卡", screen);
+			Assert.Contains("钻石不足", screen);
+			Assert.DoesNotContain("服务器暂不支持此操作", screen);
 		}
 
 		[Fact]
@@ -292,20 +307,24 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AWonWaveOfTheEndlessAltarIsMarkedPassed()
+		public void WonWavesOfTheEndlessAltarAreMarkedPassedAndEachBattleRunsClean()
 		{
+			const string wave = "click " + Screens.Anchor + "Panel-EndlessAltarUI/Content/Fourth/Btn-challenge";
+			const string auto = "click BattleRoot/BattleUIRoot/TopCamera/Anchor/Auto/btnAuto";
 			string screen = Screens.TopMenu(1410,
 				"click " + Activities + "Child-Acitivities-001/Acitivity-1408/Node-1408/Menu-1408",
 				"wait 3",
 				"print",
-				"click " + Screens.Anchor + "Panel-EndlessAltarUI/Content/Fourth/Btn-challenge",
-				"wait 4",
-				"click BattleRoot/BattleUIRoot/TopCamera/Anchor/Auto/btnAuto",
-				"wait 22");
-			var states = Regex.Matches(screen, @"State0/_lbState: (\S+)");
+				wave, "wait 4", auto, "wait 22", "print",
+				wave, "wait 4", auto, "wait 22");
+			var states = Regex.Matches(screen, @"State1/_lbState: (\S+)");
+			var money = Regex.Matches(screen, @"Spr-TopBar/Lab-Money: (\d+)");
 			Assert.Contains("Lab-current: 第1层", screen);
 			Assert.Contains("_lbName: 祭坛守卫", screen);
 			Assert.Equal(new[] { "可挑战", "已通关" }, states.Select(m => m.Groups[1].Value));
+			Assert.Equal(new[] { "1000", "1030", "1060" }, money.Select(m => m.Groups[1].Value));
+			// A second battle in a session replays its hits once, as the first does.
+			Assert.DoesNotContain("超过正常次数", screen);
 		}
 
 		[Fact]

@@ -240,6 +240,7 @@ public class UIManager
 			case 1110: return typeof(PetHomeShopUI);
 			case 1111: return typeof(PetHomeNoteUI);
 			case 1112: return typeof(PetHomeUpgradeUI);
+			case 1201: return typeof(USBigmap);
 			case 1204: return typeof(WorldMapUI);
 			case 1301: return typeof(AthleticsUI);
 			case 1402: return typeof(LuckyLotteryUI);

@@ -33,6 +33,23 @@ public class USMinimap : MonoBehaviour
 	private UITexture _map;
 	private UISprite _player;
 	private List<MapObject> _objects = new List<MapObject>();
+	private List<KeyValuePair<USBigmap.Side, string>> _infos = new List<KeyValuePair<USBigmap.Side, string>>();
+
+	/// <summary>
+	/// The names of the marked objects, both kinds, as the big map lists them.
+	/// </summary>
+	public List<string> ObjectNames
+	{
+		get { return _objects.ConvertAll(o => o.name); }
+	}
+
+	/// <summary>
+	/// The map's edge texts with their sides, as the big map shows them.
+	/// </summary>
+	public List<KeyValuePair<USBigmap.Side, string>> Infos
+	{
+		get { return _infos; }
+	}
 
 	/// <summary>
 	/// mapArea is the part of the world (x, z, width, depth) that the w x h picture tex shows.
@@ -99,6 +116,7 @@ public class USMinimap : MonoBehaviour
 	/// </summary>
 	public void AddInfo(string text, USBigmap.Side side, float scale, Color color)
 	{
+		_infos.Add(new KeyValuePair<USBigmap.Side, string>(side, text));
 		UILabel lab = NGUITools.AddChild<UILabel>(gameObject);
 		lab.name = "Info";
 		lab.text = text;

@@ -36,6 +36,7 @@ namespace UnityEngine
 			["Prop"] = "PropUI",
 			["ObtainPetCard"] = "ObtainPetCardUI",
 			["UI_NpcDialog"] = "NpcDialogUI",
+			["Bigmap"] = "USBigmap", // the big map (1201), beside the small map's "Minimap"
 			["pfb-tanhao"] = "QuestMark", // the marks over an NPC with a task (Npc.SetHeadTaskAni)
 			["pfb-wenhao"] = "QuestMark",
 		};
@@ -46,6 +47,12 @@ namespace UnityEngine
 			Type type = systemTypeInstance ?? typeof(Object);
 			string key = type.FullName + ":" + path;
 			if (assets.TryGetValue(key, out var found)) return found;
+			return assets[key] = Make(path, type);
+		}
+
+		// A new placeholder of the asset at path (an asset bundle's load makes its own).
+		internal static Object Make(string path, Type type)
+		{
 			string name = path.Substring(path.LastIndexOf('/') + 1);
 			Object asset = null;
 			if (type.IsAssignableFrom(typeof(TextAsset))) asset = TextFile(path, name);
@@ -64,7 +71,7 @@ namespace UnityEngine
 				asset = (Object)Host.NewInstance(type);
 				asset.name = name;
 			}
-			return assets[key] = asset;
+			return asset;
 		}
 
 		static TextAsset TextFile(string path, string name)

@@ -226,12 +226,22 @@ namespace Sdk
 
 		public static UnityEngine.Object Load(string path)
 		{
-			return Resources.Load(path);
+			return Load(path, null);
 		}
 
+		/// <summary>
+		/// The asset at path. Once the bundles are in (MGRBundles.inited) it comes out of its bundle,
+		/// which is let go after the load, so each load is a new copy (BattleRoleLib then adds its
+		/// clip events to every model it loads); before that from Resources, one copy kept.
+		/// </summary>
 		public static UnityEngine.Object Load(string path, Type type)
 		{
-			return type == null ? Resources.Load(path) : Resources.Load(path, type);
+			if (!MGRBundles.inited)
+				return type == null ? Resources.Load(path) : Resources.Load(path, type);
+			AssetBundle bundle = MGRBundles.AddBundle(path);
+			UnityEngine.Object asset = type == null ? bundle.Load(path) : bundle.Load(path, type);
+			bundle.Unload(false);
+			return asset;
 		}
 
 		/// <summary>A copy of prefab under parent at the given local position and scale.</summary>
