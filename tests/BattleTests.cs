@@ -10,15 +10,18 @@ namespace Tests
 		const string Task = Dialog + "Root_AllOpt/Opt_Task_[f2d724][主] 讨伐山魈王";
 		const string Battle = "BattleRoot/BattleUIRoot/TopCamera/Anchor/";
 
+		// The grocer gives his task, whose battle starts from his dialog.
+		static readonly string[] ToTheTasksBattle = Sessions.ToMainScreen.Then(
+			Grocer, "wait 6",
+			"click " + Task + "[4f9aff]   (可接)", "wait 1",
+			"click " + Dialog + "Btn_Accept", "wait 4",
+			Grocer, "wait 6",
+			"click " + Task + "[f0ff00]   (点击战斗)", "wait 4");
+
 		[Fact]
 		public void ATasksBattleRunsThroughItsRoundsToTheResultAndTheTaskPays()
 		{
-			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(
-				Grocer, "wait 6",
-				"click " + Task + "[4f9aff]   (可接)", "wait 1",
-				"click " + Dialog + "Btn_Accept", "wait 4",
-				Grocer, "wait 6",
-				"click " + Task + "[f0ff00]   (点击战斗)", "wait 4",
+			string screen = PlayerRun.Play(ToTheTasksBattle.Then(
 				"print",
 				"click " + Battle + "MenuAndInfo/Menu/btnDef", "wait 4",
 				"click " + Battle + "Auto/btnAuto",
@@ -44,12 +47,7 @@ namespace Tests
 		[Fact]
 		public void ACardThrownAtACatchablePetCatchesItAndThePetIsShownAfterTheBattle()
 		{
-			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(
-				Grocer, "wait 6",
-				"click " + Task + "[4f9aff]   (可接)", "wait 1",
-				"click " + Dialog + "Btn_Accept", "wait 4",
-				Grocer, "wait 6",
-				"click " + Task + "[f0ff00]   (点击战斗)", "wait 4",
+			string screen = PlayerRun.Play(ToTheTasksBattle.Then(
 				"click " + Battle + "MenuAndInfo/Menu/btnItem",
 				"print",
 				"click BattleRoot/BattleUIRoot/ItemPanel/ScrollView/itemNodeSample(Clone)/btnUseItem", "wait 2",
