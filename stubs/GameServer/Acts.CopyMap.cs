@@ -64,15 +64,7 @@ namespace GameServer
 			var slots = room.Data["wheel"].AsArray();
 			int slot = wheel.Next(slots.Count);
 			int[] award = ((string)slots[slot]).Split(',').Select(int.Parse).ToArray();
-			ItemsOf(role);
-			var bag = roleItems[role.Id][0].AsArray();
-			JsonNode stack = bag.FirstOrDefault(b => (int)b["type"] == award[1] && (int)b["num"] == award[2]);
-			if (stack == null)
-				bag.Add(stack = new JsonObject { ["id"] = nextItemId++, ["type"] = award[1], ["num"] = award[2], ["amount"] = 0, ["bind"] = 1 });
-			stack["amount"] = (int)stack["amount"] + 1;
-			var changed = stack.DeepClone();
-			changed["zone"] = 0;
-			return Ok(new JsonArray(slot, new JsonArray(new JsonArray(changed))));
+			return Ok(new JsonArray(slot, new JsonArray(new JsonArray(AddToBag(role, award[1], award[2], 1)))));
 		}, 2870) && Register((r, sid) => copyMapRooms.ContainsKey(sid) ? Ok("") : Fail("你不在副本中"), 2871)
 			&& Register((r, sid) => copyMapRooms.Remove(sid) ? Ok("") : Fail("你不在副本房间中"), 2856)
 			&& Register((r, sid) => copyMapRooms.TryGetValue(sid, out var room) && room.Layer > 0 ? Ok("") : Fail("你不在副本中"), 2872);

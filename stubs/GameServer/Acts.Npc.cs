@@ -30,15 +30,7 @@ namespace GameServer
 			int cost = (int)g["price"] * count;
 			if (MoneyOf(role) < cost) return Fail("金币不足！");
 			roleMoney[role.Id] = MoneyOf(role) - cost;
-			ItemsOf(role);
-			var bag = roleItems[role.Id][0].AsArray();
-			JsonNode stack = bag.FirstOrDefault(b => (int)b["type"] == (int)g["type"] && (int)b["num"] == (int)g["num"]);
-			if (stack == null)
-				bag.Add(stack = new JsonObject { ["id"] = nextItemId++, ["type"] = (int)g["type"], ["num"] = (int)g["num"], ["amount"] = 0, ["bind"] = 1 });
-			stack["amount"] = (int)stack["amount"] + count;
-			var changed = stack.DeepClone();
-			changed["zone"] = 0;
-			return Ok(new JsonArray(changed));
+			return Ok(new JsonArray(AddToBag(role, (int)g["type"], (int)g["num"], count)));
 		}, 901);
 	}
 }

@@ -46,25 +46,18 @@ namespace GameServer
 			if (cards.Count == 0) return Fail("没有可抽取的卡片");
 			roleDiamonds[role.Id] = DiamondOf(role) - cost;
 			roleCardDraws[role.Id] = done + count;
-			ItemsOf(role);
-			var bag = roleItems[role.Id][0].AsArray();
 			var history = roleCardHistory.TryGetValue(role.Id, out var h) ? h : roleCardHistory[role.Id] = new JsonArray();
 			var drawn = new JsonArray();
 			var changed = new Dictionary<int, JsonNode>();
 			for (int i = 0; i < count; i++)
 			{
 				int num = (int)cards[Random.Shared.Next(cards.Count)]["num"];
-				JsonNode stack = bag.FirstOrDefault(b => (int)b["type"] == 3 && (int)b["num"] == num);
-				if (stack == null)
-					bag.Add(stack = new JsonObject { ["id"] = nextItemId++, ["type"] = 3, ["num"] = num, ["amount"] = 0, ["bind"] = 1 });
-				stack["amount"] = (int)stack["amount"] + 1;
-				changed[num] = stack;
+				changed[num] = AddToBag(role, 3, num, 1);
 				drawn.Add(new JsonArray(num, 1));
 				history.Add(new JsonArray(JavaTime(DateTimeOffset.Now), num, 1));
 			}
 			while (history.Count > 10) history.RemoveAt(0);
-			var goods = new JsonArray(changed.Values.Select(s => { var g = s.DeepClone(); g["zone"] = 0; return g; }).ToArray());
-			return Ok(new JsonArray(goods, drawn));
+			return Ok(new JsonArray(new JsonArray(changed.Values.ToArray()), drawn));
 		}, 1020);
 	}
 }

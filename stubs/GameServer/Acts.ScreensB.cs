@@ -29,6 +29,20 @@ namespace GameServer
 			return items.DeepClone();
 		}
 
+		/// <summary>Adds count of the goods to the role's bag (to its stack, or a new one) and gives the stack as a bag change (zone 0).</summary>
+		static JsonNode AddToBag(RoleRec role, int type, int num, int count)
+		{
+			ItemsOf(role);
+			var bag = roleItems[role.Id][0].AsArray();
+			JsonNode stack = bag.FirstOrDefault(b => (int)b["type"] == type && (int)b["num"] == num);
+			if (stack == null)
+				bag.Add(stack = new JsonObject { ["id"] = nextItemId++, ["type"] = type, ["num"] = num, ["amount"] = 0, ["bind"] = 1 });
+			stack["amount"] = (int)stack["amount"] + count;
+			var changed = stack.DeepClone();
+			changed["zone"] = 0;
+			return changed;
+		}
+
 		/// <summary>The assistant's saved data (Assistant's constructor): [signed days of the month, claimed sign awards, activeness, task progress, claimed activeness awards, claimed experience awards].</summary>
 		static JsonNode WelfareOf(RoleRec role)
 		{

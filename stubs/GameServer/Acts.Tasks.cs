@@ -49,18 +49,7 @@ namespace GameServer
 			var changed = new JsonArray();
 			foreach (var row in task["award"].AsArray())
 				if ((int)row[0] == 2) roleMoney[role.Id] = MoneyOf(role) + (int)row[1];
-				else if ((int)row[0] == 1)
-				{
-					ItemsOf(role);
-					var bag = roleItems[role.Id][0].AsArray();
-					JsonNode stack = bag.FirstOrDefault(b => (int)b["type"] == (int)row[1] && (int)b["num"] == (int)row[2]);
-					if (stack == null)
-						bag.Add(stack = new JsonObject { ["id"] = nextItemId++, ["type"] = (int)row[1], ["num"] = (int)row[2], ["amount"] = 0, ["bind"] = 1 });
-					stack["amount"] = (int)stack["amount"] + (int)row[3];
-					var c = stack.DeepClone();
-					c["zone"] = 0;
-					changed.Add(c);
-				}
+				else if ((int)row[0] == 1) changed.Add(AddToBag(role, (int)row[1], (int)row[2], (int)row[3]));
 			return Ok(new JsonArray(changed)); // [goods changed]
 		}, 502);
 	}
