@@ -36,10 +36,6 @@ namespace Tests
 							faults.Add(where + ": no text");
 							continue;
 						}
-						// LineupUI's check for a pet of the same kind already in the lineup shows 282,
-						// the create-role name length check's row, whose {0} it doesn't fill.
-						if (num == 282 && Path.GetFileName(file) == "LineupUI.cs")
-							continue;
 						int filled = Filled(code, call);
 						var places = Place.Matches(text).Select(m => int.Parse(m.Groups[1].Value)).Distinct().OrderBy(k => k);
 						if (!places.SequenceEqual(Enumerable.Range(0, filled)))

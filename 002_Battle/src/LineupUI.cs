@@ -957,7 +957,7 @@ public class LineupUI : UI, NetListener, NetListenerEx, TouchListener
 			
 			if (b)
 			{
-                UI_Alert.ShowAlert(SysMsg.GetAlertContentByNum(282), 1f);
+                UI_Alert.ShowAlert(SysMsg.GetAlertContentByNum(272), 1f);
 				return;
 			}
 			
