@@ -49,7 +49,7 @@ namespace UnityEngine
 			var map = new Dictionary<Object, Object>();
 			Host.building++;
 			GameObject copy;
-			try { copy = CloneTree(src, null, map); CopyFields(map); }
+			try { copy = CloneTree(src, null, map); CopyFields(map); View.Copied(map); }
 			finally { Host.building--; }
 			copy.name = src.name + "(Clone)";
 			foreach (var pair in map)

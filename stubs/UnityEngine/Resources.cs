@@ -1,9 +1,10 @@
-// Stand-in for the Unity engine's Resources. No asset is shipped: a load gives a blank placeholder,
-// kept per path and type. Untyped or GameObject: a template GameObject (outside the scene: it gets
-// no messages) named after the last part of the path, carrying the game's MonoBehaviour of that
-// name (without a "Panel-" prefix) when one exists; Instantiate copies it. A component type: that component on such a
-// template. A TextAsset (or untyped): the text of a file under Host.ResourcesPath when there is
-// one. Any other type: a blank instance of it.
+// Stand-in for the Unity engine's Resources. No asset is shipped: a load gives the prefab built from
+// its view when it has one (see View), else a blank placeholder, kept per path and type. Untyped or
+// GameObject: a template GameObject (outside the scene: it gets no messages) named after the last
+// part of the path, carrying the game's MonoBehaviour of that name (without a "Panel-" prefix) when
+// one exists; Instantiate copies it. A component type: that component on such a template. A
+// TextAsset (or untyped): the text of a file under Host.ResourcesPath when there is one. Any other
+// type: a blank instance of it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -58,12 +59,16 @@ namespace UnityEngine
 			if (type.IsAssignableFrom(typeof(TextAsset))) asset = TextFile(path, name);
 			if (asset == null && (type.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(type)))
 			{
-				var go = new GameObject(name, true) { placeholder = true };
 				// The game's screen prefabs are named "Panel-" and the screen's script.
 				string scriptName = name.StartsWith("Panel-") ? name.Substring(6) : name;
 				if (OtherScript.TryGetValue(scriptName, out var other)) scriptName = other;
 				Type script = Host.FindType(scriptName, typeof(MonoBehaviour)) ?? Host.FindType(name, typeof(MonoBehaviour));
-				if (script != null) go.AddComponent(script);
+				var go = View.Build(name, script);
+				if (go == null)
+				{
+					go = new GameObject(name, true) { placeholder = true };
+					if (script != null) go.AddComponent(script);
+				}
 				asset = typeof(Component).IsAssignableFrom(type) ? (Object)go.GetComponent(type) : go;
 			}
 			if (asset == null && !type.IsAbstract)
