@@ -202,6 +202,7 @@ namespace Player
 			UIInput input = go.GetComponent<UIInput>();
 			if (input == null) { Debug.LogError("Player: no input at " + path); return; }
 			input.value = text;
+			input.Submit(); // the phone keyboard's Done hands the text over
 		}
 
 		public void Wait(float seconds)
