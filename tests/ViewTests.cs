@@ -30,5 +30,24 @@ namespace Tests
 			Assert.Contains("确定修改宠物昵称为 [e30c0c]小白[-]吗？", run);
 			Assert.DoesNotContain("Exception", run);
 		}
+			[Fact]
+		public void PetSkillExchangeUIsButtonsReachItsClickAndTheFuseAndCardScreensFillTheirViews()
+		{
+			const string menu = "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-";
+			const string exchange = Screens.Anchor + "Panel-PetSkillExchangeUI/";
+			string run = PlayerRun.Play(Sessions.ToMainScreen.Then(Screens.OpenMenu, "wait 1",
+				menu + "313", "wait 2", "click " + exchange + "Panel-LeftInfo/Btn-exchange", "print",
+				"click " + exchange + "Btn-close", menu + "306", "wait 1", "print",
+				"click " + Screens.Anchor + "Panel-PetFuse/Button-Close", menu + "311", "wait 1", "print"));
+			string[] shown = run.Split("\n-- errors --")[0].Split("== PetSkillExchangeUI");
+			// The exchange asks for more skill crystals than the role has (its OnMyClick), then closes.
+			Assert.Contains("Label-Content: 技能晶石不够哦~", shown[0]);
+			Assert.Contains("Panel-RightInfo/Content/Skills/Skill(Clone)/_lbName: [ffffff]重击石[-]", shown[1]);
+			Assert.Equal(2, shown.Length); // Btn-close closed it
+			Assert.Contains("Child-RightContainer/Child-Stuff/Label-SuccessRate: 成功率 0%", shown[1]);
+			// The race popup's first item ran OnSelectionChange, which counts the cards of all races.
+			Assert.Contains("labelTotalObj: 总 ", shown[1].Substring(shown[1].IndexOf("== PetAppreciatsUI")));
+			Assert.DoesNotContain("Exception", run);
+		}
 	}
 }

@@ -1,4 +1,5 @@
-// Stand-in for the NGUI toolkit: a popup list keeps its items and chosen value, and runs onChange.
+// Stand-in for the NGUI toolkit: a popup list keeps its items and chosen value (the first item at
+// start), and runs onChange.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,6 +11,12 @@ public class UIPopupList : MonoBehaviour
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	string mValue;
+
+	// With no item chosen, the popup picks its first item at start (which runs onChange).
+	public void Start()
+	{
+		if (string.IsNullOrEmpty(mValue) && items.Count > 0) value = items[0];
+	}
 
 	public string value
 	{
