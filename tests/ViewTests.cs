@@ -49,5 +49,22 @@ namespace Tests
 			Assert.Contains("labelTotalObj: 总 ", shown[1].Substring(shown[1].IndexOf("== PetAppreciatsUI")));
 			Assert.DoesNotContain("Exception", run);
 		}
+			[Fact]
+		public void AssistantUIsTabsShowTheirPartsBuiltFromTheView()
+		{
+			const string tabs = "click " + Screens.Anchor + "Panel-AssistantUI/Panel-ViewSelections/Button-Selection-";
+			string run = PlayerRun.Play(Sessions.ToMainScreen.Then("click GameRoot/MainUI/Menus-Top/Menu-1001", "wait 2", "print",
+				tabs + "1003", "wait 1", "print"));
+			string[] shown = run.Split("== AssistantUI");
+			// The sign-in part (the tab with a badge) shows this month's days and today's award.
+			Assert.Contains("Panel-ViewSelections/Button-Selection-1001/Buddle/Label: 1", shown[1]);
+			Assert.Contains("== AssistantSignUI", shown[1]);
+			Assert.Contains("Child-Date-List/Child-Week-List/Child-Week-", shown[1]);
+			Assert.Contains("Child-Today-Award/prefabAward(Clone)/Child-Virtual/Label: 900", shown[1]);
+			// The experience tab shows its part instead: its six kinds' toggles.
+			Assert.DoesNotContain("== AssistantSignUI", shown[2]);
+			Assert.Contains("Panel-AssistantUI/Panel-Experience/Child-Seclect/Toggle-6", shown[2]);
+			Assert.DoesNotContain("Exception", run);
+		}
 	}
 }
