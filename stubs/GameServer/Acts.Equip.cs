@@ -1,6 +1,7 @@
 // Stand-in for the game's server (not rebuilt): the role's common equipment (Equip_Com's record:
 // {id, type 8, num, amount, bind, info[18]}) and act 551, strengthening, answered from the request
-// and data/equip.json (the strengthen table of equip.txt's eqstneed: per level [stone, count, money, success %]).
+// and data/equip.json (the strengthen table of equip.txt's eqstneed: per level [stone, count, money, success %]);
+// act 1453, taking a worn piece off into the bag.
 using System;
 using System.IO;
 using System.Linq;
@@ -59,5 +60,20 @@ namespace GameServer
 			if (up) eq["info"][2] = lv + 1;
 			return Ok(new JsonArray(new JsonArray(changed), up ? 1 : 0));
 		}, 551);
+
+		// 1453 take off: the slot. The worn piece of that slot goes to the bag.
+		static readonly bool equipOffActs = Register((r, sid) =>
+		{
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			int slot = r.Int();
+			ItemsOf(role);
+			var items = roleItems[role.Id];
+			JsonNode worn = items[3].AsArray().FirstOrDefault(e => (int)EquipRow((int)e["num"])["slot"] == slot);
+			if (worn == null) return Fail("该位置没有装备");
+			if (items[0].AsArray().Count >= BagGridsOf(role)) return Fail("背包空间不足！");
+			items[3].AsArray().Remove(worn);
+			items[0].AsArray().Add(worn);
+			return Ok("");
+		}, 1453);
 	}
 }

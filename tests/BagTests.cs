@@ -1,0 +1,66 @@
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The bag, the store, the HP/MP store, the equipment screens and the recipes, from the player.</summary>
+	public class BagTests
+	{
+		const string A = "GameRoot/UI_Root/Camera/Anchor/";
+		const string Alert = "UI_Alert_A\n  Label-Content: ";
+
+		/// <summary>Asserts that the parts come in this order in the player's output.</summary>
+		static void InOrder(string output, params string[] parts)
+		{
+			int at = 0;
+			foreach (string part in parts)
+			{
+				int found = output.IndexOf(part, at, System.StringComparison.Ordinal);
+				Assert.True(found >= 0, "missing after position " + at + ": " + part + "\n" + output);
+				at = found + part.Length;
+			}
+		}
+
+		[Fact]
+		public void PropUIStoresAPotionAndProEquipUITakesTheSwordOff()
+		{
+			string output = Screens.BottomMenu(101, "wait 2",
+				"click " + A + "Panel-Prop/Panel-Right/Panel-Down/Panel-GridHp-2", "print",
+				"click " + A + "Panel-Prop/Panel-Right/Panel-Down/Panel-GridHp-1", "wait 0.5", "print",
+				"click " + A + "Panel-Prop/Panel-TopButton/Btn-Equip", "wait 1",
+				"click " + A + "Panel-ProEquip/TF-LeftMiddle/TF-Role-1", "wait 2",
+				"click " + A + "Panel-EquipInfor(Clone)/IBtn-Ok-EquipInfor", "wait 2");
+			InOrder(output,
+				Alert + "背包中没有[33cc33]中红药[-]！", "Lab-HpValue-Store: 储备HP值：0", "Panel-GridHp-1/Lab-Count: 5",
+				Alert + "增加储备HP：100！", "Lab-HpValue-Store: 储备HP值：100", "Panel-GridHp-1/Lab-Count: 4",
+				"== ProEquipUI", "Obj-0/Lab-Name: 物攻\n  TF-RoleAttribute/ObjTag-0/Obj-0/Lab-Cnt: 10");
+		}
+
+		[Fact]
+		public void BagUsesAndSellsAndTheStoreTakesOutAndPutsIn()
+		{
+			string output = Screens.BottomMenu(201, "wait 2",
+				"click " + A + "Panel-BagUI/Panel-Right/Bag-Grid-All/Grid",
+				"click " + A + "Panel-BagUI/Panel-Left/ImgBtn-use", "wait 0.5", "print",
+				"click " + A + "Panel-BagUI/Panel-Left/ImgBtn-throw",
+				"click TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_IO_Operate/Btn-OK", "wait 0.5", "print",
+				"click " + A + "Panel-BagUI/Btn-store", "wait 2",
+				"click " + A + "Panel-StoreUI/Panel-Right/Bag-Grid-All/Store-Grid",
+				"click " + A + "Panel-StoreUI/Panel-Left/ImgBtn-takeOut", "wait 0.5", "print",
+				"click " + A + "Panel-StoreUI/Panel-Top/Btn-top-bag", "wait 2",
+				"click " + A + "Panel-BagUI/Btn-store", "print",
+				"click " + A + "Panel-BagUI/Panel-Right/Bag-Grid-All/Grid",
+				"click " + A + "Panel-BagUI/Panel-Left/ImgBtn-enterStore", "wait 0.5",
+				"click " + A + "Panel-BagUI/Btn-store", "wait 2");
+			InOrder(output,
+				// 小红药 used: 5 → 4, stored HP on the role
+				"Bag-Grid-All/Grid/Lab-Count: 4", "SelectInfo/Lab-name: [ffffff]小红药[-]",
+				// the stack of 4 sold at 50 each
+				"Lab-money-num: 1200", "SelectInfo/Lab-name: [ffffff]小蓝药[-]", "Lab-Money: 1200",
+				// 烟雾弹 taken out of the store; the store, empty, doesn't open (alert 86)
+				Alert + "取出成功！", "== StoreUI", "Lab-num: 0/30",
+				"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== BagUI", "Lab-num: 4/30", "== MainUI",
+				// 小蓝药 (5) put into the store
+				"== StoreUI", "Lab-num: 1/30", "Store-Grid/Lab-Count: 5", "SelectInfo/Lab-name: [ffffff]小蓝药[-]");
+		}
+	}
+}
