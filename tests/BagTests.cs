@@ -62,5 +62,20 @@ namespace Tests
 				// 小蓝药 (5) put into the store
 				"== StoreUI", "Lab-num: 1/30", "Store-Grid/Lab-Count: 5", "SelectInfo/Lab-name: [ffffff]小蓝药[-]");
 		}
+
+		[Fact]
+		public void CompoundUIBlendsThreeStonesIntoOne()
+		{
+			string output = Screens.BottomMenu(710, "wait 2",
+				"click " + A + "Panel-CompoundUI/TF-Grids/TF-Grid-1/Spr-Bg-1", "wait 0.5",
+				"click " + A + "Panel-CompoundUI/Plane-Right/TF-Down/Btn-D-2", "print",
+				"click " + A + "Panel-CompoundUI/Plane-Right/TF-Down/IBtn-Com", "wait 0.5");
+			InOrder(output,
+				// a second 精炼石 would take 6 of the 5 强化石: alert 118, the count stays 1
+				"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== CompoundUI",
+				"TF-Grid-1/Lab-Count: 5", "TF-Lab/Lab-Count: 3", "TF-Down/Lab-Name: [33cc33]精炼石[-]", "TF-Down/Lab-Count: 1", "Lab-MoCount: 50",
+				// blended: 3 stones and 50 money gone, one more goods in the bag
+				"== CompoundUI", "TF-Bag/Lab-Count: 5/30", "TF-MoneyTotal/Lab-Count: 950", "TF-Grid-1/Lab-Count: 2");
+		}
 	}
 }
