@@ -255,13 +255,16 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ObtainPetCardUIShowsItsCardsAndRefusesADrawWithNoDiamonds()
+		public void ObtainPetCardUIShowsItsCardsAndDrawsOneForBoundDiamonds()
 		{
 			string screen = Screens.TopMenu(309, "wait 3", "print", "click " + Screens.Anchor + "Panel-ObtainPetCard/Button-Once", "wait 0.5");
 			Assert.Contains("Result/Child-Once-Spend/Label: 20", screen);
 			Assert.Contains("Result/Child-TenTimes-Spend/Label: 200", screen);
 			Assert.Contains("灵狐兑换卡", screen);
-			Assert.Contains("钻石不足", screen);
+			// The draw is paid with bound diamonds first (100 - 20); the next ten cost more.
+			Assert.Contains("抽到了[ffffff]灵狐兑换卡[-] x 1", screen);
+			Assert.Contains("BindDiamond/Label: 80", screen);
+			Assert.Contains("Result/Child-TenTimes-Spend/Label: 210", screen);
 			Assert.DoesNotContain("服务器暂不支持此操作", screen);
 		}
 

@@ -41,10 +41,10 @@ namespace GameServer
 			int type = r.Int(), count = type == 2 ? 10 : 1;
 			if (type != 1 && type != 2) return Fail("参数错误");
 			int done = roleCardDraws.TryGetValue(role.Id, out int d) ? d : 0, cost = CardSpend(done, count);
-			if (DiamondOf(role) < cost) return Fail("[e30c0c]钻石不足");
+			if (DiamondOf(role) + BindDiamondOf(role) < cost) return Fail("[e30c0c]钻石不足");
 			var cards = PetCardData["cards"].AsArray().Where(c => (int)c["openLv"] <= (int)Data.Root["newRole"]["lv"]).ToList();
 			if (cards.Count == 0) return Fail("没有可抽取的卡片");
-			roleDiamonds[role.Id] = DiamondOf(role) - cost;
+			SpendDiamonds(role, cost, true);
 			roleCardDraws[role.Id] = done + count;
 			var history = roleCardHistory.TryGetValue(role.Id, out var h) ? h : roleCardHistory[role.Id] = new JsonArray();
 			var drawn = new JsonArray();

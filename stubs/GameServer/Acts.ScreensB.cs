@@ -22,21 +22,22 @@ namespace GameServer
 			{
 				JsonArray Goods(string where) => new JsonArray(ScreensB["newRoleItems"][where].AsArray().Select(g => (JsonNode)new JsonObject
 				{
-					["id"] = nextItemId++, ["type"] = (int)g["type"], ["num"] = (int)g["num"], ["amount"] = (int)g["amount"], ["bind"] = 1,
+					["id"] = nextItemId++, ["type"] = (int)g["type"], ["num"] = (int)g["num"], ["amount"] = (int)g["amount"], ["bind"] = BindOf((int)g["type"], (int)g["num"]),
 				}).ToArray());
 				roleItems[role.Id] = items = new JsonArray(Goods("bag"), new JsonArray(), Goods("store"), NewRoleWorn());
 			}
 			return items.DeepClone();
 		}
 
-		/// <summary>Adds count of the goods to the role's bag (to its stack, or a new one) and gives the stack as a bag change (zone 0).</summary>
+		/// <summary>Adds count of the goods to the role's bag (to its stack of the same binding, or a new one, bound as the goods' item row gives it) and gives the stack as a bag change (zone 0).</summary>
 		static JsonNode AddToBag(RoleRec role, int type, int num, int count)
 		{
 			ItemsOf(role);
 			var bag = roleItems[role.Id][0].AsArray();
-			JsonNode stack = bag.FirstOrDefault(b => (int)b["type"] == type && (int)b["num"] == num);
+			int bind = BindOf(type, num);
+			JsonNode stack = bag.FirstOrDefault(b => (int)b["type"] == type && (int)b["num"] == num && (int)b["bind"] == bind);
 			if (stack == null)
-				bag.Add(stack = new JsonObject { ["id"] = nextItemId++, ["type"] = type, ["num"] = num, ["amount"] = 0, ["bind"] = 1 });
+				bag.Add(stack = new JsonObject { ["id"] = nextItemId++, ["type"] = type, ["num"] = num, ["amount"] = 0, ["bind"] = bind });
 			stack["amount"] = (int)stack["amount"] + count;
 			var changed = stack.DeepClone();
 			changed["zone"] = 0;
