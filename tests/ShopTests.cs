@@ -44,5 +44,35 @@ namespace Tests
 			Assert.Contains("Bottom-info/Lab-bagNum: 5/30", output);
 			Assert.Contains("积分不足！", output);
 		}
+
+		[Fact]
+		public void BuyUISellsMoneyAndVitalityForBoundDiamondsAndRefusesToFindNoVitality()
+		{
+			const string Rows = Screens.Anchor + "Panel-BuyUI/Panel-List/Grid/";
+			string output = Screens.TopMenu(1403,
+				"wait 1",
+				"print",
+				"click " + Rows + "Item-00/IBtn-Buy",
+				"wait 0.5",
+				"click " + Rows + "Item-01/IBtn-Buy",
+				"wait 0.5",
+				"click " + Rows + "Item-02/IBtn-Buy",
+				"wait 0.3");
+
+			// buy.txt's first buys: 1000 money for 10 diamonds, 30 vitality for 20.
+			Assert.Contains("Item-00/Str-Title/3-Lab: 1000", output);
+			Assert.Contains("Item-00/Str-Title/6-Lab: 10", output);
+			Assert.Contains("Item-01/Str-Title/6-Lab: 20", output);
+			Assert.Contains("Item-00/Lab-Info: 今日剩余 5/5", output);
+			// Both paid with bound diamonds (100 - 10 - 20); the rows show the next buys.
+			Assert.Contains("Spr-TopBar/Lab-Money: 2000", output);
+			Assert.Contains("Spr-TopBar/Lab-Vitality: 130/100", output);
+			Assert.Contains("Spr-TopBar/Lab-DiamondBind: 70", output);
+			Assert.Contains("Spr-TopBar/Lab-Diamond: 1000", output);
+			Assert.Contains("Item-01/Lab-Info: 今日剩余 4/5", output);
+			Assert.Contains("Item-01/Str-Title/6-Lab: 40", output);
+			// A new role has no vitality left from yesterday to find.
+			Assert.Contains("没有可找回的活力", output);
+		}
 	}
 }

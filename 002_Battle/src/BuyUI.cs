@@ -430,7 +430,7 @@ public class BuyUI : UI, NetListener, NetListenerEx, TouchListener {
 					// Reordering would charge and grant according to the next row.
 					int tMoney=GetMoneyAmountByLv(GameData.mainRole.Lv);
 					GameData.mainRole.AddMoney(tMoney, act, 1, "购买金币");//-----购买金币，消耗钻石，增加人物金币
-					GameData.mainRole.AddDiamond(GetBuyMoneyConDiamondByTimes(GameData.mainRole.BuyMoneyTimes+1), act, 1, "购买金币", true);
+					GameData.mainRole.AddDiamond(-GetBuyMoneyConDiamondByTimes(GameData.mainRole.BuyMoneyTimes+1), act, 1, "购买金币", true);
 					
 					UI_Alert.ShowAlert(string.Format(SysMsg.GetAlertContentByNum(114), tMoney), 1.0f);
 					
@@ -446,7 +446,7 @@ public class BuyUI : UI, NetListener, NetListenerEx, TouchListener {
 					// following lines.
 					int tVit=GetVitAmountByTimes(GameData.mainRole.BuyVitalityTimes+1);
 					GameData.mainRole.AddCurVitality(tVit, act, 1, "购买活力", true);//-----购买活力，消耗钻石，增加人物活力
-					GameData.mainRole.AddDiamond(GetBuyVitConDiamondByTimes(GameData.mainRole.BuyVitalityTimes+1), act, 1, "购买金币", true);
+					GameData.mainRole.AddDiamond(-GetBuyVitConDiamondByTimes(GameData.mainRole.BuyVitalityTimes+1), act, 1, "购买金币", true);
 					
 					UI_Alert.ShowAlert(string.Format(SysMsg.GetAlertContentByNum(115), tVit), 1.0f);
 					GameData.mainRole.BuyVitalityTimes++;
