@@ -1,5 +1,6 @@
 // Stand-in for the game's server (not rebuilt): the friend lists (act 801 add to friends or the
-// black list), another player's data (act 307, in the login data's layout) and the role's skills and lucky draws in
+// black list, 802 delete from them), flowers given to a friend (804: the role's flowers, the shortfall
+// in diamonds), another player's data (act 307, in the login data's layout) and the role's skills and lucky draws in
 // the login data (data/friends.json), answered from the request, the players of data/screensA.json and the roles in the
 // world. The lists are kept in memory.
 using System;
@@ -17,6 +18,10 @@ namespace GameServer
 		// Role id → (player id → 1 friend / 2 black list), in the order added.
 		static readonly Dictionary<int, Dictionary<int, int>> friendsOf = new Dictionary<int, Dictionary<int, int>>();
 
+		// Role id → flowers left (a new role's from data/friends.json).
+		static readonly Dictionary<int, int> roleFlowers = new Dictionary<int, int>();
+		static int FlowersOf(RoleRec role) => roleFlowers.TryGetValue(role.Id, out int n) ? n : (int)FriendsData["newRoleFlowers"];
+
 		static Dictionary<int, int> FriendsOf(int roleId) => friendsOf.TryGetValue(roleId, out var f) ? f : friendsOf[roleId] = new Dictionary<int, int>();
 
 		// A list row: [id, name, lv, sex, online 1/0, map number, vip level, type]
@@ -28,6 +33,7 @@ namespace GameServer
 
 		static readonly bool friendData = AddRoleData((role, json) =>
 		{
+			json["player"][19] = FlowersOf(role);
 			var players = Players();
 			json["friend"] = new JsonArray(FriendsOf(role.Id).Select(kv => FriendRow(players.First(p => p.Id == kv.Key), kv.Value)).ToArray());
 			// The skills learned: [[skill number, level]...]
@@ -67,6 +73,34 @@ namespace GameServer
 			var json = RoleJson(role);
 			json["player"][9] = p.Lv;
 			return Ok(json);
-		}, 307);
+		}, 307)
+		&& Register((r, sid) =>
+		{
+			// 802: ids (comma-separated), type 1 friends / 2 black list; each must be in that list.
+			if (!inWorld.TryGetValue(sid, out var me)) return Fail(SessionLost);
+			string ids = r.Utf();
+			int type = r.Int();
+			var list = FriendsOf(me.Id);
+			var gone = ids.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(s => int.TryParse(s, out int id) ? id : 0).ToList();
+			if (gone.Count == 0) return Fail("请选择要删除的玩家");
+			if (gone.Any(id => !list.TryGetValue(id, out int t) || t != type)) return Fail(type == 1 ? "对方不是你的好友" : "对方不在黑名单中");
+			foreach (int id in gone) list.Remove(id);
+			return Ok("");
+		}, 802)
+		&& Register((r, sid) =>
+		{
+			// 804: friend id, tier (1-3 of the tiers' flower counts). The role's flowers pay first, the
+			// shortfall is paid in diamonds.
+			if (!inWorld.TryGetValue(sid, out var me)) return Fail(SessionLost);
+			int id = r.Int(), tier = r.Byte();
+			var tiers = FriendsData["flowerTiers"].AsArray();
+			if (tier < 1 || tier > tiers.Count) return Fail("赠送数量有误");
+			if (!FriendsOf(me.Id).TryGetValue(id, out int type) || type != 1) return Fail("对方不是你的好友");
+			int cost = (int)tiers[tier - 1], shortfall = Math.Max(0, cost - FlowersOf(me));
+			if (DiamondOf(me) < shortfall) return Fail("钻石不足");
+			roleDiamonds[me.Id] = DiamondOf(me) - shortfall;
+			roleFlowers[me.Id] = Math.Max(0, FlowersOf(me) - cost);
+			return Ok("");
+		}, 804);
 	}
 }

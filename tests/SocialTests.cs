@@ -1,0 +1,50 @@
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The social jobs as the player reaches them: friends, mail, team, tasks and NPC dialogs, the
+	/// family's other acts, the photo, voice and assistant screens.
+	/// </summary>
+	public class SocialTests
+	{
+		const string A = "GameRoot/UI_Root/Camera/Anchor/";
+		const string Social = A + "Panel-SocialContactUI/";
+		const string Operate = "TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_IO_Operate/";
+
+		static string[] AddFriend(string name) => new[]
+		{
+			"click " + Social + "TF-LeftBottom/IBtn-Left", "wait 1",
+			"type " + Social + "Panel-AddFriendUI/TF-InputFriend/Input-NameOrId " + name,
+			"click " + Social + "Panel-AddFriendUI/IBtn-SearchOne-Ok", "wait 1",
+			"click " + Social + "Panel-AddFriendUI/ImgBtn-AddFriend-OK", "wait 2",
+		};
+
+		[Fact]
+		public void AFriendIsDeletedAndGivenFlowersWhichTheDiamondsMustCover()
+		{
+			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(Screens.OpenMenu, "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-501", "wait 2")
+				.Then(AddFriend("凌霄")).Then(AddFriend("碧瑶")).Then(
+				"print",
+				"click " + Social + "TF-LeftBottom/IBtn-Right",
+				"click " + Social + "TF-LeftMiddle/Panel-Left-List/Grid/Person-0001-20002",
+				"click " + Social + "TF-LeftBottom/IBtn-Left", "wait 1",
+				"click " + Operate + "Btn-OK", "wait 1",
+				"print",
+				"click " + Social + "TF-Top/Btn-Close",
+				"click GameRoot/MainUI/Menus-Bottom/Menus/Menu-501", "wait 2",
+				"click " + Social + "TF-RightBottom/Btn-Flower",
+				"click " + Social + "Panel-FlowerUI/TF-FlowerList/Spr-Flower-1/IBtn-Flower-1", "wait 0.5",
+				"print",
+				"click " + Social + "Panel-FlowerUI/TF-FlowerList/Spr-Flower-2/IBtn-Flower-2", "wait 0.5",
+				"click " + Operate + "Btn-OK", "wait 0.3",
+				"print"));
+			Assert.Contains("Btn-1/Lab-Count: 0/2", screen);
+			Assert.Contains("Btn-1/Lab-Count: 0/1", screen);
+			Assert.DoesNotContain("-20002/Lab-Name", screen.Substring(screen.IndexOf("Lab-Count: 0/1")));
+			Assert.Contains("赠送鲜花给凌霄成功！", screen);
+			Assert.Contains("Lab-Flower: 10", screen);
+			Assert.Contains("Label-Content: 钻石不足", screen);
+		}
+	}
+}
