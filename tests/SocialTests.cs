@@ -46,5 +46,39 @@ namespace Tests
 			Assert.Contains("Lab-Flower: 10", screen);
 			Assert.Contains("Label-Content: 钻石不足", screen);
 		}
+
+		[Fact]
+		public void AMailsAttachmentIsTakenTheTakenDeletedAndAMailSentForItsFee()
+		{
+			const string Mail = A + "Panel-MyMailUI/";
+			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(Screens.OpenMenu, "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-501", "wait 2")
+				.Then(AddFriend("凌霄")).Then(
+				"click " + Social + "TF-Top/Btn-Close",
+				"click GameRoot/MainUI/Menu-904", "wait 1",
+				"click " + Mail + "TF-Inbox/Panel-Mail-List/Grid/TF-MailInfo-0001", "wait 1",
+				"print",
+				"click " + Mail + "TF-Inbox/TF-Right/TF-MailContent/IBtn-Gains", "wait 0.5",
+				"print",
+				"click " + Mail + "TF-Inbox/IBtn-DeleteMail", "wait 1.5",
+				"print",
+				"click " + Mail + "Panel-TopButton/Btn-Outbox", "wait 1",
+				"click " + Mail + "TF-Outbox/IBtn-Send", "wait 0.3",
+				"print",
+				"click " + Mail + "TF-Outbox/TF-LeftDown/Panel-FriendList/Grid/friend-0000/Lab-NameAndLv-20001",
+				"type " + Mail + "TF-Outbox/TF-RightDown/Input-Title 问候",
+				"type " + Mail + "TF-Outbox/TF-RightDown/Input-Content 明日同去野外",
+				"click " + Mail + "TF-Outbox/IBtn-Send", "wait 0.5",
+				"print"));
+			// Each part: the mail screen of one print, the main screen, then the next print's alerts.
+			string[] parts = screen.Split("== MyMailUI");
+			Assert.Contains("TF-VirGoodsItem(Clone)/Lab-Count: 500", parts[1]);
+			Assert.Contains("获取成功！", parts[1]);
+			Assert.Contains("Lab-Money: 1500", parts[2]);
+			Assert.DoesNotContain("TF-MailInfo-0000/Lab-Name", parts[3]);
+			Assert.Contains("请选择发送的好友！", parts[3]);
+			Assert.Contains("发送成功！", parts[4]);
+			Assert.Contains("Lab-Money: 1400", parts[5]);
+			Assert.Contains("Lab-NameAndLvO-0: 凌霄 Lv.35", parts[5]);
+		}
 	}
 }

@@ -1,6 +1,6 @@
-// Stand-in for the game's server (not rebuilt): the acts of the team, social, mail and ranking
-// screens, answered from the request's fields, the roles in the world and data/screensA.json (the
-// server's other players, the system mails). Teams and read/deleted mails are kept in memory.
+// Stand-in for the game's server (not rebuilt): the acts of the team, social and ranking screens,
+// answered from the request's fields, the roles in the world and data/screensA.json (the server's
+// other players). Teams are kept in memory; the mails are Acts.Mail.cs's.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,8 +15,6 @@ namespace GameServer
 
 		// Leader role id of each team made with act 2001.
 		static readonly HashSet<int> teamLeaders = new HashSet<int>();
-		// Mail ids each role has deleted.
-		static readonly Dictionary<int, HashSet<int>> deletedMails = new Dictionary<int, HashSet<int>>();
 
 		class Player { public int Id, Number, Series, Lv, Sex, Arena; public string Name; public bool Online; }
 
@@ -34,16 +32,7 @@ namespace GameServer
 		static IEnumerable<RoleRec> Nearby(string sid) => inWorld.TryGetValue(sid, out var me)
 			? inWorld.Values.Where(o => o != me && o.VirtualId == me.VirtualId && o.Map == me.Map).Distinct() : Enumerable.Empty<RoleRec>();
 
-		static IEnumerable<JsonNode> Mails(RoleRec role) => ScreensA["mails"].AsArray()
-			.Where(m => !(deletedMails.TryGetValue(role.Id, out var del) && del.Contains((int)m["id"])));
-
-		// The login data's mail part: [[id, title, sender, run-out time, read, claimed]...], [friends' ids]
-		static readonly bool mailData = AddRoleData((role, json) => json["mail"] = new JsonArray(
-			new JsonArray(Mails(role).Select(m => (JsonNode)new JsonArray((int)m["id"], (string)m["title"], (string)m["sender"],
-				JavaTime(DateTimeOffset.Now.AddDays((int)m["days"])), 0, 0)).ToArray()),
-			new JsonArray()));
-
-		static readonly bool screensAActs = new short[] { 2010, 2001, 2011, 2051, 2054, 803, 806, 1602, 1604 }
+		static readonly bool screensAActs = new short[] { 2010, 2001, 2011, 2051, 2054, 803, 806 }
 			.All(act => Register((r, sid) => ScreensAAct(act, r, sid), act));
 
 		static byte[] ScreensAAct(short act, WireReader r, string sid)
@@ -84,16 +73,6 @@ namespace GameServer
 				{
 					int count = r.Int();
 					return Ok(new JsonArray(Nearby(sid).Take(count).Select(o => (JsonNode)new JsonArray(o.Id, o.Name, Row(o).Lv, Row(o).Sex, o.Map)).ToArray()));
-				}
-				case 1602: // a mail's content: [text, award (none), claimed]
-				case 1604: // delete a mail
-				{
-					int id = r.Int();
-					var mail = me == null ? null : Mails(me).FirstOrDefault(m => (int)m["id"] == id);
-					if (mail == null) return Fail("邮件不存在");
-					if (act == 1602) return Ok(new JsonArray((string)mail["text"], null, 0));
-					(deletedMails.TryGetValue(me.Id, out var del) ? del : deletedMails[me.Id] = new HashSet<int>()).Add(id);
-					return Ok("");
 				}
 			}
 			return Fail("服务器暂不支持此操作(" + act + ")");
