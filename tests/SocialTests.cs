@@ -21,7 +21,7 @@ namespace Tests
 		};
 
 		[Fact]
-		public void AFriendIsDeletedAndGivenFlowersWhichTheDiamondsMustCover()
+		public void AFriendIsDeletedAndGivenFlowersWhichTheDiamondsMustCoverAndATeamIsDissolved()
 		{
 			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(Screens.OpenMenu, "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-501", "wait 2")
 				.Then(AddFriend("凌霄")).Then(AddFriend("碧瑶")).Then(
@@ -38,6 +38,18 @@ namespace Tests
 				"print",
 				"click " + Social + "Panel-FlowerUI/TF-FlowerList/Spr-Flower-2/IBtn-Flower-2", "wait 0.5",
 				"click " + Operate + "Btn-OK", "wait 0.3",
+				"print",
+				"click " + Social + "TF-Top/Btn-Close",
+				"click GameRoot/MainUI/Team/Menu-802", "wait 1",
+				"click " + A + "Panel-TeamUI/ImgBtn-CreateTeam", "wait 1",
+				"click " + A + "Panel-TeamUI/Btn-Close", "wait 1",
+				"click GameRoot/MainUI/Team/Menu-802", "wait 1",
+				"click " + Operate + "Btn-OK", "wait 0.3",
+				"print",
+				"click " + A + "Panel-MainChatUI/Panel-ChatBox",
+				"click " + A + "Panel-Bigchat/Tab3",
+				"type " + A + "Panel-Bigchat/Input 集合",
+				"click " + A + "Panel-Bigchat/Send", "wait 0.3",
 				"print"));
 			Assert.Contains("Btn-1/Lab-Count: 0/2", screen);
 			Assert.Contains("Btn-1/Lab-Count: 0/1", screen);
@@ -45,6 +57,8 @@ namespace Tests
 			Assert.Contains("赠送鲜花给凌霄成功！", screen);
 			Assert.Contains("Lab-Flower: 10", screen);
 			Assert.Contains("Label-Content: 钻石不足", screen);
+			Assert.Contains("Label-Content: 队伍已解散", screen);
+			Assert.Contains("消息发送失败 : 你还没有加入队伍", screen);
 		}
 
 		[Fact]

@@ -35,8 +35,10 @@ namespace GameServer
 					to = inWorld.Where(kv => kv.Value != me && family.Members.Any(m => (int)m["id"] == kv.Value.Id));
 					break;
 				case 7:
-					if (!teamLeaders.Contains(me.Id)) return Fail("你还没有加入队伍");
-					to = Enumerable.Empty<KeyValuePair<string, RoleRec>>();
+					int leader = LeaderOf(me.Id);
+					if (leader == 0) return Fail("你还没有加入队伍");
+					var team = MembersOf(leader).Append(leader).ToList();
+					to = inWorld.Where(kv => kv.Value != me && team.Contains(kv.Value.Id));
 					break;
 				default:
 					return Fail("该频道不能发言");
