@@ -1,0 +1,98 @@
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The social jobs as the player reaches them: friends, mail, team, tasks and NPC dialogs, the
+	/// family's other acts, the photo, voice and assistant screens.
+	/// </summary>
+	public class SocialTests
+	{
+		const string A = "GameRoot/UI_Root/Camera/Anchor/";
+		const string Social = A + "Panel-SocialContactUI/";
+		const string Operate = "TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_IO_Operate/";
+
+		static string[] AddFriend(string name) => new[]
+		{
+			"click " + Social + "TF-LeftBottom/IBtn-Left", "wait 1",
+			"type " + Social + "Panel-AddFriendUI/TF-InputFriend/Input-NameOrId " + name,
+			"click " + Social + "Panel-AddFriendUI/IBtn-SearchOne-Ok", "wait 1",
+			"click " + Social + "Panel-AddFriendUI/ImgBtn-AddFriend-OK", "wait 2",
+		};
+
+		[Fact]
+		public void AFriendIsDeletedAndGivenFlowersWhichTheDiamondsMustCoverAndATeamIsDissolved()
+		{
+			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(Screens.OpenMenu, "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-501", "wait 2")
+				.Then(AddFriend("凌霄")).Then(AddFriend("碧瑶")).Then(
+				"print",
+				"click " + Social + "TF-LeftBottom/IBtn-Right",
+				"click " + Social + "TF-LeftMiddle/Panel-Left-List/Grid/Person-0001-20002",
+				"click " + Social + "TF-LeftBottom/IBtn-Left", "wait 1",
+				"click " + Operate + "Btn-OK", "wait 1",
+				"print",
+				"click " + Social + "TF-Top/Btn-Close",
+				"click GameRoot/MainUI/Menus-Bottom/Menus/Menu-501", "wait 2",
+				"click " + Social + "TF-RightBottom/Btn-Flower",
+				"click " + Social + "Panel-FlowerUI/TF-FlowerList/Spr-Flower-1/IBtn-Flower-1", "wait 0.5",
+				"print",
+				"click " + Social + "Panel-FlowerUI/TF-FlowerList/Spr-Flower-2/IBtn-Flower-2", "wait 0.5",
+				"click " + Operate + "Btn-OK", "wait 0.3",
+				"print",
+				"click " + Social + "TF-Top/Btn-Close",
+				"click GameRoot/MainUI/Team/Menu-802", "wait 1",
+				"click " + A + "Panel-TeamUI/ImgBtn-CreateTeam", "wait 1",
+				"click " + A + "Panel-TeamUI/Btn-Close", "wait 1",
+				"click GameRoot/MainUI/Team/Menu-802", "wait 1",
+				"click " + Operate + "Btn-OK", "wait 0.3",
+				"print",
+				"click " + A + "Panel-MainChatUI/Panel-ChatBox",
+				"click " + A + "Panel-Bigchat/Tab3",
+				"type " + A + "Panel-Bigchat/Input 集合",
+				"click " + A + "Panel-Bigchat/Send", "wait 0.3",
+				"print"));
+			Assert.Contains("Btn-1/Lab-Count: 0/2", screen);
+			Assert.Contains("Btn-1/Lab-Count: 0/1", screen);
+			Assert.DoesNotContain("-20002/Lab-Name", screen.Substring(screen.IndexOf("Lab-Count: 0/1")));
+			Assert.Contains("赠送鲜花给凌霄成功！", screen);
+			Assert.Contains("Lab-Flower: 10", screen);
+			Assert.Contains("Label-Content: 钻石不足", screen);
+			Assert.Contains("Label-Content: 队伍已解散", screen);
+			Assert.Contains("消息发送失败 : 你还没有加入队伍", screen);
+		}
+
+		[Fact]
+		public void AMailsAttachmentIsTakenTheTakenDeletedAndAMailSentForItsFee()
+		{
+			const string Mail = A + "Panel-MyMailUI/";
+			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(Screens.OpenMenu, "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-501", "wait 2")
+				.Then(AddFriend("凌霄")).Then(
+				"click " + Social + "TF-Top/Btn-Close",
+				"click GameRoot/MainUI/Menu-904", "wait 1",
+				"click " + Mail + "TF-Inbox/Panel-Mail-List/Grid/TF-MailInfo-0001", "wait 1",
+				"print",
+				"click " + Mail + "TF-Inbox/TF-Right/TF-MailContent/IBtn-Gains", "wait 0.5",
+				"print",
+				"click " + Mail + "TF-Inbox/IBtn-DeleteMail", "wait 1.5",
+				"print",
+				"click " + Mail + "Panel-TopButton/Btn-Outbox", "wait 1",
+				"click " + Mail + "TF-Outbox/IBtn-Send", "wait 0.3",
+				"print",
+				"click " + Mail + "TF-Outbox/TF-LeftDown/Panel-FriendList/Grid/friend-0000/Lab-NameAndLv-20001",
+				"type " + Mail + "TF-Outbox/TF-RightDown/Input-Title 问候",
+				"type " + Mail + "TF-Outbox/TF-RightDown/Input-Content 明日同去野外",
+				"click " + Mail + "TF-Outbox/IBtn-Send", "wait 0.5",
+				"print"));
+			// Each part: the mail screen of one print, the main screen, then the next print's alerts.
+			string[] parts = screen.Split("== MyMailUI");
+			Assert.Contains("TF-VirGoodsItem(Clone)/Lab-Count: 500", parts[1]);
+			Assert.Contains("获取成功！", parts[1]);
+			Assert.Contains("Lab-Money: 1500", parts[2]);
+			Assert.DoesNotContain("TF-MailInfo-0000/Lab-Name", parts[3]);
+			Assert.Contains("请选择发送的好友！", parts[3]);
+			Assert.Contains("发送成功！", parts[4]);
+			Assert.Contains("Lab-Money: 1400", parts[5]);
+			Assert.Contains("Lab-NameAndLvO-0: 凌霄 Lv.35", parts[5]);
+		}
+	}
+}
