@@ -4,7 +4,8 @@
 // auto commands, 9002 turn end) drive the turns: when every living role of the player has its
 // command, the turn is fought here and pushed (905 order, 906 hp/mp left, 907 results); the turn end
 // pushes 908 (next turn) or 909 (the end, with the rewards). Attack hits for attack - defence (at
-// least 1), halved on a defender; escape always works and ends the battle. A win adds the money won
+// least 1), halved on a defender; a skill of the role (the login data's, data/friends.json) costs its
+// level's MP and hits for its level's share of the attack (data/battle.json "skills"); escape always works and ends the battle. A win adds the money won
 // to the role's (Acts.Npc.cs); a story battle's win counts for the tasks that need it (Acts.Tasks.cs).
 using System;
 using System.Collections.Generic;
@@ -21,6 +22,7 @@ namespace GameServer
 			public int Id, PlayerId, Num, Hp, HpMax, Mp, MpMax, Atk, Def, Exp, Money;
 			public bool Friend, Boss;
 			public JsonObject Cmd;
+			public Dictionary<int, int> Skills = new Dictionary<int, int>(); // skill number → level
 			public bool Alive => Hp > 0;
 		}
 
@@ -56,6 +58,7 @@ namespace GameServer
 			var fight = new Fight { Id = nextFightId++, Sid = sid, Type = type, Num = num, From = from, Func = func };
 			var player = new Fighter { Id = me.Id, PlayerId = me.Id, Num = me.Number, Friend = true, Hp = (int)nr["hp"], HpMax = (int)nr["hp"],
 				Mp = (int)nr["mp"], MpMax = (int)nr["mp"], Atk = (int)p["atk"], Def = (int)p["def"] };
+			foreach (JsonNode s in FriendsData["newRoleSkills"].AsArray()) player.Skills[(int)s[0]] = (int)s[1];
 			fight.Roles.Add(player);
 			var records = new JsonArray(Record(player, me.Name, (int)nr["lv"], 1, (int)p["profType"]));
 			var friends = Team(new[] { player.Id });
@@ -84,7 +87,8 @@ namespace GameServer
 		static JsonArray Record(Fighter f, string name, int level, int type, int profType)
 		{
 			return new JsonArray(f.Id, f.PlayerId, 0, type, f.Num, name, level, f.Hp, f.HpMax, f.Mp, f.MpMax, 0, 0,
-				0, f.Boss ? 1 : 0, profType, 0, 0, 0, new JsonArray(0, 0, 0, 0, 0, 0, 0, 0), 0, new JsonArray(), new JsonArray());
+				0, f.Boss ? 1 : 0, profType, 0, 0, 0, new JsonArray(0, 0, 0, 0, 0, 0, 0, 0), 0,
+				new JsonArray(f.Skills.Select(kv => (JsonNode)new JsonArray(kv.Key, kv.Value)).ToArray()), new JsonArray());
 		}
 
 		// Ten slots, 0-4 the front row: the roles fill the front row from the middle out.
@@ -177,7 +181,17 @@ namespace GameServer
 			int wanted = type == CmdSkill ? FirstId((string)f.Cmd["12"]) : (int?)f.Cmd["3"] ?? 0;
 			var target = foes.FirstOrDefault(x => x.Id == wanted) ?? foes[0];
 			bool defends = target.Cmd != null && (int)target.Cmd["2"] == CmdDefend;
-			int damage = Math.Max(1, f.Atk - target.Def);
+			int power = 100;
+			if (type == CmdSkill)
+			{
+				// A skill the role has, paid for with its level's MP, hits for its level's share of the attack.
+				int num = (int?)f.Cmd["11"] ?? 0;
+				JsonNode skill = BattleData["skills"][num.ToString()];
+				if (skill == null || !f.Skills.TryGetValue(num, out int lv) || f.Mp < (int)skill["mp"][lv - 1]) { res["2"] = 0; return res; }
+				f.Mp -= (int)skill["mp"][lv - 1];
+				power = (int)skill["power"][lv - 1];
+			}
+			int damage = Math.Max(1, f.Atk * power / 100 - target.Def);
 			if (defends) damage = (damage + 1) / 2;
 			target.Hp = Math.Max(0, target.Hp - damage);
 			res["2"] = type;
