@@ -150,7 +150,7 @@ namespace GameServer
 		static readonly bool copyMapData = AddRoleData((role, json) =>
 		{
 			json["placm"] = new JsonArray((int)ScreensC["copyMap"]["vigor"], JavaTime(DateTimeOffset.Now), new JsonArray(), new JsonArray(), new JsonObject(), new JsonObject());
-			json["conf"] = new JsonArray(ScreensC["hangUpConf"].DeepClone());
+			json["conf"] = new JsonArray(HangUpConfOf(role));
 		});
 
 		// The daily bosses (dailyboss: [[boss number, "x,y,z,rotY", state (1 fighting, 2 appeared,
