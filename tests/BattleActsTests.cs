@@ -1,0 +1,102 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+	public class BattleActsTests
+	{
+		const string Anchor = "GameRoot/UI_Root/Camera/Anchor/";
+		const string Battle = "BattleRoot/BattleUIRoot/TopCamera/Anchor/";
+		const string Dialog = Anchor + "UI_NpcDialog/";
+		const string Task = Dialog + "Root_AllOpt/Opt_Task_[f2d724][主] 讨伐山魈王";
+		const string Grocer = "touch GameRoot/Game_Root/GameScene/Npc/杂货商";
+		const string OpenMenu = "click GameRoot/MainUI/Menus-Bottom/Btn-OpenMenu";
+
+		static readonly string[] ToTheTasksBattle = Sessions.ToMainScreen.Then(
+			Grocer, "wait 6",
+			"click " + Task + "[4f9aff]   (可接)", "wait 1",
+			"click " + Dialog + "Btn_Accept", "wait 4",
+			Grocer, "wait 6",
+			"click " + Task + "[f0ff00]   (点击战斗)", "wait 4");
+
+		static string[] Skill(string target) => new[]
+		{
+			"click " + Battle + "MenuAndInfo/Menu/btnSkill", "wait 1", "print",
+			"click " + Battle + "SkillPanel/ScrollView/skill3/btnUseSkill", "wait 0.5",
+			"touch BattleRoot/" + target + "/red(Clone)", "wait 0.1", "print", "wait 3",
+		};
+
+		// The role's 重击 Lv1 (120% of its attack 30, MP 4) hits 山魈王 (defence 8) for 28 and, the next
+		// turn, 灵狐 (defence 2) for 34.
+		[Fact]
+		public void ASkillOfTheRoleIsListedInBattleAndHitsForItsShareOfTheAttack()
+		{
+			string screen = PlayerRun.Play(ToTheTasksBattle.Then(Skill("山魈王 Lv20")).Then(Skill("灵狐 Lv1")));
+
+			Assert.Contains("SkillPanel/ScrollView/skill3/skillName: 重击 Lv1", screen);
+			Assert.Contains("SkillPanel/ScrollView/skill3/useMP: MP 4", screen);
+			int first = screen.IndexOf("Blood/UILabel: -28");
+			Assert.True(first > 0, "the skill's hit on 山魈王");
+			Assert.Contains("Blood/UILabel: -34", screen.Substring(first));
+			Assert.Contains("第2回合", screen);
+		}
+	}
+
+	public class BattleSettingsTests
+	{
+		const string Anchor = "GameRoot/UI_Root/Camera/Anchor/";
+		const string Lineup = Anchor + "Panel-LineupUI/";
+		const string Pets = Lineup + "TF-1/Panel-Right-PetList/Grid/TF-PetInfo-";
+		const string HangUp = Anchor + "Panel-BattleHangUpUI/";
+		const string Quiz = Anchor + "Panel-SportQuizUI/Panel-Quiz/Panel-Right/";
+
+		// LineupUI saves a changed lineup as it closes (act 1951) and opens again on the saved one;
+		// BattleHangUpUI saves its settings as it closes (2701), and stays open when the server refuses
+		// them; the quiz stakes the role's flowers (2202), and diamonds where they are short.
+		[Fact]
+		public void LineupHangUpAndQuizSaveThroughTheServer()
+		{
+			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(
+				"click GameRoot/MainUI/Menus-Bottom/Btn-OpenMenu", "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-801", "wait 2",
+				"click " + Pets + "0000/Btn-Back", "wait 1",
+				"click " + Lineup + "TF-TopButton/Btn-Close", "wait 2", "print",
+				// opened again, the role stands in the back row: its button moves it to the front
+				"click GameRoot/MainUI/Menus-Bottom/Menus/Menu-801", "wait 2",
+				"click " + Pets + "0000/Btn-Front",
+				// 石猴 Lv3 is above the role's level 1: the client refuses it
+				"click " + Pets + "0002/Btn-Back", "wait 0.5", "print",
+				"click " + Lineup + "TF-TopButton/Btn-Close", "wait 2", "print",
+				"click GameRoot/MainUI/Menus-Top/Menu-803", "wait 2",
+				"type " + HangUp + "TF-1/TF-AutoReturnHpMp/Input-PerHp 150",
+				"click " + HangUp + "TF-TopButton/Btn-Close", "wait 2", "print",
+				"type " + HangUp + "TF-1/TF-AutoReturnHpMp/Input-PerHp 80",
+				"click " + HangUp + "TF-1/TF-AutoSkill/CB-AutoSkill",
+				"click " + HangUp + "TF-TopButton/Btn-Close", "wait 2", "print",
+				"click GameRoot/MainUI/Menus-Top/Menu-1410", "wait 2",
+				"click " + Anchor + "Panel-DailyAcitivities/Panel-Acitivities/Grid/Child-Acitivities-001/Acitivity-1409/Node-1409/Menu-1409", "wait 2",
+				"click " + Anchor + "Panel-FlowersGuessUI/Btn-sportquiz", "wait 2",
+				"click " + Anchor + "Panel-SportQuizUI/Events/2", "wait 2",
+				"type " + Quiz + "LeftInfo/Input 30", "click " + Quiz + "LeftInfo/Btn-support", "wait 1",
+				"type " + Quiz + "RightInfo/Input 20", "click " + Quiz + "RightInfo/Btn-support", "wait 1", "print",
+				// 200 flowers with 50 left and no diamonds
+				"type " + Quiz + "LeftInfo/Input 200", "click " + Quiz + "LeftInfo/Btn-support", "wait 1",
+				"click TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_IO_Operate/Btn-OK", "wait 0.5", "print"));
+
+			// each print ends with the main screen's section
+			string[] prints = Regex.Split(screen, "(?m)^== MainUI ");
+			Assert.DoesNotContain("== LineupUI", prints[0]);
+			Assert.DoesNotContain("not active: " + Pets + "0000/Btn-Front", screen);
+			Assert.Contains("== UI_Alert", prints[1]);
+			Assert.Contains("== LineupUI", prints[1]);
+			Assert.DoesNotContain("== LineupUI", prints[2]);
+			Assert.Contains("== BattleHangUpUI", prints[3]);
+			Assert.DoesNotContain("== BattleHangUpUI", prints[4]);
+			Assert.Contains("FlowersLeft: 50", prints[5]);
+			Assert.Contains("LeftInfo/Lab-total: 总鲜花数 150", prints[5]);
+			Assert.Contains("RightInfo/Lab-total: 总鲜花数 260", prints[5]);
+			Assert.Contains("Lab-award: 当时获利比1:2.4, 支持数量30", prints[5]);
+			Assert.Contains("Label-Content: 鲜花不足，钻石也不够补足", prints[6]);
+			Assert.DoesNotContain("服务器暂不支持此操作", screen);
+		}
+	}
+}
