@@ -24,7 +24,7 @@ namespace GameServer
 			pets = new JsonArray();
 			foreach (JsonNode p in PetData["newRole"]["pets"].AsArray())
 			{
-				var a = new JsonArray(nextPetId++, (int)p["number"], (string)p["nick"], (int)p["nature"], 0, (int)p["lv"], (int)p["hp"], (int)p["mp"], 0,
+				var a = new JsonArray(nextPetId++, (int)p["number"], (string)p["nick"], (int)p["nature"], 0, (int)p["lv"], (int)p["hp"], (int)p["mp"], (int)p["points"],
 					0, 0, 0, 0, 0, 1);
 				foreach (JsonNode v in p["aptitudes"].AsArray()) a.Add((int)v);
 				for (int i = 0; i < 6; i++) a.Add(0);
