@@ -18,9 +18,9 @@ namespace GameServer
 		// Role id → (player id → 1 friend / 2 black list), in the order added.
 		static readonly Dictionary<int, Dictionary<int, int>> friendsOf = new Dictionary<int, Dictionary<int, int>>();
 
-		// Role id → flowers left (a new role's from data/friends.json).
+		// Role id → flowers left (a new role's from data/server.json), given to friends and staked on the quiz.
 		static readonly Dictionary<int, int> roleFlowers = new Dictionary<int, int>();
-		static int FlowersOf(RoleRec role) => roleFlowers.TryGetValue(role.Id, out int n) ? n : (int)FriendsData["newRoleFlowers"];
+		static int FlowersOf(RoleRec role) => roleFlowers.TryGetValue(role.Id, out int n) ? n : (int)Data.Root["newRole"]["flowers"];
 
 		static Dictionary<int, int> FriendsOf(int roleId) => friendsOf.TryGetValue(roleId, out var f) ? f : friendsOf[roleId] = new Dictionary<int, int>();
 

@@ -15,12 +15,9 @@ namespace GameServer
 	{
 		static JsonNode Quiz => Data.Of("quiz.json");
 		static readonly Dictionary<int, HashSet<int>> quizClaimed = new Dictionary<int, HashSet<int>>();
-		static readonly Dictionary<int, int> roleFlowers = new Dictionary<int, int>();
 		static readonly Dictionary<int, int[]> quizStakes = new Dictionary<int, int[]>(); // match id → flowers staked on each team
 		static readonly Dictionary<int, JsonArray> quizPicks = new Dictionary<int, JsonArray>(); // role id → its stakes, as pick rows
 		static int nextPickId = 1001;
-
-		static int FlowersOf(RoleRec role) => roleFlowers.TryGetValue(role.Id, out int f) ? f : (int)Quiz["newRoleFlowers"];
 
 		static int Support(JsonNode m, int team) => (int)m["support"][team] + (quizStakes.TryGetValue((int)m["id"], out var s) ? s[team] : 0);
 
@@ -49,7 +46,6 @@ namespace GameServer
 			if (quizPicks.TryGetValue(role.Id, out var mine))
 				foreach (JsonNode p in mine) picks.Add(p.DeepClone());
 			json["fg"] = new JsonArray(matches, picks);
-			json["player"][19] = FlowersOf(role);
 		});
 
 		// 2202: match id, team (1/2), flowers. The match must be taking support; the flowers the role
