@@ -26,7 +26,8 @@ namespace Tests
 			Assert.Equal("0,0", positions[0].Groups[1].Value);
 			Assert.NotEqual("0,0", positions[1].Groups[1].Value);
 			Assert.NotEqual("0,20", positions[1].Groups[1].Value);
-			Assert.Equal("0,20", positions[2].Groups[1].Value);
+			// At the exit (0,20) its trigger changes the map: the role stands at 野外's entry point.
+			Assert.Equal("0,-20", positions[2].Groups[1].Value);
 		}
 	}
 }

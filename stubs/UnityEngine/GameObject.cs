@@ -50,15 +50,28 @@ namespace UnityEngine
 		}
 		public Component AddComponent(Type componentType)
 		{
+			bool prefabs = prefabScript;
+			prefabScript = false;
 			foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (var need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (need != null && FindComponent(need) == null) AddComponent(need);
+					if (need != null && FindComponent(need) == null) { prefabScript = prefabs; AddComponent(need); }
 			var c = (Component)Host.NewInstance(componentType);
 			c.gameObject = this;
 			components.Add(c);
-			if (placeholder && c is MonoBehaviour) FillReferences(c);
+			// The prefab's own scripts (an asset's, a scene root's, one that a placeholder's GetComponent
+			// finds) had their references filled; one that the game adds to a live object at run time has none.
+			if (placeholder && c is MonoBehaviour && (isAsset || prefabs)) FillReferences(c);
 			if (c is MonoBehaviour mb) Host.SyncOne(mb);
 			return c;
+		}
+
+		[ThreadStatic] static bool prefabScript;
+
+		// A component that the placeholder's absent prefab or scene carried.
+		internal Component AddPrefabScript(Type type)
+		{
+			prefabScript = true;
+			return AddComponent(type);
 		}
 
 		internal Component FindComponent(Type type)
@@ -71,7 +84,7 @@ namespace UnityEngine
 		internal Component GetComponent(Type type)
 		{
 			var c = FindComponent(type);
-			if (c == null && placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) c = AddComponent(type);
+			if (c == null && placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) c = AddPrefabScript(type);
 			return c;
 		}
 		public T[] GetComponents<T>()
@@ -85,7 +98,7 @@ namespace UnityEngine
 		{
 			var found = GetComponentsInChildren<T>(false);
 			if (found.Length == 0 && placeholder && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
-				return (T)(object)AddComponent(typeof(T));
+				return (T)(object)AddPrefabScript(typeof(T));
 			return found.Length > 0 ? found[0] : default(T);
 		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }

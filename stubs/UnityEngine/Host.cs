@@ -8,8 +8,9 @@
 //   Host.Spawn(name)                 a live placeholder root object named name carrying the game's
 //                                    MonoBehaviour of that name when there is one (Awake/OnEnable run).
 //   Host.Frame(dt)                   one frame: Time advances by dt (scaled by Time.timeScale), then
-//                                    pending Start, FixedUpdate, Update, animation events, Invoke timers, coroutines,
-//                                    LateUpdate, end-of-frame coroutines, due Destroys, a scene load.
+//                                    pending Start, FixedUpdate, trigger messages (Triggers.cs), Update,
+//                                    animation events, Invoke timers, coroutines, LateUpdate, end-of-frame
+//                                    coroutines, due Destroys, a scene load.
 //   Host.Roots                       every live root GameObject, in creation order.
 //   Host.Send(go, method, value)     calls a message on each MonoBehaviour of go (any access level).
 //   Host.Finger                      where a finger touches the screen (Input.mousePosition).
@@ -70,6 +71,7 @@ namespace UnityEngine
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear(); pendingStart.Clear();
 			pendingLevel = null; building = 0; QuitRequested = false; Finger = Vector3.zero; Input.buttonDown = Input.buttonUp = false;
 			Resources.assets.Clear();
+			Triggers.Reset();
 			PlayerPrefs.values = null;
 			Time.Reset();
 		}
@@ -85,7 +87,7 @@ namespace UnityEngine
 		{
 			var go = new GameObject(name) { placeholder = true };
 			Type t = FindType(name, typeof(MonoBehaviour));
-			if (t != null) go.AddComponent(t);
+			if (t != null) go.AddPrefabScript(t);
 			return go;
 		}
 
@@ -98,6 +100,7 @@ namespace UnityEngine
 				if (!go.destroyed)
 					foreach (var c in go.components) if (c is MonoBehaviour mb) live.Add(mb);
 			foreach (var mb in live) if (mb.started && mb.enabledState && !mb.destroyed) Call(mb, "FixedUpdate");
+			Triggers.Step();
 			foreach (var mb in live) if (mb.started && mb.enabledState && !mb.destroyed) Call(mb, "Update");
 			Animation.DeliverEvents();
 			foreach (var t in invokes.ToArray())
