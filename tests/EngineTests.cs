@@ -5,11 +5,12 @@ namespace Tests
 {
 	/// <summary>
 	/// The engine stand-in and the player as the jobs meet them: triggers (a map's exit changes the
-	/// map, act 1551).
+	/// map, act 1551); the player's paths to the n-th of same-named siblings.
 	/// </summary>
 	public class EngineTests
 	{
 		const string WorldMap = "GameRoot/UI_Root/Camera/Anchor/Panel-WorldMap/Tex-WorldMap";
+		const string Shop = "GameRoot/UI_Root/Camera/Anchor/Panel-ShopUI/";
 
 		[Fact]
 		public void TheRoleWalksIntoTheExitsTriggerAndEntersTheField()
@@ -30,6 +31,26 @@ namespace Tests
 			Assert.Contains("List/Lab-Object: 猎户", bigmap);
 			Assert.Contains("List/Lab-Object: 新手村", bigmap);
 			Assert.DoesNotContain("杂货商", bigmap);
+		}
+	
+
+		[Fact]
+		public void TheSecondGoodOfTheShopIsPickedAndBoughtByItsPlaceAmongTheCells()
+		{
+			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(
+				"touch GameRoot/Game_Root/GameScene/Npc/杂货商",
+				"wait 6",
+				"click GameRoot/UI_Root/Camera/Anchor/UI_NpcDialog/Root_AllOpt/Opt_Common_购买物品",
+				"wait 2",
+				// The cells are all named Item: the first is the hidden template, the goods follow.
+				"click " + Shop + "Panel-Right/Shop-Grid-All/Item[3]",
+				"click " + Shop + "Panel-Left/ImgBtn-buy",
+				"wait 1",
+				"print"));
+
+			Assert.Contains("[click] " + Shop + "Panel-Right/Shop-Grid-All/Item[3]", screen);
+			Assert.Contains("Panel-Left/SelectInfo/Lab-name: [ffffff]小蓝药[-]", screen);
+			Assert.Contains("Spr-TopBar/Lab-Money: 900", screen);
 		}
 	}
 }

@@ -219,17 +219,44 @@ namespace Player
 		}
 
 		// A path from the roots: "RootName/child/...". On a placeholder tree Find makes what is missing.
+		// "Name[n]" is the n-th (from 1) of the siblings named Name, as print shows them.
 		public GameObject Find(string path)
 		{
-			string[] parts = path.Trim('/').Split(new[] { '/' }, 2);
+			string[] parts = path.Trim('/').Split('/');
 			foreach (var root in Host.Roots)
 			{
 				if (root.name.Trim() != parts[0]) continue;
-				Transform t = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+				Transform t = root.transform;
+				for (int i = 1; i < parts.Length && t != null; i++) t = Nth(t, parts[i]) ?? t.Find(parts[i]);
 				if (t != null) return t.gameObject;
 			}
 			Debug.LogError("Player: nothing at " + path);
 			return null;
+		}
+
+		static readonly System.Text.RegularExpressions.Regex NthName = new System.Text.RegularExpressions.Regex(@"^(.*)\[(\d+)\]$");
+
+		// The child named part; for "Name[n]" with no child of that very name, the n-th child named Name.
+		static Transform Nth(Transform parent, string part)
+		{
+			var m = NthName.Match(part);
+			int n = m.Success ? int.Parse(m.Groups[2].Value) : 1;
+			string name = m.Success ? m.Groups[1].Value : part;
+			for (int i = 0; i < parent.childCount; i++)
+				if (parent.GetChild(i).name == part) return parent.GetChild(i);
+			for (int i = 0; i < parent.childCount && m.Success; i++)
+				if (parent.GetChild(i).name == name && --n == 0) return parent.GetChild(i);
+			return null;
+		}
+
+		// A child's name in a path: "Name", or "Name[n]" for the n-th (n > 1) of siblings of one name.
+		static string PathName(Transform t)
+		{
+			int n = 1;
+			Transform parent = t.parent;
+			for (int i = 0; parent != null && i < parent.childCount && parent.GetChild(i) != t; i++)
+				if (parent.GetChild(i).name == t.name) n++;
+			return n == 1 ? t.name : t.name + "[" + n + "]";
 		}
 
 		// A UIButton with no onClick or a UIEventListener with no onClick came from a placeholder's
@@ -287,7 +314,8 @@ namespace Player
 			for (int i = 0; i < t.childCount; i++)
 			{
 				Transform c = t.GetChild(i);
-				Walk(c, path + "/" + c.name, cur, rel.Length == 0 ? c.name : rel + "/" + c.name, sections);
+				string name = PathName(c);
+				Walk(c, path + "/" + name, cur, rel.Length == 0 ? name : rel + "/" + name, sections);
 			}
 		}
 
