@@ -175,24 +175,36 @@ namespace Player
 		// fall-through receiver, carrying Games.Game): OnPress down, then up a frame later, the mouse
 		// button (Input, which the battle reads) with it. The game casts its own ray from there
 		// (Physics hits colliders by their bounds).
+		// In the login scene the finger lands where its camera (LoginRoot.camera_LoginScene) shows the
+		// object, and the press goes to the open role creation (UI_CreateRole), whose screen takes the
+		// touches that no button takes.
 		public void Touch(string path)
 		{
 			GameObject go = Find(path);
 			if (go == null) return;
 			Collider[] colliders = go.GetComponentsInChildren<Collider>();
 			if (colliders.Length == 0 && go.GetComponent<BoxCollider>() != null) colliders = go.GetComponents<Collider>();
-			Camera cam = Globals.mainCamera;
-			if (colliders.Length == 0 || cam == null || Games.Game.GetInstance() == null) { Debug.LogError("Player: nothing to touch at " + path); return; }
+			bool inWorld = Games.Game.GetInstance() != null;
+			Camera cam = inWorld ? Globals.mainCamera : LoginRoot.camera_LoginScene;
+			GameObject world = inWorld ? Games.Game.GetInstance().gameObject : RoleCreation();
+			if (colliders.Length == 0 || cam == null || world == null) { Debug.LogError("Player: nothing to touch at " + path); return; }
 			Vector3 point = cam.WorldToScreenPoint(colliders[0].bounds.center);
 			if (point.z <= 0f || point.x < 0f || point.y < 0f || point.x > UnityEngine.Screen.width || point.y > UnityEngine.Screen.height)
 			{ Debug.LogError("Player: not on the screen: " + path); return; }
 			Host.Finger = point;
-			GameObject world = Games.Game.GetInstance().gameObject;
 			Host.Press(true);
 			Host.Send(world, "OnPress", true);
 			Wait(Step);
 			Host.Press(false);
 			Host.Send(world, "OnPress", false);
+		}
+
+		static GameObject RoleCreation()
+		{
+			foreach (var root in Host.Roots)
+				foreach (var screen in root.GetComponentsInChildren<UI_CreateRole>())
+					return screen.gameObject;
+			return null;
 		}
 
 		public void Type(string path, string text)
@@ -227,7 +239,15 @@ namespace Player
 			{
 				if (root.name.Trim() != parts[0]) continue;
 				Transform t = root.transform;
-				for (int i = 1; i < parts.Length && t != null; i++) t = Nth(t, parts[i]) ?? t.Find(parts[i]);
+				for (int i = 1; i < parts.Length && t != null; i++)
+				{
+					// A name may hold slashes (a model named after its asset path, P1/Role/hero): the
+					// longest run of parts that names a child is that child.
+					Transform named = null;
+					for (int j = parts.Length; j > i + 1 && named == null; j--)
+						if ((named = Nth(t, string.Join("/", parts, i, j - i))) != null) i = j - 1;
+					t = named ?? Nth(t, parts[i]) ?? t.Find(parts[i]);
+				}
 				if (t != null) return t.gameObject;
 			}
 			Debug.LogError("Player: nothing at " + path);
@@ -282,7 +302,7 @@ namespace Player
 
 		// The active screens (the game's UI screens, touch listeners, UI_* behaviours and the names over
 		// the roles), each with
-		// its labels (path under the screen: text) and the paths of what can be clicked or typed in.
+		// its labels and inputs (path under the screen: text) and the paths of what can be clicked or typed in.
 		public string Screen()
 		{
 			var sb = new StringBuilder();
@@ -309,6 +329,9 @@ namespace Player
 				foreach (var label in go.GetComponents<UILabel>())
 					if (label.enabled && !string.IsNullOrEmpty(label.text))
 						cur[1].Append("  " + (rel.Length == 0 ? "." : rel) + ": " + label.text.Replace("\n", "\\n") + "\n");
+				foreach (var input in go.GetComponents<UIInput>())
+					if (!string.IsNullOrEmpty(input.value))
+						cur[1].Append("  " + (rel.Length == 0 ? "." : rel) + ": " + input.value.Replace("\n", "\\n") + "\n");
 				if (Clickable(go)) cur[2].Append("  [" + (go.GetComponents<UIInput>().Length > 0 ? "type" : "click") + "] " + path + "\n");
 			}
 			for (int i = 0; i < t.childCount; i++)
