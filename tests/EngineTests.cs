@@ -6,7 +6,7 @@ namespace Tests
 {
 	/// <summary>
 	/// The engine stand-in and the player as the jobs meet them: triggers (a map's exit changes the
-	/// map, act 1551); the player's paths to the n-th of same-named siblings; touch in the login scene.
+	/// map, act 1551); the player's paths to the n-th of same-named siblings; touch in the login scene; clicks on toggles.
 	/// </summary>
 	public class EngineTests
 	{
@@ -35,11 +35,13 @@ namespace Tests
 		}
 	
 
+		const string GameSet = "GameRoot/UI_Root/Camera/Anchor/UI_GameSet/";
 		const string Create = "LoginRoot/UI_Info_Root/Camera/Anchor/UI_CreateRole/Root-Create/";
 
 		/// <summary>
 		/// The role is made as a new user makes it: a touch on the model picks it (and with it the
-		/// sex), Btn-Ran fills a name of that sex; then the shop's second good is bought.
+		/// sex), Btn-Ran fills a name of that sex; then the shop's second good is bought, and the
+		/// settings' toggles turn music and sound off.
 		/// </summary>
 		static readonly string[] MadeByTouch = Sessions.ToMainScreen.Take(7).ToArray().Then(
 			"touch LoginRoot/Scene_Root/P1/Role/hero",
@@ -51,9 +53,20 @@ namespace Tests
 			"wait 5");
 
 		[Fact]
-		public void ATouchPicksTheRoleAndTheSecondGoodIsBoughtByItsPlace()
+		public void ATouchPicksTheRoleTheSecondGoodIsBoughtByItsPlaceAndTheTogglesTurnMusicOff()
 		{
 			string screen = PlayerRun.Play(MadeByTouch.Then(
+				// The settings' music and sound toggles: the click reaches the toggle and the screen.
+				"click GameRoot/MainUI/SmallMap/Base2-SmallMap/Menu-908",
+				"wait 1",
+				"click " + GameSet + "Panel-Right/Toggle-music",
+				"click " + GameSet + "Panel-Right/Toggle-sound",
+				"click " + GameSet + "Btn-close",
+				"wait 1",
+				"click GameRoot/MainUI/SmallMap/Base2-SmallMap/Menu-908",
+				"wait 1",
+				"print",
+				"click " + GameSet + "Btn-close",
 				"touch GameRoot/Game_Root/GameScene/Npc/杂货商",
 				"wait 6",
 				"click GameRoot/UI_Root/Camera/Anchor/UI_NpcDialog/Root_AllOpt/Opt_Common_购买物品",
@@ -75,6 +88,12 @@ namespace Tests
 			Assert.Contains("[click] " + Shop + "Panel-Right/Shop-Grid-All/Item[3]", screen);
 			Assert.Contains("Panel-Left/SelectInfo/Lab-name: [ffffff]小蓝药[-]", screen);
 			Assert.Contains("Spr-TopBar/Lab-Money: 900", screen);
+
+			// Reopened, the settings read the game's music and sound settings, which the clicks turned off.
+			string settings = screen.Substring(screen.IndexOf("== UI_GameSet"));
+			Assert.Contains("Panel-Right/Toggle-music: [ ]", settings);
+			Assert.Contains("Panel-Right/Toggle-sound: [ ]", settings);
+			Assert.Contains("Panel-Right/Toggle-sysMsg: [x]", settings);
 		}
 	}
 }

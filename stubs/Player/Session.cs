@@ -280,13 +280,16 @@ namespace Player
 		}
 
 		// A UIButton with no onClick or a UIEventListener with no onClick came from a placeholder's
-		// GetComponent and answers nothing; any other script with OnClick does.
+		// GetComponent and answers nothing, and a UIToggle with no onChange only flips itself: the
+		// click reaches each component, and Sdk.Click beside them; any other script with OnClick
+		// answers it.
 		static bool ReceivesClick(GameObject go)
 		{
 			foreach (var mb in go.GetComponents<MonoBehaviour>())
 			{
 				if (mb is UIButton b && b.onClick.Count == 0) continue;
 				if (mb is UIEventListener l && l.onClick == null) continue;
+				if (mb is UIToggle toggle && toggle.onChange.Count == 0) continue;
 				if (HasMethod(mb.GetType(), "OnClick")) return true;
 			}
 			return false;
@@ -302,7 +305,7 @@ namespace Player
 
 		// The active screens (the game's UI screens, touch listeners, UI_* behaviours and the names over
 		// the roles), each with
-		// its labels and inputs (path under the screen: text) and the paths of what can be clicked or typed in.
+		// its labels, inputs and toggles (path under the screen: text, [x] or [ ]) and the paths of what can be clicked or typed in.
 		public string Screen()
 		{
 			var sb = new StringBuilder();
@@ -329,6 +332,8 @@ namespace Player
 				foreach (var label in go.GetComponents<UILabel>())
 					if (label.enabled && !string.IsNullOrEmpty(label.text))
 						cur[1].Append("  " + (rel.Length == 0 ? "." : rel) + ": " + label.text.Replace("\n", "\\n") + "\n");
+				foreach (var toggle in go.GetComponents<UIToggle>())
+					cur[1].Append("  " + (rel.Length == 0 ? "." : rel) + ": " + (toggle.value ? "[x]" : "[ ]") + "\n");
 				foreach (var input in go.GetComponents<UIInput>())
 					if (!string.IsNullOrEmpty(input.value))
 						cur[1].Append("  " + (rel.Length == 0 ? "." : rel) + ": " + input.value.Replace("\n", "\\n") + "\n");
