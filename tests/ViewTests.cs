@@ -66,5 +66,33 @@ namespace Tests
 			Assert.Contains("Panel-AssistantUI/Panel-Experience/Child-Seclect/Toggle-6", shown[2]);
 			Assert.DoesNotContain("Exception", run);
 		}
+			[Fact]
+		public void FamilyRowsShowAndARowClickChoosesItsFamily()
+		{
+			const string apply = Screens.Anchor + "Panel-FamilyApplyUI/";
+			string run = PlayerRun.Play(Sessions.ToMainScreen.Then(Screens.OpenMenu, "wait 1",
+				"click GameRoot/MainUI/Menus-Bottom/Menus/Menu-1501", "wait 2", "print",
+				"click " + apply + "FamilyList/FamilyID_102", "click " + apply + "Panel-Right/FamilySelected/Backgrounds/Btn-check", "wait 2", "print",
+				"click " + apply + "Panel-FamilyCheckUI/Btn-close", "click " + apply + "Panel-Right/FamilySelected/Backgrounds/Btn-apply", "wait 1", "print",
+				"type " + apply + "Panel-Right/FamilyCreator/Backgrounds/Input-create 天下会",
+				"click " + apply + "Panel-Right/FamilyCreator/Backgrounds/Btn-create", "wait 2",
+				"click " + Screens.Anchor + "Panel-FamilyUI/Panel-Top/Btn-familylist", "wait 2",
+				"click " + Screens.Anchor + "Panel-FamilyListUI/FamilyList/FamilyID_103", "print"));
+			string[] shown = run.Split("== FamilyApplyUI");
+			// The first page's rows, the first family chosen.
+			Assert.Contains("FamilyList/FamilyID_101/Lab-family: 青云阁", shown[1]);
+			Assert.Contains("FamilyList/FamilyID_103/Lab-member: 1/20", shown[1]);
+			Assert.Contains("Panel-Right/FamilySelected/Contents/Lab-family: 青云阁", shown[1]);
+			// A click on the second row chooses 听雨楼; its members show (FamilyCheck); the application counts.
+			Assert.Contains("Panel-Right/FamilySelected/Contents/Lab-notice: 只收活跃玩家", shown[2]);
+			Assert.Contains("Panel-Left/Left-Title/Lab-applynum: 1/3", shown[3]);
+			Assert.DoesNotContain("== FamilyCheck", shown[3]);
+			Assert.Contains("Members/Member(Clone)/Lab-name: 子墨", shown[2]);
+			// In the new family, the family list's third row chooses 逍遥谷.
+			string list = run.Substring(run.LastIndexOf("== FamilyListUI"));
+			Assert.Contains("Panel-Right/FamilySelected/Contents/Lab-family: 逍遥谷", list);
+			Assert.Contains("FamilyList/FamilyID_104", list);
+			Assert.DoesNotContain("Exception", run);
+		}
 	}
 }

@@ -66,7 +66,8 @@ namespace GameServer
 		}, 1762) && Register((r, sid) =>
 		{
 			// 1763: a family's detail: [family row, [member rows]]
-			var f = Families.FirstOrDefault(x => x.Id == r.Int());
+			int id = r.Int();
+			var f = Families.FirstOrDefault(x => x.Id == id);
 			if (f == null) return Fail("该家族不存在");
 			return Ok(new JsonArray(FamilyRow(f), new JsonArray(f.Members.Select(m => (JsonNode)MemberRow(m)).ToArray())));
 		}, 1763) && Register((r, sid) =>
