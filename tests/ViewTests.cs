@@ -94,5 +94,32 @@ namespace Tests
 			Assert.Contains("FamilyList/FamilyID_104", list);
 			Assert.DoesNotContain("Exception", run);
 		}
+			[Fact]
+		public void RankUIsListsAndQuizHistoryUIsClaimButtonAreBuiltFromTheirViews()
+		{
+			const string athletics = Screens.Anchor + "Panel-AthleticsUI/TF-HeadUI/TF-Top/";
+			const string activities = "click " + Screens.Anchor + "Panel-DailyAcitivities/Panel-Acitivities/Grid/";
+			const string claim = Screens.Anchor + "Panel-QuizHistoryUI/Events/501/Btn-receive";
+			string run = PlayerRun.Play(Sessions.ToMainScreen.Then("click GameRoot/MainUI/Menus-Top/Menu-1410", "wait 1",
+				activities + "Child-Acitivities-000/Acitivity-1301/Node-1301/Menu-1301", "wait 2",
+				"click " + athletics + "IBtn-Rank", "wait 2", "print",
+				"click " + Screens.Anchor + "Panel-RankInfo/Button-Lv", "wait 2", "print",
+				"click " + Screens.Anchor + "Panel-RankInfo/Button-Close", "wait 1", "click " + athletics + "Btn-Close", "wait 1",
+				activities + "Child-Acitivities-001/Acitivity-1409/Node-1409/Menu-1409", "wait 2",
+				"click " + Screens.Anchor + "Panel-FlowersGuessUI/Btn-sportquiz", "wait 2",
+				"click " + Screens.Anchor + "Panel-SportQuizUI/Top/Btn-History", "wait 2", "print",
+				"click " + claim, "print"));
+			string[] rank = run.Split("== RankUI");
+			Assert.Contains("Label-Title: 天梯榜", rank[1]);
+			Assert.Contains("Panel-Dp/Rank-List-Dp/Child-Dp-0/Label-Name: 凌霄", rank[1]);
+			Assert.Contains("Label-Title: 等级榜", rank[2]);
+			Assert.Contains("Panel-Lv/Rank-List-Lv/Child-Lv-4/Label-Name: 云飞", rank[2]);
+			// The won pick's claim button (the row's btnReceive) claims its flowers (act 2203) and hides.
+			string[] quiz = run.Split("== QuizHistoryUI");
+			Assert.Contains("Events/501/_flower: 110", quiz[1]);
+			Assert.Contains("[click] " + claim, quiz[1]);
+			Assert.DoesNotContain(claim, quiz[2]);
+			Assert.DoesNotContain("Exception", run);
+		}
 	}
 }
