@@ -66,5 +66,60 @@ namespace Tests
 			Assert.Contains("Panel-AssistantUI/Panel-Experience/Child-Seclect/Toggle-6", shown[2]);
 			Assert.DoesNotContain("Exception", run);
 		}
+			[Fact]
+		public void FamilyRowsShowAndARowClickChoosesItsFamily()
+		{
+			const string apply = Screens.Anchor + "Panel-FamilyApplyUI/";
+			string run = PlayerRun.Play(Sessions.ToMainScreen.Then(Screens.OpenMenu, "wait 1",
+				"click GameRoot/MainUI/Menus-Bottom/Menus/Menu-1501", "wait 2", "print",
+				"click " + apply + "FamilyList/FamilyID_102", "click " + apply + "Panel-Right/FamilySelected/Backgrounds/Btn-check", "wait 2", "print",
+				"click " + apply + "Panel-FamilyCheckUI/Btn-close", "click " + apply + "Panel-Right/FamilySelected/Backgrounds/Btn-apply", "wait 1", "print",
+				"type " + apply + "Panel-Right/FamilyCreator/Backgrounds/Input-create 天下会",
+				"click " + apply + "Panel-Right/FamilyCreator/Backgrounds/Btn-create", "wait 2",
+				"click " + Screens.Anchor + "Panel-FamilyUI/Panel-Top/Btn-familylist", "wait 2",
+				"click " + Screens.Anchor + "Panel-FamilyListUI/FamilyList/FamilyID_103", "print"));
+			string[] shown = run.Split("== FamilyApplyUI");
+			// The first page's rows, the first family chosen.
+			Assert.Contains("FamilyList/FamilyID_101/Lab-family: 青云阁", shown[1]);
+			Assert.Contains("FamilyList/FamilyID_103/Lab-member: 1/20", shown[1]);
+			Assert.Contains("Panel-Right/FamilySelected/Contents/Lab-family: 青云阁", shown[1]);
+			// A click on the second row chooses 听雨楼; its members show (FamilyCheck); the application counts.
+			Assert.Contains("Panel-Right/FamilySelected/Contents/Lab-notice: 只收活跃玩家", shown[2]);
+			Assert.Contains("Panel-Left/Left-Title/Lab-applynum: 1/3", shown[3]);
+			Assert.DoesNotContain("== FamilyCheck", shown[3]);
+			Assert.Contains("Members/Member(Clone)/Lab-name: 子墨", shown[2]);
+			// In the new family, the family list's third row chooses 逍遥谷.
+			string list = run.Substring(run.LastIndexOf("== FamilyListUI"));
+			Assert.Contains("Panel-Right/FamilySelected/Contents/Lab-family: 逍遥谷", list);
+			Assert.Contains("FamilyList/FamilyID_104", list);
+			Assert.DoesNotContain("Exception", run);
+		}
+			[Fact]
+		public void RankUIsListsAndQuizHistoryUIsClaimButtonAreBuiltFromTheirViews()
+		{
+			const string athletics = Screens.Anchor + "Panel-AthleticsUI/TF-HeadUI/TF-Top/";
+			const string activities = "click " + Screens.Anchor + "Panel-DailyAcitivities/Panel-Acitivities/Grid/";
+			const string claim = Screens.Anchor + "Panel-QuizHistoryUI/Events/501/Btn-receive";
+			string run = PlayerRun.Play(Sessions.ToMainScreen.Then("click GameRoot/MainUI/Menus-Top/Menu-1410", "wait 1",
+				activities + "Child-Acitivities-000/Acitivity-1301/Node-1301/Menu-1301", "wait 2",
+				"click " + athletics + "IBtn-Rank", "wait 2", "print",
+				"click " + Screens.Anchor + "Panel-RankInfo/Button-Lv", "wait 2", "print",
+				"click " + Screens.Anchor + "Panel-RankInfo/Button-Close", "wait 1", "click " + athletics + "Btn-Close", "wait 1",
+				activities + "Child-Acitivities-001/Acitivity-1409/Node-1409/Menu-1409", "wait 2",
+				"click " + Screens.Anchor + "Panel-FlowersGuessUI/Btn-sportquiz", "wait 2",
+				"click " + Screens.Anchor + "Panel-SportQuizUI/Top/Btn-History", "wait 2", "print",
+				"click " + claim, "print"));
+			string[] rank = run.Split("== RankUI");
+			Assert.Contains("Label-Title: 天梯榜", rank[1]);
+			Assert.Contains("Panel-Dp/Rank-List-Dp/Child-Dp-0/Label-Name: 凌霄", rank[1]);
+			Assert.Contains("Label-Title: 等级榜", rank[2]);
+			Assert.Contains("Panel-Lv/Rank-List-Lv/Child-Lv-4/Label-Name: 云飞", rank[2]);
+			// The won pick's claim button (the row's btnReceive) claims its flowers (act 2203) and hides.
+			string[] quiz = run.Split("== QuizHistoryUI");
+			Assert.Contains("Events/501/_flower: 110", quiz[1]);
+			Assert.Contains("[click] " + claim, quiz[1]);
+			Assert.DoesNotContain(claim, quiz[2]);
+			Assert.DoesNotContain("Exception", run);
+		}
 	}
 }
