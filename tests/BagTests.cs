@@ -77,5 +77,28 @@ namespace Tests
 				// blended: 3 stones and 50 money gone, one more goods in the bag
 				"== CompoundUI", "TF-Bag/Lab-Count: 5/30", "TF-MoneyTotal/Lab-Count: 950", "TF-Grid-1/Lab-Count: 2");
 		}
+
+		[Fact]
+		public void TheJewelShopSellsJewelsThatJewelRefineUIRefinesIntoAGem()
+		{
+			const string Shop = A + "Panel-EquipJewelryShop/", Stands = Shop + "Child-MainList/Child-JewelContainer/", Refine = A + "Panel-JewelRefine/Child-Main/Child-Refining/";
+			string output = Screens.BottomMenu(703, "wait 2",
+				"click " + Stands + "Child-Jewel-3/Sprite-Bg", "print",
+				"click " + Stands + "Child-Jewel-0/Sprite-Bg", "click " + Shop + "Child-JewelInfo/Button-Get", "wait 0.5",
+				"click " + Stands + "Child-Jewel-1/Sprite-Bg", "click " + Shop + "Child-JewelInfo/Button-Get", "wait 0.5", "print",
+				"click " + Shop + "Button-Close", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-704", "wait 2",
+				"click " + Refine + "Child-Select-2", "click " + Refine + "Button-Refine", "print",
+				"click " + Refine + "Child-Select-1", "click " + Refine + "Button-Refine", "wait 0.5");
+			InOrder(output,
+				// the fourth stand wants 20 diamonds, the role has none: alert 166, no confirmation
+				"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== EquipJewelryShopUI", "Label-Money: 1000",
+				"Child-Jewel-3/Label-Text: [e30c0c]点击解锁", "Child-Jewel-3/Child-Value/Label-Need: 20",
+				// two 红晶石 for 200 and one 黄晶石 for 150
+				"== EquipJewelryShopUI", "Label-Money: 650", "Child-Jewel-0/Label-Text: 红晶石", "Child-Jewel-1/Label-Text: 黄晶石", "Child-Jewel-2/Child-Value/Label-Need: 300",
+				// a 黄宝石 takes four 红晶石: refused
+				"== JewelRefineUI", "Sprite-CurInfo/Label: [e30c0c]2/4",
+				// a 红宝石 takes two
+				Alert + "提炼成功，获得[5fed32]红宝石 x 1[ffffff]", "== JewelRefineUI", "Sprite-Jewel/Label-Amount: 0", "Child-Jewel-0001/Label-Amount: 1");
+		}
 	}
 }

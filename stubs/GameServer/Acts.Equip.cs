@@ -1,8 +1,11 @@
 // Stand-in for the game's server (not rebuilt): the role's common equipment (Equip_Com's record:
 // {id, type 8, num, amount, bind, info[18]}) and act 551, strengthening, answered from the request
 // and data/equip.json (the strengthen table of equip.txt's eqstneed: per level [stone, count, money, success %]);
-// act 1453, taking a worn piece off into the bag.
+// act 1453, taking a worn piece off into the bag; the jewel shop's six stands (plagemshop: [[source, amount,
+// bought] or null while locked], refreshes) and acts 2601-2603, and refining (2604), from equip.json's
+// jewels, stand costs and refine table (equip_jewelry.txt's).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -75,5 +78,109 @@ namespace GameServer
 			items[0].AsArray().Add(worn);
 			return Ok("");
 		}, 1453);
+
+		class JewelShop
+		{
+			public JsonArray Stands;
+			public int Refreshes;
+		}
+
+		static readonly Dictionary<int, JewelShop> roleJewelShops = new Dictionary<int, JewelShop>();
+
+		static JewelShop JewelShopOf(RoleRec role)
+		{
+			if (!roleJewelShops.TryGetValue(role.Id, out var shop))
+				roleJewelShops[role.Id] = shop = new JewelShop { Stands = new JsonArray(EquipData["newRoleStands"].AsArray()
+					.Select(s => s == null ? null : (JsonNode)new JsonArray((int)s[0], (int)s[1], 0)).ToArray()) };
+			return shop;
+		}
+
+		/// <summary>A stand's new jewel source: one of the shop's, in its amount range, not bought.</summary>
+		static JsonNode RollStand()
+		{
+			var jewels = EquipData["jewels"].AsObject().ToList();
+			var pick = jewels[Random.Shared.Next(jewels.Count)];
+			var range = pick.Value["amount"].AsArray();
+			return new JsonArray(int.Parse(pick.Key), Random.Shared.Next((int)range[0], (int)range[1] + 1), 0);
+		}
+
+		static readonly bool jewelShopData = AddRoleData((role, json) =>
+		{
+			var shop = JewelShopOf(role);
+			json["plagemshop"] = new JsonArray(shop.Stands.DeepClone(), shop.Refreshes);
+		});
+
+		// 2601 buy a stand's jewels: the stand (1-6). Answer: the bag's changed goods.
+		static readonly bool jewelBuyActs = Register((r, sid) =>
+		{
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			int num = r.Byte();
+			var stands = JewelShopOf(role).Stands;
+			JsonNode stand = num >= 1 && num <= stands.Count ? stands[num - 1] : null;
+			if (stand == null) return Fail("该格子尚未解锁");
+			if ((int)stand[2] == 1) return Fail("已经购买过了");
+			int src = (int)stand[0], amount = (int)stand[1];
+			var price = EquipData["jewels"][src.ToString()]["price"].AsArray();
+			int cost = (int)price[1] * amount;
+			if ((int)price[0] == 2)
+			{
+				if (DiamondOf(role) < cost) return Fail("钻石不足，无法购买");
+				roleDiamonds[role.Id] = DiamondOf(role) - cost;
+			}
+			else
+			{
+				if (MoneyOf(role) < cost) return Fail("金钱不足，无法购买");
+				roleMoney[role.Id] = MoneyOf(role) - cost;
+			}
+			stand[2] = 1;
+			return Ok(new JsonArray(AddToBag(role, 3, src, amount)));
+		}, 2601);
+
+		// 2602 unlock a stand for diamonds: the stand. Answer: its jewel source [source, amount, 0].
+		static readonly bool jewelUnlockActs = Register((r, sid) =>
+		{
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			int num = r.Byte();
+			var stands = JewelShopOf(role).Stands;
+			if (num < 1 || num > stands.Count || stands[num - 1] != null) return Fail("该格子已解锁");
+			if (num > 1 && stands[num - 2] == null) return Fail("请先解锁前一个格子");
+			int cost = (int)EquipData["standOpen"][num - 1];
+			if (DiamondOf(role) < cost) return Fail("您的钻石不足，不能解锁宝石格子");
+			roleDiamonds[role.Id] = DiamondOf(role) - cost;
+			stands[num - 1] = RollStand();
+			return Ok(stands[num - 1].DeepClone());
+		}, 2602);
+
+		// 2603 refresh the open stands for diamonds. Answer: the six stands.
+		static readonly bool jewelRefreshActs = Register((r, sid) =>
+		{
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			var shop = JewelShopOf(role);
+			int cost = (int)EquipData["refreshCost"];
+			if (DiamondOf(role) < cost) return Fail("刷新需要的钻石不足");
+			roleDiamonds[role.Id] = DiamondOf(role) - cost;
+			for (int i = 0; i < shop.Stands.Count; i++)
+				if (shop.Stands[i] != null) shop.Stands[i] = RollStand();
+			shop.Refreshes++;
+			return Ok(shop.Stands.DeepClone());
+		}, 2603);
+
+		// 2604 refine: source jewel number, gem type. Answer: [the source stack, the gem's stack].
+		static readonly bool jewelRefineActs = Register((r, sid) =>
+		{
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			int src = r.Int(), type = r.Int();
+			var rule = EquipData["refine"][src.ToString()]?[type.ToString()]?.AsArray();
+			if (rule == null) return Fail("该晶石不能提炼此宝石");
+			int need = (int)rule[0];
+			ItemsOf(role);
+			JsonNode stack = roleItems[role.Id][0].AsArray().FirstOrDefault(g => (int)g["type"] == 3 && (int)g["num"] == src);
+			if (stack == null || (int)stack["amount"] < need) return Fail("晶石不足");
+			stack["amount"] = (int)stack["amount"] - need;
+			var source = stack.DeepClone();
+			source["zone"] = 0;
+			if ((int)stack["amount"] <= 0) roleItems[role.Id][0].AsArray().Remove(stack);
+			return Ok(new JsonArray(source, AddToBag(role, 5, (int)rule[1], 1)));
+		}, 2604);
 	}
 }
