@@ -100,5 +100,21 @@ namespace Tests
 				// a 红宝石 takes two
 				Alert + "提炼成功，获得[5fed32]红宝石 x 1[ffffff]", "== JewelRefineUI", "Sprite-Jewel/Label-Amount: 0", "Child-Jewel-0001/Label-Amount: 1");
 		}
+
+		[Fact]
+		public void LifeSkProduceUIMakesABronzeSword()
+		{
+			const string Produce = A + "Panel-LifeSkProduceUI/";
+			string output = Screens.BottomMenu(706, "wait 2",
+				"click " + Produce + "Panel-List/Grid/Item-0001", "click " + Produce + "IBtn-Produce", "print",
+				"click " + Produce + "Panel-List/Grid/Item-0000", "click " + Produce + "IBtn-Produce", "wait 1");
+			InOrder(output,
+				// 精钢剑 wants a 精炼石 the bag lacks: alert 268, no stamina spent
+				"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== LifeSkProduceUI",
+				"TF-Suffs/Lab-1: [33cc33]精炼石[-]", "TF-Suffs/Lab-C-1: 0/1", "Lab-Tl: 200/200",
+				// 青铜剑 made of two 强化石 for 10 stamina, shown in EquipInforUI
+				"== LifeSkProduceUI", "TF-Suffs/Lab-C-1: 3/2", "Lab-BagCount: 5/30", "Lab-Tl: 190/200",
+				"== EquipInforUI", "TF-0-PubIconAndName/Lab-Name: [ffffff]青铜剑[-]");
+		}
 	}
 }

@@ -19,7 +19,10 @@ namespace GameServer
 		static JsonNode EquipRow(int num) => EquipData["equips"].AsArray().First(e => (int)e["num"] == num);
 
 		/// <summary>A new role's worn equipment: info = [id, number, strengthen level, quality, base "type,value|...", six holes (-1 closed, -2 none), soul, five recast lines ("-1" closed), additive].</summary>
-		static JsonArray NewRoleWorn() => new JsonArray(EquipData["newRoleWorn"].AsArray().Select(w =>
+		static JsonArray NewRoleWorn() => new JsonArray(EquipData["newRoleWorn"].AsArray().Select(NewEquip).ToArray());
+
+		/// <summary>A new piece of common equipment from its data: {num, quality, base, holes}.</summary>
+		static JsonNode NewEquip(JsonNode w)
 		{
 			int id = nextItemId++, num = (int)w["num"];
 			var info = new JsonArray(id, num, 0, (int)w["quality"], (string)w["base"]);
@@ -27,8 +30,8 @@ namespace GameServer
 			info.Add(0);
 			for (int i = 0; i < 5; i++) info.Add("-1");
 			info.Add("");
-			return (JsonNode)new JsonObject { ["id"] = id, ["type"] = 8, ["num"] = num, ["amount"] = 1, ["bind"] = 1, ["info"] = info };
-		}).ToArray());
+			return new JsonObject { ["id"] = id, ["type"] = 8, ["num"] = num, ["amount"] = 1, ["bind"] = 1, ["info"] = info };
+		}
 
 		// plarole's ten worn ids (after 5 attribute points, spare, unread, hp, mp, stored hp, stored mp) name the slot of each worn record.
 		static readonly bool equipData0 = AddRoleData((role, json) =>

@@ -1,7 +1,11 @@
-// Stand-in for the game's server (not rebuilt): the life skills' acts (CompoundUI's blend),
-// answered from the request, the role's goods (Acts.ScreensB's ItemsOf) and data/lifeskill.json
-// (item.txt's recipes: the goods made, how many of the source one takes, and its group's cost of
-// equip.txt's groupcost).
+// Stand-in for the game's server (not rebuilt): the life skills' acts (CompoundUI's blend,
+// LifeSkProduceUI's making), answered from the request, the role's goods (Acts.ScreensB's ItemsOf)
+// and data/lifeskill.json (item.txt's recipes: the goods made, how many of the source one takes,
+// and its group's cost of equip.txt's groupcost; lifeskproduce.txt's: the skill and level, the
+// stuff, the stamina and the equipment made). A role's skill levels and stamina (the login data's
+// "life": seven levels, stamina, the stamina clock) are kept in memory.
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -32,5 +36,48 @@ namespace GameServer
 			var product = recipe["product"].AsArray();
 			return Ok(new JsonArray(source, AddToBag(role, (int)product[0], (int)product[1], count)));
 		}, 652);
+
+		static readonly Dictionary<int, int> roleTl = new Dictionary<int, int>();
+
+		static int TlOf(RoleRec role) => roleTl.TryGetValue(role.Id, out int tl) ? tl : (int)LifeSkillData["maxTl"];
+
+		static readonly bool lifeData = AddRoleData((role, json) =>
+		{
+			var life = new JsonArray(LifeSkillData["newRoleLevels"].AsArray().Select(l => (JsonNode)(int)l).ToArray());
+			life.Add(TlOf(role));
+			life.Add(JavaTime(DateTimeOffset.Now));
+			json["life"] = life;
+		});
+
+		static readonly bool produceActs = Register((r, sid) =>
+		{
+			// 653 make: the recipe number. Answer: the stuff stacks that changed and the new equipment.
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			JsonNode recipe = LifeSkillData["produce"][r.Int().ToString()];
+			if (recipe == null) return Fail("没有这个制造配方");
+			if ((int)LifeSkillData["newRoleLevels"][(int)recipe["skill"] - 1] < (int)recipe["level"]) return Fail("生活技能等级不足");
+			if (TlOf(role) < (int)recipe["tl"]) return Fail("体力不足");
+			ItemsOf(role);
+			var bag = roleItems[role.Id][0].AsArray();
+			if (bag.Count >= BagGridsOf(role)) return Fail("背包空间不足！");
+			var stacks = recipe["needs"].AsArray().Select(n => (need: n, stack: bag.FirstOrDefault(g => (int)g["type"] == 3 && (int)g["num"] == (int)n[0]))).ToList();
+			if (stacks.Any(s => s.stack == null || (int)s.stack["amount"] < (int)s.need[1])) return Fail("制造材料不足");
+			var changed = new JsonArray();
+			foreach (var (need, stack) in stacks)
+			{
+				stack["amount"] = (int)stack["amount"] - (int)need[1];
+				var c = stack.DeepClone();
+				c["zone"] = 0;
+				changed.Add(c);
+				if ((int)stack["amount"] <= 0) bag.Remove(stack);
+			}
+			roleTl[role.Id] = TlOf(role) - (int)recipe["tl"];
+			JsonNode made = NewEquip(recipe["equip"]);
+			bag.Add(made);
+			var shown = made.DeepClone();
+			shown["zone"] = 0;
+			changed.Add(shown);
+			return Ok(changed);
+		}, 653);
 	}
 }
