@@ -79,16 +79,22 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheJewelShopSellsJewelsThatJewelRefineUIRefinesIntoAGem()
+		public void TheJewelShopSellsJewelsThatJewelRefineUIRefinesIntoAGemThatEquipUIInlays()
 		{
 			const string Shop = A + "Panel-EquipJewelryShop/", Stands = Shop + "Child-MainList/Child-JewelContainer/", Refine = A + "Panel-JewelRefine/Child-Main/Child-Refining/";
+			const string Equip = A + "panel-EquipUI/";
 			string output = Screens.BottomMenu(703, "wait 2",
 				"click " + Stands + "Child-Jewel-3/Sprite-Bg", "print",
 				"click " + Stands + "Child-Jewel-0/Sprite-Bg", "click " + Shop + "Child-JewelInfo/Button-Get", "wait 0.5",
 				"click " + Stands + "Child-Jewel-1/Sprite-Bg", "click " + Shop + "Child-JewelInfo/Button-Get", "wait 0.5", "print",
 				"click " + Shop + "Button-Close", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-704", "wait 2",
 				"click " + Refine + "Child-Select-2", "click " + Refine + "Button-Refine", "print",
-				"click " + Refine + "Child-Select-1", "click " + Refine + "Button-Refine", "wait 0.5");
+				"click " + Refine + "Child-Select-1", "click " + Refine + "Button-Refine", "wait 0.5", "print",
+				"click " + A + "Panel-JewelRefine/Button-Close", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-701", "wait 2",
+				"click " + Equip + "TF-LeftButton/Btn-Inlay", "wait 0.5",
+				"click " + Equip + "TF-Inlay/Spr-Inlay-3/IBtn-HoleM", "print",
+				"click " + Equip + "TF-Inlay/Spr-Inlay-1/IBtn-HoleM", "click " + Equip + "Panel-InlayHoleInfoSecondUI/IBtn-Ok", "wait 0.5", "print",
+				"click " + Equip + "TF-Inlay/Spr-Inlay-1/IBtn-InlayM", "click " + Equip + "Panel-SelectInlayGemUI/TF-Bottom/IBtn-Inlay", "wait 0.5");
 			InOrder(output,
 				// the fourth stand wants 20 diamonds, the role has none: alert 166, no confirmation
 				"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== EquipJewelryShopUI", "Label-Money: 1000",
@@ -98,7 +104,13 @@ namespace Tests
 				// a 黄宝石 takes four 红晶石: refused
 				"== JewelRefineUI", "Sprite-CurInfo/Label: [e30c0c]2/4",
 				// a 红宝石 takes two
-				Alert + "提炼成功，获得[5fed32]红宝石 x 1[ffffff]", "== JewelRefineUI", "Sprite-Jewel/Label-Amount: 0", "Child-Jewel-0001/Label-Amount: 1");
+				Alert + "提炼成功，获得[5fed32]红宝石 x 1[ffffff]", "== JewelRefineUI", "Sprite-Jewel/Label-Amount: 0", "Child-Jewel-0001/Label-Amount: 1",
+				// EquipUI's inlay tab: the third hole before the second: alert 181
+				"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== EquipUI", "Spr-Inlay-1/Spr-Item/Lab-Info: 未打孔", "Spr-Inlay-3/Spr-Item/Lab-Info: 未打孔",
+				// the first hole opened for a 强化石 and 100
+				"== EquipUI", "Spr-Inlay-1/Spr-Item/Lab-Info: 未镶嵌", "Spr-TopBar/Lab-Money: 550",
+				// the 红宝石 inlaid
+				"== EquipUI", "Spr-Inlay-1/Spr-Item/Lab-Name: [33cc33]红宝石[-]", "Spr-Inlay-1/Spr-Item/Lab-Info: 普攻  +10");
 		}
 
 		[Fact]

@@ -3,7 +3,8 @@
 // and data/equip.json (the strengthen table of equip.txt's eqstneed: per level [stone, count, money, success %]);
 // act 1453, taking a worn piece off into the bag; the jewel shop's six stands (plagemshop: [[source, amount,
 // bought] or null while locked], refreshes) and acts 2601-2603, and refining (2604), from equip.json's
-// jewels, stand costs and refine table (equip_jewelry.txt's).
+// jewels, stand costs and refine table (equip_jewelry.txt's); the holes of a piece (552 open, 553 inlay a gem,
+// 554 remove it) from equip.json's hole costs (equip.txt's eqholeneed: stuff, count, money, success %).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -185,5 +186,73 @@ namespace GameServer
 			if ((int)stack["amount"] <= 0) roleItems[role.Id][0].AsArray().Remove(stack);
 			return Ok(new JsonArray(source, AddToBag(role, 5, (int)rule[1], 1)));
 		}, 2604);
+
+		/// <summary>The role's piece of common equipment of that id, worn or in the bag, else null.</summary>
+		static JsonNode EquipOf(RoleRec role, int id)
+		{
+			ItemsOf(role);
+			var items = roleItems[role.Id];
+			return items[0].AsArray().Concat(items[3].AsArray()).FirstOrDefault(g => (int)g["id"] == id && (int)g["type"] == 8);
+		}
+
+		// info[5..10]: the six holes, -1 closed, 0 open, a gem's number once inlaid.
+		const int FirstHole = 5;
+
+		// 552 open a hole: equipment id, hole (1-6), in order. Answer: [1 opened / 0 failed, [the stuff's stack]].
+		static readonly bool holeOpenActs = Register((r, sid) =>
+		{
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			JsonNode eq = EquipOf(role, r.Int());
+			int hole = r.Int();
+			if (eq == null) return Fail("没有这件装备");
+			var info = eq["info"].AsArray();
+			if (hole < 1 || hole > 6 || (int)info[FirstHole + hole - 1] != -1) return Fail("该孔不能打开");
+			if (hole > 1 && (int)info[FirstHole + hole - 2] == -1) return Fail("请先打开上一个孔");
+			var need = EquipData["holes"][((int)EquipRow((int)eq["num"])["group"]).ToString()][hole - 1].AsArray();
+			JsonNode stack = roleItems[role.Id][0].AsArray().FirstOrDefault(g => (int)g["type"] == 3 && (int)g["num"] == (int)need[0]);
+			if (stack == null || (int)stack["amount"] < (int)need[1]) return Fail("打孔材料不足");
+			if (MoneyOf(role) < (int)need[2]) return Fail("金币不足！");
+			roleMoney[role.Id] = MoneyOf(role) - (int)need[2];
+			stack["amount"] = (int)stack["amount"] - (int)need[1];
+			var changed = stack.DeepClone();
+			changed["zone"] = 0;
+			if ((int)stack["amount"] <= 0) roleItems[role.Id][0].AsArray().Remove(stack);
+			bool opened = Random.Shared.Next(100) < (int)need[3];
+			if (opened) info[FirstHole + hole - 1] = 0;
+			return Ok(new JsonArray(opened ? 1 : 0, new JsonArray(changed)));
+		}, 552);
+
+		// 553 inlay: equipment id, gem number, hole (1-6), bind. Answer: [the gem's stack].
+		static readonly bool inlayActs = Register((r, sid) =>
+		{
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			JsonNode eq = EquipOf(role, r.Int());
+			int gem = r.Int(), hole = r.Int();
+			if (eq == null) return Fail("没有这件装备");
+			var info = eq["info"].AsArray();
+			if (hole < 1 || hole > 6 || (int)info[FirstHole + hole - 1] != 0) return Fail("该孔不能镶嵌");
+			JsonNode stack = roleItems[role.Id][0].AsArray().FirstOrDefault(g => (int)g["type"] == 5 && (int)g["num"] == gem);
+			if (stack == null) return Fail("背包中没有该宝石");
+			stack["amount"] = (int)stack["amount"] - 1;
+			var changed = stack.DeepClone();
+			changed["zone"] = 0;
+			if ((int)stack["amount"] <= 0) roleItems[role.Id][0].AsArray().Remove(stack);
+			info[FirstHole + hole - 1] = gem;
+			return Ok(new JsonArray(changed));
+		}, 553);
+
+		// 554 remove a gem: equipment id, hole (1-6). Answer: [the gem's stack].
+		static readonly bool gemRemoveActs = Register((r, sid) =>
+		{
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			JsonNode eq = EquipOf(role, r.Int());
+			int hole = r.Int();
+			if (eq == null) return Fail("没有这件装备");
+			var info = eq["info"].AsArray();
+			if (hole < 1 || hole > 6 || (int)info[FirstHole + hole - 1] <= 0) return Fail("该孔没有宝石");
+			int gem = (int)info[FirstHole + hole - 1];
+			info[FirstHole + hole - 1] = 0;
+			return Ok(new JsonArray(AddToBag(role, 5, gem, 1)));
+		}, 554);
 	}
 }
