@@ -175,24 +175,36 @@ namespace Player
 		// fall-through receiver, carrying Games.Game): OnPress down, then up a frame later, the mouse
 		// button (Input, which the battle reads) with it. The game casts its own ray from there
 		// (Physics hits colliders by their bounds).
+		// In the login scene the finger lands where its camera (LoginRoot.camera_LoginScene) shows the
+		// object, and the press goes to the open role creation (UI_CreateRole), whose screen takes the
+		// touches that no button takes.
 		public void Touch(string path)
 		{
 			GameObject go = Find(path);
 			if (go == null) return;
 			Collider[] colliders = go.GetComponentsInChildren<Collider>();
 			if (colliders.Length == 0 && go.GetComponent<BoxCollider>() != null) colliders = go.GetComponents<Collider>();
-			Camera cam = Globals.mainCamera;
-			if (colliders.Length == 0 || cam == null || Games.Game.GetInstance() == null) { Debug.LogError("Player: nothing to touch at " + path); return; }
+			bool inWorld = Games.Game.GetInstance() != null;
+			Camera cam = inWorld ? Globals.mainCamera : LoginRoot.camera_LoginScene;
+			GameObject world = inWorld ? Games.Game.GetInstance().gameObject : RoleCreation();
+			if (colliders.Length == 0 || cam == null || world == null) { Debug.LogError("Player: nothing to touch at " + path); return; }
 			Vector3 point = cam.WorldToScreenPoint(colliders[0].bounds.center);
 			if (point.z <= 0f || point.x < 0f || point.y < 0f || point.x > UnityEngine.Screen.width || point.y > UnityEngine.Screen.height)
 			{ Debug.LogError("Player: not on the screen: " + path); return; }
 			Host.Finger = point;
-			GameObject world = Games.Game.GetInstance().gameObject;
 			Host.Press(true);
 			Host.Send(world, "OnPress", true);
 			Wait(Step);
 			Host.Press(false);
 			Host.Send(world, "OnPress", false);
+		}
+
+		static GameObject RoleCreation()
+		{
+			foreach (var root in Host.Roots)
+				foreach (var screen in root.GetComponentsInChildren<UI_CreateRole>())
+					return screen.gameObject;
+			return null;
 		}
 
 		public void Type(string path, string text)
@@ -220,17 +232,52 @@ namespace Player
 		}
 
 		// A path from the roots: "RootName/child/...". On a placeholder tree Find makes what is missing.
+		// "Name[n]" is the n-th (from 1) of the siblings named Name, as print shows them.
 		public GameObject Find(string path)
 		{
-			string[] parts = path.Trim('/').Split(new[] { '/' }, 2);
+			string[] parts = path.Trim('/').Split('/');
 			foreach (var root in Host.Roots)
 			{
 				if (root.name.Trim() != parts[0]) continue;
-				Transform t = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+				Transform t = root.transform;
+				for (int i = 1; i < parts.Length && t != null; i++)
+				{
+					// A name may hold slashes (a model named after its asset path, P1/Role/hero): the
+					// longest run of parts that names a child is that child.
+					Transform named = null;
+					for (int j = parts.Length; j > i + 1 && named == null; j--)
+						if ((named = Nth(t, string.Join("/", parts, i, j - i))) != null) i = j - 1;
+					t = named ?? Nth(t, parts[i]) ?? t.Find(parts[i]);
+				}
 				if (t != null) return t.gameObject;
 			}
 			Debug.LogError("Player: nothing at " + path);
 			return null;
+		}
+
+		static readonly System.Text.RegularExpressions.Regex NthName = new System.Text.RegularExpressions.Regex(@"^(.*)\[(\d+)\]$");
+
+		// The child named part; for "Name[n]" with no child of that very name, the n-th child named Name.
+		static Transform Nth(Transform parent, string part)
+		{
+			var m = NthName.Match(part);
+			int n = m.Success ? int.Parse(m.Groups[2].Value) : 1;
+			string name = m.Success ? m.Groups[1].Value : part;
+			for (int i = 0; i < parent.childCount; i++)
+				if (parent.GetChild(i).name == part) return parent.GetChild(i);
+			for (int i = 0; i < parent.childCount && m.Success; i++)
+				if (parent.GetChild(i).name == name && --n == 0) return parent.GetChild(i);
+			return null;
+		}
+
+		// A child's name in a path: "Name", or "Name[n]" for the n-th (n > 1) of siblings of one name.
+		static string PathName(Transform t)
+		{
+			int n = 1;
+			Transform parent = t.parent;
+			for (int i = 0; parent != null && i < parent.childCount && parent.GetChild(i) != t; i++)
+				if (parent.GetChild(i).name == t.name) n++;
+			return n == 1 ? t.name : t.name + "[" + n + "]";
 		}
 
 		// A UIButton with no onClick or a UIEventListener with no onClick came from a placeholder's
@@ -256,7 +303,7 @@ namespace Player
 
 		// The active screens (the game's UI screens, touch listeners, UI_* behaviours and the names over
 		// the roles), each with
-		// its labels (path under the screen: text) and the paths of what can be clicked or typed in.
+		// its labels and inputs (path under the screen: text) and the paths of what can be clicked or typed in.
 		public string Screen()
 		{
 			var sb = new StringBuilder();
@@ -283,12 +330,16 @@ namespace Player
 				foreach (var label in go.GetComponents<UILabel>())
 					if (label.enabled && !string.IsNullOrEmpty(label.text))
 						cur[1].Append("  " + (rel.Length == 0 ? "." : rel) + ": " + label.text.Replace("\n", "\\n") + "\n");
+				foreach (var input in go.GetComponents<UIInput>())
+					if (!string.IsNullOrEmpty(input.value))
+						cur[1].Append("  " + (rel.Length == 0 ? "." : rel) + ": " + input.value.Replace("\n", "\\n") + "\n");
 				if (Clickable(go)) cur[2].Append("  [" + (go.GetComponents<UIInput>().Length > 0 ? "type" : "click") + "] " + path + "\n");
 			}
 			for (int i = 0; i < t.childCount; i++)
 			{
 				Transform c = t.GetChild(i);
-				Walk(c, path + "/" + c.name, cur, rel.Length == 0 ? c.name : rel + "/" + c.name, sections);
+				string name = PathName(c);
+				Walk(c, path + "/" + name, cur, rel.Length == 0 ? name : rel + "/" + name, sections);
 			}
 		}
 
