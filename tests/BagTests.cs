@@ -128,5 +128,24 @@ namespace Tests
 				"== LifeSkProduceUI", "TF-Suffs/Lab-C-1: 3/2", "Lab-BagCount: 5/30", "Lab-Tl: 190/200",
 				"== EquipInforUI", "TF-0-PubIconAndName/Lab-Name: [ffffff]青铜剑[-]");
 		}
+
+		[Fact]
+		public void GatherUIMinesInTheFieldsOreVein()
+		{
+			const string Gather = A + "Panel-GatherUI/Mining-UI/";
+			string output = PlayerRun.Play(Sessions.ToMainScreen.Then(
+				"click GameRoot/MainUI/Menus-Right/Menu-1204", "click " + A + "Panel-WorldMap/Tex-WorldMap",
+				"click " + A + "Panel-WorldMap/Tex-WorldMap/TF-Icon/Str-MapIcon", "wait 10",
+				"click GameRoot/UI_Root/Camera/GatherMark/Gather_Mark0", "wait 3",
+				"click " + Gather + "TF-4/IBtn-Left", "print",
+				"click " + Gather + "TF-4/IBtn-Right", "wait 11", "print"));
+			InOrder(output,
+				// 野外's entry lies in the ore vein's area: its mark walks the role to the vein, GatherUI opens;
+				// hanging up before mining starts: alert 254
+				"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== GatherUI", "Lab-TitleName: 挖矿 Lv.1", "Lab-Tl: 200/200",
+				"TF-Grid-1/Lab-1: [ffffff]红晶石[-]", "TF-Grid-2/Lab-2: [ffffff]强化石[-]", "SmallMap/Lab_MapName: 野外", "SmallMap/Lab_Pos: 0,-16",
+				// ten seconds of mining gain one of the two for a stamina point (act 651)
+				"== GatherUI", "Lab-Tl: 199/200", "TF-3/Lab-Content-1: 获得： [ffffff]", "Lab-StartOrStop: 停止");
+		}
 	}
 }

@@ -2,8 +2,9 @@
 // LifeSkProduceUI's making), answered from the request, the role's goods (Acts.ScreensB's ItemsOf)
 // and data/lifeskill.json (item.txt's recipes: the goods made, how many of the source one takes,
 // and its group's cost of equip.txt's groupcost; lifeskproduce.txt's: the skill and level, the
-// stuff, the stamina and the equipment made). A role's skill levels and stamina (the login data's
-// "life": seven levels, stamina, the stamina clock) are kept in memory.
+// stuff, the stamina and the equipment made) and data/gather.json (gather.txt's areas: the goods
+// gained by their odds). A role's skill levels and stamina (the login data's "life": seven levels,
+// stamina, the stamina clock) are kept in memory.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -79,5 +80,26 @@ namespace GameServer
 			changed.Add(shown);
 			return Ok(changed);
 		}, 653);
+
+		static JsonNode GatherData => Data.Of("gather.json");
+
+		static readonly bool gatherActs = Register((r, sid) =>
+		{
+			// 651 gather once in a life skill's area: the area number. The role must be on its map,
+			// with the skill's level and a stamina point. Answer: [[the gained goods' stack], the count].
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			JsonNode area = GatherData["areas"][r.Int().ToString()];
+			if (area == null || (int)area["map"] != role.Map) return Fail("不在采集区域");
+			if ((int)LifeSkillData["newRoleLevels"][(int)area["skill"] - 1] < (int)area["level"]) return Fail("生活技能等级不足");
+			if (TlOf(role) < (int)area["tl"]) return Fail("体力不足");
+			ItemsOf(role);
+			if (roleItems[role.Id][0].AsArray().Count >= BagGridsOf(role)) return Fail("背包空间不足！");
+			var odds = area["odds"].AsArray();
+			int roll = Random.Shared.Next(odds.Sum(o => (int)o)), pick = 0;
+			while (roll >= (int)odds[pick]) roll -= (int)odds[pick++];
+			var item = area["items"][pick].AsArray();
+			roleTl[role.Id] = TlOf(role) - (int)area["tl"];
+			return Ok(new JsonArray(new JsonArray(AddToBag(role, 3, (int)item[0], (int)item[1])), (int)item[1]));
+		}, 651);
 	}
 }
