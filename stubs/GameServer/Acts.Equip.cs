@@ -1,8 +1,12 @@
 // Stand-in for the game's server (not rebuilt): the role's common equipment (Equip_Com's record:
 // {id, type 8, num, amount, bind, info[18]}) and act 551, strengthening, answered from the request
 // and data/equip.json (the strengthen table of equip.txt's eqstneed: per level [stone, count, money, success %]);
-// act 1453, taking a worn piece off into the bag.
+// act 1453, taking a worn piece off into the bag; the jewel shop's six stands (plagemshop: [[source, amount,
+// bought] or null while locked], refreshes) and acts 2601-2603, and refining (2604), from equip.json's
+// jewels, stand costs and refine table (equip_jewelry.txt's); the holes of a piece (552 open, 553 inlay a gem,
+// 554 remove it) from equip.json's hole costs (equip.txt's eqholeneed: stuff, count, money, success %).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -16,7 +20,10 @@ namespace GameServer
 		static JsonNode EquipRow(int num) => EquipData["equips"].AsArray().First(e => (int)e["num"] == num);
 
 		/// <summary>A new role's worn equipment: info = [id, number, strengthen level, quality, base "type,value|...", six holes (-1 closed, -2 none), soul, five recast lines ("-1" closed), additive].</summary>
-		static JsonArray NewRoleWorn() => new JsonArray(EquipData["newRoleWorn"].AsArray().Select(w =>
+		static JsonArray NewRoleWorn() => new JsonArray(EquipData["newRoleWorn"].AsArray().Select(NewEquip).ToArray());
+
+		/// <summary>A new piece of common equipment from its data: {num, quality, base, holes}.</summary>
+		static JsonNode NewEquip(JsonNode w)
 		{
 			int id = nextItemId++, num = (int)w["num"];
 			var info = new JsonArray(id, num, 0, (int)w["quality"], (string)w["base"]);
@@ -24,8 +31,8 @@ namespace GameServer
 			info.Add(0);
 			for (int i = 0; i < 5; i++) info.Add("-1");
 			info.Add("");
-			return (JsonNode)new JsonObject { ["id"] = id, ["type"] = 8, ["num"] = num, ["amount"] = 1, ["bind"] = 1, ["info"] = info };
-		}).ToArray());
+			return new JsonObject { ["id"] = id, ["type"] = 8, ["num"] = num, ["amount"] = 1, ["bind"] = 1, ["info"] = info };
+		}
 
 		// plarole's ten worn ids (after 5 attribute points, spare, unread, hp, mp, stored hp, stored mp) name the slot of each worn record.
 		static readonly bool equipData0 = AddRoleData((role, json) =>
@@ -75,5 +82,177 @@ namespace GameServer
 			items[0].AsArray().Add(worn);
 			return Ok("");
 		}, 1453);
+
+		class JewelShop
+		{
+			public JsonArray Stands;
+			public int Refreshes;
+		}
+
+		static readonly Dictionary<int, JewelShop> roleJewelShops = new Dictionary<int, JewelShop>();
+
+		static JewelShop JewelShopOf(RoleRec role)
+		{
+			if (!roleJewelShops.TryGetValue(role.Id, out var shop))
+				roleJewelShops[role.Id] = shop = new JewelShop { Stands = new JsonArray(EquipData["newRoleStands"].AsArray()
+					.Select(s => s == null ? null : (JsonNode)new JsonArray((int)s[0], (int)s[1], 0)).ToArray()) };
+			return shop;
+		}
+
+		/// <summary>A stand's new jewel source: one of the shop's, in its amount range, not bought.</summary>
+		static JsonNode RollStand()
+		{
+			var jewels = EquipData["jewels"].AsObject().ToList();
+			var pick = jewels[Random.Shared.Next(jewels.Count)];
+			var range = pick.Value["amount"].AsArray();
+			return new JsonArray(int.Parse(pick.Key), Random.Shared.Next((int)range[0], (int)range[1] + 1), 0);
+		}
+
+		static readonly bool jewelShopData = AddRoleData((role, json) =>
+		{
+			var shop = JewelShopOf(role);
+			json["plagemshop"] = new JsonArray(shop.Stands.DeepClone(), shop.Refreshes);
+		});
+
+		// 2601 buy a stand's jewels: the stand (1-6). Answer: the bag's changed goods.
+		static readonly bool jewelBuyActs = Register((r, sid) =>
+		{
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			int num = r.Byte();
+			var stands = JewelShopOf(role).Stands;
+			JsonNode stand = num >= 1 && num <= stands.Count ? stands[num - 1] : null;
+			if (stand == null) return Fail("该格子尚未解锁");
+			if ((int)stand[2] == 1) return Fail("已经购买过了");
+			int src = (int)stand[0], amount = (int)stand[1];
+			var price = EquipData["jewels"][src.ToString()]["price"].AsArray();
+			int cost = (int)price[1] * amount;
+			if ((int)price[0] == 2)
+			{
+				if (DiamondOf(role) < cost) return Fail("钻石不足，无法购买");
+				roleDiamonds[role.Id] = DiamondOf(role) - cost;
+			}
+			else
+			{
+				if (MoneyOf(role) < cost) return Fail("金钱不足，无法购买");
+				roleMoney[role.Id] = MoneyOf(role) - cost;
+			}
+			stand[2] = 1;
+			return Ok(new JsonArray(AddToBag(role, 3, src, amount)));
+		}, 2601);
+
+		// 2602 unlock a stand for diamonds: the stand. Answer: its jewel source [source, amount, 0].
+		static readonly bool jewelUnlockActs = Register((r, sid) =>
+		{
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			int num = r.Byte();
+			var stands = JewelShopOf(role).Stands;
+			if (num < 1 || num > stands.Count || stands[num - 1] != null) return Fail("该格子已解锁");
+			if (num > 1 && stands[num - 2] == null) return Fail("请先解锁前一个格子");
+			int cost = (int)EquipData["standOpen"][num - 1];
+			if (DiamondOf(role) < cost) return Fail("您的钻石不足，不能解锁宝石格子");
+			roleDiamonds[role.Id] = DiamondOf(role) - cost;
+			stands[num - 1] = RollStand();
+			return Ok(stands[num - 1].DeepClone());
+		}, 2602);
+
+		// 2603 refresh the open stands for diamonds. Answer: the six stands.
+		static readonly bool jewelRefreshActs = Register((r, sid) =>
+		{
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			var shop = JewelShopOf(role);
+			int cost = (int)EquipData["refreshCost"];
+			if (DiamondOf(role) < cost) return Fail("刷新需要的钻石不足");
+			roleDiamonds[role.Id] = DiamondOf(role) - cost;
+			for (int i = 0; i < shop.Stands.Count; i++)
+				if (shop.Stands[i] != null) shop.Stands[i] = RollStand();
+			shop.Refreshes++;
+			return Ok(shop.Stands.DeepClone());
+		}, 2603);
+
+		// 2604 refine: source jewel number, gem type. Answer: [the source stack, the gem's stack].
+		static readonly bool jewelRefineActs = Register((r, sid) =>
+		{
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			int src = r.Int(), type = r.Int();
+			var rule = EquipData["refine"][src.ToString()]?[type.ToString()]?.AsArray();
+			if (rule == null) return Fail("该晶石不能提炼此宝石");
+			int need = (int)rule[0];
+			ItemsOf(role);
+			JsonNode stack = roleItems[role.Id][0].AsArray().FirstOrDefault(g => (int)g["type"] == 3 && (int)g["num"] == src);
+			if (stack == null || (int)stack["amount"] < need) return Fail("晶石不足");
+			stack["amount"] = (int)stack["amount"] - need;
+			var source = stack.DeepClone();
+			source["zone"] = 0;
+			if ((int)stack["amount"] <= 0) roleItems[role.Id][0].AsArray().Remove(stack);
+			return Ok(new JsonArray(source, AddToBag(role, 5, (int)rule[1], 1)));
+		}, 2604);
+
+		/// <summary>The role's piece of common equipment of that id, worn or in the bag, else null.</summary>
+		static JsonNode EquipOf(RoleRec role, int id)
+		{
+			ItemsOf(role);
+			var items = roleItems[role.Id];
+			return items[0].AsArray().Concat(items[3].AsArray()).FirstOrDefault(g => (int)g["id"] == id && (int)g["type"] == 8);
+		}
+
+		// info[5..10]: the six holes, -1 closed, 0 open, a gem's number once inlaid.
+		const int FirstHole = 5;
+
+		// 552 open a hole: equipment id, hole (1-6), in order. Answer: [1 opened / 0 failed, [the stuff's stack]].
+		static readonly bool holeOpenActs = Register((r, sid) =>
+		{
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			JsonNode eq = EquipOf(role, r.Int());
+			int hole = r.Int();
+			if (eq == null) return Fail("没有这件装备");
+			var info = eq["info"].AsArray();
+			if (hole < 1 || hole > 6 || (int)info[FirstHole + hole - 1] != -1) return Fail("该孔不能打开");
+			if (hole > 1 && (int)info[FirstHole + hole - 2] == -1) return Fail("请先打开上一个孔");
+			var need = EquipData["holes"][((int)EquipRow((int)eq["num"])["group"]).ToString()][hole - 1].AsArray();
+			JsonNode stack = roleItems[role.Id][0].AsArray().FirstOrDefault(g => (int)g["type"] == 3 && (int)g["num"] == (int)need[0]);
+			if (stack == null || (int)stack["amount"] < (int)need[1]) return Fail("打孔材料不足");
+			if (MoneyOf(role) < (int)need[2]) return Fail("金币不足！");
+			roleMoney[role.Id] = MoneyOf(role) - (int)need[2];
+			stack["amount"] = (int)stack["amount"] - (int)need[1];
+			var changed = stack.DeepClone();
+			changed["zone"] = 0;
+			if ((int)stack["amount"] <= 0) roleItems[role.Id][0].AsArray().Remove(stack);
+			bool opened = Random.Shared.Next(100) < (int)need[3];
+			if (opened) info[FirstHole + hole - 1] = 0;
+			return Ok(new JsonArray(opened ? 1 : 0, new JsonArray(changed)));
+		}, 552);
+
+		// 553 inlay: equipment id, gem number, hole (1-6), bind. Answer: [the gem's stack].
+		static readonly bool inlayActs = Register((r, sid) =>
+		{
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			JsonNode eq = EquipOf(role, r.Int());
+			int gem = r.Int(), hole = r.Int();
+			if (eq == null) return Fail("没有这件装备");
+			var info = eq["info"].AsArray();
+			if (hole < 1 || hole > 6 || (int)info[FirstHole + hole - 1] != 0) return Fail("该孔不能镶嵌");
+			JsonNode stack = roleItems[role.Id][0].AsArray().FirstOrDefault(g => (int)g["type"] == 5 && (int)g["num"] == gem);
+			if (stack == null) return Fail("背包中没有该宝石");
+			stack["amount"] = (int)stack["amount"] - 1;
+			var changed = stack.DeepClone();
+			changed["zone"] = 0;
+			if ((int)stack["amount"] <= 0) roleItems[role.Id][0].AsArray().Remove(stack);
+			info[FirstHole + hole - 1] = gem;
+			return Ok(new JsonArray(changed));
+		}, 553);
+
+		// 554 remove a gem: equipment id, hole (1-6). Answer: [the gem's stack].
+		static readonly bool gemRemoveActs = Register((r, sid) =>
+		{
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			JsonNode eq = EquipOf(role, r.Int());
+			int hole = r.Int();
+			if (eq == null) return Fail("没有这件装备");
+			var info = eq["info"].AsArray();
+			if (hole < 1 || hole > 6 || (int)info[FirstHole + hole - 1] <= 0) return Fail("该孔没有宝石");
+			int gem = (int)info[FirstHole + hole - 1];
+			info[FirstHole + hole - 1] = 0;
+			return Ok(new JsonArray(AddToBag(role, 5, gem, 1)));
+		}, 554);
 	}
 }
