@@ -351,6 +351,7 @@ public class PetTrainUI : MonoBehaviour, NetListener, NetListenerEx
 			if (obj.name.Equals("Button-Train-Commit"))
 			{
 				int num2 = 0;
+				string name = string.Empty;
 				if (this._trainType == 1)
 				{
 					num2 = Item.GetItemCount(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 26, GameData.mainRole, -1);
@@ -366,18 +367,18 @@ public class PetTrainUI : MonoBehaviour, NetListener, NetListenerEx
 				{
 					if (this._trainType == 1)
 					{
-						base.name = Item.GetItemName(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 26);
+						name = Item.GetItemName(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 26);
 						this.spendValue = ShopCityUI.GetGoodsIsExist(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 26);
 					}
 					else
 					{
-						base.name = Item.GetItemName(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 27);
+						name = Item.GetItemName(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 27);
 						this.spendValue = ShopCityUI.GetGoodsIsExist(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 27);
 					}
 					if (!this.isAutoUseDiamond)
 					{
 						string text = "*当前背包中没有发现";
-						string empty = string.Empty;
+						string empty = name;
 						if (this._trainType == 1)
 						{
 							if (this.spendValue == -1)
@@ -405,7 +406,7 @@ public class PetTrainUI : MonoBehaviour, NetListener, NetListenerEx
 					{
 						if (this.spendValue < 0)
 						{
-							UI_Alert.ShowAlert(string.Format("使用{0}[ffffff]培养暂不支持钻石[-]", base.name), 1f);
+							UI_Alert.ShowAlert(string.Format("使用{0}[ffffff]培养暂不支持钻石[-]", name), 1f);
 						}
 						else
 						{
@@ -417,7 +418,7 @@ public class PetTrainUI : MonoBehaviour, NetListener, NetListenerEx
 							}
 							else
 							{
-								UI_Alert.ShowAlert(string.Format("钻石不足，暂无法提升成长资质", base.name), 1f);
+								UI_Alert.ShowAlert(string.Format("钻石不足，暂无法提升成长资质", name), 1f);
 							}
 						}
 					}
