@@ -36,5 +36,54 @@ namespace Tests
 			Assert.Contains("Label-Lv: Lv.3 [ff9000]石猴", parts[3]);
 			Assert.Contains("Child-Nature/Label-Nature: 勇敢", parts[3]);
 		}
+
+		[Fact]
+		public void PetUIsTabsTrainCultivateAndTeachSkillsToTwoPets()
+		{
+			const string train = Pet + "Panel-Train/", skill = Pet + "Panel-Skill/";
+			const string stones = skill + "Child-Skill-Bag/Child-SkillBag/Panel-Skill-Grid/SkillGrid/Child-SKill-Line-0000/";
+			string run = Screens.BottomMenu(301, "wait 1",
+				"click " + Pet + "Panel-ViewTitleBtn/Button-Train", "wait 0.5",
+				"click " + train + "Child-train/Child-Train-Attr-1/Button-Up-Aptitude",
+				"click " + train + "Panel-TrainOperate/Button-Train-Commit", "wait 0.3",
+				"click " + train + "Panel-TrainOperate/Button-Train-Commit", "wait 0.3",
+				"click " + train + "Panel-TrainOperate/Button-Train-Commit", "wait 0.3", "print", "wait 1",
+				"click " + train + "Panel-TrainOperate/Button-Train-Commit", "wait 0.3", "print",
+				"click " + train + "Panel-TrainOperate/Button-Train-Cancel",
+				"click " + Pet + "Panel-PetList/Grid-Pet/Child-Pet-Item0001", "wait 0.5",
+				"click " + train + "Child-train/Child-Train-Attr-2/Button-Up-Aptitude",
+				"click " + train + "Panel-TrainOperate/Child-Train-Higher",
+				"click " + train + "Panel-TrainOperate/Button-Train-Commit", "wait 0.3", "print",
+				"click " + Pet + "Panel-ViewTitleBtn/Button-Cultivate", "wait 0.5",
+				"click " + Pet + "Panel-Cultivate/Button-Cultivate", "wait 0.3", "print",
+				"click " + Pet + "Panel-ViewTitleBtn/Button-Skill", "wait 0.5",
+				"click " + skill + "Child-Skill-BoxGrid/Child-SkillBox-0", "wait 0.3",
+				"click " + stones + "Child-Skill-7",
+				"click " + skill + "Child-Skill-Bag/Child-Info/Button-Dress", "wait 0.3",
+				"click " + skill + "Child-Skill-BoxGrid/Child-SkillBox-0",
+				"click " + skill + "Child-Skill-Decr/Child-Operate/Button-Upgrade-Out",
+				"click " + skill + "Child-BagUpgrade-Out/Button-Up-Out", "wait 0.3", "print",
+				"click " + skill + "Child-BagUpgrade-Out/Button-Close-Out",
+				"click " + skill + "Child-Skill-BoxGrid/Child-SkillBox-2",
+				"click " + skill + "Panel-UnlockSkillBox/Button-Unlock", "wait 0.3",
+				"click " + skill + "Child-Skill-BoxGrid/Child-SkillBox-3",
+				"click " + skill + "Panel-UnlockSkillBox/Button-Unlock", "wait 1.5",
+				"click " + skill + "Child-Skill-BoxGrid/Child-SkillBox-4", "wait 0.3");
+			string[] parts = run.Split("== MGRNames");
+			Assert.Contains("Label-Content: [00ff00]提升资质成功", parts[0]);
+			Assert.Contains("Child-Train-Attr-1/Label-Aptitude-Value: 13", parts[0]);
+			Assert.Contains("Child-Train-General/Label-Count: [e30c0c]0", parts[0]);
+			Assert.Contains("Label-Content: 背包中未发现[ffffff]资质丹[-]", parts[1]);
+			Assert.Contains("Label-Lv: Lv.3 [ff9000]石猴", parts[2]);
+			Assert.Contains("Child-Train-Attr-2/Label-Aptitude-Value: 21", parts[2]);
+			Assert.Contains("Panel-Cultivate/Child-asset/Child-0/Label: 999", parts[3]);
+			Assert.Matches("Child-Cultivate-Content-0/Label-Attr-Value: [1-3]/500", parts[3]);
+			Assert.Contains("Label-Content: [ffffff]重击石[-]等级[00ff00]+1", parts[4]);
+			Assert.Contains("Child-SkillBox-0/Label-Skill-Lv: Lv.2", parts[4]);
+			Assert.Contains("Child-BagUpgrade-Out/Child/Child-Spend/Label-Amount: 80", parts[4]);
+			Assert.DoesNotContain("Child-SkillBox-3/Label-Skill-Lv: [e30c0c]点击解锁", parts[5]);
+			Assert.Contains("Child-SkillBox-4/Label-Skill-Lv: [e30c0c]点击解锁", parts[5]);
+			Assert.Contains("灵狐兑换卡[-][ffffff]不足，无法解锁", parts[5]);
+		}
 	}
 }
