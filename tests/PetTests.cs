@@ -85,5 +85,20 @@ namespace Tests
 			Assert.Contains("Child-SkillBox-4/Label-Skill-Lv: [e30c0c]点击解锁", parts[5]);
 			Assert.Contains("灵狐兑换卡[-][ffffff]不足，无法解锁", parts[5]);
 		}
+
+		[Fact]
+		public void TheWorldMapsPetHomeIconWalksTheRoleIntoThePetHomeAndItsButtonLeadsBack()
+		{
+			const string world = Screens.Anchor + "Panel-WorldMap/Tex-WorldMap";
+			string run = PlayerRun.Play(Sessions.ToMainScreen.Then("click GameRoot/MainUI/Menus-Right/Menu-1204", "wait 1",
+				"click " + world, "wait 1", "click " + world + "/TF-Icon/Str-MapIcon[3]", "wait 12", "print",
+				"click GameRoot/MainUI/PetHome/Btn-ClosePetHome", "wait 8", "print"));
+			string[] parts = run.Split("== MainUI");
+			Assert.Contains("PetHome/Lab-Value2: 1000", parts[1]);
+			Assert.Contains("[click] GameRoot/MainUI/PetHome/Btn-ClosePetHome", parts[1]);
+			Assert.DoesNotContain("SmallMap/Lab_MapName", parts[1]);
+			Assert.Contains("SmallMap/Lab_MapName: 新手村", parts[2]);
+			Assert.DoesNotContain("Exception", run);
+		}
 	}
 }

@@ -231,6 +231,7 @@ public class UIManager
 			case 908: return typeof(UI_GameSet);
 			case 1001: case 1002: case 1003: case 1004: case 1006: return typeof(AssistantUI);
 			case 1005: return typeof(OfflineAwardUI);
+			case 1101: return typeof(PetHomeMapUI);
 			case 1102: return typeof(PetStoreHouseUI);
 			case 1103: case 1104: case 1105: return typeof(PetWorkUI);
 			case 1106: return typeof(PetHomeWorkStudioUI);

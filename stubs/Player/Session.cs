@@ -35,6 +35,8 @@ namespace Player
 			Host.PersistentDataPath = persistent;
 			Host.PrefsFile = prefsFile;
 			CopyTables(Path.Combine(persistent, "res"));
+			// Resources.Load finds the game's text assets (the pet home's agent groups, Shared/Bin/home_pets) among the tables.
+			Host.ResourcesPath = Path.Combine(persistent, "res");
 			// The installed package (Application.dataPath, read as a zip): it carries no bundles to unpack,
 			// the game fetches them with its resource update from the server.
 			Host.DataPath = Path.Combine(persistent, "package.apk");
