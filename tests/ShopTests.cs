@@ -74,5 +74,79 @@ namespace Tests
 			// A new role has no vitality left from yesterday to find.
 			Assert.Contains("没有可找回的活力", output);
 		}
+		[Fact]
+		public void ShopUISellsForArenaPointsBuysBackWhatWasSoldAndListsTheFamilyShop()
+		{
+			const string Dialog = Screens.Anchor + "UI_NpcDialog/Root_AllOpt/";
+			const string Shop = Screens.Anchor + "Panel-ShopUI/";
+			const string Confirm = "TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_IO_Operate/Btn-OK";
+			const string Apply = Screens.Anchor + "Panel-FamilyApplyUI/Panel-Right/FamilyCreator/Backgrounds/";
+			string output = PlayerRun.Play(Sessions.ToMainScreen.Then(
+				"touch GameRoot/Game_Root/GameScene/Npc/杂货商",
+				"wait 6",
+				"click " + Dialog + "Opt_Common_竞技商店",
+				"wait 1",
+				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
+				"click " + Shop + "Panel-Left/ImgBtn-buy",
+				"wait 0.5",
+				"print",
+				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
+				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
+				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
+				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
+				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
+				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
+				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
+				"wait 0.2",
+				"print",
+				"click " + Shop + "Btn-close",
+				"touch GameRoot/Game_Root/GameScene/Npc/杂货商",
+				"wait 6",
+				"click " + Dialog + "Opt_Common_购买物品",
+				"wait 1",
+				"click " + Shop + "Panel-Top/Btn-sale",
+				"wait 0.5",
+				"click " + Shop + "Panel-Left/ImgBtn-buy",
+				"click " + Confirm,
+				"wait 0.5",
+				"print",
+				"click " + Shop + "Panel-Top/Btn-back",
+				"wait 0.5",
+				"click " + Shop + "Panel-Left/ImgBtn-buy",
+				"click " + Confirm,
+				"wait 0.5",
+				"print",
+				"click " + Shop + "Btn-close",
+				"click GameRoot/MainUI/Menus-Bottom/Btn-OpenMenu",
+				"wait 1",
+				"click GameRoot/MainUI/Menus-Bottom/Menus/Menu-1501",
+				"wait 2",
+				"type " + Apply + "Input-create 凌云殿",
+				"click " + Apply + "Btn-create",
+				"wait 3",
+				"click " + Screens.Anchor + "Panel-FamilyUI/Btn-close",
+				"wait 1",
+				"touch GameRoot/Game_Root/GameScene/Npc/族务管事",
+				"wait 6",
+				"click " + Dialog + "Opt_Common_家族商店",
+				"wait 1",
+				"click " + Shop + "Panel-Left/ImgBtn-buy",
+				"wait 0.3",
+				"print"));
+
+			// Two 小红药 of dpshop.txt at 10 points (act 2101) leave 80 of the new role's 100: eight more at most.
+			Assert.Contains("购买成功！", output);
+			Assert.Contains("Panel-Left/BagInfo/Lab-buyNum: 8", output);
+			Assert.Contains("DP不足", output);
+			// The seven 小红药 sold for 50 each (902) and bought back for as much (903).
+			Assert.Contains("卖出成功！", output);
+			Assert.Contains("Spr-TopBar/Lab-Money: 1350", output);
+			Assert.Contains("回购成功！", output);
+			Assert.Contains("Panel-Left/BagInfo/Lab-num: 4/30", output);
+			// The family shop's goods (1901); a new member has no contribution to pay with.
+			Assert.Contains("Panel-Left/FamilyShop/Lab-gongxun: 0", output);
+			Assert.Contains("Panel-Left/SelectInfo/Lab-name: [ffffff]小蓝药[-]", output);
+			Assert.Contains("功勋不足！", output);
+		}
 	}
 }
