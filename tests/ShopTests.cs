@@ -148,5 +148,51 @@ namespace Tests
 			Assert.Contains("Panel-Left/SelectInfo/Lab-name: [ffffff]小蓝药[-]", output);
 			Assert.Contains("功勋不足！", output);
 		}
+		[Fact]
+		public void AuctionUIBidsBuysAndPutsUpUnboundGoodsAndRefusesABidUnderTheStartPrice()
+		{
+			const string Auction = Screens.Anchor + "Panel-AuctionUI/";
+			const string Item = Auction + "Panel-Buy/Panel-buy-Item/";
+			string output = Screens.BottomMenu(601,
+				"wait 1",
+				"click " + Auction + "Panel-Filter/Left-button/Btn-Goods",
+				"click " + Auction + "Panel-Filter/ImgBtn-FilterOk",
+				"wait 1",
+				"click " + Auction + "Panel-Buy/Item[3]",
+				"type " + Item + "Input-Bid 15",
+				"click " + Item + "ImgBtn-item-confirmPrice",
+				"wait 0.3",
+				"print",
+				"type " + Item + "Input-Bid 25",
+				"click " + Item + "ImgBtn-item-confirmPrice",
+				"wait 0.5",
+				"click " + Auction + "Panel-Buy/Item[2]",
+				"click " + Item + "ImgBtn-item-directBuy",
+				"wait 1",
+				"print",
+				"click " + Auction + "Btn-sale",
+				"wait 0.5",
+				"type " + Auction + "Panel-Sale/SelectInfo/AuctionNum/Input_num 2",
+				"type " + Auction + "Panel-Sale/SelectInfo/Input-initPrice 5",
+				"type " + Auction + "Panel-Sale/SelectInfo/Input-fixedPrice 20",
+				"click " + Auction + "ImgBtn-auction",
+				"wait 0.5",
+				"click " + Auction + "Btn-auctions",
+				"wait 0.5",
+				"print",
+				"click " + Auction + "Panel-SecondTitle/Panel-Title/Title-02",
+				"wait 0.5");
+
+			// The house's listings of other players (data/auction.json): 强化石 from 10 (50 at once), 烟雾弹 from 20.
+			Assert.Contains("出价不得低于起拍价20", output);
+			// A bid of 25 on 烟雾弹 and 强化石 bought at once: 1000 - 25 - 50 diamonds.
+			Assert.Contains("Panel-Buy/Item[2]/Lab-curPrice: 25", output);
+			Assert.Contains("Spr-TopBar/Lab-Diamond: 925", output);
+			// Two of the new role's five unbound 强化石 put up at 5, 20 at once (act 757).
+			Assert.Contains("Panel-Auction/Item[2]/Lab-Count: 2", output);
+			Assert.Contains("Panel-Auction/Item[2]/Lab-endPrice: 20", output);
+			// The bid is in the bids' tab.
+			Assert.Contains("Panel-Auction/Item[3]/Lab-curPrice: 25", output);
+		}
 	}
 }
