@@ -74,5 +74,125 @@ namespace Tests
 			// A new role has no vitality left from yesterday to find.
 			Assert.Contains("没有可找回的活力", output);
 		}
+		[Fact]
+		public void ShopUISellsForArenaPointsBuysBackWhatWasSoldAndListsTheFamilyShop()
+		{
+			const string Dialog = Screens.Anchor + "UI_NpcDialog/Root_AllOpt/";
+			const string Shop = Screens.Anchor + "Panel-ShopUI/";
+			const string Confirm = "TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_IO_Operate/Btn-OK";
+			const string Apply = Screens.Anchor + "Panel-FamilyApplyUI/Panel-Right/FamilyCreator/Backgrounds/";
+			string output = PlayerRun.Play(Sessions.ToMainScreen.Then(
+				"touch GameRoot/Game_Root/GameScene/Npc/杂货商",
+				"wait 6",
+				"click " + Dialog + "Opt_Common_竞技商店",
+				"wait 1",
+				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
+				"click " + Shop + "Panel-Left/ImgBtn-buy",
+				"wait 0.5",
+				"print",
+				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
+				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
+				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
+				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
+				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
+				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
+				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
+				"wait 0.2",
+				"print",
+				"click " + Shop + "Btn-close",
+				"touch GameRoot/Game_Root/GameScene/Npc/杂货商",
+				"wait 6",
+				"click " + Dialog + "Opt_Common_购买物品",
+				"wait 1",
+				"click " + Shop + "Panel-Top/Btn-sale",
+				"wait 0.5",
+				"click " + Shop + "Panel-Left/ImgBtn-buy",
+				"click " + Confirm,
+				"wait 0.5",
+				"print",
+				"click " + Shop + "Panel-Top/Btn-back",
+				"wait 0.5",
+				"click " + Shop + "Panel-Left/ImgBtn-buy",
+				"click " + Confirm,
+				"wait 0.5",
+				"print",
+				"click " + Shop + "Btn-close",
+				"click GameRoot/MainUI/Menus-Bottom/Btn-OpenMenu",
+				"wait 1",
+				"click GameRoot/MainUI/Menus-Bottom/Menus/Menu-1501",
+				"wait 2",
+				"type " + Apply + "Input-create 凌云殿",
+				"click " + Apply + "Btn-create",
+				"wait 3",
+				"click " + Screens.Anchor + "Panel-FamilyUI/Btn-close",
+				"wait 1",
+				"touch GameRoot/Game_Root/GameScene/Npc/族务管事",
+				"wait 6",
+				"click " + Dialog + "Opt_Common_家族商店",
+				"wait 1",
+				"click " + Shop + "Panel-Left/ImgBtn-buy",
+				"wait 0.3",
+				"print"));
+
+			// Two 小红药 of dpshop.txt at 10 points (act 2101) leave 80 of the new role's 100: eight more at most.
+			Assert.Contains("购买成功！", output);
+			Assert.Contains("Panel-Left/BagInfo/Lab-buyNum: 8", output);
+			Assert.Contains("DP不足", output);
+			// The seven 小红药 sold for 50 each (902) and bought back for as much (903).
+			Assert.Contains("卖出成功！", output);
+			Assert.Contains("Spr-TopBar/Lab-Money: 1350", output);
+			Assert.Contains("回购成功！", output);
+			Assert.Contains("Panel-Left/BagInfo/Lab-num: 4/30", output);
+			// The family shop's goods (1901); a new member has no contribution to pay with.
+			Assert.Contains("Panel-Left/FamilyShop/Lab-gongxun: 0", output);
+			Assert.Contains("Panel-Left/SelectInfo/Lab-name: [ffffff]小蓝药[-]", output);
+			Assert.Contains("功勋不足！", output);
+		}
+		[Fact]
+		public void AuctionUIBidsBuysAndPutsUpUnboundGoodsAndRefusesABidUnderTheStartPrice()
+		{
+			const string Auction = Screens.Anchor + "Panel-AuctionUI/";
+			const string Item = Auction + "Panel-Buy/Panel-buy-Item/";
+			string output = Screens.BottomMenu(601,
+				"wait 1",
+				"click " + Auction + "Panel-Filter/Left-button/Btn-Goods",
+				"click " + Auction + "Panel-Filter/ImgBtn-FilterOk",
+				"wait 1",
+				"click " + Auction + "Panel-Buy/Item[3]",
+				"type " + Item + "Input-Bid 15",
+				"click " + Item + "ImgBtn-item-confirmPrice",
+				"wait 0.3",
+				"print",
+				"type " + Item + "Input-Bid 25",
+				"click " + Item + "ImgBtn-item-confirmPrice",
+				"wait 0.5",
+				"click " + Auction + "Panel-Buy/Item[2]",
+				"click " + Item + "ImgBtn-item-directBuy",
+				"wait 1",
+				"print",
+				"click " + Auction + "Btn-sale",
+				"wait 0.5",
+				"type " + Auction + "Panel-Sale/SelectInfo/AuctionNum/Input_num 2",
+				"type " + Auction + "Panel-Sale/SelectInfo/Input-initPrice 5",
+				"type " + Auction + "Panel-Sale/SelectInfo/Input-fixedPrice 20",
+				"click " + Auction + "ImgBtn-auction",
+				"wait 0.5",
+				"click " + Auction + "Btn-auctions",
+				"wait 0.5",
+				"print",
+				"click " + Auction + "Panel-SecondTitle/Panel-Title/Title-02",
+				"wait 0.5");
+
+			// The house's listings of other players (data/auction.json): 强化石 from 10 (50 at once), 烟雾弹 from 20.
+			Assert.Contains("出价不得低于起拍价20", output);
+			// A bid of 25 on 烟雾弹 and 强化石 bought at once: 1000 - 25 - 50 diamonds.
+			Assert.Contains("Panel-Buy/Item[2]/Lab-curPrice: 25", output);
+			Assert.Contains("Spr-TopBar/Lab-Diamond: 925", output);
+			// Two of the new role's five unbound 强化石 put up at 5, 20 at once (act 757).
+			Assert.Contains("Panel-Auction/Item[2]/Lab-Count: 2", output);
+			Assert.Contains("Panel-Auction/Item[2]/Lab-endPrice: 20", output);
+			// The bid is in the bids' tab.
+			Assert.Contains("Panel-Auction/Item[3]/Lab-curPrice: 25", output);
+		}
 	}
 }
