@@ -94,5 +94,28 @@ namespace Tests
 			Assert.Contains("Lab-Money: 1400", parts[5]);
 			Assert.Contains("Lab-NameAndLvO-0: 凌霄 Lv.35", parts[5]);
 		}
+
+		[Fact]
+		public void ATasksFindPathWalksToTheNpcsDialogAndATalkFinishesASideTask()
+		{
+			const string Dialog = A + "UI_NpcDialog/";
+			const string Side = Dialog + "Root_AllOpt/Opt_Task_[f2d724][支] 拜访族务管事";
+			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(
+				"click GameRoot/MainUI/Task/Spr_MainTaskBg1/Menu-902", "wait 1",
+				"click " + A + "UI_Task/Root_Task/List_Task/Grid/TaskItem99192_1002/Btn-FindPath", "wait 6",
+				"print",
+				"click " + Side + "[4f9aff]   (可接)", "wait 1",
+				"click " + Dialog + "Btn_Accept", "wait 6",
+				"click " + Side + "[f0ff00]   (对话完成)", "wait 3",
+				"print",
+				"click " + Side + "[00ff00]   (已完成)", "wait 1",
+				"click " + Dialog + "Btn_Accept", "wait 3",
+				"print"));
+			string[] parts = screen.Split("== NpcDialogUI");
+			Assert.Contains("Lab_NpcName: 杂货商", parts[1]);
+			Assert.Contains("Lab_NpcName: 族务管事", parts[2]);
+			Assert.Contains("拜访族务管事[00ff00]   (已完成)", parts[2]);
+			Assert.Contains("Lab-Money: 1100", parts[parts.Length - 1]);
+		}
 	}
 }

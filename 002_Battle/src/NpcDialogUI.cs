@@ -1780,6 +1780,7 @@ public class NpcDialogUI : UI, NetListener, NetListenerEx, TouchListener
 
 					//任务完成对话条件跟NPC对话
 					temp_Task.UpdateProgress(Task.TYPE_FinishCond.Type_NpcDialog,new int[]{temp_Npc.MapNum,temp_Npc.Number});
+					TaskManager.GetInstance().UpdateAcceptedTask(GameData.mainRole);
 					
 					//不一定会很快的就有联网返回就删除了obj_Opt，所以在这里改变
 					Goods.UpdateGoodsByJson(501, 1, jsonData, GameData.mainRole);

@@ -1,6 +1,6 @@
 // Stand-in for the game's server (not rebuilt): the role's common tasks (task.txt's rows, as
-// data/tasks.json lists them: the NPC that gives and takes the task, the story battle it needs won,
-// its award rows). 501 accepts a task, 502 hands it in once its battle is won; the login data's
+// data/tasks.json lists them: the NPC that takes the task in, the story battle it needs won or the NPC to talk with (505),
+// its award rows). 501 accepts a task, 502 hands it in once its battle is won, 503 gives it up; the login data's
 // "growtask" carries the accepted tasks with their progress and the numbers of the ended ones.
 using System.Collections.Generic;
 using System.IO;
@@ -14,14 +14,16 @@ namespace GameServer
 		static JsonNode TaskData => Data.Of("tasks.json");
 
 		static readonly Dictionary<int, HashSet<int>> acceptedTasks = new Dictionary<int, HashSet<int>>(), endedTasks = new Dictionary<int, HashSet<int>>(),
-			wonBattles = new Dictionary<int, HashSet<int>>();
+			wonBattles = new Dictionary<int, HashSet<int>>(), talkedTasks = new Dictionary<int, HashSet<int>>();
 
 		static HashSet<int> SetOf(Dictionary<int, HashSet<int>> sets, RoleRec role) => sets.TryGetValue(role.Id, out var s) ? s : sets[role.Id] = new HashSet<int>();
 
 		// The story battle's win (Acts.Battle.cs) counts for the tasks that need it.
 		static void StoryWon(RoleRec role, int battleNum) => SetOf(wonBattles, role).Add(battleNum);
 
-		static bool TaskDone(RoleRec role, JsonNode task) => SetOf(wonBattles, role).Contains((int)task["battle"]);
+		// A task's one condition: its story battle won, or a talk with its NPC (505).
+		static bool TaskDone(RoleRec role, JsonNode task) => task["battle"] != null ? SetOf(wonBattles, role).Contains((int)task["battle"])
+			: SetOf(talkedTasks, role).Contains((int)task["talk"]);
 
 		// growtask: [[[task number, [progress of its one condition]]...], [ended task numbers], [tasks to accept (task.txt decides them)]].
 		static readonly bool taskData0 = AddRoleData((role, json) => json["growtask"] = new JsonArray(
@@ -51,6 +53,26 @@ namespace GameServer
 				if ((int)row[0] == 2) roleMoney[role.Id] = MoneyOf(role) + (int)row[1];
 				else if ((int)row[0] == 1) changed.Add(AddToBag(role, (int)row[1], (int)row[2], (int)row[3]));
 			return Ok(new JsonArray(changed)); // [goods changed]
-		}, 502);
+		}, 502) && Register((r, sid) =>
+		{
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			int num = r.Int();
+			if (!SetOf(acceptedTasks, role).Remove(num)) return Fail("没有接这个任务");
+			// The task's battle counts again when the task is taken anew.
+			JsonNode task = TaskData["tasks"][num.ToString()];
+			if (task != null && task["battle"] != null) SetOf(wonBattles, role).Remove((int)task["battle"]);
+			if (task != null && task["talk"] != null) SetOf(talkedTasks, role).Remove((int)task["talk"]);
+			return Ok("");
+		}, 503) && Register((r, sid) =>
+		{
+			// 505: task number, 1 a common task: the talk with the task's NPC is done. Answer: goods changed (none).
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			int num = r.Int();
+			JsonNode task = TaskData["tasks"][num.ToString()];
+			if (task == null || !SetOf(acceptedTasks, role).Contains(num)) return Fail("没有接这个任务");
+			if (task["talk"] == null) return Fail("该任务不需要对话");
+			SetOf(talkedTasks, role).Add((int)task["talk"]);
+			return Ok(new JsonArray());
+		}, 505);
 	}
 }
