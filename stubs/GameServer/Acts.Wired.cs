@@ -1,5 +1,5 @@
 // Stand-in for the game's server (not rebuilt): the endless altar (the role data's "plaendless", act
-// 2251 a wave's battle, 2252 a floor's sweep, 2253 a floor's reset, 2254 who cleared and who
+// 2251 a wave's battle, 2252 a floor's sweep, 2253 a floor's reset (charged in diamonds), 2254 who cleared and who
 // challenged a wave), answered from the request's fields and data/wired.json (its floors match
 // 002_Battle/res/Data/Endless.txt). Waves are numbered from 1 across floors, five a floor. A role's
 // progress is kept in memory and follows the client's own rules (EndlessAltar, EndlessAltarUI).
@@ -110,7 +110,9 @@ namespace GameServer
 				if (floor == Latest(a)) a.Passed = floor * 5;
 				return Ok(new JsonArray(rewards, goods));
 			}
-			// 2253: the floor starts again from its first wave, a few times a day
+			// 2253: the floor starts again from its first wave, a few times a day, for the reset's diamonds
+			int cost = (int)Endless["resetCost"];
+			if (DiamondOf(role) < cost) return Fail("钻石不足");
 			if (a.Resets.TryGetValue(floor, out var reset))
 			{
 				if (reset[1] >= (int)Endless["resets"]) return Fail("今日重置次数已用完");
@@ -122,6 +124,7 @@ namespace GameServer
 				a.Resets[floor] = new[] { 0, 1 };
 				if ((a.Passed + 4) / 5 == floor) a.Passed = (floor - 1) * 5;
 			}
+			roleDiamonds[role.Id] = DiamondOf(role) - cost;
 			return Ok("");
 		}
 	}
