@@ -78,8 +78,8 @@ namespace Tests
 				"click " + Anchor + "Panel-SportQuizUI/Events/2", "wait 2",
 				"type " + Quiz + "LeftInfo/Input 30", "click " + Quiz + "LeftInfo/Btn-support", "wait 1",
 				"type " + Quiz + "RightInfo/Input 20", "click " + Quiz + "RightInfo/Btn-support", "wait 1", "print",
-				// 200 flowers with 50 left and no diamonds
-				"type " + Quiz + "LeftInfo/Input 200", "click " + Quiz + "LeftInfo/Btn-support", "wait 1",
+				// 5000 flowers with 50 left and fewer diamonds
+				"type " + Quiz + "LeftInfo/Input 5000", "click " + Quiz + "LeftInfo/Btn-support", "wait 1",
 				"click TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_IO_Operate/Btn-OK", "wait 0.5", "print"));
 
 			// each print ends with the main screen's section

@@ -4,7 +4,10 @@
 // layer's win shows). 2854 makes the player's room, 2864 enters layer 1 (push 1012: the layers' maps,
 // entry and exit points), 2872 moves in it, 2868 fights the layer's NPC (a story battle of
 // Acts.Battle.cs, from 2868), 2865 goes down a layer, 2870 turns the wheel once, 2871 and 2856 leave.
-// Rooms are kept in memory.
+// A role's vigor (a new role's from data/screensC.json), its entries of each copy map today (at most
+// the data's "joins") and the resets of them are kept with the rooms, in memory, and sent in the login
+// data ("placm"); 2877 buys vigor and 2876 resets a copy map's entries once they are used up, both for
+// diamonds.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,7 +19,7 @@ namespace GameServer
 	{
 		class CopyMapRoom
 		{
-			public int Layer;
+			public int Num, Layer;
 			public JsonNode Data;
 		}
 
@@ -24,6 +27,22 @@ namespace GameServer
 		static readonly Dictionary<string, CopyMapRoom> copyMapRooms = new Dictionary<string, CopyMapRoom>();
 		static int nextCopyMapRoom = 1;
 		static readonly Random wheel = new Random();
+		static readonly Dictionary<int, int> roleVigor = new Dictionary<int, int>();
+		static readonly Dictionary<int, Dictionary<int, int>> copyMapJoins = new Dictionary<int, Dictionary<int, int>>(), copyMapResets = new Dictionary<int, Dictionary<int, int>>();
+
+		static int VigorOf(RoleRec role) => roleVigor.TryGetValue(role.Id, out int v) ? v : (int)ScreensC["copyMap"]["vigor"];
+		static Dictionary<int, int> CountsOf(Dictionary<int, Dictionary<int, int>> counts, RoleRec role) => counts.TryGetValue(role.Id, out var c) ? c : counts[role.Id] = new Dictionary<int, int>();
+
+		// placm: [vigor, its regeneration's start, [passed copy maps], [their passes], {copy map: entries today}, {copy map: resets left}]
+		static JsonArray CopyMapPlacm(RoleRec role)
+		{
+			var joins = new JsonObject();
+			foreach (var kv in CountsOf(copyMapJoins, role)) joins[kv.Key.ToString()] = kv.Value;
+			var resets = new JsonObject();
+			foreach (string num in CopyMapData["copyMaps"].AsObject().Select(kv => kv.Key))
+				resets[num] = (int)CopyMapData["resets"] - CountsOf(copyMapResets, role).GetValueOrDefault(int.Parse(num));
+			return new JsonArray(VigorOf(role), JavaTime(DateTimeOffset.Now), new JsonArray(), new JsonArray(), joins, resets);
+		}
 
 		static readonly bool copyMapActs = Register((r, sid) =>
 		{
@@ -33,13 +52,16 @@ namespace GameServer
 			r.Byte(); // the difficulty (the data file's layers serve both)
 			JsonNode data = CopyMapData["copyMaps"][num.ToString()];
 			if (data == null) return Fail("没有编号为" + num + "的副本");
-			copyMapRooms[sid] = new CopyMapRoom { Data = data };
+			if (CountsOf(copyMapJoins, RoleOf(sid)).GetValueOrDefault(num) >= (int)CopyMapData["joins"]) return Fail("今日参加次数已用完");
+			copyMapRooms[sid] = new CopyMapRoom { Num = num, Data = data };
 			return Ok((nextCopyMapRoom++).ToString());
 		}, 2854) && Register((r, sid) =>
 		{
 			if (!copyMapRooms.TryGetValue(sid, out var room)) return Fail("你不在副本房间中");
 			var layers = room.Data["layers"].AsArray();
 			room.Layer = 1;
+			var joined = CountsOf(copyMapJoins, RoleOf(sid));
+			joined[room.Num] = joined.GetValueOrDefault(room.Num) + 1;
 			var push = new JsonArray(Column(layers, "map"), Column(layers, "in"), Column(layers, "out"));
 			PushServer.Push(sid, 1012, push.ToJsonString(Plain)); // PushAct.ACT_COPYMAP_INTO_CM
 			return Ok("");
@@ -68,6 +90,37 @@ namespace GameServer
 		}, 2870) && Register((r, sid) => copyMapRooms.ContainsKey(sid) ? Ok("") : Fail("你不在副本中"), 2871)
 			&& Register((r, sid) => copyMapRooms.Remove(sid) ? Ok("") : Fail("你不在副本房间中"), 2856)
 			&& Register((r, sid) => copyMapRooms.TryGetValue(sid, out var room) && room.Layer > 0 ? Ok("") : Fail("你不在副本中"), 2872);
+
+		// 2876: a copy map's entries start again, once used up, for the reset's diamonds
+		static readonly bool copyMapReset = Register((r, sid) =>
+		{
+			var role = RoleOf(sid);
+			if (role == null) return Fail(SessionLost);
+			int num = r.Int();
+			if (CopyMapData["copyMaps"][num.ToString()] == null) return Fail("没有编号为" + num + "的副本");
+			var joins = CountsOf(copyMapJoins, role);
+			var resets = CountsOf(copyMapResets, role);
+			if (resets.GetValueOrDefault(num) >= (int)CopyMapData["resets"]) return Fail("重置次数已用完");
+			if (joins.GetValueOrDefault(num) < (int)CopyMapData["joins"]) return Fail("还有参加次数，无需重置");
+			int cost = (int)CopyMapData["resetCost"];
+			if (DiamondOf(role) < cost) return Fail("钻石不足");
+			roleDiamonds[role.Id] = DiamondOf(role) - cost;
+			joins[num] = 0;
+			resets[num] = resets.GetValueOrDefault(num) + 1;
+			return Ok("");
+		}, 2876);
+
+		// 2877: vigor for diamonds
+		static readonly bool copyMapVigor = Register((r, sid) =>
+		{
+			var role = RoleOf(sid);
+			if (role == null) return Fail(SessionLost);
+			int cost = (int)CopyMapData["vigor"]["cost"];
+			if (DiamondOf(role) < cost) return Fail("钻石不足");
+			roleDiamonds[role.Id] = DiamondOf(role) - cost;
+			roleVigor[role.Id] = VigorOf(role) + (int)CopyMapData["vigor"]["amount"];
+			return Ok("");
+		}, 2877);
 
 		static JsonArray Column(JsonArray layers, string key) => new JsonArray(layers.Select(l => (JsonNode)(int)l[key]).ToArray());
 	}

@@ -149,7 +149,7 @@ namespace GameServer
 		// auto battle, pet auto skill, front pet defends (1 off / 2 on), auto close]]).
 		static readonly bool copyMapData = AddRoleData((role, json) =>
 		{
-			json["placm"] = new JsonArray((int)ScreensC["copyMap"]["vigor"], JavaTime(DateTimeOffset.Now), new JsonArray(), new JsonArray(), new JsonObject(), new JsonObject());
+			json["placm"] = CopyMapPlacm(role);
 			json["conf"] = new JsonArray(HangUpConfOf(role));
 		});
 
