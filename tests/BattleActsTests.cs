@@ -40,6 +40,38 @@ namespace Tests
 			Assert.Contains("Blood/UILabel: -34", screen.Substring(first));
 			Assert.Contains("第2回合", screen);
 		}
+
+		// Vigor bought twice in CopyMapUI (act 2877, 50 diamonds for 40), the copy map's entries not
+		// reset while some are left; the altar's floor reset three times (2253, 50 each) and refused
+		// the fourth time; back from the server list, the role has the 1000 diamonds less the 250 spent.
+		[Fact]
+		public void CopyMapVigorAndTheAltarsResetsAreChargedByTheServer()
+		{
+			const string copyMap = Anchor + "Panel-CopyMapUI/";
+			const string altar = Anchor + "Panel-EndlessAltarUI/Content/Second/";
+			string[] buy = { "click " + copyMap + "TF-CopyMaps/TF-CopyMapRight/Spr-Tl/Btn-AddTl", "click " + copyMap + "Panel-ResetJoinCountUI/IBtn-Reset", "wait 1", "print" };
+			string reset = "click " + altar + "Btn-reset";
+			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then("click GameRoot/MainUI/Menus-Top/Menu-1801", "wait 2").Then(buy).Then(buy).Then(
+				"click " + copyMap + "TF-CopyMaps/TF-CopyMapRight/TF-JoinCount/Btn-ResetJoinCount", "wait 0.5", "print",
+				"click " + copyMap + "Btn-Close", "wait 1",
+				"click GameRoot/MainUI/Menus-Top/Menu-1410", "wait 2",
+				"click " + Anchor + "Panel-DailyAcitivities/Panel-Acitivities/Grid/Child-Acitivities-001/Acitivity-1408/Node-1408/Menu-1408", "wait 2",
+				reset, "wait 1", reset, "wait 1", reset, "wait 1", "print", reset, "wait 0.5", "print",
+				"click " + Anchor + "Panel-EndlessAltarUI/Btn-close", "wait 1",
+				"click GameRoot/MainUI/SmallMap/Base2-SmallMap/Menu-908",
+				"click " + Anchor + "UI_GameSet/Panel-Right/ImgBtn-changeServer", "wait 8",
+				"click LoginRoot/UI_Info_Root/Camera/Anchor/UI_Login/Root-ServerList/Root_NoLately/List/Table/ServerItem0000/Btn-Enter", "wait 6",
+				"print"));
+
+			string[] prints = Regex.Split(screen, "(?m)^== MainUI ");
+			Assert.Contains("Spr-Tl/Lab-TlValue: 240/200", prints[0]);
+			Assert.Contains("Spr-Tl/Lab-TlValue: 280/200", prints[1]);
+			Assert.Contains("== UI_Alert", prints[2]);
+			Assert.Contains("Cost/Lab-left: 重置当前层，今日还剩0次", prints[3]);
+			Assert.Contains("== UI_Alert", prints[4]);
+			Assert.Contains("Spr-TopBar/Lab-Diamond: 750", prints[6]);
+			Assert.DoesNotContain("服务器暂不支持此操作", screen);
+		}
 	}
 
 	public class BattleSettingsTests
