@@ -125,6 +125,7 @@ namespace GameServer
 							roleMoney[winner.Id] = MoneyOf(winner) + fight.Roles.Where(f => !f.Friend).Sum(f => f.Money);
 							if (fight.Type == 2) StoryWon(winner, fight.Num);
 						}
+						if (fight.From == 2351) DailyBossFought(fight);
 						PushServer.Push(sid, 909, EndJson(fight).ToJsonString(Plain));
 					}
 					return Ok("");

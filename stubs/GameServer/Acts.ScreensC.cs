@@ -156,8 +156,6 @@ namespace GameServer
 		// The daily bosses (dailyboss: [[boss number, "x,y,z,rotY", state (1 fighting, 2 appeared,
 		// 3 waiting), respawn time, kind, next time, last time, flag]]); a waiting boss respawns
 		// its minutes from now.
-		static readonly bool dailyBossData = AddRoleData((role, json) => json["dailyboss"] = new JsonArray(ScreensC["dailyBoss"].AsArray()
-			.Select(b => (JsonNode)new JsonArray((int)b["num"], (string)b["pos"], (int)b["state"],
-				JavaTime(DateTimeOffset.Now.AddMinutes((int)b["state"] == 3 ? (int)b["respawnMinutes"] : 0)), (int)b["kind"], 0L, 0L, 0)).ToArray()));
+		static readonly bool dailyBossData = AddRoleData((role, json) => json["dailyboss"] = DailyBossRows());
 	}
 }
