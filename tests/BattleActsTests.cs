@@ -72,6 +72,33 @@ namespace Tests
 			Assert.Contains("Spr-TopBar/Lab-Diamond: 750", prints[6]);
 			Assert.DoesNotContain("服务器暂不支持此操作", screen);
 		}
+
+		// The daily boss 山魈王 stands on 野外: while a role fights it, it is gone from the map; escaped
+		// from, it is back; beaten, it is gone and DailyBossUI counts down to its return (60 minutes).
+		[Fact]
+		public void TheDailyBossOnTheFieldIsFoughtAndWaitsForItsRespawnOnceBeaten()
+		{
+			const string boss = "touch GameRoot/Game_Root/GameScene/Npc/山魈王";
+			const string fight = "click " + Anchor + "UI_NpcDialog/Root_AllOpt/Opt_Common_点击战斗";
+			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(
+				"click GameRoot/MainUI/Menus-Right/Menu-1204", "wait 1",
+				"click " + Anchor + "Panel-WorldMap/Tex-WorldMap", "wait 1",
+				"click " + Anchor + "Panel-WorldMap/Tex-WorldMap/TF-Icon/Str-MapIcon", "wait 12", "print",
+				boss, "wait 6", fight, "wait 4", "print",
+				"click " + Battle + "MenuAndInfo/Menu/btnEscape", "wait 6", "print",
+				boss, "wait 6", fight, "wait 4", "click " + Battle + "Auto/btnAuto", "wait 30", "print",
+				"click GameRoot/MainUI/Menus-Top/Menu-1410", "wait 2",
+				"click " + Anchor + "Panel-DailyAcitivities/Panel-Acitivities/Grid/Child-Acitivities-000/Acitivity-1405/Node-1405/Menu-1405", "wait 2", "print"));
+
+			string[] prints = Regex.Split(screen, "(?m)^== MainUI ");
+			Assert.Contains("UILabel[3]: 山魈王", prints[0]);
+			Assert.DoesNotContain("UILabel[3]: 山魈王", prints[1]);
+			Assert.Contains("Names/UILabel[2]: 山魈王 Lv20", prints[2]);
+			Assert.Contains("UILabel[3]: 山魈王", prints[2]);
+			Assert.DoesNotContain("UILabel[3]: 山魈王", prints[3]);
+			Assert.Contains("Spr-TopBar/Lab-Money: 1120", prints[4]);
+			Assert.Matches(@"BossItem-5001-\d+/Lab-CurState: 00:59:\d\d", prints[4]);
+		}
 	}
 
 	public class BattleSettingsTests
