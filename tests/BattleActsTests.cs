@@ -40,6 +40,65 @@ namespace Tests
 			Assert.Contains("Blood/UILabel: -34", screen.Substring(first));
 			Assert.Contains("第2回合", screen);
 		}
+
+		// Vigor bought twice in CopyMapUI (act 2877, 50 diamonds for 40), the copy map's entries not
+		// reset while some are left; the altar's floor reset three times (2253, 50 each) and refused
+		// the fourth time; back from the server list, the role has the 1000 diamonds less the 250 spent.
+		[Fact]
+		public void CopyMapVigorAndTheAltarsResetsAreChargedByTheServer()
+		{
+			const string copyMap = Anchor + "Panel-CopyMapUI/";
+			const string altar = Anchor + "Panel-EndlessAltarUI/Content/Second/";
+			string[] buy = { "click " + copyMap + "TF-CopyMaps/TF-CopyMapRight/Spr-Tl/Btn-AddTl", "click " + copyMap + "Panel-ResetJoinCountUI/IBtn-Reset", "wait 1", "print" };
+			string reset = "click " + altar + "Btn-reset";
+			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then("click GameRoot/MainUI/Menus-Top/Menu-1801", "wait 2").Then(buy).Then(buy).Then(
+				"click " + copyMap + "TF-CopyMaps/TF-CopyMapRight/TF-JoinCount/Btn-ResetJoinCount", "wait 0.5", "print",
+				"click " + copyMap + "Btn-Close", "wait 1",
+				"click GameRoot/MainUI/Menus-Top/Menu-1410", "wait 2",
+				"click " + Anchor + "Panel-DailyAcitivities/Panel-Acitivities/Grid/Child-Acitivities-001/Acitivity-1408/Node-1408/Menu-1408", "wait 2",
+				reset, "wait 1", reset, "wait 1", reset, "wait 1", "print", reset, "wait 0.5", "print",
+				"click " + Anchor + "Panel-EndlessAltarUI/Btn-close", "wait 1",
+				"click GameRoot/MainUI/SmallMap/Base2-SmallMap/Menu-908",
+				"click " + Anchor + "UI_GameSet/Panel-Right/ImgBtn-changeServer", "wait 8",
+				"click LoginRoot/UI_Info_Root/Camera/Anchor/UI_Login/Root-ServerList/Root_NoLately/List/Table/ServerItem0000/Btn-Enter", "wait 6",
+				"print"));
+
+			string[] prints = Regex.Split(screen, "(?m)^== MainUI ");
+			Assert.Contains("Spr-Tl/Lab-TlValue: 240/200", prints[0]);
+			Assert.Contains("Spr-Tl/Lab-TlValue: 280/200", prints[1]);
+			Assert.Contains("== UI_Alert", prints[2]);
+			Assert.Contains("Cost/Lab-left: 重置当前层，今日还剩0次", prints[3]);
+			Assert.Contains("== UI_Alert", prints[4]);
+			Assert.Contains("Spr-TopBar/Lab-Diamond: 750", prints[6]);
+			Assert.DoesNotContain("服务器暂不支持此操作", screen);
+		}
+
+		// The daily boss 山魈王 stands on 野外: while a role fights it, it is gone from the map; escaped
+		// from, it is back; beaten, it is gone and DailyBossUI counts down to its return (60 minutes).
+		[Fact]
+		public void TheDailyBossOnTheFieldIsFoughtAndWaitsForItsRespawnOnceBeaten()
+		{
+			const string boss = "touch GameRoot/Game_Root/GameScene/Npc/山魈王";
+			const string fight = "click " + Anchor + "UI_NpcDialog/Root_AllOpt/Opt_Common_点击战斗";
+			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(
+				"click GameRoot/MainUI/Menus-Right/Menu-1204", "wait 1",
+				"click " + Anchor + "Panel-WorldMap/Tex-WorldMap", "wait 1",
+				"click " + Anchor + "Panel-WorldMap/Tex-WorldMap/TF-Icon/Str-MapIcon", "wait 12", "print",
+				boss, "wait 6", fight, "wait 4", "print",
+				"click " + Battle + "MenuAndInfo/Menu/btnEscape", "wait 6", "print",
+				boss, "wait 6", fight, "wait 4", "click " + Battle + "Auto/btnAuto", "wait 30", "print",
+				"click GameRoot/MainUI/Menus-Top/Menu-1410", "wait 2",
+				"click " + Anchor + "Panel-DailyAcitivities/Panel-Acitivities/Grid/Child-Acitivities-000/Acitivity-1405/Node-1405/Menu-1405", "wait 2", "print"));
+
+			string[] prints = Regex.Split(screen, "(?m)^== MainUI ");
+			Assert.Contains("UILabel[3]: 山魈王", prints[0]);
+			Assert.DoesNotContain("UILabel[3]: 山魈王", prints[1]);
+			Assert.Contains("Names/UILabel[2]: 山魈王 Lv20", prints[2]);
+			Assert.Contains("UILabel[3]: 山魈王", prints[2]);
+			Assert.DoesNotContain("UILabel[3]: 山魈王", prints[3]);
+			Assert.Contains("Spr-TopBar/Lab-Money: 1120", prints[4]);
+			Assert.Matches(@"BossItem-5001-\d+/Lab-CurState: 00:59:\d\d", prints[4]);
+		}
 	}
 
 	public class BattleSettingsTests
@@ -78,8 +137,8 @@ namespace Tests
 				"click " + Anchor + "Panel-SportQuizUI/Events/2", "wait 2",
 				"type " + Quiz + "LeftInfo/Input 30", "click " + Quiz + "LeftInfo/Btn-support", "wait 1",
 				"type " + Quiz + "RightInfo/Input 20", "click " + Quiz + "RightInfo/Btn-support", "wait 1", "print",
-				// 200 flowers with 50 left and no diamonds
-				"type " + Quiz + "LeftInfo/Input 200", "click " + Quiz + "LeftInfo/Btn-support", "wait 1",
+				// 5000 flowers with 50 left and fewer diamonds
+				"type " + Quiz + "LeftInfo/Input 5000", "click " + Quiz + "LeftInfo/Btn-support", "wait 1",
 				"click TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_IO_Operate/Btn-OK", "wait 0.5", "print"));
 
 			// each print ends with the main screen's section
