@@ -243,6 +243,7 @@ public class UIManager
 			case 1201: return typeof(USBigmap);
 			case 1204: return typeof(WorldMapUI);
 			case 1301: return typeof(AthleticsUI);
+			case 1401: return typeof(USRacePanel);
 			case 1402: return typeof(LuckyLotteryUI);
 			case 1403: return typeof(BuyUI);
 			case 1405: return typeof(DailyBossUI);

@@ -295,7 +295,7 @@ namespace Player
 		static MonoBehaviour ScreenOf(GameObject go)
 		{
 			foreach (var mb in go.GetComponents<MonoBehaviour>())
-				if (mb is UI || mb is Sdk.TouchListener || mb is MGRNames || mb is Battle.Battle || mb.GetType().Name.StartsWith("UI_")) return mb;
+				if (mb is UI || mb is Sdk.TouchListener || mb is MGRNames || mb is Battle.Battle || mb is RaceRoot || mb.GetType().Name.StartsWith("UI_")) return mb;
 			return null;
 		}
 
@@ -303,7 +303,7 @@ namespace Player
 		{
 			return go.GetComponents<Sdk.Click>().Length + go.GetComponents<UIButton>().Length + go.GetComponents<UIEventListener>().Length
 				+ go.GetComponents<UIImageButton>().Length + go.GetComponents<UIToggle>().Length + go.GetComponents<UIInput>().Length
-				+ go.GetComponents<Collider>().Length > 0;
+				+ go.GetComponents<Collider>().Length + go.GetComponents<USEventListener>().Length > 0;
 		}
 	}
 }
