@@ -171,8 +171,8 @@ namespace GameServer
 			if (track < 1 || track > rec.Grades.Length) return Fail("没有这名选手");
 			if (raceBets.Any(b => b.RoleId == role.Id && b.RaceId == rec.Id)) return Fail("本场比赛已下注");
 			int cost = (int)rec.Type["diamonds"];
-			if ((int)Data.Root["newRole"]["lv"] < (int)rec.Type["lv"]) return Fail("级别不够");
 			if (DiamondOf(role) < cost) return Fail("钻石不够");
+			if ((int)Data.Root["newRole"]["lv"] < (int)rec.Type["lv"]) return Fail("级别不够");
 			roleDiamonds[role.Id] = DiamondOf(role) - cost;
 			var bet = new RaceBet { Id = raceBets.Count + 1, RoleId = role.Id, RaceId = rec.Id, Track = track };
 			raceBets.Add(bet);
