@@ -259,7 +259,7 @@ public class Race
 	{
 		public override bool PushResultDo(ref PushListener.PushResult pushResult)
 		{
-			return true;
+			return false;
 		}
 	};
 	static private UnityEngine.Camera gameCamera;
