@@ -49,12 +49,12 @@ namespace Tests
 			// The junior race of this half minute, bet on its first racer before its bets close (else the next one's).
 			double second = DateTime.Now.TimeOfDay.TotalSeconds % 30;
 			string align = "wait 0";
-			if (second > 18)
+			if (second > 15)
 			{
 				align = "wait " + Math.Ceiling(32 - second);
 				second = 2;
 			}
-			string toResult = "wait " + Math.Ceiling(30 - second - 4.5 + 22);
+			string toResult = "wait " + Math.Ceiling(30 - second - 4.5 + 24);
 			foreach (string line in new[] { align, "click " + Panel + "Junior", "wait 2", "click " + Race + "UISelect(Clone)/Racer-info/Bet", "wait 1", "print",
 				toResult, "print", "click " + Race + "UIResult(Clone)/Ranks/Award", "wait 2", "click " + Race + "UIAward(Clone)/Ranks/AcceptAward", "wait 1", "print",
 				"click " + Race + "UIAward(Clone)/Fixed/Close", "wait 1", "print" })
