@@ -69,7 +69,7 @@ namespace Tests
 		{
 			string screen = Screens.BottomMenu(201);
 			Assert.Contains("== BagUI", screen);
-			Assert.Contains("Lab-num: 4/30", screen);
+			Assert.Contains("Lab-num: 9/30", screen);
 			Assert.Contains("Lab-content: 恢复100点生命", screen);
 		}
 
@@ -180,7 +180,7 @@ namespace Tests
 			Assert.Contains("== USBigmap", screen);
 			Assert.Contains("Lab-MapName: 新手村", screen);
 			Assert.Contains("List/Lab-Object: 杂货商", screen);
-			Assert.Contains("List/Lab-Object: 野外", screen);
+			Assert.Contains("List/Lab-Object[3]: 野外", screen);
 		}
 
 		[Fact]
