@@ -57,10 +57,13 @@ namespace Tests
 			string toResult = "wait " + Math.Ceiling(30 - second - 4.5 + 24);
 			foreach (string line in new[] { align, "click " + Panel + "Junior", "wait 2", "click " + Race + "UISelect(Clone)/Racer-info/Bet", "wait 1", "print",
 				toResult, "print", "click " + Race + "UIResult(Clone)/Ranks/Award", "wait 2", "click " + Race + "UIAward(Clone)/Ranks/AcceptAward", "wait 1", "print",
-				"click " + Race + "UIAward(Clone)/Fixed/Close", "wait 1", "print" })
+				"click " + Race + "UIAward(Clone)/Fixed/Close", "wait 1", "print",
+				"click " + Panel + "Close", "wait 1", "click GameRoot/MainUI/SmallMap/Base2-SmallMap/Menu-908", "wait 1",
+				"click " + Screens.Anchor + "UI_GameSet/Panel-Right/ImgBtn-changeServer", "wait 8",
+				"click LoginRoot/UI_Info_Root/Camera/Anchor/UI_Login/Root-ServerList/Root_NoLately/List/Table/ServerItem0000/Btn-Enter", "wait 6", "print" })
 				player.StandardInput.WriteLine(line);
 			player.StandardInput.Close();
-			if (!player.WaitForExit(170000)) player.Kill(true);
+			if (!player.WaitForExit(200000)) player.Kill(true);
 			player.WaitForExit();
 			string all = Shown() + "\n-- errors --\n" + errors.Result;
 
@@ -80,9 +83,12 @@ namespace Tests
 			int money = 1000 + new[] { 300, 200, 100, 50, 20, 10 }[place - 1];
 			Assert.Contains("UIAward(Clone)/Fixed/Money/Label: " + money, all);
 			// Closed, the race screen is back, the main screen's money with the prize.
-			string last = all.Substring(all.LastIndexOf("== USRacePanel", StringComparison.Ordinal));
-			Assert.Contains("Spr-TopBar/Lab-Money: " + money, last);
-			Assert.DoesNotContain("== RaceRoot", last);
+			string back = all.Substring(all.LastIndexOf("== USRacePanel", StringComparison.Ordinal));
+			Assert.Contains("Spr-TopBar/Lab-Money: " + money, back);
+			Assert.DoesNotContain("== RaceRoot", back.Substring(0, back.IndexOf("== OfflineAwardUI", StringComparison.Ordinal)));
+			// The server paid it: back in the world after a return, the login data's money holds it.
+			string again = all.Substring(all.LastIndexOf("== OfflineAwardUI", StringComparison.Ordinal));
+			Assert.Contains("Spr-TopBar/Lab-Money: " + money, again);
 		}
 	}
 }
