@@ -58,6 +58,7 @@ namespace Tests
 			foreach (string line in new[] { align, "click " + Panel + "Junior", "wait 2", "click " + Race + "UISelect(Clone)/Racer-info/Bet", "wait 1", "print",
 				toResult, "print", "click " + Race + "UIResult(Clone)/Ranks/Award", "wait 2", "click " + Race + "UIAward(Clone)/Ranks/AcceptAward", "wait 1", "print",
 				"click " + Race + "UIAward(Clone)/Fixed/Close", "wait 1", "print",
+				"wait 3", "click " + Panel + "Junior", "wait 2", "print", "click " + Race + "UISelect(Clone)/Close", "wait 1",
 				"click " + Panel + "Close", "wait 1", "click GameRoot/MainUI/SmallMap/Base2-SmallMap/Menu-908", "wait 1",
 				"click " + Screens.Anchor + "UI_GameSet/Panel-Right/ImgBtn-changeServer", "wait 8",
 				"click LoginRoot/UI_Info_Root/Camera/Anchor/UI_Login/Root-ServerList/Root_NoLately/List/Table/ServerItem0000/Btn-Enter", "wait 6", "print" })
@@ -82,10 +83,15 @@ namespace Tests
 			Assert.Matches("UIAward\\(Clone\\)/Ranks/Title: (恭喜！)?灵狐获得第" + place + "名", all);
 			int money = 1000 + new[] { 300, 200, 100, 50, 20, 10 }[place - 1];
 			Assert.Contains("UIAward(Clone)/Fixed/Money/Label: " + money, all);
-			// Closed, the race screen is back, the main screen's money with the prize.
-			string back = all.Substring(all.LastIndexOf("== USRacePanel", StringComparison.Ordinal));
+			// Closed, the race screen is back, the main screen's money with the prize; paid, the race is
+			// done with: the field opens on its next race.
+			string next = all.Substring(all.LastIndexOf("== RaceRoot", StringComparison.Ordinal));
+			string back = all.Substring(0, all.Length - next.Length);
+			back = back.Substring(back.LastIndexOf("== USRacePanel", StringComparison.Ordinal));
 			Assert.Contains("Spr-TopBar/Lab-Money: " + money, back);
-			Assert.DoesNotContain("== RaceRoot", back.Substring(0, back.IndexOf("== OfflineAwardUI", StringComparison.Ordinal)));
+			Assert.Contains("UISelect(Clone)/lvTitle: 初级场", next);
+			Assert.DoesNotContain("UIRace(Clone)", next);
+			Assert.DoesNotContain("UIAward(Clone)", next);
 			// The server paid it: back in the world after a return, the login data's money holds it.
 			string again = all.Substring(all.LastIndexOf("== OfflineAwardUI", StringComparison.Ordinal));
 			Assert.Contains("Spr-TopBar/Lab-Money: " + money, again);

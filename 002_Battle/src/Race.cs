@@ -221,6 +221,7 @@ public class Race
 				if (result == 0)
 				{
 					removeById(_raceAwarded, RaceRoot.netRaceData.id);
+					removeById(_raceBetted, RaceRoot.netRaceData.id);
 					if (null!=raceRoot && null!=raceRoot.usAward)
 						raceRoot.usAward.NetOnGetPrizeOK();
 				}

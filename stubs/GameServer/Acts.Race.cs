@@ -57,7 +57,7 @@ namespace GameServer
 			return RaceById((now.Date - raceEpoch).Days * 10000 + (int)type["first"] + k);
 		}
 
-		static bool RaceRun(RaceRec rec) => DateTime.Now >= rec.Start.AddSeconds(-1);
+		static bool RaceRun(RaceRec rec) => DateTime.Now >= rec.Start;
 
 		// The numbers of the race and the finish they give, as Racer and RaceRoot run them.
 		static void RunRace(RaceRec rec)
