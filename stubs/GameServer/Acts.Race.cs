@@ -1,10 +1,11 @@
 // Stand-in for the game's server (not rebuilt): the race (Race, RaceRoot; screen 1401), answered from
 // the request's fields and data/race.json (the numbers of 002_Battle/res/Data/rac2: its conf, attr,
-// item and reward sections and its schedule). Each race is known by its number (the day and the
-// schedule's event): its six racers' grades, and once it has started, the numbers the client draws
-// its racers' speeds and items from (RaceRoot.getRandomInt, in the order Racer.Setup and
-// RaceRoot.SetupRaceGame take them) with the finish order and times that those numbers give when
-// run by the client's own rules (Racer: a frame of 1/30 s moves a racer its speed in track units; a
+// item and reward sections, and its schedule: a field's race opens every 'every' seconds from
+// midnight, numbered from 'first', takes bets for 'betClose' seconds and starts when the next one
+// opens). Each race is known by its number (the day and the schedule's event): its six racers'
+// grades, and once it has started, the numbers the client draws its racers' speeds and items from
+// (RaceRoot.getRandomInt, in the order Racer.Setup and RaceRoot.SetupRaceGame take them) with the
+// finish order and times that those numbers give when run by the client's own rules (Racer: a frame of 1/30 s moves a racer its speed in track units; a
 // boost or an item changes its speed for two seconds). The bets are kept in memory: a bet costs the
 // field's diamonds and needs its level, and the prize of the backed racer's place is paid in money.
 using System;
