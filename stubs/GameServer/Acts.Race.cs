@@ -5,8 +5,9 @@
 // opens). Each race is known by its number (the day and the schedule's event): its six racers'
 // grades, and once it has started, the numbers the client draws its racers' speeds and items from
 // (RaceRoot.getRandomInt, in the order Racer.Setup and RaceRoot.SetupRaceGame take them) with the
-// finish order and times that those numbers give when run by the client's own rules (Racer: a frame of 1/30 s moves a racer its speed in track units; a
-// boost or an item changes its speed for two seconds). The bets are kept in memory: a bet costs the
+// finish order and times that those numbers give when run by the client's own rules (Racer: a
+// frame of 1/30 s moves a racer its speed in track units; a boost or an item changes its speed for
+// two seconds). The bets are kept in memory: a bet costs the
 // field's diamonds and needs its level, and the prize of the backed racer's place is paid in money.
 using System;
 using System.Collections.Generic;
