@@ -64,18 +64,29 @@ namespace Tests
 		}
 
 		[Fact]
-		public void CompoundUIBlendsThreeStonesIntoOne()
+		public void CompoundUIBlendsThreeStonesIntoOneAndEquipUIOpensRecastLines()
 		{
+			const string Cast = A + "panel-EquipUI/TF-Cast/";
 			string output = Screens.BottomMenu(710, "wait 2",
 				"click " + A + "Panel-CompoundUI/TF-Grids/TF-Grid-1/Spr-Bg-1", "wait 0.5",
 				"click " + A + "Panel-CompoundUI/Plane-Right/TF-Down/Btn-D-2", "print",
-				"click " + A + "Panel-CompoundUI/Plane-Right/TF-Down/IBtn-Com", "wait 0.5");
+				"click " + A + "Panel-CompoundUI/Plane-Right/TF-Down/IBtn-Com", "wait 0.5", "print",
+				"click " + A + "Panel-CompoundUI/Btn-Close", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-701", "wait 2",
+				"click " + A + "panel-EquipUI/TF-LeftButton/Btn-Cast", "wait 0.5",
+				"click " + Cast + "Spr-1/TF-OpenImmediately/Lab-ClickOpenRecast", "wait 0.5",
+				"click " + Cast + "Spr-2/TF-OpenImmediately/Lab-ClickOpenRecast", "wait 1.5",
+				"click " + Cast + "TF-Right/TF-Bottom/IBtn-Cast", "print");
 			InOrder(output,
 				// a second 精炼石 would take 6 of the 5 强化石: alert 118, the count stays 1
 				"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== CompoundUI",
 				"TF-Grid-1/Lab-Count: 5", "TF-Lab/Lab-Count: 3", "TF-Down/Lab-Name: [33cc33]精炼石[-]", "TF-Down/Lab-Count: 1", "Lab-MoCount: 50",
 				// blended: 3 stones and 50 money gone, one more goods in the bag
-				"== CompoundUI", "TF-Bag/Lab-Count: 5/30", "TF-MoneyTotal/Lab-Count: 950", "TF-Grid-1/Lab-Count: 2");
+				"== CompoundUI", "TF-Bag/Lab-Count: 5/30", "TF-MoneyTotal/Lab-Count: 950", "TF-Grid-1/Lab-Count: 2",
+				// EquipUI's cast tab: two recast lines opened for 100 and 200 (act 557); a recast
+				// without a 初级重铸石 refused (alert 179)
+				"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== EquipUI", "TF-Bottom/Lab-Money: 650",
+				"TF-Cast/Spr-1/Lab-Attri: ", "TF-Cast/Spr-2/Lab-Attri: ", "TF-Cast/Spr-3/TF-OpenImmediately/Lab-Diamond: 300",
+				"Spr-Item-1/Lab-Count: [ff0000]0");
 		}
 
 		[Fact]

@@ -4,7 +4,9 @@
 // act 1453, taking a worn piece off into the bag; the jewel shop's six stands (plagemshop: [[source, amount,
 // bought] or null while locked], refreshes) and acts 2601-2603, and refining (2604), from equip.json's
 // jewels, stand costs and refine table (equip_jewelry.txt's); the holes of a piece (552 open, 553 inlay a gem,
-// 554 remove it) from equip.json's hole costs (equip.txt's eqholeneed: stuff, count, money, success %).
+// 554 remove it) from equip.json's hole costs (equip.txt's eqholeneed: stuff, count, money, success %); its five
+// recast lines (557 opens the next for money or diamonds, 556 recasts the open, unlocked ones with a recast stone
+// and diamonds by the locks) from equip.json's recast tables (equip.txt's recastgridopen, eqrecastneed, eqrecStPro).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -254,5 +256,74 @@ namespace GameServer
 			info[FirstHole + hole - 1] = 0;
 			return Ok(new JsonArray(AddToBag(role, 5, gem, 1)));
 		}, 554);
+
+		// info[12..16]: the five recast lines, "-1" closed, else "first type,sub type,value kind,value".
+		const int FirstRecast = 12;
+
+		/// <summary>A new recast line: one of the table's attributes, its value in the stone's range (stone 0-2).</summary>
+		static string RollRecastLine(int stone)
+		{
+			var lines = EquipData["recastLines"].AsArray();
+			var line = lines[Random.Shared.Next(lines.Count)].AsArray();
+			var range = line[2][stone].AsArray();
+			return (int)line[0] + "," + (int)line[1] + ",1," + Random.Shared.Next((int)range[0], (int)range[1] + 1);
+		}
+
+		// 557 open the next recast line: equipment id. Answer: [[the line (1-5), its attribute]].
+		static readonly bool recastOpenActs = Register((r, sid) =>
+		{
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			JsonNode eq = EquipOf(role, r.Int());
+			if (eq == null) return Fail("没有这件装备");
+			var info = eq["info"].AsArray();
+			int line = Enumerable.Range(0, 5).FirstOrDefault(i => (string)info[FirstRecast + i] == "-1", -1);
+			if (line < 0) return Fail("重铸栏已全部开启");
+			var cost = EquipData["recastOpen"][line].AsArray();
+			if ((int)cost[0] == 1)
+			{
+				if (MoneyOf(role) < (int)cost[1]) return Fail("金币不足！");
+				roleMoney[role.Id] = MoneyOf(role) - (int)cost[1];
+			}
+			else
+			{
+				if (DiamondOf(role) < (int)cost[1]) return Fail("钻石不足");
+				roleDiamonds[role.Id] = DiamondOf(role) - (int)cost[1];
+			}
+			info[FirstRecast + line] = RollRecastLine(0);
+			return Ok(new JsonArray(new JsonArray(line + 1, (string)info[FirstRecast + line])));
+		}, 557);
+
+		// 556 recast: equipment id, recast stone, locked lines as a JSON list of 1-5, auto flag.
+		// Answer: [[[line, its new attribute]...], [the stone's stack]].
+		static readonly bool recastActs = Register((r, sid) =>
+		{
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			JsonNode eq = EquipOf(role, r.Int());
+			int stoneNum = r.Int();
+			var locked = JsonNode.Parse(r.Utf()).AsArray().Select(l => (int)l).ToHashSet();
+			if (eq == null) return Fail("没有这件装备");
+			int stone = EquipData["recastStones"].AsArray().Select(n => (int)n).ToList().IndexOf(stoneNum);
+			if (stone < 0) return Fail("不是重铸石");
+			var info = eq["info"].AsArray();
+			var open = Enumerable.Range(0, 5).Where(i => (string)info[FirstRecast + i] != "-1").ToList();
+			if (open.Count == 0) return Fail("请先开启重铸栏");
+			if (open.All(i => locked.Contains(i + 1))) return Fail("至少保留一条未锁定的属性");
+			var need = EquipData["recastNeed"][Math.Min(locked.Count, 4)].AsArray();
+			JsonNode stack = roleItems[role.Id][0].AsArray().FirstOrDefault(g => (int)g["type"] == 3 && (int)g["num"] == stoneNum);
+			if (stack == null || (int)stack["amount"] < (int)need[0]) return Fail("重铸石不足");
+			if (DiamondOf(role) < (int)need[1]) return Fail("钻石不足");
+			roleDiamonds[role.Id] = DiamondOf(role) - (int)need[1];
+			stack["amount"] = (int)stack["amount"] - (int)need[0];
+			var changed = stack.DeepClone();
+			changed["zone"] = 0;
+			if ((int)stack["amount"] <= 0) roleItems[role.Id][0].AsArray().Remove(stack);
+			var lines = new JsonArray();
+			foreach (int i in open.Where(i => !locked.Contains(i + 1)))
+			{
+				info[FirstRecast + i] = RollRecastLine(stone);
+				lines.Add(new JsonArray(i + 1, (string)info[FirstRecast + i]));
+			}
+			return Ok(new JsonArray(lines, new JsonArray(changed)));
+		}, 556);
 	}
 }
