@@ -89,11 +89,10 @@ namespace Tests
 				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
 				"click " + Shop + "Panel-Left/ImgBtn-buy",
 				"wait 0.5",
+				"click " + Shop + "Panel-Right/Shop-Grid-All/Item[3]",
+				"click " + Shop + "Panel-Left/ImgBtn-buy",
+				"wait 0.5",
 				"print",
-				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
-				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
-				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
-				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
 				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
 				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
 				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
@@ -134,9 +133,11 @@ namespace Tests
 				"wait 0.3",
 				"print"));
 
-			// Two 小红药 of dpshop.txt at 10 points (act 2101) leave 80 of the new role's 100: eight more at most.
+			// Two 小红药 of dpshop.txt at 10 points and a 强化石 at 20 (act 2101) leave 60 of the new
+			// role's 100: three more 强化石 at most.
 			Assert.Contains("购买成功！", output);
-			Assert.Contains("Panel-Left/BagInfo/Lab-buyNum: 8", output);
+			Assert.Contains("Panel-Left/SelectInfo/Lab-name: [ffffff]强化石[-]", output);
+			Assert.Contains("Panel-Left/BagInfo/Lab-buyNum: 3", output);
 			Assert.Contains("DP不足", output);
 			// The seven 小红药 sold for 50 each (902) and bought back for as much (903).
 			Assert.Contains("卖出成功！", output);
