@@ -50,11 +50,13 @@ namespace Tests
 			Assert.DoesNotContain("Exception", run);
 		}
 			[Fact]
-		public void AssistantUIsTabsShowTheirPartsBuiltFromTheView()
+		public void AssistantUIsTabsShowTheirPartsAndHangUpsAutoBattleToggleIsWired()
 		{
 			const string tabs = "click " + Screens.Anchor + "Panel-AssistantUI/Panel-ViewSelections/Button-Selection-";
+			const string autoBattle = Screens.Anchor + "Panel-BattleHangUpUI/TF-1/TF-MoreExp/CB-BattleAuto";
 			string run = PlayerRun.Play(Sessions.ToMainScreen.Then("click GameRoot/MainUI/Menus-Top/Menu-1001", "wait 2", "print",
-				tabs + "1003", "wait 1", "print"));
+				tabs + "1003", "wait 1", "print", "click " + Screens.Anchor + "Panel-AssistantUI/Button-Close",
+				"click GameRoot/MainUI/Menus-Top/Menu-803", "wait 2", "click " + autoBattle, "print"));
 			string[] shown = run.Split("== AssistantUI");
 			// The sign-in part (the tab with a badge) shows this month's days and today's award.
 			Assert.Contains("Panel-ViewSelections/Button-Selection-1001/Buddle/Label: 1", shown[1]);
@@ -64,6 +66,10 @@ namespace Tests
 			// The experience tab shows its part instead: its six kinds' toggles.
 			Assert.DoesNotContain("== AssistantSignUI", shown[2]);
 			Assert.Contains("Panel-AssistantUI/Panel-Experience/Child-Seclect/Toggle-6", shown[2]);
+			// Closed; BattleHangUpUI's auto-battle toggle (its prefab's OnSelectBattleAuto) offers
+			// the close-after-battle toggle.
+			Assert.Equal(3, shown.Length);
+			Assert.Contains("[click] " + autoBattle + "Close", run);
 			Assert.DoesNotContain("Exception", run);
 		}
 			[Fact]
@@ -95,7 +101,7 @@ namespace Tests
 			Assert.DoesNotContain("Exception", run);
 		}
 			[Fact]
-		public void RankUIsListsAndQuizHistoryUIsClaimButtonAreBuiltFromTheirViews()
+		public void RankUIsListsSportQuizUIsToggleAndQuizHistoryUIsClaimButtonComeFromTheirViews()
 		{
 			const string athletics = Screens.Anchor + "Panel-AthleticsUI/TF-HeadUI/TF-Top/";
 			const string activities = "click " + Screens.Anchor + "Panel-DailyAcitivities/Panel-Acitivities/Grid/";
@@ -107,6 +113,7 @@ namespace Tests
 				"click " + Screens.Anchor + "Panel-RankInfo/Button-Close", "wait 1", "click " + athletics + "Btn-Close", "wait 1",
 				activities + "Child-Acitivities-001/Acitivity-1409/Node-1409/Menu-1409", "wait 2",
 				"click " + Screens.Anchor + "Panel-FlowersGuessUI/Btn-sportquiz", "wait 2",
+				"click " + Screens.Anchor + "Panel-SportQuizUI/Top/Tog-CurrentQuiz", "wait 1", "print",
 				"click " + Screens.Anchor + "Panel-SportQuizUI/Top/Btn-History", "wait 2", "print",
 				"click " + claim, "print"));
 			string[] rank = run.Split("== RankUI");
@@ -114,6 +121,8 @@ namespace Tests
 			Assert.Contains("Panel-Dp/Rank-List-Dp/Child-Dp-0/Label-Name: 凌霄", rank[1]);
 			Assert.Contains("Label-Title: 等级榜", rank[2]);
 			Assert.Contains("Panel-Lv/Rank-List-Lv/Child-Lv-4/Label-Name: 云飞", rank[2]);
+			// SportQuizUI's toggle (OnCheckCurrentQuiz) shows the role's running picks: none.
+			Assert.Contains("Lab-noevents: 暂无竞猜", run.Split("== SportQuizUI")[1]);
 			// The won pick's claim button (the row's btnReceive) claims its flowers (act 2203) and hides.
 			string[] quiz = run.Split("== QuizHistoryUI");
 			Assert.Contains("Events/501/_flower: 110", quiz[1]);
