@@ -6,7 +6,8 @@ namespace Tests
 {
 	/// <summary>
 	/// The engine stand-in and the player as the jobs meet them: triggers (a map's exit changes the
-	/// map, act 1551); the player's paths to the n-th of same-named siblings; touch in the login scene; clicks on toggles.
+	/// map, act 1551); the player's paths to the n-th of same-named siblings; touch in the login scene; clicks on toggles;
+	/// the development build.
 	/// </summary>
 	public class EngineTests
 	{
@@ -94,6 +95,49 @@ namespace Tests
 			Assert.Contains("Panel-Right/Toggle-music: [ ]", settings);
 			Assert.Contains("Panel-Right/Toggle-sound: [ ]", settings);
 			Assert.Contains("Panel-Right/Toggle-sysMsg: [x]", settings);
+		}
+	
+
+		[Fact]
+		public void TheDevelopmentBuildChoosesTheServerAndItsDebugScreenRedeemsAGiftCodeOnce()
+		{
+			const string Address = "Start/UI_Info_Root/Camera/Anchor/UI_SetServerAdress/";
+			const string GiftCode = "GameRoot/UI_Root/Camera/Anchor/UI_Debug/List/Item11/";
+			string screen = PlayerRun.PlayWithOptions("--dev", new[] {
+				"wait 1",
+				"click " + Address + "Toggle_SetServerAdress1",
+				"print",
+				"click " + Address + "Btn-Ok" }.Then(Sessions.ToMainScreen).Then(
+				"click GameRoot/MainUI/Task/Spr_MainTaskBg1",
+				"wait 1",
+				"print",
+				"type " + GiftCode + "Input XINSHOU",
+				"click " + GiftCode + "Btn-Ok",
+				"print",
+				"click TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A/Btn-OK",
+				"click GameRoot/MainUI/Task/Spr_MainTaskBg1",
+				"wait 1",
+				"type " + GiftCode + "Input XINSHOU",
+				"click " + GiftCode + "Btn-Ok",
+				"wait 1",
+				Screens.OpenMenu,
+				"wait 1",
+				"click GameRoot/MainUI/Menus-Bottom/Menus/Menu-201",
+				"wait 1",
+				"print"));
+
+			// The server address screen opens at start; the toggle picked the second address.
+			string address = screen.Substring(0, screen.IndexOf("-- errors --"));
+			Assert.Contains("Toggle_SetServerAdress0: [ ]", address);
+			Assert.Contains("Toggle_SetServerAdress1: [x]", address);
+			Assert.Contains("(开发二服)", address);
+			// The task strip's click opens UI_Debug; the gift code (act 3101) is redeemed once.
+			Assert.Contains("== UI_Debug", screen);
+			Assert.Equal(1, Regex.Matches(screen, "Label-Content: 领取成功").Count);
+			// Its 5 小红药 and 5 小蓝药 joined the new role's 5 of each, the second time nothing.
+			string bag = screen.Substring(screen.IndexOf("== BagUI"));
+			Assert.Contains("Bag-Grid-All/Grid/Lab-Count: 10", bag);
+			Assert.Contains("Bag-Grid-All/Grid[2]/Lab-Count: 10", bag);
 		}
 	}
 }

@@ -16,9 +16,12 @@ namespace Tests
 	/// </summary>
 	static class PlayerRun
 	{
-		public static string Play(params string[] lines)
+		public static string Play(params string[] lines) { return PlayWithOptions("", lines); }
+
+		/// <summary>The same with the player's options (e.g. --dev).</summary>
+		public static string PlayWithOptions(string options, params string[] lines)
 		{
-			var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"")
+			var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\" " + options)
 			{
 				RedirectStandardInput = true,
 				RedirectStandardOutput = true,

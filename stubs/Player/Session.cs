@@ -26,11 +26,15 @@ namespace Player
 		bool ownServer;
 		string persistent;
 
+		static readonly int releaseVer = GameSet.runVer;
+
 		// server: "host:port" of the game server's HTTP side; null starts the stand-in in-process on
 		// 127.0.0.1. prefsFile: where PlayerPrefs are kept; null: in this run's own folder.
-		public void Start(string server, string prefsFile)
+		// development: the game runs as its development build (GameSet.runVer 1).
+		public void Start(string server, string prefsFile, bool development = false)
 		{
 			Host.Reset();
+			GameSet.runVer = development ? 1 : releaseVer;
 			persistent = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
 			Host.PersistentDataPath = persistent;
 			Host.PrefsFile = prefsFile;
