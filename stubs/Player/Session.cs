@@ -26,11 +26,15 @@ namespace Player
 		bool ownServer;
 		string persistent;
 
+		static readonly int releaseVer = GameSet.runVer;
+
 		// server: "host:port" of the game server's HTTP side; null starts the stand-in in-process on
 		// 127.0.0.1. prefsFile: where PlayerPrefs are kept; null: in this run's own folder.
-		public void Start(string server, string prefsFile)
+		// development: the game runs as its development build (GameSet.runVer 1).
+		public void Start(string server, string prefsFile, bool development = false)
 		{
 			Host.Reset();
+			GameSet.runVer = development ? 1 : releaseVer;
 			persistent = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
 			Host.PersistentDataPath = persistent;
 			Host.PrefsFile = prefsFile;
@@ -175,24 +179,36 @@ namespace Player
 		// fall-through receiver, carrying Games.Game): OnPress down, then up a frame later, the mouse
 		// button (Input, which the battle reads) with it. The game casts its own ray from there
 		// (Physics hits colliders by their bounds).
+		// In the login scene the finger lands where its camera (LoginRoot.camera_LoginScene) shows the
+		// object, and the press goes to the open role creation (UI_CreateRole), whose screen takes the
+		// touches that no button takes.
 		public void Touch(string path)
 		{
 			GameObject go = Find(path);
 			if (go == null) return;
 			Collider[] colliders = go.GetComponentsInChildren<Collider>();
 			if (colliders.Length == 0 && go.GetComponent<BoxCollider>() != null) colliders = go.GetComponents<Collider>();
-			Camera cam = Globals.mainCamera;
-			if (colliders.Length == 0 || cam == null || Games.Game.GetInstance() == null) { Debug.LogError("Player: nothing to touch at " + path); return; }
+			bool inWorld = Games.Game.GetInstance() != null;
+			Camera cam = inWorld ? Globals.mainCamera : LoginRoot.camera_LoginScene;
+			GameObject world = inWorld ? Games.Game.GetInstance().gameObject : RoleCreation();
+			if (colliders.Length == 0 || cam == null || world == null) { Debug.LogError("Player: nothing to touch at " + path); return; }
 			Vector3 point = cam.WorldToScreenPoint(colliders[0].bounds.center);
 			if (point.z <= 0f || point.x < 0f || point.y < 0f || point.x > UnityEngine.Screen.width || point.y > UnityEngine.Screen.height)
 			{ Debug.LogError("Player: not on the screen: " + path); return; }
 			Host.Finger = point;
-			GameObject world = Games.Game.GetInstance().gameObject;
 			Host.Press(true);
 			Host.Send(world, "OnPress", true);
 			Wait(Step);
 			Host.Press(false);
 			Host.Send(world, "OnPress", false);
+		}
+
+		static GameObject RoleCreation()
+		{
+			foreach (var root in Host.Roots)
+				foreach (var screen in root.GetComponentsInChildren<UI_CreateRole>())
+					return screen.gameObject;
+			return null;
 		}
 
 		public void Type(string path, string text)
@@ -202,6 +218,7 @@ namespace Player
 			UIInput input = go.GetComponent<UIInput>();
 			if (input == null) { Debug.LogError("Player: no input at " + path); return; }
 			input.value = text;
+			input.Submit(); // the phone keyboard's Done hands the text over
 		}
 
 		public void Wait(float seconds)
@@ -227,7 +244,15 @@ namespace Player
 			{
 				if (root.name.Trim() != parts[0]) continue;
 				Transform t = root.transform;
-				for (int i = 1; i < parts.Length && t != null; i++) t = Nth(t, parts[i]) ?? t.Find(parts[i]);
+				for (int i = 1; i < parts.Length && t != null; i++)
+				{
+					// A name may hold slashes (a model named after its asset path, P1/Role/hero): the
+					// longest run of parts that names a child is that child.
+					Transform named = null;
+					for (int j = parts.Length; j > i + 1 && named == null; j--)
+						if ((named = Nth(t, string.Join("/", parts, i, j - i))) != null) i = j - 1;
+					t = named ?? Nth(t, parts[i]) ?? t.Find(parts[i]);
+				}
 				if (t != null) return t.gameObject;
 			}
 			Debug.LogError("Player: nothing at " + path);
@@ -260,13 +285,16 @@ namespace Player
 		}
 
 		// A UIButton with no onClick or a UIEventListener with no onClick came from a placeholder's
-		// GetComponent and answers nothing; any other script with OnClick does.
+		// GetComponent and answers nothing, and a UIToggle with no onChange only flips itself: the
+		// click reaches each component, and Sdk.Click beside them; any other script with OnClick
+		// answers it.
 		static bool ReceivesClick(GameObject go)
 		{
 			foreach (var mb in go.GetComponents<MonoBehaviour>())
 			{
 				if (mb is UIButton b && b.onClick.Count == 0) continue;
 				if (mb is UIEventListener l && l.onClick == null) continue;
+				if (mb is UIToggle toggle && toggle.onChange.Count == 0) continue;
 				if (HasMethod(mb.GetType(), "OnClick")) return true;
 			}
 			return false;
@@ -282,7 +310,7 @@ namespace Player
 
 		// The active screens (the game's UI screens, touch listeners, UI_* behaviours and the names over
 		// the roles), each with
-		// its labels (path under the screen: text) and the paths of what can be clicked or typed in.
+		// its labels, inputs and toggles (path under the screen: text, [x] or [ ]) and the paths of what can be clicked or typed in.
 		public string Screen()
 		{
 			var sb = new StringBuilder();
@@ -309,6 +337,11 @@ namespace Player
 				foreach (var label in go.GetComponents<UILabel>())
 					if (label.enabled && !string.IsNullOrEmpty(label.text))
 						cur[1].Append("  " + (rel.Length == 0 ? "." : rel) + ": " + label.text.Replace("\n", "\\n") + "\n");
+				foreach (var toggle in go.GetComponents<UIToggle>())
+					cur[1].Append("  " + (rel.Length == 0 ? "." : rel) + ": " + (toggle.value ? "[x]" : "[ ]") + "\n");
+				foreach (var input in go.GetComponents<UIInput>())
+					if (!string.IsNullOrEmpty(input.value))
+						cur[1].Append("  " + (rel.Length == 0 ? "." : rel) + ": " + input.value.Replace("\n", "\\n") + "\n");
 				if (Clickable(go)) cur[2].Append("  [" + (go.GetComponents<UIInput>().Length > 0 ? "type" : "click") + "] " + path + "\n");
 			}
 			for (int i = 0; i < t.childCount; i++)
