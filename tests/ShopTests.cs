@@ -191,8 +191,9 @@ namespace Tests
 			// A bid of 25 on 烟雾弹 and 强化石 bought at once: 1000 - 25 - 50 diamonds.
 			Assert.Contains("Panel-Buy/Item[2]/Lab-curPrice: 25", output);
 			Assert.Contains("Spr-TopBar/Lab-Diamond: 925", output);
-			// Two of the new role's five unbound 强化石 put up at 5, 20 at once (act 757).
+			// Two of the new role's five unbound 强化石 put up at 5, 20 at once (act 757), for a fee of 50 money.
 			Assert.Contains("Panel-Auction/Item[2]/Lab-Count: 2", output);
+			Assert.Contains("Spr-TopBar/Lab-Money: 950", output);
 			Assert.Contains("Panel-Auction/Item[2]/Lab-endPrice: 20", output);
 			// The bid is in the bids' tab.
 			Assert.Contains("Panel-Auction/Item[3]/Lab-curPrice: 25", output);
