@@ -26,12 +26,31 @@ namespace GameServer
 			if (sold.Count > 16) sold.RemoveAt(16);
 		}
 
-		// The login data's arena points (player[18]).
-		static readonly bool npcShopRoleData = AddRoleData((role, json) => json["player"][18] = AthleticsPointOf(role));
+		static bool soldKept;
+
+		// The login data's arena points (player[18]). By the first login every act is registered:
+		// the sale (902, whichever file answers it) is then wrapped once, so that the stacks it
+		// takes from the bag are kept for the buy-back.
+		static readonly bool npcShopRoleData = AddRoleData((role, json) =>
+		{
+			json["player"][18] = AthleticsPointOf(role);
+			if (soldKept) return;
+			soldKept = true;
+			var sell = more[902];
+			more[902] = (r, sid) =>
+			{
+				if (!inWorld.TryGetValue(sid, out var seller)) return sell(r, sid);
+				ItemsOf(seller);
+				var before = roleItems[seller.Id][0].AsArray().ToList();
+				byte[] answer = sell(r, sid);
+				foreach (JsonNode stack in before.Where(b => !roleItems[seller.Id][0].AsArray().Contains(b)))
+					SoldGoods(seller, stack);
+				return answer;
+			};
+		});
 
 		// 902 sell (ShopUI's and BagUI's): the id of a bag stack; the whole stack goes for its sell
-		// price. Answered here until the bag's own act takes its place; that one keeps the stack
-		// with SoldGoods for the buy-back.
+		// price. Answered here until the bag's own act takes its place.
 		static readonly bool sellToShop = more != null && more.ContainsKey(902) || Register((r, sid) =>
 		{
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
@@ -42,7 +61,6 @@ namespace GameServer
 			if (stack == null) return Fail("背包中没有该物品");
 			bag.Remove(stack);
 			roleMoney[role.Id] = MoneyOf(role) + SellPriceOf((int)stack["type"], (int)stack["num"]) * (int)stack["amount"];
-			SoldGoods(role, stack);
 			return Ok("");
 		}, 902);
 
