@@ -66,7 +66,8 @@ namespace GameServer
 
 		// 951 buy: goods number, count, way (0 diamonds, 1 bound diamonds first), period (fashion).
 		// Diamonds give a point each 10. Answer: the bag's goods that changed.
-		// 952 present: goods number, count, period, friend id, words: the friend gets the goods.
+		// 952 present: goods number, count, period, friend id, words: paid as a buy, for a friend (the
+		// stand-in's other players keep no goods).
 		static readonly bool shopCityActs = Register((r, sid) =>
 		{
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
