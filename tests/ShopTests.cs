@@ -89,11 +89,10 @@ namespace Tests
 				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
 				"click " + Shop + "Panel-Left/ImgBtn-buy",
 				"wait 0.5",
+				"click " + Shop + "Panel-Right/Shop-Grid-All/Item[3]",
+				"click " + Shop + "Panel-Left/ImgBtn-buy",
+				"wait 0.5",
 				"print",
-				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
-				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
-				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
-				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
 				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
 				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
 				"click " + Shop + "Panel-Left/BagInfo/Btn-add",
@@ -134,9 +133,11 @@ namespace Tests
 				"wait 0.3",
 				"print"));
 
-			// Two 小红药 of dpshop.txt at 10 points (act 2101) leave 80 of the new role's 100: eight more at most.
+			// Two 小红药 of dpshop.txt at 10 points and a 强化石 at 20 (act 2101) leave 60 of the new
+			// role's 100: three more 强化石 at most.
 			Assert.Contains("购买成功！", output);
-			Assert.Contains("Panel-Left/BagInfo/Lab-buyNum: 8", output);
+			Assert.Contains("Panel-Left/SelectInfo/Lab-name: [ffffff]强化石[-]", output);
+			Assert.Contains("Panel-Left/BagInfo/Lab-buyNum: 3", output);
 			Assert.Contains("DP不足", output);
 			// The seven 小红药 sold for 50 each (902) and bought back for as much (903).
 			Assert.Contains("卖出成功！", output);
@@ -173,7 +174,9 @@ namespace Tests
 				"click " + Auction + "Btn-sale",
 				"wait 0.5",
 				"type " + Auction + "Panel-Sale/SelectInfo/AuctionNum/Input_num 2",
+				"click " + Auction + "Panel-Sale/SelectInfo/Checkbox-start",
 				"type " + Auction + "Panel-Sale/SelectInfo/Input-initPrice 5",
+				"click " + Auction + "Panel-Sale/SelectInfo/Checkbox-end",
 				"type " + Auction + "Panel-Sale/SelectInfo/Input-fixedPrice 20",
 				"click " + Auction + "ImgBtn-auction",
 				"wait 0.5",
@@ -188,8 +191,9 @@ namespace Tests
 			// A bid of 25 on 烟雾弹 and 强化石 bought at once: 1000 - 25 - 50 diamonds.
 			Assert.Contains("Panel-Buy/Item[2]/Lab-curPrice: 25", output);
 			Assert.Contains("Spr-TopBar/Lab-Diamond: 925", output);
-			// Two of the new role's five unbound 强化石 put up at 5, 20 at once (act 757).
+			// Two of the new role's five unbound 强化石 put up at 5, 20 at once (act 757), for a fee of 50 money.
 			Assert.Contains("Panel-Auction/Item[2]/Lab-Count: 2", output);
+			Assert.Contains("Spr-TopBar/Lab-Money: 950", output);
 			Assert.Contains("Panel-Auction/Item[2]/Lab-endPrice: 20", output);
 			// The bid is in the bids' tab.
 			Assert.Contains("Panel-Auction/Item[3]/Lab-curPrice: 25", output);
