@@ -7,15 +7,16 @@ namespace Tests
 	/// <summary>
 	/// The engine stand-in and the player as the jobs meet them: triggers (a map's exit changes the
 	/// map, act 1551); the player's paths to the n-th of same-named siblings; touch in the login scene; clicks on toggles;
-	/// the development build.
+	/// the development build; the device's calls.
 	/// </summary>
 	public class EngineTests
 	{
 		const string WorldMap = "GameRoot/UI_Root/Camera/Anchor/Panel-WorldMap/Tex-WorldMap";
+		const string Photo = "GameRoot/UI_Root/Camera/Anchor/Panel-TakePhotoUI/";
 		const string Shop = "GameRoot/UI_Root/Camera/Anchor/Panel-ShopUI/";
 
 		[Fact]
-		public void TheRoleWalksIntoTheExitsTriggerAndEntersTheField()
+		public void TheRoleWalksIntoTheExitsTriggerAndEntersTheFieldWhereTheDeviceTakesNoPhoto()
 		{
 			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(
 				"click GameRoot/MainUI/Menus-Right/Menu-1204",
@@ -23,6 +24,17 @@ namespace Tests
 				"click " + WorldMap + "/TF-Icon/Str-MapIcon",
 				"wait 10",
 				"click GameRoot/MainUI/SmallMap/Base2-SmallMap/bg_SmallMap",
+				"print",
+				// The device's camera (TakePhotoUI's Btn-takePhoto) takes no photo, and the screen goes on.
+				"click GameRoot/UI_Root/Camera/Anchor/Panel-Bigmap/Btn-Close",
+				Screens.OpenMenu,
+				"wait 1",
+				"click GameRoot/MainUI/Menus-Bottom/Menus/Menu-501",
+				"wait 2",
+				"click GameRoot/UI_Root/Camera/Anchor/Panel-SocialContactUI/TF-Top/Btn-3",
+				"wait 2",
+				"click " + Photo + "Panel-Left/Btn-takePhoto",
+				"wait 1",
 				"print"));
 
 			// The exit's trigger sent act 1551; the server moved the role to 野外's entry point.
@@ -31,8 +43,12 @@ namespace Tests
 			// 野外's NPC and its exit back to 新手村 loaded (the big map lists the small map's objects).
 			var bigmap = screen.Substring(screen.IndexOf("== USBigmap"));
 			Assert.Contains("List/Lab-Object: 猎户", bigmap);
-			Assert.Contains("List/Lab-Object: 新手村", bigmap);
-			Assert.DoesNotContain("杂货商", bigmap);
+			Assert.Contains("List/Lab-Object[2]: 新手村", bigmap);
+			Assert.DoesNotContain("杂货商", bigmap.Substring(0, bigmap.IndexOf("\n== ", 1)));
+
+			string photo = screen.Substring(screen.LastIndexOf("== TakePhotoUI"));
+			Assert.Contains("[click] " + Photo + "Panel-Left/Btn-takePhoto", photo);
+			Assert.DoesNotContain("TakePhotoUI.AddPhoto", screen);
 		}
 	
 

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: AndroidJavaClass and AndroidJavaObject (no Android device: calls do
-// nothing, except a static call that the host answers through Host.JavaStatic).
+// nothing, except a static call that the host answers through Host.JavaStatic; a static object field
+// gives an object whose calls do nothing).
 namespace UnityEngine
 {
 	public class AndroidJavaObject
@@ -8,7 +9,8 @@ namespace UnityEngine
 		public void Call(string methodName, params object[] args) { }
 		public T Call<T>(string methodName, params object[] args) => default;
 		public T CallStatic<T>(string methodName, params object[] args) => Host.JavaStatic?.Invoke(className, methodName, args) is T t ? t : default;
-		public T GetStatic<T>(string fieldName) => default;
+		// A static object of the device (UnityPlayer.currentActivity) is there, and its calls do nothing.
+		public T GetStatic<T>(string fieldName) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject { className = className + "." + fieldName } : default;
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
