@@ -7,7 +7,7 @@ namespace Tests
 	/// <summary>
 	/// The engine stand-in and the player as the jobs meet them: triggers (a map's exit changes the
 	/// map, act 1551); the player's paths to the n-th of same-named siblings; touch in the login scene; clicks on toggles;
-	/// the development build; the device's calls.
+	/// the development build; the device's calls; the resource list's sizes.
 	/// </summary>
 	public class EngineTests
 	{
@@ -56,11 +56,11 @@ namespace Tests
 		const string Create = "LoginRoot/UI_Info_Root/Camera/Anchor/UI_CreateRole/Root-Create/";
 
 		/// <summary>
-		/// The role is made as a new user makes it: a touch on the model picks it (and with it the
+		/// The resource download at start; the role is made as a new user makes it: a touch on the model picks it (and with it the
 		/// sex), Btn-Ran fills a name of that sex; then the shop's second good is bought, and the
 		/// settings' toggles turn music and sound off.
 		/// </summary>
-		static readonly string[] MadeByTouch = Sessions.ToMainScreen.Take(7).ToArray().Then(
+		static readonly string[] MadeByTouch = Enumerable.Repeat("print", 6).ToArray().Then(Sessions.ToMainScreen.Skip(1).Take(6).ToArray()).Then(
 			"touch LoginRoot/Scene_Root/P1/Role/hero",
 			"wait 3",
 			"click " + Create + "Spr-NameBg/Btn-Ran",
@@ -93,6 +93,10 @@ namespace Tests
 				"click " + Shop + "Panel-Left/ImgBtn-buy",
 				"wait 1",
 				"print"));
+
+			// At start the resource download's time left counts down to nothing, not below.
+			Assert.Contains("Spr_BarBg/Lab_Speed: 0.00/0.00MB, 0.00MB/秒，预计0.00秒", screen);
+			Assert.DoesNotContain("预计-", screen);
 
 			// The touch reached UI_CreateRole through the login scene's camera: the model's profession
 			// shows, and the random name is one of the server's male names.

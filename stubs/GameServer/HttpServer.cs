@@ -110,8 +110,11 @@ namespace GameServer
 			return Encoding.ASCII.GetString(ms.ToArray());
 		}
 
-		/// <summary>The resource file list ("ver=N", then "name:unpacked size:download size" of each bundle the
-		/// client fetches), or one bundle's download: a zip of its blank file (no asset is shipped).</summary>
+		/// <summary>The resource file list ("ver=N", then "name:size:size" of each bundle the client fetches,
+		/// both its download's size: UnpackDownloader reads the first as the size to download, which the
+		/// time left counts down, and the second as the size each download must have and the room it
+		/// takes; a blank file unpacks to no more), or one bundle's download: a zip of its blank file
+		/// (no asset is shipped).</summary>
 		static byte[] Get(string path)
 		{
 			if (path.StartsWith("/pic/")) return Array.Empty<byte>(); // the quiz's team icons (data/quiz.json): blank, no art ships
@@ -121,7 +124,7 @@ namespace GameServer
 			if (file == "files.zip")
 			{
 				var list = new StringBuilder("ver=" + Data.ResVersion + "\n<files>\n");
-				foreach (string b in Data.Bundles) list.Append(b + ":0:" + Bundle(b).Length + "\n");
+				foreach (string b in Data.Bundles) list.Append(b + ":" + Bundle(b).Length + ":" + Bundle(b).Length + "\n");
 				return Zip("files.txt", Encoding.UTF8.GetBytes(list.Append("</files>\n").ToString()));
 			}
 			foreach (string b in Data.Bundles) if (file == b + ".zip") return Bundle(b);
