@@ -93,7 +93,7 @@ namespace Tests
 			Assert.Contains("Panel-Right/FamilySelected/Contents/Lab-notice: 只收活跃玩家", shown[2]);
 			Assert.Contains("Panel-Left/Left-Title/Lab-applynum: 1/3", shown[3]);
 			Assert.DoesNotContain("== FamilyCheck", shown[3]);
-			Assert.Contains("Members/Member(Clone)/Lab-name: 子墨", shown[2]);
+			Assert.Contains("Members/Member(Clone)[2]/Lab-name: 子墨", shown[2]);
 			// In the new family, the family list's third row chooses 逍遥谷.
 			string list = run.Substring(run.LastIndexOf("== FamilyListUI"));
 			Assert.Contains("Panel-Right/FamilySelected/Contents/Lab-family: 逍遥谷", list);
