@@ -156,8 +156,7 @@ namespace Tests
 			Assert.Equal(1, Regex.Matches(screen, "Label-Content: 领取成功").Count);
 			// Its 5 小红药 and 5 小蓝药 joined the new role's 5 of each, the second time nothing.
 			string bag = screen.Substring(screen.IndexOf("== BagUI"));
-			Assert.Contains("Bag-Grid-All/Grid/Lab-Count: 10", bag);
-			Assert.Contains("Bag-Grid-All/Grid[2]/Lab-Count: 10", bag);
+			Assert.Equal(2, Regex.Matches(bag, @"Bag-Grid-All/Grid(\[\d+\])?/Lab-Count: 10\n").Count);
 		}
 	}
 }
