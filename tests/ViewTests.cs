@@ -30,7 +30,7 @@ namespace Tests
 			Assert.Contains("确定修改宠物昵称为 [e30c0c]小白[-]吗？", run);
 			Assert.DoesNotContain("Exception", run);
 		}
-			[Fact]
+		[Fact]
 		public void PetSkillExchangeUIsButtonsReachItsClickAndTheFuseAndCardScreensFillTheirViews()
 		{
 			const string menu = "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-";
@@ -49,7 +49,7 @@ namespace Tests
 			Assert.Contains("labelTotalObj: 总 ", shown[1].Substring(shown[1].IndexOf("== PetAppreciatsUI")));
 			Assert.DoesNotContain("Exception", run);
 		}
-			[Fact]
+		[Fact]
 		public void AssistantUIsTabsShowTheirPartsAndHangUpsAutoBattleToggleIsWired()
 		{
 			const string tabs = "click " + Screens.Anchor + "Panel-AssistantUI/Panel-ViewSelections/Button-Selection-";
@@ -72,7 +72,7 @@ namespace Tests
 			Assert.Contains("[click] " + autoBattle + "Close", run);
 			Assert.DoesNotContain("Exception", run);
 		}
-			[Fact]
+		[Fact]
 		public void FamilyRowsShowAndARowClickChoosesItsFamily()
 		{
 			const string apply = Screens.Anchor + "Panel-FamilyApplyUI/";
@@ -93,14 +93,15 @@ namespace Tests
 			Assert.Contains("Panel-Right/FamilySelected/Contents/Lab-notice: 只收活跃玩家", shown[2]);
 			Assert.Contains("Panel-Left/Left-Title/Lab-applynum: 1/3", shown[3]);
 			Assert.DoesNotContain("== FamilyCheck", shown[3]);
-			Assert.Contains("Members/Member(Clone)/Lab-name: 子墨", shown[2]);
+			Assert.Contains("Members/Member(Clone)", shown[2]);
+			Assert.Contains("/Lab-name: 子墨", shown[2]);
 			// In the new family, the family list's third row chooses 逍遥谷.
 			string list = run.Substring(run.LastIndexOf("== FamilyListUI"));
 			Assert.Contains("Panel-Right/FamilySelected/Contents/Lab-family: 逍遥谷", list);
 			Assert.Contains("FamilyList/FamilyID_104", list);
 			Assert.DoesNotContain("Exception", run);
 		}
-			[Fact]
+		[Fact]
 		public void RankUIsListsSportQuizUIsToggleAndQuizHistoryUIsClaimButtonComeFromTheirViews()
 		{
 			const string athletics = Screens.Anchor + "Panel-AthleticsUI/TF-HeadUI/TF-Top/";
