@@ -30,7 +30,7 @@ namespace Tests
 			Assert.Contains("确定修改宠物昵称为 [e30c0c]小白[-]吗？", run);
 			Assert.DoesNotContain("Exception", run);
 		}
-			[Fact]
+		[Fact]
 		public void PetSkillExchangeUIsButtonsReachItsClickAndTheFuseAndCardScreensFillTheirViews()
 		{
 			const string menu = "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-";
@@ -49,7 +49,7 @@ namespace Tests
 			Assert.Contains("labelTotalObj: 总 ", shown[1].Substring(shown[1].IndexOf("== PetAppreciatsUI")));
 			Assert.DoesNotContain("Exception", run);
 		}
-			[Fact]
+		[Fact]
 		public void AssistantUIsTabsShowTheirPartsAndHangUpsAutoBattleToggleIsWired()
 		{
 			const string tabs = "click " + Screens.Anchor + "Panel-AssistantUI/Panel-ViewSelections/Button-Selection-";
@@ -72,7 +72,7 @@ namespace Tests
 			Assert.Contains("[click] " + autoBattle + "Close", run);
 			Assert.DoesNotContain("Exception", run);
 		}
-			[Fact]
+		[Fact]
 		public void FamilyRowsShowAndARowClickChoosesItsFamily()
 		{
 			const string apply = Screens.Anchor + "Panel-FamilyApplyUI/";
@@ -100,7 +100,7 @@ namespace Tests
 			Assert.Contains("FamilyList/FamilyID_104", list);
 			Assert.DoesNotContain("Exception", run);
 		}
-			[Fact]
+		[Fact]
 		public void RankUIsListsSportQuizUIsToggleAndQuizHistoryUIsClaimButtonComeFromTheirViews()
 		{
 			const string athletics = Screens.Anchor + "Panel-AthleticsUI/TF-HeadUI/TF-Top/";
