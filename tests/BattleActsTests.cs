@@ -99,6 +99,34 @@ namespace Tests
 			Assert.Contains("Spr-TopBar/Lab-Money: 1120", prints[4]);
 			Assert.Matches(@"BossItem-5001-\d+/Lab-CurState: 00:59:\d\d", prints[4]);
 		}
+
+		// AthleticsUI's free arena (act 2758) opens AthleticsRandomUI on its room list (2768): a room made
+		// with the dialog's name (2760) is 001 with the role in it; left (2762), a room named too long is
+		// refused by the server, and one named 天下第一 is 002.
+		[Fact]
+		public void TheFreeArenasRoomsAreMadeAndLeftThroughTheServer()
+		{
+			const string random = Anchor + "Panel-AuctionRandomUI/";
+			string[] create = { "click " + random + "TF-RandomUI/TF-RightBottom/IBtn-CreateRoom", "wait 1" };
+			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(
+				"click GameRoot/MainUI/Menus-Top/Menu-1410", "wait 2",
+				"click " + Anchor + "Panel-DailyAcitivities/Panel-Acitivities/Grid/Child-Acitivities-000/Acitivity-1301/Node-1301/Menu-1301", "wait 2",
+				"click " + Anchor + "Panel-AthleticsUI/TF-HeadUI/TF-Left/IBtn-EnterLeft", "wait 2", "print").Then(create).Then(
+				"click " + random + "Panel-Second/IBtn-SecondCreate", "wait 1", "print",
+				"click " + random + "TF-RoomUI/IBtn-ExitRoom", "wait 1").Then(create).Then(
+				"type " + random + "Panel-Second/Input-RoomName 天下第一武道大会冠军", "click " + random + "Panel-Second/IBtn-SecondCreate", "wait 0.3", "print",
+				"type " + random + "Panel-Second/Input-RoomName 天下第一", "click " + random + "Panel-Second/IBtn-SecondCreate", "wait 1", "print"));
+
+			string[] prints = Regex.Split(screen, "(?m)^== MainUI ");
+			Assert.Contains("== AthleticsRandomUI", prints[0]);
+			Assert.Contains("TF-RandomUI/TF-LeftBottom/Lab-Page: 1/1", prints[0]);
+			Assert.Contains("TF-RoomUI/TF-Title/Lab-Num: 001", prints[1]);
+			Assert.Contains("TF-RoomUI/TF-RoleArr/TF-Role-0/Lab-RoleName: 云飞", prints[1]);
+			Assert.Contains("Label-Content: 房间名需为1到8个字", prints[2]);
+			Assert.Contains("TF-RoomUI/TF-Title/Lab-Num: 002", prints[3]);
+			Assert.Contains("Lab-Name: 天下第一（1/10）", prints[3]);
+			Assert.DoesNotContain("服务器暂不支持此操作", screen);
+		}
 	}
 
 	public class BattleSettingsTests
