@@ -7,7 +7,7 @@
 // A role's vigor (a new role's from data/screensC.json), its entries of each copy map today (at most
 // the data's "joins") and the resets of them are kept with the rooms, in memory, and sent in the login
 // data ("placm"); 2877 buys vigor and 2876 resets a copy map's entries once they are used up, both for
-// diamonds.
+// diamonds; 2867 fights the layer's random group, where it has one.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -90,6 +90,16 @@ namespace GameServer
 		}, 2870) && Register((r, sid) => copyMapRooms.ContainsKey(sid) ? Ok("") : Fail("你不在副本中"), 2871)
 			&& Register((r, sid) => copyMapRooms.Remove(sid) ? Ok("") : Fail("你不在副本房间中"), 2856)
 			&& Register((r, sid) => copyMapRooms.TryGetValue(sid, out var room) && room.Layer > 0 ? Ok("") : Fail("你不在副本中"), 2872);
+
+		// 2867: a random encounter on the copy map's layer: its random group of battle.json ("random"
+		// of the layer, as copymap.txt's mapgroup gives the layer's enemies), fought as a random encounter
+		static readonly bool copyMapRandom = Register((r, sid) =>
+		{
+			if (!copyMapRooms.TryGetValue(sid, out var room) || room.Layer < 1) return Fail("你不在副本中");
+			JsonNode group = room.Data["layers"][room.Layer - 1]["random"];
+			if (group == null) return Fail("这一层没有野怪");
+			return StartFight(sid, 1, (int)group, 2867);
+		}, 2867);
 
 		// 2876: a copy map's entries start again, once used up, for the reset's diamonds
 		static readonly bool copyMapReset = Register((r, sid) =>
