@@ -87,6 +87,31 @@ namespace Tests
 		}
 
 		[Fact]
+		public void PetEquipUIDressesTakesOffAndOpensBoxesForTwoPets()
+		{
+			const string equip = Pet + "Panel-Equip/", box = equip + "Child-Equip-main/Child-Equip-Pos-";
+			const string list = equip + "Child-Equip-main/Child-Equip-List/Panel-Equip-List/UIGrid-Equip/Child-Equip-Line0000/Child-Equip-Item-";
+			string run = Screens.BottomMenu(301, "wait 1",
+				"click " + Pet + "Panel-ViewTitleBtn/Button-Equip", "wait 0.5",
+				"click " + list + "9", "click " + equip + "Child-Equip-dress/Button-dress9", "wait 0.3", "print",
+				"click " + box + "1", "click " + equip + "Child-Equip-Remove/Button-Remove-Equip-9", "wait 0.3", "print",
+				"click " + Pet + "Panel-PetList/Grid-Pet/Child-Pet-Item0001", "wait 0.5",
+				"click " + list + "10", "click " + equip + "Child-Equip-dress/Button-dress10", "wait 0.3",
+				"click " + box + "4", "click TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_IO_Operate/Btn-OK", "wait 0.3", "print", "wait 1",
+				"click " + box + "6", "wait 0.3");
+			string[] parts = run.Split("== MGRNames");
+			Assert.Contains("Child-Equip-Pos-1/Label: [ffffff]灵牙", parts[0]);
+			Assert.Contains("Child-BasicAtk/Label-Value: 60", parts[0]);
+			Assert.DoesNotContain("Child-Equip-Pos-1/Label", parts[1]);
+			Assert.Contains("Child-BasicAtk/Label-Value: 52", parts[1]);
+			Assert.Contains("Label-Lv: Lv.3 [ff9000]石猴", parts[2]);
+			Assert.Contains("Child-Equip-Pos-1/Label: [00ff00]灵目", parts[2]);
+			Assert.Contains("Label-Content: [00ff00]装备栏[ffffff]解锁成功", parts[2]);
+			Assert.DoesNotContain("Child-Equip-Pos-4/Label", parts[2]);
+			Assert.Contains("Label-Content: [e30c0c]请依次解锁", parts[3]);
+		}
+
+		[Fact]
 		public void TheWorldMapsPetHomeIconWalksTheRoleIntoThePetHomeAndItsButtonLeadsBack()
 		{
 			const string world = Screens.Anchor + "Panel-WorldMap/Tex-WorldMap";

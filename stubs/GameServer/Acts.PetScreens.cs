@@ -19,6 +19,8 @@ namespace GameServer
 		{
 			/// <summary>Skill stones: [id, owner pet id (0 free), stone number, level].</summary>
 			public JsonArray Stones = new JsonArray();
+			/// <summary>Pet equipment: [id, owner pet id (0 free), number (pet_equip.txt), [attribute values], strength level].</summary>
+			public JsonArray Equips = new JsonArray();
 			public int SkillPoints, CultivateTimes;
 		}
 
@@ -31,6 +33,8 @@ namespace GameServer
 			p = petRoles[role.Id] = new PetRoleRec { SkillPoints = (int)n["skillPoints"] };
 			foreach (JsonNode s in n["stones"].AsArray())
 				p.Stones.Add(new JsonArray(nextItemId++, 0, (int)s, 1));
+			foreach (JsonNode e in n["equips"].AsArray())
+				p.Equips.Add(new JsonArray(nextItemId++, 0, (int)e[0], e[1].DeepClone(), 0));
 			foreach (JsonNode g in n["goods"].AsArray())
 				AddToBag(role, (int)g[0], (int)g[1], (int)g[2]);
 			return p;
@@ -44,6 +48,7 @@ namespace GameServer
 			var p = PetRoleOf(role);
 			json["item"] = ItemsOf(role);
 			json["petskill"] = p.Stones.DeepClone();
+			json["petequip"] = p.Equips.DeepClone();
 			json["plapet"] = new JsonArray(new JsonArray(), 0, 0, roleCardDraws.TryGetValue(role.Id, out int d) ? d : 0, p.SkillPoints, 0, 0,
 				new JsonArray(), 0, 0, 0, 0, 0, p.CultivateTimes);
 		});
@@ -65,7 +70,7 @@ namespace GameServer
 
 		// Pet layout (Acts.Pets.cs): 8 free points, 9-13 added points, 15-19 aptitudes, 20-25
 		// cultivation values, 26 stone id per open skill box, 27 equipment id per open box.
-		const int PetFree = 8, PetAdded = 9, PetAptitude = 15, PetCultivation = 20, PetStones = 26;
+		const int PetFree = 8, PetAdded = 9, PetAptitude = 15, PetCultivation = 20, PetStones = 26, PetEquips = 27;
 
 		static readonly bool petScreenActs = Register((r, sid) =>
 		{
@@ -221,6 +226,47 @@ namespace GameServer
 			p.SkillPoints += Enumerable.Range(0, (int)stone[3]).Sum(l => (int)costs[l]);
 			p.Stones.Remove(stone);
 			return Ok("");
-		}, 1008);
+		}, 1008) && Register((r, sid) =>
+		{
+			// 1009 wear a free equipment in an open box (from 1), taking off what the box held: pet id, equipment id, box
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			var pet = PetOf(sid, r.Int());
+			int equipId = r.Int(), box = r.Int();
+			if (pet == null) return Fail("宠物不存在");
+			var equips = PetRoleOf(role).Equips;
+			var equip = equips.FirstOrDefault(e => (int)e[0] == equipId);
+			if (equip == null || (int)equip[1] != 0) return Fail("装备不存在");
+			var boxes = pet[PetEquips].AsArray();
+			if (box < 1 || box > boxes.Count) return Fail("装备栏尚未开启");
+			if ((int)PetScreens["equips"][((int)equip[2]).ToString()]["needLv"] > (int)pet[5]) return Fail("[e30c0c]等级不足");
+			var old = equips.FirstOrDefault(e => (int)e[0] == (int)boxes[box - 1]);
+			if (old != null) old[1] = 0;
+			boxes[box - 1] = equipId;
+			equip[1] = (int)pet[0];
+			return Ok("");
+		}, 1009) && Register((r, sid) =>
+		{
+			// 1010 take off an equipment: pet id, box (from 1), equipment id
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			var pet = PetOf(sid, r.Int());
+			int box = r.Int(), equipId = r.Int();
+			if (pet == null) return Fail("宠物不存在");
+			var boxes = pet[PetEquips].AsArray();
+			if (box < 1 || box > boxes.Count || (int)boxes[box - 1] != equipId || equipId == 0) return Fail("装备栏没有该装备");
+			PetRoleOf(role).Equips.First(e => (int)e[0] == equipId)[1] = 0;
+			boxes[box - 1] = 0;
+			return Ok("");
+		}, 1010) && Register((r, sid) =>
+		{
+			// 1034 open the next equipment box (from 1); pet_equip.txt's equip_box prices none
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			var pet = PetOf(sid, r.Int());
+			int box = r.Int();
+			if (pet == null) return Fail("宠物不存在");
+			var boxes = pet[PetEquips].AsArray();
+			if (box != boxes.Count + 1 || box > (int)PetScreens["equipBoxes"]) return Fail("[e30c0c]请依次解锁");
+			boxes.Add(0);
+			return Ok("");
+		}, 1034);
 	}
 }
