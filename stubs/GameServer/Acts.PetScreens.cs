@@ -21,7 +21,7 @@ namespace GameServer
 			public JsonArray Stones = new JsonArray();
 			/// <summary>Pet equipment: [id, owner pet id (0 free), number (pet_equip.txt), [attribute values], strength level].</summary>
 			public JsonArray Equips = new JsonArray();
-			public int SkillPoints, CultivateTimes;
+			public int SkillPoints, Crystals, CultivateTimes;
 		}
 
 		static readonly Dictionary<int, PetRoleRec> petRoles = new Dictionary<int, PetRoleRec>();
@@ -30,7 +30,7 @@ namespace GameServer
 		{
 			if (petRoles.TryGetValue(role.Id, out var p)) return p;
 			JsonNode n = PetScreens["newRole"];
-			p = petRoles[role.Id] = new PetRoleRec { SkillPoints = (int)n["skillPoints"] };
+			p = petRoles[role.Id] = new PetRoleRec { SkillPoints = (int)n["skillPoints"], Crystals = (int)n["crystals"] };
 			foreach (JsonNode s in n["stones"].AsArray())
 				p.Stones.Add(new JsonArray(nextItemId++, 0, (int)s, 1));
 			foreach (JsonNode e in n["equips"].AsArray())
@@ -49,7 +49,7 @@ namespace GameServer
 			json["item"] = ItemsOf(role);
 			json["petskill"] = p.Stones.DeepClone();
 			json["petequip"] = p.Equips.DeepClone();
-			json["plapet"] = new JsonArray(new JsonArray(), 0, 0, roleCardDraws.TryGetValue(role.Id, out int d) ? d : 0, p.SkillPoints, 0, 0,
+			json["plapet"] = new JsonArray(new JsonArray(), 0, 0, roleCardDraws.TryGetValue(role.Id, out int d) ? d : 0, p.SkillPoints, p.Crystals, 0,
 				new JsonArray(), 0, 0, 0, 0, 0, p.CultivateTimes);
 		});
 
@@ -267,6 +267,19 @@ namespace GameServer
 			if (box != boxes.Count + 1 || box > (int)PetScreens["equipBoxes"]) return Fail("[e30c0c]请依次解锁");
 			boxes.Add(0);
 			return Ok("");
-		}, 1034);
+		}, 1034) && Register((r, sid) =>
+		{
+			// 1023 a stone for skill crystals (petSkillStone.txt's exchange amount) -> the new stone's id
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			var p = PetRoleOf(role);
+			int num = r.Int();
+			JsonNode row = PetScreens["stones"][num.ToString()];
+			if (row == null || (int)row["openLv"] > (int)Data.Root["newRole"]["lv"]) return Fail("该技能不可兑换");
+			if (p.Crystals < (int)row["exchange"]) return Fail("技能晶石不够哦~");
+			p.Crystals -= (int)row["exchange"];
+			int id = nextItemId++;
+			p.Stones.Add(new JsonArray(id, 0, num, 1));
+			return Ok(id.ToString());
+		}, 1023);
 	}
 }
