@@ -112,6 +112,35 @@ namespace Tests
 		}
 
 		[Fact]
+		public void PetSkillBlessUIBlessesForMoneyAndDiamondsThenHarvestsAndTurnsTheBooksIntoPoints()
+		{
+			const string bless = Screens.Anchor + "Panel-PetSkillBlessUI/", temp = bless + "Panel-Left/Panel-TempBag/RightInfo/";
+			string run = Screens.BottomMenu(301, "wait 1",
+				"click " + Pet + "Panel-ViewTitleBtn/Button-Skill", "wait 0.5",
+				"click " + Pet + "Panel-Skill/Button-GotoBless", "wait 1",
+				"click " + bless + "Panel-Left/Btn-tempbag",
+				"click " + bless + "Panel-Right/0/Btn-bless", "wait 3", "click " + bless + "Panel-ExtractResult/Button-Gather",
+				"click " + bless + "Panel-Right/0/Btn-bless", "wait 3", "click " + bless + "Panel-ExtractResult/Button-Gather",
+				"click " + bless + "Panel-Right/0/Btn-bless", "wait 3", "print", "click " + bless + "Panel-ExtractResult/Button-Gather",
+				"click " + bless + "Panel-Right/1/Btn-bless", "wait 3", "click " + bless + "Panel-ExtractResult/Button-Gather",
+				"click " + bless + "Panel-Left/Btn-tempbag", "wait 0.5", "print",
+				"click " + temp + "Btn-harvest", "wait 0.5",
+				"click " + temp + "Btn-change", "wait 0.5");
+			string[] parts = run.Split("== MGRNames");
+			Assert.Contains("Panel-ExtractResult/Prefab-Result(Clone)/Label-Desc: [ffffff]重击石", parts[0]);
+			Assert.Contains("Panel-Top/Money: 800", parts[0]);
+			Assert.Contains("Panel-Top/Pebble: 1", parts[0]);
+			Assert.Contains("Panel-Top/SkillPoint: 120", parts[0]);
+			Assert.Contains("Panel-Top/Diamond: 990", parts[1]);
+			Assert.Contains("Btn-tempbag/labelTag: 临时背包 2/32", parts[1]);
+			Assert.Contains("Label-Content: 转化成功，宠物技能点", parts[2]);
+			Assert.Contains("[00ff00]+10[-]", parts[2]);
+			Assert.Contains("Panel-Top/SkillPoint: 130", parts[2]);
+			Assert.Contains("Btn-tempbag/labelTag: 临时背包 0/32", parts[2]);
+			Assert.Contains("Btn-skillbag/labelTag: 技能背包 3/100", parts[2]);
+		}
+
+		[Fact]
 		public void TheWorldMapsPetHomeIconWalksTheRoleIntoThePetHomeAndItsButtonLeadsBack()
 		{
 			const string world = Screens.Anchor + "Panel-WorldMap/Tex-WorldMap";

@@ -32,13 +32,17 @@ namespace GameServer
 		}
 
 		// 1021 history: [[time (ms), card's item number, count]...], oldest first.
-		// 1020 draw: type 1 once, 2 ten times. Answer: [the bag's goods that changed, [[card's item number, count]...]].
+		// 1020 draw: type 1 once, 2 ten times (or the bless, below). Answer: [the bag's goods that changed, [[card's item number, count]...]].
 		static readonly bool petCardActs = Register((r, sid) =>
 			inWorld.TryGetValue(sid, out var role) ? Ok(roleCardHistory.TryGetValue(role.Id, out var h) ? h : new JsonArray()) : Fail(SessionLost), 1021)
 			&& Register((r, sid) =>
 		{
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
-			int type = r.Int(), count = type == 2 ? 10 : 1;
+			// 1020 is also PetSkillBlessUI's bless (Acts.PetScreens.cs), three bytes whose first (its
+			// goods, 1 or 2) is not 0 as the draw's int type's first byte is.
+			int first = r.Byte();
+			if (first != 0) return PetSkillBless(role, first, r.Byte(), r.Byte());
+			int type = (r.Byte() << 16) | (r.Byte() << 8) | r.Byte(), count = type == 2 ? 10 : 1;
 			if (type != 1 && type != 2) return Fail("参数错误");
 			int done = roleCardDraws.TryGetValue(role.Id, out int d) ? d : 0, cost = CardSpend(done, count);
 			if (DiamondOf(role) < cost) return Fail("[e30c0c]钻石不足");

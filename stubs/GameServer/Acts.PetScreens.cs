@@ -21,7 +21,9 @@ namespace GameServer
 			public JsonArray Stones = new JsonArray();
 			/// <summary>Pet equipment: [id, owner pet id (0 free), number (pet_equip.txt), [attribute values], strength level].</summary>
 			public JsonArray Equips = new JsonArray();
-			public int SkillPoints, Crystals, CultivateTimes;
+			public int SkillPoints, Crystals, CultivateTimes, NormalBless, SeniorBless, Luck;
+			/// <summary>The bless's temporary bag: the stone numbers of the books not yet harvested.</summary>
+			public JsonArray TempBag = new JsonArray();
 		}
 
 		static readonly Dictionary<int, PetRoleRec> petRoles = new Dictionary<int, PetRoleRec>();
@@ -49,7 +51,7 @@ namespace GameServer
 			json["item"] = ItemsOf(role);
 			json["petskill"] = p.Stones.DeepClone();
 			json["petequip"] = p.Equips.DeepClone();
-			json["plapet"] = new JsonArray(new JsonArray(), 0, 0, roleCardDraws.TryGetValue(role.Id, out int d) ? d : 0, p.SkillPoints, p.Crystals, 0,
+			json["plapet"] = new JsonArray(p.TempBag.DeepClone(), p.NormalBless, p.SeniorBless, roleCardDraws.TryGetValue(role.Id, out int d) ? d : 0, p.SkillPoints, p.Crystals, p.Luck,
 				new JsonArray(), 0, 0, 0, 0, 0, p.CultivateTimes);
 		});
 
@@ -280,6 +282,96 @@ namespace GameServer
 			int id = nextItemId++;
 			p.Stones.Add(new JsonArray(id, 0, num, 1));
 			return Ok(id.ToString());
-		}, 1023);
+		}, 1023) && Register((r, sid) =>
+		{
+			// 1017 harvest a book of the temporary bag into the skill bag: its index -> the new stone's id
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			var p = PetRoleOf(role);
+			int index = r.Int();
+			if (index < 0 || index >= p.TempBag.Count) return Fail("临时背包中没有该技能");
+			return Ok(HarvestBook(p, index).ToString());
+		}, 1017) && Register((r, sid) =>
+		{
+			// 1022 harvest every book of the temporary bag -> [the new stones' ids]
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			var p = PetRoleOf(role);
+			if (p.TempBag.Count == 0) return Fail("临时背包中没有技能");
+			var ids = new JsonArray();
+			while (p.TempBag.Count > 0) ids.Add(HarvestBook(p, 0));
+			return Ok(ids);
+		}, 1022) && Register((r, sid) =>
+		{
+			// 1018 turn a book of the temporary bag into skill points (its level 1's cost): its index
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			var p = PetRoleOf(role);
+			int index = r.Int();
+			if (index < 0 || index >= p.TempBag.Count) return Fail("临时背包中没有该技能");
+			p.SkillPoints += BookPoints((int)p.TempBag[index]);
+			p.TempBag.RemoveAt(index);
+			return Ok("");
+		}, 1018) && Register((r, sid) =>
+		{
+			// 1024 turn every book of the temporary bag into skill points
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			var p = PetRoleOf(role);
+			if (p.TempBag.Count == 0) return Fail("临时背包中没有技能");
+			p.SkillPoints += p.TempBag.Sum(n => BookPoints((int)n));
+			p.TempBag.Clear();
+			return Ok("");
+		}, 1024);
+
+		static int BookPoints(int num) => (int)PetScreens["stoneUpgrade"][((int)PetScreens["stones"][num.ToString()]["quality"]).ToString()][0];
+
+		static int HarvestBook(PetRoleRec p, int index)
+		{
+			int id = nextItemId++;
+			p.Stones.Add(new JsonArray(id, 0, (int)p.TempBag[index], 1));
+			p.TempBag.RemoveAt(index);
+			return id;
+		}
+
+		/// <summary>The price of the next bless after done ones (pet_bless.txt's skill_bless_cost: [from, to (-1 open), money, diamonds]).</summary>
+		static int BlessCost(int done, bool diamonds)
+		{
+			var row = PetScreens["blessCost"].AsArray().First(b => done + 1 >= (int)b[0] && ((int)b[1] < 0 || done + 1 <= (int)b[1]));
+			return (int)row[diamonds ? 3 : 2];
+		}
+
+		/// <summary>
+		/// 1020 as PetSkillBlessUI's bless (PetCard's 1020 hands it here): goods (1 money, 2 diamonds),
+		/// count (1 once, 2 ten times), harvest (1 by hand, 2 books straight into the skill bag) ->
+		/// [[[kind (1 points, 2 crystals, 3 book), amount or stone number]...], [the harvested books' stone ids] (by hand: none), luck].
+		/// </summary>
+		static byte[] PetSkillBless(RoleRec role, int goods, int multi, int harvest)
+		{
+			var p = PetRoleOf(role);
+			int count = multi == 2 ? 10 : 1, cost = 0;
+			if (goods != 1 && goods != 2 || multi != 1 && multi != 2 || goods == 1 && multi == 2) return Fail("参数错误");
+			for (int i = 0; i < count; i++) cost += BlessCost((goods == 1 ? p.NormalBless : p.SeniorBless) + i, goods == 2);
+			if (goods == 1 && MoneyOf(role) < cost) return Fail("亲~金币不够哦！");
+			if (goods == 2 && DiamondOf(role) < cost) return Fail("亲~钻石不够哦！");
+			if (harvest != 2 && p.TempBag.Count + count > (int)PetScreens["tempBag"]) return Fail("临时背包空间不足");
+			if (goods == 1) { roleMoney[role.Id] = MoneyOf(role) - cost; p.NormalBless += count; }
+			else { roleDiamonds[role.Id] = DiamondOf(role) - cost; p.SeniorBless += count; }
+			var gained = new JsonArray();
+			var harvested = new JsonArray();
+			var table = PetScreens["bless"][goods.ToString()].AsArray();
+			for (int i = 0; i < count; i++)
+			{
+				// The stand-in's rule: each bless of the goods gives its table's next outcome in turn.
+				JsonNode o = table[((goods == 1 ? p.NormalBless : p.SeniorBless) - count + i) % table.Count];
+				int kind = (int)o[0], num = (int)o[1];
+				gained.Add(new JsonArray(kind, num));
+				if (kind == 1) p.SkillPoints += num;
+				else if (kind == 2) p.Crystals += num;
+				else
+				{
+					p.TempBag.Add(num);
+					if (harvest == 2) harvested.Add(HarvestBook(p, p.TempBag.Count - 1));
+				}
+				p.Luck++;
+			}
+			return harvest == 2 ? Ok(new JsonArray(gained, harvested, p.Luck)) : Ok(new JsonArray(gained, p.Luck));
+		}
 	}
 }
