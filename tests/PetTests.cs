@@ -141,6 +141,25 @@ namespace Tests
 		}
 
 		[Fact]
+		public void PetExchangeUIGivesAPetForEachCardAndRefusesWithoutOne()
+		{
+			const string exchange = Screens.Anchor + "Panel-PetExchangeUI/";
+			string run = PlayerRun.Play(Sessions.ToMainScreen.Then(Screens.OpenMenu, "wait 1",
+				"click GameRoot/MainUI/Menus-Bottom/Menus/Menu-308", "wait 1",
+				"click " + exchange + "Child-Right/Child-Exchange/Button-Exchange", "wait 0.5", "print", "wait 1",
+				"click " + exchange + "Child-Right/Child-Exchange/Button-Exchange", "wait 0.5", "print", "wait 1",
+				"click " + exchange + "Child-Left/Panel-PetList/Grid/line-0/Child-Pet-Line(Clone)/Child-Pet-1002", "wait 0.3",
+				"click " + exchange + "Child-Right/Child-Exchange/Button-Exchange", "wait 0.3", "print"));
+			string[] parts = run.Split("== MGRNames");
+			Assert.Contains("Label-Content: 获得灵狐一只", parts[0]);
+			Assert.Contains("Child-Exchange/Label-Amount: 1", parts[0]);
+			Assert.Contains("Panel-PetAbstractInfoUI/TF-Attribute/Label-Basic-0/Lab-Value: 24", parts[0]);
+			Assert.Contains("Label-Content: 获得灵狐一只", parts[1]);
+			Assert.Contains("Child-Exchange/Label-Amount: 0", parts[1]);
+			Assert.Contains("石猴兑换卡[-][ffffff]不足，无法兑换", parts[2]);
+		}
+
+		[Fact]
 		public void TheWorldMapsPetHomeIconWalksTheRoleIntoThePetHomeAndItsButtonLeadsBack()
 		{
 			const string world = Screens.Anchor + "Panel-WorldMap/Tex-WorldMap";

@@ -86,23 +86,7 @@ namespace GameServer
 			var catchpet = new JsonArray();
 			inWorld.TryGetValue(fight.Sid, out var role);
 			foreach (var t in pets)
-			{
-				JsonNode m = Monster(t), p = CatchData["pets"][((int)m["pet"]).ToString()];
-				int id = nextPetId++, number = (int)m["pet"], lv = (int)m["level"], nature = (int)p["nature"];
-				JsonNode[] apt = p["aptitudes"].AsArray().Select(a => (JsonNode)(int)a).ToArray();
-				// [id, number, lv, free points, nature, aptitudes, cultivation values, open skill boxes, id and
-				// number of the skill stone it starts with (petSkillStone.txt)]
-				catchpet.Add(new JsonArray(id, number, lv, 0, nature, new JsonArray(apt), new JsonArray(0, 0, 0, 0, 0, 0), (int)p["skillBoxes"], nextItemId++, (int)p["stone"]));
-				if (role == null) continue;
-				// The role's pets keep the login data's layout (Acts.Pets.cs): full hp/mp, in the bag.
-				var a = new JsonArray(id, number, "", nature, 0, lv, (int)p["hp"], (int)p["mp"], 0, 0, 0, 0, 0, 0, 1);
-				foreach (JsonNode v in p["aptitudes"].AsArray()) a.Add((int)v);
-				for (int i = 0; i < 6; i++) a.Add(0);
-				a.Add(new JsonArray(Enumerable.Repeat(0, (int)p["skillBoxes"]).Select(x => (JsonNode)x).ToArray()));
-				a.Add(new JsonArray(Enumerable.Repeat(0, (int)p["equipBoxes"]).Select(x => (JsonNode)x).ToArray()));
-				a.Add(0);
-				PetsOf(role).Add(a);
-			}
+				catchpet.Add(GivePet(role, (int)Monster(t)["pet"], (int)Monster(t)["level"]));
 			awards["catchpet"] = catchpet;
 		}
 	}

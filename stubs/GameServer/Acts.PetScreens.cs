@@ -320,6 +320,18 @@ namespace GameServer
 			return Ok("");
 		}, 1024);
 
+		static readonly bool petExchangeAct = Register((r, sid) =>
+		{
+			// 1019 a pet for its cards (petExchange.txt: [card's stuff number, count], open level) -> [the new pet, [the cards' stack]]
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			int number = r.Int();
+			JsonNode row = PetScreens["exchange"][number.ToString()];
+			if (row == null || (int)row["openLv"] > (int)Data.Root["newRole"]["lv"]) return Fail("该宠物不可兑换");
+			var changed = TakeFromBag(role, 3, (int)row["need"][0], (int)row["need"][1]);
+			if (changed == null) return Fail("兑换所需的卡片不足");
+			return Ok(new JsonArray(GivePet(role, number, (int)row["lv"]), new JsonArray(changed)));
+		}, 1019);
+
 		static int BookPoints(int num) => (int)PetScreens["stoneUpgrade"][((int)PetScreens["stones"][num.ToString()]["quality"]).ToString()][0];
 
 		static int HarvestBook(PetRoleRec p, int index)

@@ -36,6 +36,30 @@ namespace GameServer
 			return petsOfRole[role.Id] = pets;
 		}
 
+		/// <summary>
+		/// A new pet of the number (catch.json's pets: its nature, aptitudes, boxes, stone, full hp/mp) at
+		/// the level joins the role's pets; gives it in the layout Pet(JSONObject, Role) reads: [id, number,
+		/// lv, free points, nature, aptitudes, cultivation values, open skill boxes, id and number of the
+		/// skill stone it starts with (petSkillStone.txt)].
+		/// </summary>
+		static JsonArray GivePet(RoleRec role, int number, int lv)
+		{
+			JsonNode p = Data.Of("catch.json")["pets"][number.ToString()];
+			int id = nextPetId++, nature = (int)p["nature"];
+			JsonNode[] apt = p["aptitudes"].AsArray().Select(a => (JsonNode)(int)a).ToArray();
+			var given = new JsonArray(id, number, lv, 0, nature, new JsonArray(apt), new JsonArray(0, 0, 0, 0, 0, 0), (int)p["skillBoxes"], nextItemId++, (int)p["stone"]);
+			if (role == null) return given;
+			// The role's pets keep the login data's layout: full hp/mp, in the bag.
+			var a = new JsonArray(id, number, "", nature, 0, lv, (int)p["hp"], (int)p["mp"], 0, 0, 0, 0, 0, 0, 1);
+			foreach (JsonNode v in p["aptitudes"].AsArray()) a.Add((int)v);
+			for (int i = 0; i < 6; i++) a.Add(0);
+			a.Add(new JsonArray(Enumerable.Repeat(0, (int)p["skillBoxes"]).Select(x => (JsonNode)x).ToArray()));
+			a.Add(new JsonArray(Enumerable.Repeat(0, (int)p["equipBoxes"]).Select(x => (JsonNode)x).ToArray()));
+			a.Add(0);
+			PetsOf(role).Add(a);
+			return given;
+		}
+
 		static JsonNode PetOf(string sid, int petId)
 		{
 			return inWorld.TryGetValue(sid, out var role) ? PetsOf(role).FirstOrDefault(p => (int)p[0] == petId) : null;
