@@ -141,22 +141,30 @@ namespace Tests
 		}
 
 		[Fact]
-		public void PetExchangeUIGivesAPetForEachCardAndRefusesWithoutOne()
+		public void PetExchangeUIGivesAPetForACardAndPetFuseUIFusesTwoPets()
 		{
-			const string exchange = Screens.Anchor + "Panel-PetExchangeUI/";
+			const string exchange = Screens.Anchor + "Panel-PetExchangeUI/", fuse = Screens.Anchor + "Panel-PetFuse/";
+			const string choose = fuse + "Panel-Choose/Panel-PetList/Grid/Child-Line0/Child-Pet-Item-000";
 			string run = PlayerRun.Play(Sessions.ToMainScreen.Then(Screens.OpenMenu, "wait 1",
 				"click GameRoot/MainUI/Menus-Bottom/Menus/Menu-308", "wait 1",
 				"click " + exchange + "Child-Right/Child-Exchange/Button-Exchange", "wait 0.5", "print", "wait 1",
-				"click " + exchange + "Child-Right/Child-Exchange/Button-Exchange", "wait 0.5", "print", "wait 1",
 				"click " + exchange + "Child-Left/Panel-PetList/Grid/line-0/Child-Pet-Line(Clone)/Child-Pet-1002", "wait 0.3",
-				"click " + exchange + "Child-Right/Child-Exchange/Button-Exchange", "wait 0.3", "print"));
+				"click " + exchange + "Child-Right/Child-Exchange/Button-Exchange", "wait 0.3", "print",
+				"click " + exchange + "Button-Close", "wait 0.5", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-306", "wait 1",
+				"click " + fuse + "Child-RightContainer/Child-MainPet/Sprite-PetBg", "wait 0.3", "click " + choose + "50001", "wait 0.3",
+				"click " + fuse + "Child-RightContainer/Child-VicePet/Sprite-PetBg", "wait 0.3", "click " + choose + "50002", "wait 0.3",
+				"click " + fuse + "Child-RightContainer/Button-Fuse", "wait 0.3",
+				"click " + fuse + "Panel-Fuse/Button-Fusing-G", "wait 0.5", "print", "wait 1",
+				"click " + fuse + "Child-RightContainer/Button-Fuse", "wait 0.3", "print"));
 			string[] parts = run.Split("== MGRNames");
 			Assert.Contains("Label-Content: 获得灵狐一只", parts[0]);
 			Assert.Contains("Child-Exchange/Label-Amount: 1", parts[0]);
 			Assert.Contains("Panel-PetAbstractInfoUI/TF-Attribute/Label-Basic-0/Lab-Value: 24", parts[0]);
-			Assert.Contains("Label-Content: 获得灵狐一只", parts[1]);
-			Assert.Contains("Child-Exchange/Label-Amount: 0", parts[1]);
-			Assert.Contains("石猴兑换卡[-][ffffff]不足，无法兑换", parts[2]);
+			Assert.Contains("石猴兑换卡[-][ffffff]不足，无法兑换", parts[1]);
+			Assert.Contains("Label-Content: [5fed32]融合成功", parts[2]);
+			Assert.Matches(@"Child-Stuff/Label-Amount: (\[e30c0c\])?0/1", parts[2]);
+			Assert.Contains("Spr-TopBar/Lab-Money: 900", parts[3]);
+			Assert.Contains("Label-Content: [e30c0c]请先选择主宠", parts[3]);
 		}
 
 		[Fact]

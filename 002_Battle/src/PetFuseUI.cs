@@ -1485,11 +1485,11 @@ public partial class PetFuseUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.Tou
 							// panel opened, so generalSpend and specialSpend must still match what
 							// the server charged. The sign handling is left to AddMoney and
 							// AddDiamond.
-							GameData.mainRole.AddMoney(generalSpend, act, 1, "宠物普通融合");
+							GameData.mainRole.AddMoney(-generalSpend, act, 1, "宠物普通融合");
 						}
 						else
 						{
-							GameData.mainRole.AddDiamond(specialSpend, act, 1, "宠物传承融合", true);
+							GameData.mainRole.AddDiamond(-specialSpend, act, 1, "宠物传承融合", true);
 						}
 
 						// Element 1 of the response carries the goods changes. This runs on both

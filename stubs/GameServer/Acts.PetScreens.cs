@@ -332,6 +332,30 @@ namespace GameServer
 			return Ok(new JsonArray(GivePet(role, number, (int)row["lv"]), new JsonArray(changed)));
 		}, 1019);
 
+		static readonly bool petFuseAct = Register((r, sid) =>
+		{
+			// 1013 fuse a main and a vice pet (petfuse.txt: their numbers, the new pet, its rate; by
+			// its star: the stuff, money or diamonds, the pets' level) -> [1 fused / 0, [the stuff's stack], the new pet]
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			JsonNode main = PetOf(sid, r.Int()), vice = PetOf(sid, r.Int());
+			int type = r.Int();
+			if (main == null || vice == null || main == vice) return Fail("宠物不存在");
+			JsonNode row = PetScreens["fuse"].AsArray().FirstOrDefault(f => (int)f["main"] == (int)main[1] && (int)f["vice"] == (int)vice[1]);
+			if (row == null) return Fail("这两只宠物不能融合");
+			if ((int)main[5] < (int)row["lv"] || (int)vice[5] < (int)row["lv"]) return Fail("[e30c0c]宠物等级不满足融合条件");
+			if (new[] { main, vice }.Any(p => p[PetStones].AsArray().Any(s => (int)s != 0) || p[PetEquips].AsArray().Any(e => (int)e != 0))) return Fail("请先卸下宠物的技能与装备");
+			int cost = type == 1 ? (int)row["money"] : (int)row["diamond"];
+			if (type == 1 ? MoneyOf(role) < cost : DiamondOf(role) < cost) return Fail(type == 1 ? "金钱不足，无法融合" : "钻石不足，无法融合");
+			var changed = TakeFromBag(role, 3, (int)row["stuff"][0], (int)row["stuff"][1]);
+			if (changed == null) return Fail("[e30c0c]材料不足");
+			if (type == 1) roleMoney[role.Id] = MoneyOf(role) - cost;
+			else roleDiamonds[role.Id] = DiamondOf(role) - cost;
+			if (Random.Shared.Next(100) >= (int)row["rate"]) return Ok(new JsonArray(0, new JsonArray(changed)));
+			PetsOf(role).Remove(main);
+			PetsOf(role).Remove(vice);
+			return Ok(new JsonArray(1, new JsonArray(changed), GivePet(role, (int)row["pet"], 1)));
+		}, 1013);
+
 		static int BookPoints(int num) => (int)PetScreens["stoneUpgrade"][((int)PetScreens["stones"][num.ToString()]["quality"]).ToString()][0];
 
 		static int HarvestBook(PetRoleRec p, int index)
