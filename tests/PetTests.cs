@@ -141,7 +141,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void PetExchangeUIGivesAPetForACardAndPetFuseUIFusesTwoPets()
+		public void PetExchangeUIGivesAPetForACardPetFuseUIFusesTwoPetsAndTheHandbookListsThem()
 		{
 			const string exchange = Screens.Anchor + "Panel-PetExchangeUI/", fuse = Screens.Anchor + "Panel-PetFuse/";
 			const string choose = fuse + "Panel-Choose/Panel-PetList/Grid/Child-Line0/Child-Pet-Item-000";
@@ -155,7 +155,8 @@ namespace Tests
 				"click " + fuse + "Child-RightContainer/Child-VicePet/Sprite-PetBg", "wait 0.3", "click " + choose + "50002", "wait 0.3",
 				"click " + fuse + "Child-RightContainer/Button-Fuse", "wait 0.3",
 				"click " + fuse + "Panel-Fuse/Button-Fusing-G", "wait 0.5", "print", "wait 1",
-				"click " + fuse + "Child-RightContainer/Button-Fuse", "wait 0.3", "print"));
+				"click " + fuse + "Child-RightContainer/Button-Fuse", "wait 0.3", "print",
+				"click " + fuse + "Button-Close", "wait 0.5", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-311", "wait 1", "print"));
 			string[] parts = run.Split("== MGRNames");
 			Assert.Contains("Label-Content: 获得灵狐一只", parts[0]);
 			Assert.Contains("Child-Exchange/Label-Amount: 1", parts[0]);
@@ -165,6 +166,9 @@ namespace Tests
 			Assert.Matches(@"Child-Stuff/Label-Amount: (\[e30c0c\])?0/1", parts[2]);
 			Assert.Contains("Spr-TopBar/Lab-Money: 900", parts[3]);
 			Assert.Contains("Label-Content: [e30c0c]请先选择主宠", parts[3]);
+			// The handbook (PetAppreciatsUI) counts pet_appreciates.txt's cards.
+			Assert.Contains("labelTotalObj: 总 2", parts[4]);
+			Assert.Contains("panelDetailsObj/Label-Get-Method: 捕捉、宠物兑换", parts[4]);
 		}
 
 		[Fact]

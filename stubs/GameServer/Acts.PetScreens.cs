@@ -51,6 +51,9 @@ namespace GameServer
 			json["item"] = ItemsOf(role);
 			json["petskill"] = p.Stones.DeepClone();
 			json["petequip"] = p.Equips.DeepClone();
+			// The handbook (pet_appreciates.txt): the cards of the pets the role has met (those it has), none used.
+			json["petpicture"] = new JsonArray(new JsonArray(PetsOf(role).Select(pet => (int?)PetScreens["appreciates"][((int)pet[1]).ToString()])
+				.Where(n => n != null).Distinct().Select(n => (JsonNode)n.Value).ToArray()), new JsonArray());
 			json["plapet"] = new JsonArray(p.TempBag.DeepClone(), p.NormalBless, p.SeniorBless, roleCardDraws.TryGetValue(role.Id, out int d) ? d : 0, p.SkillPoints, p.Crystals, p.Luck,
 				new JsonArray(), 0, 0, 0, 0, 0, p.CultivateTimes);
 		});
