@@ -68,7 +68,10 @@ namespace Tests
 				"click " + skill + "Panel-UnlockSkillBox/Button-Unlock", "wait 0.3",
 				"click " + skill + "Child-Skill-BoxGrid/Child-SkillBox-3",
 				"click " + skill + "Panel-UnlockSkillBox/Button-Unlock", "wait 1.5",
-				"click " + skill + "Child-Skill-BoxGrid/Child-SkillBox-4", "wait 0.3");
+				"click " + skill + "Child-Skill-BoxGrid/Child-SkillBox-4", "wait 0.3", "print", "wait 1",
+				"click " + skill + "Child-Skill-BoxGrid/Child-SkillBox-1", "wait 0.3", "click " + stones + "Child-Skill-8",
+				"click " + skill + "Child-Skill-Bag/Child-Info/Button-Conversion",
+				"click " + skill + "Child-Skill-Bag/Child-Conversion/Button-Conversion-Sure", "wait 0.3");
 			string[] parts = run.Split("== MGRNames");
 			Assert.Contains("Label-Content: [00ff00]提升资质成功", parts[0]);
 			Assert.Contains("Child-Train-Attr-1/Label-Aptitude-Value: 13", parts[0]);
@@ -84,6 +87,8 @@ namespace Tests
 			Assert.DoesNotContain("Child-SkillBox-3/Label-Skill-Lv: [e30c0c]点击解锁", parts[5]);
 			Assert.Contains("Child-SkillBox-4/Label-Skill-Lv: [e30c0c]点击解锁", parts[5]);
 			Assert.Contains("灵狐兑换卡[-][ffffff]不足，无法解锁", parts[5]);
+			Assert.Contains("Label-Content: 获得[e30c0c]宠物技能点 + 10", parts[6]);
+			Assert.DoesNotContain("Child-Skill-8/", parts[6]);
 		}
 
 		[Fact]
