@@ -177,17 +177,26 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheWorldMapsPetHomeIconWalksTheRoleIntoThePetHomeAndItsButtonLeadsBack()
+		public void TheWorldMapsPetHomeIconWalksTheRoleIntoThePetHomeWhoseStoreGoesUpAndItsButtonLeadsBack()
 		{
 			const string world = Screens.Anchor + "Panel-WorldMap/Tex-WorldMap";
+			const string upgrade = Screens.Anchor + "Panel-PetHomeUpgrade/";
+			const string store = upgrade + "Child-Building-Container/Child-Upgrade-0/Child-Next/Button-Upgrage";
 			string run = PlayerRun.Play(Sessions.ToMainScreen.Then("click GameRoot/MainUI/Menus-Right/Menu-1204", "wait 1",
 				"click " + world, "wait 1", "click " + world + "/TF-Icon/Str-MapIcon[3]", "wait 12", "print",
-				"click GameRoot/MainUI/PetHome/Btn-ClosePetHome", "wait 8", "print"));
+				"click GameRoot/MainUI/PetHome/Btn-Up", "wait 1", "click " + store, "wait 0.5", "print", "wait 1",
+				"click " + store, "wait 1.5", "click " + store, "wait 0.3", "print",
+				"click " + upgrade + "Button-Close", "click GameRoot/MainUI/PetHome/Btn-ClosePetHome", "wait 8", "print"));
 			string[] parts = run.Split("== MainUI");
 			Assert.Contains("PetHome/Lab-Value2: 1000", parts[1]);
 			Assert.Contains("[click] GameRoot/MainUI/PetHome/Btn-ClosePetHome", parts[1]);
 			Assert.DoesNotContain("SmallMap/Lab_MapName", parts[1]);
-			Assert.Contains("SmallMap/Lab_MapName: 新手村", parts[2]);
+			Assert.Contains("Label-Content: 恭喜，[00ff00]仓库[ffffff]成功升至 [00ff00]Lv.1，家园积分 [00ff00]+ 10", parts[1]);
+			Assert.Contains("Lab-Stone-Amount: 200", parts[1]);
+			Assert.Contains("Child-Upgrade-0/Lab-BuildingLv: 仓库 Lv.2", parts[2]);
+			Assert.Contains("Lab-Stone-Amount: 0", parts[2]);
+			Assert.Contains("Label-Content: 主角等级不满足[00ff00]仓库[ffffff]升级条件", parts[2]);
+			Assert.Contains("SmallMap/Lab_MapName: 新手村", parts[4]);
 			Assert.DoesNotContain("Exception", run);
 		}
 	}
