@@ -1,9 +1,12 @@
-// Stand-in for the game's server (not rebuilt): the acts of the pet screen's tabs (PetDetailInfoUI
-// points, nature and point clearing; PetTrainUI aptitudes; PetCultivateUI; PetSkillUI's skill boxes
-// and stones), answered from the request's fields, the role's pets (Acts.Pets.cs) and
-// data/petscreens.json (its rates, costs and limits as pet.txt and petSkillStone.txt hold them).
-// Each role's skill stones, skill points and cultivation count are kept in memory; a new role gets
-// the data file's stones and pet goods in its bag.
+// Stand-in for the game's server (not rebuilt): the acts of the pet screens (PetDetailInfoUI points,
+// nature and point clearing; PetTrainUI aptitudes; PetCultivateUI; PetSkillUI's skill boxes and
+// stones; PetEquipUI's equipment and boxes; PetSkillBlessUI's bless and temporary bag;
+// PetSkillExchangeUI; PetExchangeUI; PetFuseUI) and the handbook's met cards, answered from the
+// request's fields, the role's pets (Acts.Pets.cs) and data/petscreens.json (its rates, costs and
+// limits as pet.txt, petSkillStone.txt, pet_bless.txt, pet_equip.txt, petExchange.txt and
+// petfuse.txt hold them). Each role's skill stones, equipment, skill points, crystals, blesses and
+// cultivation count are kept in memory; a new role gets the data file's stones, equipment and pet
+// goods in its bag.
 using System;
 using System.Collections.Generic;
 using System.Linq;

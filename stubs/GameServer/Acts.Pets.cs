@@ -1,6 +1,7 @@
 // Stand-in for the game's server (not rebuilt): the role's pets (in the login data) and the pet acts
 // of the pet screen (rename, release), from data/pets.json; kept in memory per role. A new pet starts
-// full: its hp/mp in the data are its maximum at its level and aptitudes (pet.txt).
+// full: its hp/mp in the data are its maximum at its level and aptitudes (pet.txt). A pet given later
+// (caught, exchanged, fused) comes from data/catch.json's pets.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
