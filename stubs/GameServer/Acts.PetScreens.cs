@@ -1,9 +1,12 @@
-// Stand-in for the game's server (not rebuilt): the acts of the pet screen's tabs (PetDetailInfoUI
-// points, nature and point clearing; PetTrainUI aptitudes; PetCultivateUI; PetSkillUI's skill boxes
-// and stones), answered from the request's fields, the role's pets (Acts.Pets.cs) and
-// data/petscreens.json (its rates, costs and limits as pet.txt and petSkillStone.txt hold them).
-// Each role's skill stones, skill points and cultivation count are kept in memory; a new role gets
-// the data file's stones and pet goods in its bag.
+// Stand-in for the game's server (not rebuilt): the acts of the pet screens (PetDetailInfoUI points,
+// nature and point clearing; PetTrainUI aptitudes; PetCultivateUI; PetSkillUI's skill boxes and
+// stones; PetEquipUI's equipment and boxes; PetSkillBlessUI's bless and temporary bag;
+// PetSkillExchangeUI; PetExchangeUI; PetFuseUI) and the handbook's met cards, answered from the
+// request's fields, the role's pets (Acts.Pets.cs) and data/petscreens.json (its rates, costs and
+// limits as pet.txt, petSkillStone.txt, pet_bless.txt, pet_equip.txt, petExchange.txt and
+// petfuse.txt hold them). Each role's skill stones, equipment, skill points, crystals, blesses and
+// cultivation count are kept in memory; a new role gets the data file's stones, equipment and pet
+// goods in its bag.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,7 +22,11 @@ namespace GameServer
 		{
 			/// <summary>Skill stones: [id, owner pet id (0 free), stone number, level].</summary>
 			public JsonArray Stones = new JsonArray();
-			public int SkillPoints, CultivateTimes;
+			/// <summary>Pet equipment: [id, owner pet id (0 free), number (pet_equip.txt), [attribute values], strength level].</summary>
+			public JsonArray Equips = new JsonArray();
+			public int SkillPoints, Crystals, CultivateTimes, NormalBless, SeniorBless, Luck;
+			/// <summary>The bless's temporary bag: the stone numbers of the books not yet harvested.</summary>
+			public JsonArray TempBag = new JsonArray();
 		}
 
 		static readonly Dictionary<int, PetRoleRec> petRoles = new Dictionary<int, PetRoleRec>();
@@ -28,9 +35,11 @@ namespace GameServer
 		{
 			if (petRoles.TryGetValue(role.Id, out var p)) return p;
 			JsonNode n = PetScreens["newRole"];
-			p = petRoles[role.Id] = new PetRoleRec { SkillPoints = (int)n["skillPoints"] };
+			p = petRoles[role.Id] = new PetRoleRec { SkillPoints = (int)n["skillPoints"], Crystals = (int)n["crystals"] };
 			foreach (JsonNode s in n["stones"].AsArray())
 				p.Stones.Add(new JsonArray(nextItemId++, 0, (int)s, 1));
+			foreach (JsonNode e in n["equips"].AsArray())
+				p.Equips.Add(new JsonArray(nextItemId++, 0, (int)e[0], e[1].DeepClone(), 0));
 			foreach (JsonNode g in n["goods"].AsArray())
 				AddToBag(role, (int)g[0], (int)g[1], (int)g[2]);
 			return p;
@@ -44,7 +53,11 @@ namespace GameServer
 			var p = PetRoleOf(role);
 			json["item"] = ItemsOf(role);
 			json["petskill"] = p.Stones.DeepClone();
-			json["plapet"] = new JsonArray(new JsonArray(), 0, 0, roleCardDraws.TryGetValue(role.Id, out int d) ? d : 0, p.SkillPoints, 0, 0,
+			json["petequip"] = p.Equips.DeepClone();
+			// The handbook (pet_appreciates.txt): the cards of the pets the role has met (those it has), none used.
+			json["petpicture"] = new JsonArray(new JsonArray(PetsOf(role).Select(pet => (int?)PetScreens["appreciates"][((int)pet[1]).ToString()])
+				.Where(n => n != null).Distinct().Select(n => (JsonNode)n.Value).ToArray()), new JsonArray());
+			json["plapet"] = new JsonArray(p.TempBag.DeepClone(), p.NormalBless, p.SeniorBless, roleCardDraws.TryGetValue(role.Id, out int d) ? d : 0, p.SkillPoints, p.Crystals, p.Luck,
 				new JsonArray(), 0, 0, 0, 0, 0, p.CultivateTimes);
 		});
 
@@ -65,7 +78,7 @@ namespace GameServer
 
 		// Pet layout (Acts.Pets.cs): 8 free points, 9-13 added points, 15-19 aptitudes, 20-25
 		// cultivation values, 26 stone id per open skill box, 27 equipment id per open box.
-		const int PetFree = 8, PetAdded = 9, PetAptitude = 15, PetCultivation = 20, PetStones = 26;
+		const int PetFree = 8, PetAdded = 9, PetAptitude = 15, PetCultivation = 20, PetStones = 26, PetEquips = 27;
 
 		static readonly bool petScreenActs = Register((r, sid) =>
 		{
@@ -221,6 +234,186 @@ namespace GameServer
 			p.SkillPoints += Enumerable.Range(0, (int)stone[3]).Sum(l => (int)costs[l]);
 			p.Stones.Remove(stone);
 			return Ok("");
-		}, 1008);
+		}, 1008) && Register((r, sid) =>
+		{
+			// 1009 wear a free equipment in an open box (from 1), taking off what the box held: pet id, equipment id, box
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			var pet = PetOf(sid, r.Int());
+			int equipId = r.Int(), box = r.Int();
+			if (pet == null) return Fail("宠物不存在");
+			var equips = PetRoleOf(role).Equips;
+			var equip = equips.FirstOrDefault(e => (int)e[0] == equipId);
+			if (equip == null || (int)equip[1] != 0) return Fail("装备不存在");
+			var boxes = pet[PetEquips].AsArray();
+			if (box < 1 || box > boxes.Count) return Fail("装备栏尚未开启");
+			if ((int)PetScreens["equips"][((int)equip[2]).ToString()]["needLv"] > (int)pet[5]) return Fail("[e30c0c]等级不足");
+			var old = equips.FirstOrDefault(e => (int)e[0] == (int)boxes[box - 1]);
+			if (old != null) old[1] = 0;
+			boxes[box - 1] = equipId;
+			equip[1] = (int)pet[0];
+			return Ok("");
+		}, 1009) && Register((r, sid) =>
+		{
+			// 1010 take off an equipment: pet id, box (from 1), equipment id
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			var pet = PetOf(sid, r.Int());
+			int box = r.Int(), equipId = r.Int();
+			if (pet == null) return Fail("宠物不存在");
+			var boxes = pet[PetEquips].AsArray();
+			if (box < 1 || box > boxes.Count || (int)boxes[box - 1] != equipId || equipId == 0) return Fail("装备栏没有该装备");
+			PetRoleOf(role).Equips.First(e => (int)e[0] == equipId)[1] = 0;
+			boxes[box - 1] = 0;
+			return Ok("");
+		}, 1010) && Register((r, sid) =>
+		{
+			// 1034 open the next equipment box (from 1); pet_equip.txt's equip_box prices none
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			var pet = PetOf(sid, r.Int());
+			int box = r.Int();
+			if (pet == null) return Fail("宠物不存在");
+			var boxes = pet[PetEquips].AsArray();
+			if (box != boxes.Count + 1 || box > (int)PetScreens["equipBoxes"]) return Fail("[e30c0c]请依次解锁");
+			boxes.Add(0);
+			return Ok("");
+		}, 1034) && Register((r, sid) =>
+		{
+			// 1023 a stone for skill crystals (petSkillStone.txt's exchange amount) -> the new stone's id
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			var p = PetRoleOf(role);
+			int num = r.Int();
+			JsonNode row = PetScreens["stones"][num.ToString()];
+			if (row == null || (int)row["openLv"] > (int)Data.Root["newRole"]["lv"]) return Fail("该技能不可兑换");
+			if (p.Crystals < (int)row["exchange"]) return Fail("技能晶石不够哦~");
+			p.Crystals -= (int)row["exchange"];
+			int id = nextItemId++;
+			p.Stones.Add(new JsonArray(id, 0, num, 1));
+			return Ok(id.ToString());
+		}, 1023) && Register((r, sid) =>
+		{
+			// 1017 harvest a book of the temporary bag into the skill bag: its index -> the new stone's id
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			var p = PetRoleOf(role);
+			int index = r.Int();
+			if (index < 0 || index >= p.TempBag.Count) return Fail("临时背包中没有该技能");
+			return Ok(HarvestBook(p, index).ToString());
+		}, 1017) && Register((r, sid) =>
+		{
+			// 1022 harvest every book of the temporary bag -> [the new stones' ids]
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			var p = PetRoleOf(role);
+			if (p.TempBag.Count == 0) return Fail("临时背包中没有技能");
+			var ids = new JsonArray();
+			while (p.TempBag.Count > 0) ids.Add(HarvestBook(p, 0));
+			return Ok(ids);
+		}, 1022) && Register((r, sid) =>
+		{
+			// 1018 turn a book of the temporary bag into skill points (its level 1's cost): its index
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			var p = PetRoleOf(role);
+			int index = r.Int();
+			if (index < 0 || index >= p.TempBag.Count) return Fail("临时背包中没有该技能");
+			p.SkillPoints += BookPoints((int)p.TempBag[index]);
+			p.TempBag.RemoveAt(index);
+			return Ok("");
+		}, 1018) && Register((r, sid) =>
+		{
+			// 1024 turn every book of the temporary bag into skill points
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			var p = PetRoleOf(role);
+			if (p.TempBag.Count == 0) return Fail("临时背包中没有技能");
+			p.SkillPoints += p.TempBag.Sum(n => BookPoints((int)n));
+			p.TempBag.Clear();
+			return Ok("");
+		}, 1024);
+
+		static readonly bool petExchangeAct = Register((r, sid) =>
+		{
+			// 1019 a pet for its cards (petExchange.txt: [card's stuff number, count], open level) -> [the new pet, [the cards' stack]]
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			int number = r.Int();
+			JsonNode row = PetScreens["exchange"][number.ToString()];
+			if (row == null || (int)row["openLv"] > (int)Data.Root["newRole"]["lv"]) return Fail("该宠物不可兑换");
+			var changed = TakeFromBag(role, 3, (int)row["need"][0], (int)row["need"][1]);
+			if (changed == null) return Fail("兑换所需的卡片不足");
+			return Ok(new JsonArray(GivePet(role, number, (int)row["lv"]), new JsonArray(changed)));
+		}, 1019);
+
+		static readonly bool petFuseAct = Register((r, sid) =>
+		{
+			// 1013 fuse a main and a vice pet (petfuse.txt: their numbers, the new pet, its rate; by
+			// its star: the stuff, money or diamonds, the pets' level) -> [1 fused / 0, [the stuff's stack], the new pet]
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			JsonNode main = PetOf(sid, r.Int()), vice = PetOf(sid, r.Int());
+			int type = r.Int();
+			if (main == null || vice == null || main == vice) return Fail("宠物不存在");
+			JsonNode row = PetScreens["fuse"].AsArray().FirstOrDefault(f => (int)f["main"] == (int)main[1] && (int)f["vice"] == (int)vice[1]);
+			if (row == null) return Fail("这两只宠物不能融合");
+			if ((int)main[5] < (int)row["lv"] || (int)vice[5] < (int)row["lv"]) return Fail("[e30c0c]宠物等级不满足融合条件");
+			if (new[] { main, vice }.Any(p => p[PetStones].AsArray().Any(s => (int)s != 0) || p[PetEquips].AsArray().Any(e => (int)e != 0))) return Fail("请先卸下宠物的技能与装备");
+			int cost = type == 1 ? (int)row["money"] : (int)row["diamond"];
+			if (type == 1 ? MoneyOf(role) < cost : DiamondOf(role) < cost) return Fail(type == 1 ? "金钱不足，无法融合" : "钻石不足，无法融合");
+			var changed = TakeFromBag(role, 3, (int)row["stuff"][0], (int)row["stuff"][1]);
+			if (changed == null) return Fail("[e30c0c]材料不足");
+			if (type == 1) roleMoney[role.Id] = MoneyOf(role) - cost;
+			else roleDiamonds[role.Id] = DiamondOf(role) - cost;
+			if (Random.Shared.Next(100) >= (int)row["rate"]) return Ok(new JsonArray(0, new JsonArray(changed)));
+			PetsOf(role).Remove(main);
+			PetsOf(role).Remove(vice);
+			return Ok(new JsonArray(1, new JsonArray(changed), GivePet(role, (int)row["pet"], 1)));
+		}, 1013);
+
+		static int BookPoints(int num) => (int)PetScreens["stoneUpgrade"][((int)PetScreens["stones"][num.ToString()]["quality"]).ToString()][0];
+
+		static int HarvestBook(PetRoleRec p, int index)
+		{
+			int id = nextItemId++;
+			p.Stones.Add(new JsonArray(id, 0, (int)p.TempBag[index], 1));
+			p.TempBag.RemoveAt(index);
+			return id;
+		}
+
+		/// <summary>The price of the next bless after done ones (pet_bless.txt's skill_bless_cost: [from, to (-1 open), money, diamonds]).</summary>
+		static int BlessCost(int done, bool diamonds)
+		{
+			var row = PetScreens["blessCost"].AsArray().First(b => done + 1 >= (int)b[0] && ((int)b[1] < 0 || done + 1 <= (int)b[1]));
+			return (int)row[diamonds ? 3 : 2];
+		}
+
+		/// <summary>
+		/// 1020 as PetSkillBlessUI's bless (PetCard's 1020 hands it here): goods (1 money, 2 diamonds),
+		/// count (1 once, 2 ten times), harvest (1 by hand, 2 books straight into the skill bag) ->
+		/// [[[kind (1 points, 2 crystals, 3 book), amount or stone number]...], [the harvested books' stone ids] (by hand: none), luck].
+		/// </summary>
+		static byte[] PetSkillBless(RoleRec role, int goods, int multi, int harvest)
+		{
+			var p = PetRoleOf(role);
+			int count = multi == 2 ? 10 : 1, cost = 0;
+			if (goods != 1 && goods != 2 || multi != 1 && multi != 2 || goods == 1 && multi == 2) return Fail("参数错误");
+			for (int i = 0; i < count; i++) cost += BlessCost((goods == 1 ? p.NormalBless : p.SeniorBless) + i, goods == 2);
+			if (goods == 1 && MoneyOf(role) < cost) return Fail("亲~金币不够哦！");
+			if (goods == 2 && DiamondOf(role) < cost) return Fail("亲~钻石不够哦！");
+			if (harvest != 2 && p.TempBag.Count + count > (int)PetScreens["tempBag"]) return Fail("临时背包空间不足");
+			if (goods == 1) { roleMoney[role.Id] = MoneyOf(role) - cost; p.NormalBless += count; }
+			else { roleDiamonds[role.Id] = DiamondOf(role) - cost; p.SeniorBless += count; }
+			var gained = new JsonArray();
+			var harvested = new JsonArray();
+			var table = PetScreens["bless"][goods.ToString()].AsArray();
+			for (int i = 0; i < count; i++)
+			{
+				// The stand-in's rule: each bless of the goods gives its table's next outcome in turn.
+				JsonNode o = table[((goods == 1 ? p.NormalBless : p.SeniorBless) - count + i) % table.Count];
+				int kind = (int)o[0], num = (int)o[1];
+				gained.Add(new JsonArray(kind, num));
+				if (kind == 1) p.SkillPoints += num;
+				else if (kind == 2) p.Crystals += num;
+				else
+				{
+					p.TempBag.Add(num);
+					if (harvest == 2) harvested.Add(HarvestBook(p, p.TempBag.Count - 1));
+				}
+				p.Luck++;
+			}
+			return harvest == 2 ? Ok(new JsonArray(gained, harvested, p.Luck)) : Ok(new JsonArray(gained, p.Luck));
+		}
 	}
 }
