@@ -39,7 +39,7 @@ namespace Tests
 		public void BagUsesAndSellsAndTheStoreTakesOutAndPutsIn()
 		{
 			string output = Screens.BottomMenu(201, "wait 2",
-				"click " + A + "Panel-BagUI/Panel-Right/Bag-Grid-All/Grid",
+				"click " + A + "Panel-BagUI/Panel-Right/Bag-Grid-All/Grid[2]",
 				"click " + A + "Panel-BagUI/Panel-Left/ImgBtn-use", "wait 0.5", "print",
 				"click " + A + "Panel-BagUI/Panel-Left/ImgBtn-throw",
 				"click TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_IO_Operate/Btn-OK", "wait 0.5", "print",
@@ -48,17 +48,17 @@ namespace Tests
 				"click " + A + "Panel-StoreUI/Panel-Left/ImgBtn-takeOut", "wait 0.5", "print",
 				"click " + A + "Panel-StoreUI/Panel-Top/Btn-top-bag", "wait 2",
 				"click " + A + "Panel-BagUI/Btn-store", "print",
-				"click " + A + "Panel-BagUI/Panel-Right/Bag-Grid-All/Grid",
+				"click " + A + "Panel-BagUI/Panel-Right/Bag-Grid-All/Grid[2]",
 				"click " + A + "Panel-BagUI/Panel-Left/ImgBtn-enterStore", "wait 0.5",
 				"click " + A + "Panel-BagUI/Btn-store", "wait 2");
 			InOrder(output,
-				// 小红药 used: 5 → 4, stored HP on the role
-				"Bag-Grid-All/Grid/Lab-Count: 4", "SelectInfo/Lab-name: [ffffff]小红药[-]",
+				// 小红药 (the second stack, after the pets' 洗点符) used: 5 → 4, stored HP on the role
+				"Bag-Grid-All/Grid[2]/Lab-Count: 4", "SelectInfo/Lab-name: [ffffff]小红药[-]",
 				// the stack of 4 sold at 50 each
 				"Lab-money-num: 1200", "SelectInfo/Lab-name: [ffffff]小蓝药[-]", "Lab-Money: 1200",
 				// 烟雾弹 taken out of the store; the store, empty, doesn't open (alert 86)
 				Alert + "取出成功！", "== StoreUI", "Lab-num: 0/30",
-				"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== BagUI", "Lab-num: 4/30", "== MainUI",
+				"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== BagUI", "Lab-num: 9/30", "== MainUI",
 				// 小蓝药 (5) put into the store
 				"== StoreUI", "Lab-num: 1/30", "Store-Grid/Lab-Count: 5", "SelectInfo/Lab-name: [ffffff]小蓝药[-]");
 		}
@@ -81,12 +81,12 @@ namespace Tests
 				"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== CompoundUI",
 				"TF-Grid-1/Lab-Count: 5", "TF-Lab/Lab-Count: 3", "TF-Down/Lab-Name: [33cc33]精炼石[-]", "TF-Down/Lab-Count: 1", "Lab-MoCount: 50",
 				// blended: 3 stones and 50 money gone, one more goods in the bag
-				"== CompoundUI", "TF-Bag/Lab-Count: 5/30", "TF-MoneyTotal/Lab-Count: 950", "TF-Grid-1/Lab-Count: 2",
+				"== CompoundUI", "TF-Bag/Lab-Count: 10/30", "TF-MoneyTotal/Lab-Count: 950", "TF-Grid-1/Lab-Count: 2",
 				// EquipUI's cast tab: two recast lines opened for 100 and 200 (act 557); a recast
 				// without a 初级重铸石 refused (alert 179)
-				"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== EquipUI", "TF-Bottom/Lab-Money: 650",
+				"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== EquipUI", "Spr-Item-1/Lab-Count: [ff0000]0",
 				"TF-Cast/Spr-1/Lab-Attri: ", "TF-Cast/Spr-2/Lab-Attri: ", "TF-Cast/Spr-3/TF-OpenImmediately/Lab-Diamond: 300",
-				"Spr-Item-1/Lab-Count: [ff0000]0");
+				"TF-Bottom/Lab-Money: 650");
 		}
 
 		[Fact]
@@ -94,7 +94,11 @@ namespace Tests
 		{
 			const string Shop = A + "Panel-EquipJewelryShop/", Stands = Shop + "Child-MainList/Child-JewelContainer/", Refine = A + "Panel-JewelRefine/Child-Main/Child-Refining/";
 			const string Equip = A + "panel-EquipUI/";
-			string output = Screens.BottomMenu(703, "wait 2",
+			const string ShopCity = A + "Panel-ShopCityUI/";
+			string output = PlayerRun.Play(Sessions.ToMainScreen.Then("click GameRoot/MainUI/Menus-Top/Menu-603", "wait 1",
+				"click " + ShopCity + "Left-button/Btn-Consume", "click " + ShopCity + "Panel-Hot/Panel-Right/ImgBtn-Buy",
+				"type " + ShopCity + "Panel-Hot/Panel-alertBuy/Input_num 50", "click " + ShopCity + "Panel-Hot/Panel-alertBuy/ImgBtn-buyOk", "wait 0.5",
+				"click " + ShopCity + "Btn-close", Screens.OpenMenu, "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-703", "wait 2",
 				"click " + Stands + "Child-Jewel-3/Sprite-Bg", "print",
 				"click " + Stands + "Child-Jewel-0/Sprite-Bg", "click " + Shop + "Child-JewelInfo/Button-Get", "wait 0.5",
 				"click " + Stands + "Child-Jewel-1/Sprite-Bg", "click " + Shop + "Child-JewelInfo/Button-Get", "wait 0.5", "print",
@@ -105,10 +109,11 @@ namespace Tests
 				"click " + Equip + "TF-LeftButton/Btn-Inlay", "wait 0.5",
 				"click " + Equip + "TF-Inlay/Spr-Inlay-3/IBtn-HoleM", "print",
 				"click " + Equip + "TF-Inlay/Spr-Inlay-1/IBtn-HoleM", "click " + Equip + "Panel-InlayHoleInfoSecondUI/IBtn-Ok", "wait 0.5", "print",
-				"click " + Equip + "TF-Inlay/Spr-Inlay-1/IBtn-InlayM", "click " + Equip + "Panel-SelectInlayGemUI/TF-Bottom/IBtn-Inlay", "wait 0.5");
+				"click " + Equip + "TF-Inlay/Spr-Inlay-1/IBtn-InlayM", "click " + Equip + "Panel-SelectInlayGemUI/TF-Bottom/IBtn-Inlay", "wait 0.5", "print"));
 			InOrder(output,
-				// the fourth stand wants 20 diamonds, the role has none: alert 166, no confirmation
-				"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== EquipJewelryShopUI", "Label-Money: 1000",
+				// the fourth stand wants 20 diamonds, the role has none (its 1000 paid for 50 小红药 at 20 in
+				// the shop city; its bound ones don't count): alert 166, no confirmation
+				"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== EquipJewelryShopUI", "Label-Money: 1000", "Label-Diamond: 0",
 				"Child-Jewel-3/Label-Text: [e30c0c]点击解锁", "Child-Jewel-3/Child-Value/Label-Need: 20",
 				// two 红晶石 for 200 and one 黄晶石 for 150
 				"== EquipJewelryShopUI", "Label-Money: 650", "Child-Jewel-0/Label-Text: 红晶石", "Child-Jewel-1/Label-Text: 黄晶石", "Child-Jewel-2/Child-Value/Label-Need: 300",
@@ -136,7 +141,7 @@ namespace Tests
 				"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== LifeSkProduceUI",
 				"TF-Suffs/Lab-1: [33cc33]精炼石[-]", "TF-Suffs/Lab-C-1: 0/1", "Lab-Tl: 200/200",
 				// 青铜剑 made of two 强化石 for 10 stamina, shown in EquipInforUI
-				"== LifeSkProduceUI", "TF-Suffs/Lab-C-1: 3/2", "Lab-BagCount: 5/30", "Lab-Tl: 190/200",
+				"== LifeSkProduceUI", "TF-Suffs/Lab-C-1: 3/2", "Lab-BagCount: 10/30", "Lab-Tl: 190/200",
 				"== EquipInforUI", "TF-0-PubIconAndName/Lab-Name: [ffffff]青铜剑[-]");
 		}
 

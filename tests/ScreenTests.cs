@@ -70,7 +70,7 @@ namespace Tests
 			string screen = Screens.BottomMenu(201);
 			Assert.Contains("== BagUI", screen);
 			Assert.Contains("Lab-num: 9/30", screen);
-			Assert.Contains("Lab-content: 恢复100点生命", screen);
+			Assert.Contains("Lab-content: 清除宠物已加的属性点", screen);
 		}
 
 		[Fact]

@@ -41,7 +41,7 @@ namespace Tests
 			Assert.Contains("Spr-TopBar/Lab-DiamondBind: 80", output);
 			Assert.Contains("兑换成功！", output);
 			Assert.Contains("Bottom-info/Lab-Integral: 0", output);
-			Assert.Contains("Bottom-info/Lab-bagNum: 5/30", output);
+			Assert.Contains("Bottom-info/Lab-bagNum: 10/30", output);
 			Assert.Contains("积分不足！", output);
 		}
 
@@ -105,6 +105,7 @@ namespace Tests
 				"wait 1",
 				"click " + Shop + "Panel-Top/Btn-sale",
 				"wait 0.5",
+				"click " + Shop + "Panel-Right/Shop-Grid-All/Item[3]",
 				"click " + Shop + "Panel-Left/ImgBtn-buy",
 				"click " + Confirm,
 				"wait 0.5",
@@ -139,11 +140,11 @@ namespace Tests
 			Assert.Contains("Panel-Left/SelectInfo/Lab-name: [ffffff]强化石[-]", output);
 			Assert.Contains("Panel-Left/BagInfo/Lab-buyNum: 3", output);
 			Assert.Contains("DP不足", output);
-			// The seven 小红药 sold for 50 each (902) and bought back for as much (903).
+			// The seven 小红药 (the second stack, after the pets' 洗点符) sold for 50 each (902) and bought back for as much (903).
 			Assert.Contains("卖出成功！", output);
 			Assert.Contains("Spr-TopBar/Lab-Money: 1350", output);
 			Assert.Contains("回购成功！", output);
-			Assert.Contains("Panel-Left/BagInfo/Lab-num: 4/30", output);
+			Assert.Contains("Panel-Left/BagInfo/Lab-num: 9/30", output);
 			// The family shop's goods (1901); a new member has no contribution to pay with.
 			Assert.Contains("Panel-Left/FamilyShop/Lab-gongxun: 0", output);
 			Assert.Contains("Panel-Left/SelectInfo/Lab-name: [ffffff]小蓝药[-]", output);
