@@ -1,0 +1,65 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The bag's gifts, boxes and map cards, bought in the shop city, from the player.</summary>
+	public class Bag2Tests
+	{
+		const string A = "GameRoot/UI_Root/Camera/Anchor/";
+		const string Shop = A + "Panel-ShopCityUI/";
+		const string Bag = A + "Panel-BagUI/";
+		const string Alert = "UI_Alert_A\n  Label-Content: ";
+
+		/// <summary>Buys the shop city's other tab's n-th goods (one), and closes the shop.</summary>
+		static string[] Buy(int n) => new[]
+		{
+			"click GameRoot/MainUI/Menus-Top/Menu-603", "wait 1",
+			"click " + Shop + "Left-button/Btn-Other", "wait 0.5",
+			"click " + Shop + "Panel-Hot/Panel-Left/Panel-ListView/Grid/Item[" + n + "]",
+			"click " + Shop + "Panel-Hot/Panel-Right/ImgBtn-Buy",
+			"click " + Shop + "Panel-Hot/Panel-alertBuy/ImgBtn-buyOk", "wait 0.5",
+			"click " + Shop + "Btn-close", "wait 0.5",
+		};
+
+		/// <summary>Selects the bag's n-th grid and clicks the button.</summary>
+		static string[] Use(int n, string button) => new[]
+		{
+			"click " + Bag + "Panel-Right/Bag-Grid-All/Grid[" + n + "]", "click " + Bag + "Panel-Left/" + button, "wait 0.5", "print",
+		};
+
+		/// <summary>Asserts that the parts come in this order in the player's output.</summary>
+		static void InOrder(string output, params string[] parts)
+		{
+			int at = 0;
+			foreach (string part in parts)
+			{
+				int found = output.IndexOf(part, at, System.StringComparison.Ordinal);
+				Assert.True(found >= 0, "missing after position " + at + ": " + part + "\n" + output);
+				at = found + part.Length;
+			}
+		}
+
+		[Fact]
+		public void BagUsesAMapCardOnceOpensABoxAndAGift()
+		{
+			string output = PlayerRun.Play(Sessions.ToMainScreen.Then(Buy(2)).Then(Buy(3)).Then(Buy(4)).Then(
+				"click GameRoot/MainUI/Menus-Bottom/Btn-OpenMenu", "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-201", "wait 1")
+				.Then(Use(12, "ImgBtn-use")).Then(Use(10, "ImgBtn-use")).Then(Use(10, "ImgBtn-open"))
+				.Then("click " + Bag + "Btn-close", "wait 0.5").Then(Buy(4))
+				.Then("click GameRoot/MainUI/Menus-Bottom/Menus/Menu-201", "wait 1").Then(Use(10, "ImgBtn-use"))
+				.Then("click " + Bag + "Btn-close", "wait 0.5", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-101", "wait 1", "print"));
+
+			// 妖王宝箱 50, 新手礼包 30 and two 灵狐图鉴 20 diamonds. The card raises HP 60 by 50 once;
+			// the box gives one of its three awards; the gift 1000 money and five 小蓝药.
+			InOrder(output,
+				Alert + "使用成功", "Lab-num: 11/30",
+				Alert + "获得", "Lab-num: 10/30",
+				Alert + "礼包开启成功", "Lab-num: 9/30", "Grid[3]/Lab-Count: 10",
+				Alert + "该图鉴已经使用过", "Lab-baoshi-num: 880",
+				"Panel-Line1/Lab-Value-0: 110");
+			Assert.Matches(Alert + "获得(金币×500|经验×300|\\[ffffff\\]小红药\\[-\\]×3)\n", output);
+			Assert.Matches("Lab-money-num: (2000|2500)\n", output);
+		}
+	}
+}
