@@ -1,7 +1,8 @@
 // Stand-in for the game's server (not rebuilt): the bag's gifts, boxes and map cards (BagUI, acts
-// 752, 756, 758), answered from the request, the role's goods (Acts.ScreensB's ItemsOf) and
-// data/bag2.json (each gift's and box's awards and each map card's picture, as item.txt gives
-// them). A role's used pictures are kept in memory and sent with the login data.
+// 752, 756, 758) and EquipUI's souls (555), answered from the request, the role's goods
+// (Acts.ScreensB's ItemsOf) and data/bag2.json (each gift's and box's awards, each map card's
+// picture and each soul's equipment style, as item.txt gives them; the style of each equipment, as
+// equip.txt's). A role's used pictures are kept in memory and sent with the login data.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -94,6 +95,26 @@ namespace GameServer
 			if (!SetOf(rolePicturesUsed, role).Add((int)card["appreciate"])) return Fail("该图鉴已经使用过");
 			TakeOne(role, stack);
 			return Ok("");
-		}, 758);
+		}, 758)
+			&& Register((r, sid) =>
+		{
+			// 555 give a piece of equipment a soul: equipment id, soul's goods id. The soul, of the
+			// piece's style, leaves the bag for the piece's record (info[11]); one there before is
+			// lost. Answer: none.
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			int id = r.Int();
+			ItemsOf(role);
+			var items = roleItems[role.Id];
+			JsonNode eq = items[0].AsArray().Concat(items[3].AsArray()).FirstOrDefault(g => (int)g["id"] == id && (int)g["type"] == 8);
+			if (eq == null) return Fail("没有这件装备");
+			JsonNode stack = GoodsIn(role, 0, r.Int());
+			if (stack == null || (int)stack["type"] != 7) return Fail("请选择要附的魂");
+			JsonNode soul = Bag2Data["souls"][((int)stack["num"]).ToString()];
+			if (soul == null || (int?)Bag2Data["equipStyles"][((int)eq["num"]).ToString()] != (int)soul["style"]) return Fail("该魂不适用于此装备");
+			if ((int)eq["info"][11] == (int)stack["num"]) return Fail("装备已附上该魂");
+			eq["info"][11] = (int)stack["num"];
+			TakeOne(role, stack);
+			return Ok("");
+		}, 555);
 	}
 }
