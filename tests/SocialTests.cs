@@ -117,5 +117,41 @@ namespace Tests
 			Assert.Contains("拜访族务管事[00ff00]   (已完成)", parts[2]);
 			Assert.Contains("Lab-Money: 1100", parts[parts.Length - 1]);
 		}
+
+		[Fact]
+		public void AFamilysLivenessChestIsTakenTheNextRefusedAndItsMasterLeavingDissolvesIt()
+		{
+			const string Apply = A + "Panel-FamilyApplyUI/Panel-Right/FamilyCreator/Backgrounds/";
+			const string Chat = A + "Panel-Bigchat/";
+			const string Liveness = A + "Panel-FamilyLivenessUI/Panel-Right/";
+			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(Screens.OpenMenu, "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-1501", "wait 2",
+				"type " + Apply + "Input-create 云飞阁",
+				"click " + Apply + "Btn-create", "wait 3",
+				"click " + A + "Panel-FamilyUI/Btn-close", "wait 1",
+				"click " + A + "Panel-MainChatUI/Panel-ChatBox",
+				"click " + Chat + "Tab4",
+				"type " + Chat + "Input 大家好", "click " + Chat + "Send",
+				"type " + Chat + "Input 一起升级", "click " + Chat + "Send", "wait 2",
+				"click " + Chat + "Close",
+				"touch GameRoot/Game_Root/GameScene/Npc/族务管事", "wait 6",
+				"click " + A + "UI_NpcDialog/Root_AllOpt/Opt_Common_家族活跃", "wait 2",
+				"print",
+				"click " + Liveness + "Content/Btn-receive", "wait 0.5",
+				"click " + Liveness + "PageControl/Btn-rightarrow",
+				"click " + Liveness + "Content/Btn-receive", "wait 0.3",
+				"print", "wait 1",
+				"click " + Liveness + "Btn-close", "wait 1",
+				Screens.OpenMenu, "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-1501", "wait 2",
+				"click " + A + "Panel-FamilyUI/Btn-exitFamily", "wait 0.5",
+				"click " + Operate + "Btn-OK", "wait 1",
+				"print"));
+			string[] parts = screen.Split("== FamilyLivenessUI");
+			Assert.Contains("Chests/00/Lab-tip: [00ff00]可领取[-]", parts[1]);
+			Assert.Contains("Label-Content: 家族活跃度不足", parts[1]);
+			Assert.Contains("Chests/00/Lab-tip: [f6e022]已领取[-]", parts[2]);
+			string last = screen.Substring(screen.LastIndexOf("== FamilyApplyUI"));
+			Assert.Contains("FamilyID_101/Lab-family: 青云阁", last);
+			Assert.DoesNotContain("云飞阁", last);
+		}
 	}
 }
