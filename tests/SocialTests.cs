@@ -11,6 +11,7 @@ namespace Tests
 		const string A = "GameRoot/UI_Root/Camera/Anchor/";
 		const string Social = A + "Panel-SocialContactUI/";
 		const string Operate = "TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_IO_Operate/";
+		const string Talk = A + "Panel-MainChatUI/UI_RealTimeTalk/";
 
 		static string[] AddFriend(string name) => new[]
 		{
@@ -21,7 +22,7 @@ namespace Tests
 		};
 
 		[Fact]
-		public void AFriendIsDeletedAndGivenFlowersWhichTheDiamondsMustCoverAndATeamIsDissolved()
+		public void AFriendIsDeletedAndGivenFlowersWhichTheDiamondsMustCoverAndATeamTalksByVoiceAndIsDissolved()
 		{
 			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(Screens.OpenMenu, "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-501", "wait 2")
 				.Then(AddFriend("凌霄")).Then(AddFriend("碧瑶")).Then(
@@ -43,6 +44,13 @@ namespace Tests
 				"click GameRoot/MainUI/Team/Menu-802", "wait 1",
 				"click " + A + "Panel-TeamUI/ImgBtn-CreateTeam", "wait 1",
 				"click " + A + "Panel-TeamUI/Btn-Close", "wait 1",
+				"click " + Talk + "TalkChannel/Spr_CurCha",
+				"click " + Talk + "TalkChannel/Spr_TalkChannel/Lab_Cha2", "wait 0.3",
+				"print",
+				"click " + Talk + "TalkChannel/Spr_CurCha",
+				"click " + Talk + "TalkChannel/Spr_TalkChannel/Lab_Cha3", "wait 1",
+				"click " + Talk + "Spr_Mic", "wait 0.5",
+				"print",
 				"click GameRoot/MainUI/Team/Menu-802", "wait 1",
 				"click " + Operate + "Btn-OK", "wait 0.3",
 				"print",
@@ -57,6 +65,10 @@ namespace Tests
 			Assert.Contains("赠送鲜花给凌霄成功！", screen);
 			Assert.Contains("Lab-Flower: 10", screen);
 			Assert.Contains("Label-Content: 钻石不足", screen);
+			Assert.Contains("Label-Content: 无家族，无法开启家族语聊", screen);
+			// The team's voice room (act 454) is joined through the voice SDK, and the mic opens in it.
+			Assert.Contains("Lab_CurCha: 队伍", screen);
+			Assert.Contains("Lab_MicOnOff: 已开", screen);
 			Assert.Contains("Label-Content: 队伍已解散", screen);
 			Assert.Contains("消息发送失败 : 你还没有加入队伍", screen);
 		}

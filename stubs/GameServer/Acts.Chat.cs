@@ -1,4 +1,4 @@
-// Stand-in for the game's server (not rebuilt): the chat's act 451 (a text message), answered from the
+// Stand-in for the game's server (not rebuilt): the chat's act 451 (a text message) and 454 (a voice room's id), answered from the
 // request's fields and pushed (TCP 151) to the roles in the world that the channel reaches. The
 // sender shows its own message itself, so it gets the answer only.
 using System.Collections.Generic;
@@ -46,6 +46,24 @@ namespace GameServer
 			string push = new JsonArray(channel, 1, new JsonArray(text), me.Id, me.Name, 1, 0).ToJsonString(Plain);
 			foreach (var kv in to.ToList()) PushServer.Push(kv.Key, 151, push);
 			return Ok("");
-		}, 451);
+		}, 451) && Register((r, sid) =>
+		{
+			// 454: the voice room of a channel (1 family, 2 team): its id, as plain text; the voice
+			// SDK joins it.
+			var me = RoleOf(sid);
+			if (me == null) return Fail(SessionLost);
+			int channel = r.Byte();
+			if (channel == 1)
+			{
+				var family = FamilyOfRole(me.Id);
+				return family == null ? Fail("你还没有加入家族") : Ok("family-" + family.Id);
+			}
+			if (channel == 2)
+			{
+				int leader = LeaderOf(me.Id);
+				return leader == 0 ? Fail("你还没有加入队伍") : Ok("team-" + leader);
+			}
+			return Fail("该频道没有语音房间");
+		}, 454);
 	}
 }
