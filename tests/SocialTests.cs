@@ -165,5 +165,39 @@ namespace Tests
 			Assert.Contains("FamilyID_101/Lab-family: 青云阁", last);
 			Assert.DoesNotContain("云飞阁", last);
 		}
+
+		[Fact]
+		public void AFamilyTaskFromTheFamilysEnvoyIsFinishedByATalkAndItsTasksRefreshedOnceFree()
+		{
+			const string Apply = A + "Panel-FamilyApplyUI/Panel-Right/FamilyCreator/Backgrounds/";
+			const string Tasks = A + "UI_Task/Root_FamilyTask/";
+			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(Screens.OpenMenu, "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-1501", "wait 2",
+				"type " + Apply + "Input-create 云飞阁",
+				"click " + Apply + "Btn-create", "wait 3",
+				"click " + A + "Panel-FamilyUI/Btn-close", "wait 1",
+				"touch GameRoot/Game_Root/GameScene/Npc/家族使者", "wait 6",
+				"print",
+				"click " + Tasks + "Btn_Accepted", "wait 1",
+				"click " + Tasks + "Root_FamilyTaskCount/Btn_Refresh", "wait 0.3",
+				"print",
+				"click " + A + "UI_Task/Top/Btn-Close", "wait 1",
+				"touch GameRoot/Game_Root/GameScene/Npc/杂货商", "wait 6",
+				"click " + A + "UI_NpcDialog/Root_AllOpt/Opt_Task_[f2d724][族] 巡视新手村[f0ff00]   (对话完成)", "wait 3",
+				"touch GameRoot/Game_Root/GameScene/Npc/家族使者", "wait 6",
+				"click " + Tasks + "Btn_Accepted", "wait 1",
+				"print",
+				"click " + Tasks + "Root_FamilyTaskCount/Btn_Refresh", "wait 1",
+				"click " + Tasks + "Root_FamilyTaskCount/Btn_Refresh", "wait 0.3",
+				"print"));
+			string[] parts = screen.Split("== UI_Task");
+			Assert.Contains("TaskItem99394_2001/Lab-TaskName: [000000][族] 巡视新手村", parts[1]);
+			Assert.Contains("Label-Content: 抱歉，您已接取家族任务，请先放弃", parts[1]);
+			// Handed in: the task's 300 金币 and the day's count.
+			Assert.Contains("Lab_FamilyTaskCount: [00ff00]1 [ffffff]/ 5", parts[3]);
+			Assert.Contains("Lab-Money: 800", parts[3]);
+			// The first refresh is free, the second costs 10 diamonds that the role lacks.
+			Assert.Contains("Label-Content: 钻石不足", parts[3]);
+			Assert.Contains("Lab_NeedDiamond: [ff0000]10", parts[4]);
+		}
 	}
 }

@@ -65,9 +65,10 @@ namespace GameServer
 			return Ok("");
 		}, 503) && Register((r, sid) =>
 		{
-			// 505: task number, 1 a common task: the talk with the task's NPC is done. Answer: goods changed (none).
+			// 505: task number, 1 a common task / 2 a family task (Acts.Family2.cs): the talk with the task's NPC is done. Answer: goods changed (none).
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
 			int num = r.Int();
+			if (r.Byte() == 2) return FamilyTaskTalk(role, num);
 			JsonNode task = TaskData["tasks"][num.ToString()];
 			if (task == null || !SetOf(acceptedTasks, role).Contains(num)) return Fail("没有接这个任务");
 			if (task["talk"] == null) return Fail("该任务不需要对话");
