@@ -35,6 +35,11 @@ namespace GameServer
 		// [id, name, role number, lv]
 		static JsonArray TeamRoleRow(RoleRec o) => new JsonArray(o.Id, o.Name, o.Number, (int)Data.Root["newRole"]["lv"]);
 
+		// The teams on the map (act 1558) whose leader is another role there: [[leader id, member ids...]...]
+		static JsonArray TeamsOnMap(RoleRec me, int map) => new JsonArray(inWorld.Values
+			.Where(o => o != me && o.VirtualId == me.VirtualId && o.Map == map && teamLeaders.Contains(o.Id)).Distinct()
+			.Select(o => (JsonNode)new JsonArray(new[] { o.Id }.Concat(MembersOf(o.Id)).Select(id => (JsonNode)id).ToArray())).ToArray());
+
 		static readonly bool teamActs = Register((r, sid) =>
 		{
 			// 2002: invite the ids (comma-separated) near the leader
