@@ -64,6 +64,12 @@ namespace Tests
 				"click " + A + "Panel-Bigchat/Tab3",
 				"type " + A + "Panel-Bigchat/Input 集合",
 				"click " + A + "Panel-Bigchat/Send", "wait 0.3",
+				"print",
+				"click " + A + "Panel-Bigchat/Close",
+				"click GameRoot/MainUI/Menus-Bottom/Menus/Menu-501", "wait 2",
+				"click " + Social + "TF-Top/Btn-3", "wait 0.5",
+				"type " + A + "Panel-TakePhotoUI/Panel-Right/Input-Desc 今天去了野外",
+				"click " + A + "Panel-TakePhotoUI/Panel-Right/ImgBtn-Submit", "wait 0.3",
 				"print"));
 			Assert.Contains("Btn-1/Lab-Count: 0/2", screen);
 			Assert.Contains("Btn-1/Lab-Count: 0/1", screen);
@@ -77,6 +83,10 @@ namespace Tests
 			Assert.Contains("Lab_MicOnOff: 已开", screen);
 			Assert.Contains("Label-Content: 队伍已解散", screen);
 			Assert.Contains("消息发送失败 : 你还没有加入队伍", screen);
+			// The album (act 851) holds no photo yet, so its note is refused (855).
+			Assert.Contains("== TakePhotoUI", screen);
+			Assert.DoesNotContain("服务器暂不支持此操作", screen);
+			Assert.Contains("Label-Content: 请先上传照片", screen);
 		}
 
 		[Fact]
