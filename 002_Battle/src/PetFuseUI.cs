@@ -1483,8 +1483,7 @@ public partial class PetFuseUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.Tou
 						{
 							// The cost is charged locally from the spend computed when the fuse
 							// panel opened, so generalSpend and specialSpend must still match what
-							// the server charged. The sign handling is left to AddMoney and
-							// AddDiamond.
+							// the server charged; both are taken off the purse.
 							GameData.mainRole.AddMoney(-generalSpend, act, 1, "宠物普通融合");
 						}
 						else
