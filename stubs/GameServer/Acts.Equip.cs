@@ -162,9 +162,7 @@ namespace GameServer
 		{
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
 			var shop = JewelShopOf(role);
-			int cost = (int)EquipData["refreshCost"];
-			if (DiamondOf(role) < cost) return Fail("刷新需要的钻石不足");
-			roleDiamonds[role.Id] = DiamondOf(role) - cost;
+			if (!SpendDiamonds(role, (int)EquipData["refreshCost"], true)) return Fail("刷新需要的钻石不足");
 			for (int i = 0; i < shop.Stands.Count; i++)
 				if (shop.Stands[i] != null) shop.Stands[i] = RollStand();
 			shop.Refreshes++;
@@ -286,8 +284,7 @@ namespace GameServer
 			}
 			else
 			{
-				if (DiamondOf(role) < (int)cost[1]) return Fail("钻石不足");
-				roleDiamonds[role.Id] = DiamondOf(role) - (int)cost[1];
+				if (!SpendDiamonds(role, (int)cost[1], true)) return Fail("钻石不足");
 			}
 			info[FirstRecast + line] = RollRecastLine(0);
 			return Ok(new JsonArray(new JsonArray(line + 1, (string)info[FirstRecast + line])));
@@ -311,8 +308,7 @@ namespace GameServer
 			var need = EquipData["recastNeed"][Math.Min(locked.Count, 4)].AsArray();
 			JsonNode stack = roleItems[role.Id][0].AsArray().FirstOrDefault(g => (int)g["type"] == 3 && (int)g["num"] == stoneNum);
 			if (stack == null || (int)stack["amount"] < (int)need[0]) return Fail("重铸石不足");
-			if (DiamondOf(role) < (int)need[1]) return Fail("钻石不足");
-			roleDiamonds[role.Id] = DiamondOf(role) - (int)need[1];
+			if (!SpendDiamonds(role, (int)need[1], true)) return Fail("钻石不足");
 			stack["amount"] = (int)stack["amount"] - (int)need[0];
 			var changed = stack.DeepClone();
 			changed["zone"] = 0;

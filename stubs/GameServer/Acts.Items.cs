@@ -102,8 +102,7 @@ namespace GameServer
 			int open = r.Byte(), cost = 0;
 			for (int n = BagGridsOf(role) + 1; n <= open; n++) cost += ((n - 24) / 12 + 1) * 4;
 			if (open <= BagGridsOf(role)) return Fail("格子已开启");
-			if (DiamondOf(role) < cost) return Fail("钻石不足");
-			roleDiamonds[role.Id] = DiamondOf(role) - cost;
+			if (!SpendDiamonds(role, cost, true)) return Fail("钻石不足");
 			roleBagGrids[role.Id] = open;
 			return Ok("");
 		}, 701);

@@ -133,7 +133,7 @@ namespace GameServer
 			int next = p.CultivateTimes + 1;
 			var band = PetScreens["cultivateSpend"].AsArray().FirstOrDefault(b => next >= (int)b[0] && ((int)b[1] < 0 || next <= (int)b[1]));
 			int cost = band == null ? 0 : (int)band[2];
-			if (DiamondOf(role) < cost) return Fail("[e30c0c]钻石[ffffff]不足");
+			if (DiamondOf(role) + BindDiamondOf(role) < cost) return Fail("[e30c0c]钻石[ffffff]不足");
 			// pet.txt's petCultivateMaxValue: a cap of [level 1, per level] per type
 			var gains = new JsonArray();
 			var caps = PetScreens["cultivateMax"].AsArray();
@@ -147,7 +147,7 @@ namespace GameServer
 				gains.Add(new JsonArray(type, gain));
 			}
 			if (gains.Count == 0) return Fail("属性已培养至上限，无法继续培养");
-			roleDiamonds[role.Id] = DiamondOf(role) - cost;
+			SpendDiamonds(role, cost, true);
 			p.CultivateTimes = next;
 			return Ok(gains);
 		}, 1014) && Register((r, sid) =>
