@@ -42,8 +42,8 @@ namespace Tests
 			Assert.Contains("SmallMap/Lab_Pos: 0,-20", screen);
 			// 野外's NPC and its exit back to 新手村 loaded (the big map lists the small map's objects).
 			var bigmap = screen.Substring(screen.IndexOf("== USBigmap"));
-			Assert.Contains("List/Lab-Object: 猎户", bigmap);
-			Assert.Contains("List/Lab-Object[2]: 新手村", bigmap);
+			Assert.Contains("List/Lab-Object[2]: 猎户", bigmap);
+			Assert.Contains("List/Lab-Object[3]: 新手村", bigmap);
 			Assert.DoesNotContain("杂货商", bigmap.Substring(0, bigmap.IndexOf("\n== ", 1)));
 
 			string photo = screen.Substring(screen.LastIndexOf("== TakePhotoUI"));

@@ -1,9 +1,10 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Sdk;
 
 /// <summary>
 /// The big map panel (1201), opened from a click on the small map: the current map's name, a label
-/// for each object the small map holds (both draw kinds), and the map's edge texts. Its Side tells
+/// for each object the small map holds (both draw kinds; a click on one walks the role to it), and the map's edge texts. Its Side tells
 /// at which edge of the map a text (the map's enemy info) stands; the map data gives it as a
 /// number: 0 left, 1 top, 2 right, 3 bottom.
 /// </summary>
@@ -55,11 +56,14 @@ public class USBigmap : UI, TouchListener
 			return;
 		}
 		GameObject list = transform.Find("List").gameObject;
-		foreach (string name in game.minimap.ObjectNames)
+		List<string> names = game.minimap.ObjectNames;
+		List<GameObject> targets = game.minimap.ObjectTargets;
+		for (int i = 0; i < names.Count; i++)
 		{
 			UILabel lab = NGUITools.AddChild<UILabel>(list);
 			lab.name = "Lab-Object";
-			lab.text = name;
+			lab.text = names[i];
+			lab.gameObject.AddComponent<UILink>().LinkObject = targets[i];
 		}
 		foreach (var info in game.minimap.Infos)
 		{
@@ -94,6 +98,14 @@ public class USBigmap : UI, TouchListener
 		if (sender == _btn_Close)
 		{
 			DestroyUI();
+			return true;
+		}
+		// A click on an object's label walks the role to it (MainUI.OnBigMapClick).
+		UILink link = sender.GetComponent<UILink>();
+		if (link != null && link.LinkObject is GameObject)
+		{
+			DestroyUI();
+			MainUI.OnBigMapClick((GameObject)link.LinkObject);
 			return true;
 		}
 		return false;

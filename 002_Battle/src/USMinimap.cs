@@ -44,6 +44,14 @@ public class USMinimap : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The marked objects themselves, in the order of ObjectNames (a click on the big map walks to one).
+	/// </summary>
+	public List<GameObject> ObjectTargets
+	{
+		get { return _objects.ConvertAll(o => o.target); }
+	}
+
+	/// <summary>
 	/// The map's edge texts with their sides, as the big map shows them.
 	/// </summary>
 	public List<KeyValuePair<USBigmap.Side, string>> Infos
