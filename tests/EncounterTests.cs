@@ -35,5 +35,22 @@ namespace Tests
 			Assert.Contains("Spr-TopBar/Lab-Money: 1040", after);
 			Assert.Contains("Lab_NpcName: 猎户", after);
 		}
+
+		// 猎户's warp portal (npcWarpPortal.txt, portal 1 to 新手村's entry) is a dialog option; taken, the
+		// server moves the role (act 1554) and the game loads 新手村 at its entry, with its NPCs.
+		[Fact]
+		public void TheHuntersWarpPortalTakesTheRoleToTheVillage()
+		{
+			string screen = PlayerRun.Play(ToTheField.Then(
+				"touch GameRoot/Game_Root/GameScene/Npc/猎户", "wait 4", "print",
+				"click " + Anchor + "UI_NpcDialog/Root_AllOpt/Opt_Common_新手村", "wait 8", "print"));
+
+			int dialog = screen.IndexOf("Root_AllOpt/Opt_Common_新手村/Lab_OptCon: 新手村(传送)");
+			Assert.True(dialog > 0, "the warp option");
+			string after = screen.Substring(screen.LastIndexOf("== MGRNames"));
+			Assert.Contains("SmallMap/Lab_MapName: 新手村", after);
+			Assert.Contains("SmallMap/Lab_Pos: 0,0", after);
+			Assert.Contains("UILabel[2]: 杂货商", after);
+		}
 	}
 }
