@@ -43,7 +43,9 @@ namespace Tests
 				"click " + Social + "TF-RightBottom/Btn-Flower",
 				"click " + Social + "Panel-FlowerUI/TF-FlowerList/Spr-Flower-1/IBtn-Flower-1", "wait 0.5",
 				"print",
-				"click " + Social + "Panel-FlowerUI/TF-FlowerList/Spr-Flower-2/IBtn-Flower-2", "wait 0.5",
+				"click " + Social + "Panel-FlowerUI/TF-FlowerList/Spr-Flower-3/IBtn-Flower-3", "wait 0.5",
+				"click " + Operate + "Btn-OK", "wait 0.3",
+				"click " + Social + "Panel-FlowerUI/TF-FlowerList/Spr-Flower-3/IBtn-Flower-3", "wait 0.5",
 				"click " + Operate + "Btn-OK", "wait 0.3",
 				"print",
 				"click " + Social + "TF-Top/Btn-Close",
@@ -75,7 +77,7 @@ namespace Tests
 			Assert.Contains("Btn-1/Lab-Count: 0/1", screen);
 			Assert.DoesNotContain("-20002/Lab-Name", screen.Substring(screen.IndexOf("Lab-Count: 0/1")));
 			Assert.Contains("赠送鲜花给凌霄成功！", screen);
-			Assert.Contains("Lab-Flower: 10", screen);
+			Assert.Contains("Lab-Flower: 90", screen);
 			Assert.Contains("Label-Content: 钻石不足", screen);
 			Assert.Contains("Label-Content: 无家族，无法开启家族语聊", screen);
 			// The team's voice room (act 454) is joined through the voice SDK, and the mic opens in it.
@@ -211,9 +213,10 @@ namespace Tests
 			// Handed in: the task's 300 金币 and the day's count.
 			Assert.Contains("Lab_FamilyTaskCount: [00ff00]1 [ffffff]/ 5", parts[3]);
 			Assert.Contains("Lab-Money: 800", parts[3]);
-			// The first refresh is free, the second costs 10 diamonds that the role lacks.
-			Assert.Contains("Label-Content: 钻石不足", parts[3]);
+			// The first refresh is free, the second costs 10 diamonds, bound ones first.
+			Assert.Contains("Lab-DiamondBind: 100", parts[3]);
 			Assert.Contains("Lab_NeedDiamond: [ff0000]10", parts[4]);
+			Assert.Contains("Lab-DiamondBind: 90", parts[4]);
 		}
 
 		// Two players on one game server stand-in started alone (its own process), each on its lines.

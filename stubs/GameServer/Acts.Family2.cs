@@ -144,8 +144,7 @@ namespace GameServer
 			int count = t.Refreshes + 1;
 			var cost = FamilyTaskData["refreshCost"].AsArray().FirstOrDefault(c => count >= (int)c[0] && (count <= (int)c[1] || (int)c[1] == -1));
 			int diamonds = cost == null ? 0 : (int)cost[2];
-			if (DiamondOf(role) < diamonds) return Fail("钻石不足");
-			roleDiamonds[role.Id] = DiamondOf(role) - diamonds;
+			if (!SpendDiamonds(role, diamonds, true)) return Fail("钻石不足");
 			t.Refreshes = count;
 			t.Offered = FamilyTaskData["offer"].AsArray().Select(o => new[] { (int)o[0], System.Math.Min(3, (int)o[1] + 1) }).ToList();
 			return Ok(OfferedJson(t));

@@ -90,15 +90,14 @@ namespace GameServer
 		&& Register((r, sid) =>
 		{
 			// 804: friend id, tier (1-3 of the tiers' flower counts). The role's flowers pay first, the
-			// shortfall is paid in diamonds.
+			// shortfall is paid in diamonds, bound ones first (as the client takes them).
 			if (!inWorld.TryGetValue(sid, out var me)) return Fail(SessionLost);
 			int id = r.Int(), tier = r.Byte();
 			var tiers = FriendsData["flowerTiers"].AsArray();
 			if (tier < 1 || tier > tiers.Count) return Fail("赠送数量有误");
 			if (!FriendsOf(me.Id).TryGetValue(id, out int type) || type != 1) return Fail("对方不是你的好友");
 			int cost = (int)tiers[tier - 1], shortfall = Math.Max(0, cost - FlowersOf(me));
-			if (DiamondOf(me) < shortfall) return Fail("钻石不足");
-			roleDiamonds[me.Id] = DiamondOf(me) - shortfall;
+			if (!SpendDiamonds(me, shortfall, true)) return Fail("钻石不足");
 			roleFlowers[me.Id] = Math.Max(0, FlowersOf(me) - cost);
 			return Ok("");
 		}, 804);

@@ -351,11 +351,11 @@ namespace GameServer
 			if ((int)main[5] < (int)row["lv"] || (int)vice[5] < (int)row["lv"]) return Fail("[e30c0c]宠物等级不满足融合条件");
 			if (new[] { main, vice }.Any(p => p[PetStones].AsArray().Any(s => (int)s != 0) || p[PetEquips].AsArray().Any(e => (int)e != 0))) return Fail("请先卸下宠物的技能与装备");
 			int cost = type == 1 ? (int)row["money"] : (int)row["diamond"];
-			if (type == 1 ? MoneyOf(role) < cost : DiamondOf(role) < cost) return Fail(type == 1 ? "金钱不足，无法融合" : "钻石不足，无法融合");
+			if (type == 1 ? MoneyOf(role) < cost : DiamondOf(role) + BindDiamondOf(role) < cost) return Fail(type == 1 ? "金钱不足，无法融合" : "钻石不足，无法融合");
 			var changed = TakeFromBag(role, 3, (int)row["stuff"][0], (int)row["stuff"][1]);
 			if (changed == null) return Fail("[e30c0c]材料不足");
 			if (type == 1) roleMoney[role.Id] = MoneyOf(role) - cost;
-			else roleDiamonds[role.Id] = DiamondOf(role) - cost;
+			else SpendDiamonds(role, cost, true);
 			if (Random.Shared.Next(100) >= (int)row["rate"]) return Ok(new JsonArray(0, new JsonArray(changed)));
 			PetsOf(role).Remove(main);
 			PetsOf(role).Remove(vice);
@@ -391,10 +391,10 @@ namespace GameServer
 			if (goods != 1 && goods != 2 || multi != 1 && multi != 2 || goods == 1 && multi == 2) return Fail("参数错误");
 			for (int i = 0; i < count; i++) cost += BlessCost((goods == 1 ? p.NormalBless : p.SeniorBless) + i, goods == 2);
 			if (goods == 1 && MoneyOf(role) < cost) return Fail("亲~金币不够哦！");
-			if (goods == 2 && DiamondOf(role) < cost) return Fail("亲~钻石不够哦！");
+			if (goods == 2 && DiamondOf(role) + BindDiamondOf(role) < cost) return Fail("亲~钻石不够哦！");
 			if (harvest != 2 && p.TempBag.Count + count > (int)PetScreens["tempBag"]) return Fail("临时背包空间不足");
 			if (goods == 1) { roleMoney[role.Id] = MoneyOf(role) - cost; p.NormalBless += count; }
-			else { roleDiamonds[role.Id] = DiamondOf(role) - cost; p.SeniorBless += count; }
+			else { SpendDiamonds(role, cost, true); p.SeniorBless += count; }
 			var gained = new JsonArray();
 			var harvested = new JsonArray();
 			var table = PetScreens["bless"][goods.ToString()].AsArray();

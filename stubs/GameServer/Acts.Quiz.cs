@@ -60,9 +60,8 @@ namespace GameServer
 			if (team != 1 && team != 2) return Fail("没有这支队伍");
 			if (amount < (int)Quiz["stake"]["min"] || amount > (int)Quiz["stake"]["max"]) return Fail("押注数量需在" + Quiz["stake"]["min"] + "到" + Quiz["stake"]["max"] + "之间");
 			int flowers = FlowersOf(role), diamonds = Math.Max(0, amount - flowers);
-			if (diamonds > DiamondOf(role)) return Fail("鲜花不足，钻石也不够补足");
+			if (!SpendDiamonds(role, diamonds, true)) return Fail("鲜花不足，钻石也不够补足");
 			roleFlowers[role.Id] = Math.Max(0, flowers - amount);
-			if (diamonds > 0) roleDiamonds[role.Id] = DiamondOf(role) - diamonds;
 			float sum = (Support(m, 0) + Support(m, 1)) * 0.8f, own = Support(m, team - 1);
 			float odds = (int)(Math.Clamp(sum / own, 1.1f, 10f) * 10) / 10f;
 			if (!quizStakes.TryGetValue(id, out var stakes)) quizStakes[id] = stakes = new int[2];
