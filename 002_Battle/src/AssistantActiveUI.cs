@@ -33,7 +33,7 @@ public class AssistantActiveUI : MonoBehaviour, NetListener, NetListenerEx
             {
                 UI_Alert.ShowAlert("奖励已经领取", 1f);
             }
-            else if (assistant.currentActiveness < award.awardNeed)
+            else if (AchievedActiveness(assistant) < award.awardNeed)
             {
                 UI_Alert.ShowAlert("活跃度不足", 1f);
             }
@@ -43,6 +43,23 @@ public class AssistantActiveUI : MonoBehaviour, NetListener, NetListenerEx
             }
             return;
         }
+    }
+
+    /// <summary>
+    /// The points of the achieved activeness tasks, as Assistant.GetAssistantBuddlesAmount counts
+    /// them for the badge (currentActiveness is only the value of the login data).
+    /// </summary>
+    private static int AchievedActiveness(Assistant assistant)
+    {
+        int points = 0;
+        foreach (Assistant.ActiveTask task in assistant.activeTaskList)
+        {
+            if (task.GetIsAchieved())
+            {
+                points += task.activeValue;
+            }
+        }
+        return points;
     }
 
     private void SendGetActiveAward(byte awardNum)
@@ -81,6 +98,7 @@ public class AssistantActiveUI : MonoBehaviour, NetListener, NetListenerEx
                     }
                 }
                 UI_Alert.ShowAlert("领取成功", 1f);
+                AssistantUI.ChangeBuddleByFlag(2);
             }
             else
             {

@@ -1,0 +1,60 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The assistant's welfare (AssistantUI, top 1001) and the photo album (TakePhotoUI), as the
+	/// player reaches them: the server stand-in answers from the request and the role's state.
+	/// </summary>
+	public class AssistantTests
+	{
+		const string Assist = Screens.Anchor + "Panel-AssistantUI/";
+
+		static int Label(string shown, string label) => int.Parse(Regex.Match(shown, Regex.Escape(label) + @": (\d+)").Groups[1].Value);
+
+		[Fact]
+		public void SigningInPaysTheDaysAwardAndCountsForActivenessAndExperienceIsClaimedInOrder()
+		{
+			const string tab = "click " + Assist + "Panel-ViewSelections/Button-Selection-";
+			const string activeAward = "click " + Assist + "Panel-Activeness/Button-Get-Award#1";
+			const string expCell = "click " + Assist + "Panel-Experience/Panel-Content-List/Content-Grid/Item-Line000/Child-Item#";
+			string run = PlayerRun.Play(Sessions.ToMainScreen.Then("click GameRoot/MainUI/Menus-Top/Menu-1001", "wait 2", "print",
+				tab + "1004", activeAward, "print",
+				tab + "1001", "click " + Assist + "Panel-Sign-In/Child-Today-Award/Button-Sign-In", "wait 0.5", "print",
+				"click " + Assist + "Panel-Sign-In/Child-SpecialAward/Child-Special-0/Button-Special", "print",
+				tab + "1003", "wait 0.5", expCell + "2/Button-Get-Exp", "print",
+				expCell + "1/Button-Get-Exp", "wait 0.5", "print",
+				tab + "1004", activeAward, "wait 0.5", "print",
+				activeAward, "print"));
+			// Each print lists the alert and the assistant before MainUI: part k holds print k's
+			// MainUI and print k + 1's alert and assistant.
+			string[] part = run.Split("== MainUI");
+			// Today's award (money, then bound diamonds) as the sign-in part shows it before signing.
+			int money = Label(part[0], "Child-Today-Award/prefabAward(Clone)/Child-Virtual/Label");
+			int bind = Label(part[0], "Child-Today-Award/prefabAward(Clone)[2]/Child-Virtual/Label");
+			Assert.Contains("Child-Sign-Count/Label-Count: 0", part[0]);
+			// Not signed yet: no activeness for its award (no request).
+			Assert.Contains("Label-Content: 活跃度不足", part[1]);
+			// Signed: the count, the purse and the sign-in activeness task's badge.
+			Assert.Contains("Label-Content: 签到成功", part[2]);
+			Assert.Contains("Child-Sign-Count/Label-Count: 1", part[2]);
+			Assert.Contains("Panel-ViewSelections/Button-Selection-1004/Buddle/Label: 1", part[2]);
+			Assert.Contains("Spr-TopBar/Lab-Money: " + (1000 + money), part[3]);
+			Assert.Contains("Spr-TopBar/Lab-DiamondBind: " + (100 + bind), part[3]);
+			// Seven days are needed for the first count award.
+			Assert.Contains("Label-Content: 签到天数不足", part[3]);
+			// Experience: level 5 is not reached; level 1 pays 500 money and 10 bound diamonds.
+			Assert.Contains("Label-Content: 等级达到 5级尚未达成", part[4]);
+			Assert.Contains("Label-Content: 领取成功", part[5]);
+			Assert.DoesNotContain("Button-Selection-1003/Buddle", part[5]);
+			Assert.Contains("Spr-TopBar/Lab-Money: " + (1500 + money), part[6]);
+			Assert.Contains("Spr-TopBar/Lab-DiamondBind: " + (110 + bind), part[6]);
+			// The activeness award (two 小红药), once.
+			Assert.Contains("Label-Content: 领取成功", part[6]);
+			Assert.DoesNotContain("Button-Selection-1004/Buddle", part[6]);
+			Assert.Contains("Label-Content: 奖励已经领取", part[7]);
+			Assert.DoesNotContain("Exception", run);
+		}
+	}
+}
