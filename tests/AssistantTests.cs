@@ -56,5 +56,35 @@ namespace Tests
 			Assert.Contains("Label-Content: 奖励已经领取", part[7]);
 			Assert.DoesNotContain("Exception", run);
 		}
+			[Fact]
+		public void APhotoIsTakenCaptionedReplacedAndDeletedAndItsCaptionComesBackFromTheServer()
+		{
+			const string photo = Screens.Anchor + "Panel-TakePhotoUI/";
+			const string open = "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-501";
+			const string toPhoto = "click " + Screens.Anchor + "Panel-SocialContactUI/TF-Top/Btn-3";
+			const string ok = "click TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_IO_Operate/Btn-OK";
+			string run = PlayerRun.Play(Sessions.ToMainScreen.Then(Screens.OpenMenu, "wait 1", open, "wait 2", toPhoto, "wait 2",
+				"type " + photo + "Panel-Right/Input-Desc 今天天气真好", "click " + photo + "Panel-Right/ImgBtn-Submit", "wait 0.3", "print",
+				"click " + photo + "Panel-Left/Btn-takePhoto", "wait 0.3", "print",
+				"click " + photo + "Panel-Right/ImgBtn-Submit", "wait 0.3", "print",
+				"click " + photo + "Panel-Right/ImgBtn-Submit", "wait 0.3", "print",
+				"click " + photo + "Panel-Right/Btn-Album", "wait 0.3", ok, "wait 0.3", "print",
+				"type " + photo + "Panel-Right/Input-Desc 没有提交", "click " + photo + "Panel-Top/Btn-Close", "wait 1",
+				open, "wait 2", toPhoto, "wait 2", "print",
+				"click " + photo + "Panel-Right/Btn-deletePhoto", "wait 0.3", ok, "wait 0.3", "print"));
+			string[] part = run.Split("== MainUI");
+			// No photo yet: the server refuses the caption.
+			Assert.Contains("Label-Content: 你还没有照片，请先上传照片", part[0]);
+			// The camera's picture goes up (852), then the caption (855), once.
+			Assert.Contains("Label-Content: 恭喜你成功上传了第一张靓照！", part[1]);
+			Assert.Contains("Label-Content: 更新成功", part[2]);
+			Assert.Contains("Label-Content: 已上传相同的描述！", part[3]);
+			// The album's picture replaces it (854).
+			Assert.Contains("Label-Content: 替换成功！", part[4]);
+			// Opened again, the album (851) gives the caption kept by the server, not the one typed.
+			Assert.Contains("Panel-Right/Input-Desc: 今天天气真好", part[5]);
+			Assert.Contains("Label-Content: 删除成功", part[6]);
+			Assert.DoesNotContain("Exception", run);
+		}
 	}
 }

@@ -75,13 +75,24 @@ namespace Player
 		}
 
 		// The device's Java side that the game asks: DiskUtils.freeSpace is the free space (MB) of the
-		// disk that holds the game's files.
+		// disk that holds the game's files. The activity (UnityPlayer.currentActivity) takes a photo
+		// (TakePhoto: what for, folder, object, its method, file name, width, height): the camera
+		// saves a one-pixel picture there and messages the object's method with the file's name.
 		object Java(string cls, string method, object[] args)
 		{
 			if (cls == "com.seldavan.sdk.DiskUtils" && method == "freeSpace")
 				return (int)Math.Min(int.MaxValue, new DriveInfo(persistent).AvailableFreeSpace / 1024 / 1024);
+			if (cls == "com.unity3d.player.UnityPlayer" && method == "currentActivity")
+				return new AndroidJavaClass("currentActivity");
+			if (cls == "currentActivity" && method == "TakePhoto")
+			{
+				File.WriteAllBytes(Path.Combine((string)args[1], (string)args[4]), Picture);
+				GameObject.Find((string)args[2])?.SendMessage((string)args[3], args[4], SendMessageOptions.RequireReceiver);
+			}
 			return null;
 		}
+
+		static readonly byte[] Picture = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg==");
 
 		// Every user-server address of the game (GameData.serverIpArr/serverPortArr, the index is
 		// chosen by GameSet.indexInitNet or UI_SetServerAdress) is the setting's.
