@@ -26,7 +26,8 @@ namespace Tests
 				tab + "1003", "wait 0.5", expCell + "2/Button-Get-Exp", "print",
 				expCell + "1/Button-Get-Exp", "wait 0.5", "print",
 				tab + "1004", activeAward, "wait 0.5", "print",
-				activeAward, "print"));
+				activeAward, "print",
+				"click " + Assist + "Button-Close", "wait 3", "print", "wait 8", "print"));
 			// Each print lists the alert and the assistant before MainUI: part k holds print k's
 			// MainUI and print k + 1's alert and assistant.
 			string[] part = run.Split("== MainUI");
@@ -44,16 +45,23 @@ namespace Tests
 			Assert.Contains("Spr-TopBar/Lab-DiamondBind: " + (100 + bind), part[3]);
 			// Seven days are needed for the first count award.
 			Assert.Contains("Label-Content: 签到天数不足", part[3]);
-			// Experience: level 5 is not reached; level 1 pays 500 money and 10 bound diamonds.
+			// Experience: level 5 is not reached; level 1 pays 500 money, 10 bound diamonds and 100
+			// experience, which makes level 2.
 			Assert.Contains("Label-Content: 等级达到 5级尚未达成", part[4]);
 			Assert.Contains("Label-Content: 领取成功", part[5]);
 			Assert.DoesNotContain("Button-Selection-1003/Buddle", part[5]);
 			Assert.Contains("Spr-TopBar/Lab-Money: " + (1500 + money), part[6]);
 			Assert.Contains("Spr-TopBar/Lab-DiamondBind: " + (110 + bind), part[6]);
+			Assert.Contains("LeftTopHead/Lab-Lv: 2", part[6]);
 			// The activeness award (two 小红药), once.
 			Assert.Contains("Label-Content: 领取成功", part[6]);
 			Assert.DoesNotContain("Button-Selection-1004/Buddle", part[6]);
 			Assert.Contains("Label-Content: 奖励已经领取", part[7]);
+			// Level 2 opens 排行 (function.txt), whose tutorial (Teach/1.txt) shows once the
+			// assistant is closed, and ends by itself.
+			Assert.Contains("Lab_1: 新功能：排行。打开下方的菜单，点击排行，看看各路高手", part[8]);
+			Assert.Contains("Menus-Bottom/Menus/Menu-907", part[9]);
+			Assert.DoesNotContain("== UI_Teach", part[9]);
 			Assert.DoesNotContain("Exception", run);
 		}
 			[Fact]
