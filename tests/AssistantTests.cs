@@ -57,8 +57,9 @@ namespace Tests
 			Assert.Contains("Label-Content: 领取成功", part[6]);
 			Assert.DoesNotContain("Button-Selection-1004/Buddle", part[6]);
 			Assert.Contains("Label-Content: 奖励已经领取", part[7]);
-			// Level 2 opens 排行 (function.txt), whose tutorial (Teach/1.txt) shows once the
-			// assistant is closed, and ends by itself.
+			// Level 2 opens 排行 (function.txt), whose tutorial (Teach/1.txt) waits while the
+			// assistant is open, shows once it is closed, and ends by itself.
+			Assert.DoesNotContain("== UI_Teach", part[7]);
 			Assert.Contains("Lab_1: 新功能：排行。打开下方的菜单，点击排行，看看各路高手", part[8]);
 			Assert.Contains("Menus-Bottom/Menus/Menu-907", part[9]);
 			Assert.DoesNotContain("== UI_Teach", part[9]);
