@@ -27,6 +27,7 @@ namespace Tests
 				expCell + "1/Button-Get-Exp", "wait 0.5", "print",
 				tab + "1004", activeAward, "wait 0.5", "print",
 				activeAward, "print",
+				tab + "1002", "wait 0.5", "click " + Assist + "Panel-Tips/Panel-Tips-List/TipsGrid/Child-Tps-Line0000/Child-Tips-Item-0002", "print",
 				"click " + Assist + "Button-Close", "wait 3", "print", "wait 8", "print"));
 			// Each print lists the alert and the assistant before MainUI: part k holds print k's
 			// MainUI and print k + 1's alert and assistant.
@@ -57,12 +58,16 @@ namespace Tests
 			Assert.Contains("Label-Content: 领取成功", part[6]);
 			Assert.DoesNotContain("Button-Selection-1004/Buddle", part[6]);
 			Assert.Contains("Label-Content: 奖励已经领取", part[7]);
+			// The tips (assistant.txt): a tip's row shows its text.
+			Assert.Contains("Child-Tips-Item-0001/Label: 签到", part[8]);
+			Assert.Contains("Panel-Tips/tipsInfoLab: 签到等日常活动可得活跃度\\n活跃度够了，即可领取活跃奖励", part[8]);
 			// Level 2 opens 排行 (function.txt), whose tutorial (Teach/1.txt) waits while the
 			// assistant is open, shows once it is closed, and ends by itself.
 			Assert.DoesNotContain("== UI_Teach", part[7]);
-			Assert.Contains("Lab_1: 新功能：排行。打开下方的菜单，点击排行，看看各路高手", part[8]);
-			Assert.Contains("Menus-Bottom/Menus/Menu-907", part[9]);
-			Assert.DoesNotContain("== UI_Teach", part[9]);
+			Assert.DoesNotContain("== UI_Teach", part[8]);
+			Assert.Contains("Lab_1: 新功能：排行。打开下方的菜单，点击排行，看看各路高手", part[9]);
+			Assert.Contains("Menus-Bottom/Menus/Menu-907", part[10]);
+			Assert.DoesNotContain("== UI_Teach", part[10]);
 			Assert.DoesNotContain("Exception", run);
 		}
 			[Fact]
