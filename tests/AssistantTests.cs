@@ -61,12 +61,11 @@ namespace Tests
 			// The tips (assistant.txt): a tip's row shows its text.
 			Assert.Contains("Child-Tips-Item-0001/Label: 签到", part[8]);
 			Assert.Contains("Panel-Tips/tipsInfoLab: 签到等日常活动可得活跃度\\n活跃度够了，即可领取活跃奖励", part[8]);
-			// Level 2 opens 排行 (function.txt), whose tutorial (Teach/1.txt) waits while the
+			// Level 2 opens 论坛 (function.txt), whose tutorial (Teach/1.txt) waits while the
 			// assistant is open, shows once it is closed, and ends by itself.
 			Assert.DoesNotContain("== UI_Teach", part[7]);
 			Assert.DoesNotContain("== UI_Teach", part[8]);
-			Assert.Contains("Lab_1: 新功能：排行。打开下方的菜单，点击排行，看看各路高手", part[9]);
-			Assert.Contains("Menus-Bottom/Menus/Menu-907", part[10]);
+			Assert.Contains("Lab_1: 新功能：论坛。点击小地图旁的论坛，与各路玩家交流", part[9]);
 			Assert.DoesNotContain("== UI_Teach", part[10]);
 			Assert.DoesNotContain("Exception", run);
 		}
