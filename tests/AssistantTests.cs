@@ -87,7 +87,7 @@ namespace Tests
 				"click " + photo + "Panel-Right/Btn-deletePhoto", "wait 0.3", ok, "wait 0.3", "print"));
 			string[] part = run.Split("== MainUI");
 			// No photo yet: the server refuses the caption.
-			Assert.Contains("Label-Content: 你还没有照片，请先上传照片", part[0]);
+			Assert.Contains("Label-Content: 请先上传照片", part[0]);
 			// The camera's picture goes up (852), then the caption (855), once.
 			Assert.Contains("Label-Content: 恭喜你成功上传了第一张靓照！", part[1]);
 			Assert.Contains("Label-Content: 更新成功", part[2]);

@@ -69,7 +69,7 @@ namespace GameServer
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
 			r.Byte();
 			string note = r.Utf();
-			if (!rolePhotos.TryGetValue(role.Id, out var photo)) return Fail("你还没有照片，请先上传照片");
+			if (!rolePhotos.TryGetValue(role.Id, out var photo)) return Fail("请先上传照片");
 			if (note.Length == 0) return Fail("请输入描述内容！");
 			if (note.Length > (int)PhotoData["maxNote"]) return Fail("描述内容过长！");
 			photo.Note = note;
