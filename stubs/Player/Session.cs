@@ -84,7 +84,7 @@ namespace Player
 				return (int)Math.Min(int.MaxValue, new DriveInfo(persistent).AvailableFreeSpace / 1024 / 1024);
 			if (cls == "com.unity3d.player.UnityPlayer" && method == "currentActivity")
 				return new AndroidJavaClass("currentActivity");
-			if (cls == "currentActivity" && method == "TakePhoto")
+			if (cls.EndsWith("currentActivity") && method == "TakePhoto")
 			{
 				File.WriteAllBytes(Path.Combine((string)args[1], (string)args[4]), Picture);
 				GameObject.Find((string)args[2])?.SendMessage((string)args[3], args[4], SendMessageOptions.RequireReceiver);
