@@ -42,6 +42,8 @@ namespace Tests
 		public void TheHuntersWarpPortalTakesTheRoleToTheVillage()
 		{
 			string screen = PlayerRun.Play(ToTheField.Then(
+				// the first walk stops in the field's event area (EventTests); the second reaches him
+				"touch GameRoot/Game_Root/GameScene/Npc/猎户", "wait 4",
 				"touch GameRoot/Game_Root/GameScene/Npc/猎户", "wait 4", "print",
 				"click " + Anchor + "UI_NpcDialog/Root_AllOpt/Opt_Common_新手村", "wait 8", "print"));
 

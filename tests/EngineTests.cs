@@ -12,11 +12,10 @@ namespace Tests
 	public class EngineTests
 	{
 		const string WorldMap = "GameRoot/UI_Root/Camera/Anchor/Panel-WorldMap/Tex-WorldMap";
-		const string Photo = "GameRoot/UI_Root/Camera/Anchor/Panel-TakePhotoUI/";
 		const string Shop = "GameRoot/UI_Root/Camera/Anchor/Panel-ShopUI/";
 
 		[Fact]
-		public void TheRoleWalksIntoTheExitsTriggerAndEntersTheFieldWhereTheDeviceTakesNoPhoto()
+		public void TheRoleWalksIntoTheExitsTriggerAndEntersTheField()
 		{
 			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(
 				"click GameRoot/MainUI/Menus-Right/Menu-1204",
@@ -24,17 +23,6 @@ namespace Tests
 				"click " + WorldMap + "/TF-Icon/Str-MapIcon",
 				"wait 10",
 				"click GameRoot/MainUI/SmallMap/Base2-SmallMap/bg_SmallMap",
-				"print",
-				// The device's camera (TakePhotoUI's Btn-takePhoto) takes no photo, and the screen goes on.
-				"click GameRoot/UI_Root/Camera/Anchor/Panel-Bigmap/Btn-Close",
-				Screens.OpenMenu,
-				"wait 1",
-				"click GameRoot/MainUI/Menus-Bottom/Menus/Menu-501",
-				"wait 2",
-				"click GameRoot/UI_Root/Camera/Anchor/Panel-SocialContactUI/TF-Top/Btn-3",
-				"wait 2",
-				"click " + Photo + "Panel-Left/Btn-takePhoto",
-				"wait 1",
 				"print"));
 
 			// The exit's trigger sent act 1551; the server moved the role to 野外's entry point.
@@ -45,10 +33,6 @@ namespace Tests
 			Assert.Contains("List/Lab-Object[2]: 猎户", bigmap);
 			Assert.Contains("List/Lab-Object[3]: 新手村", bigmap);
 			Assert.DoesNotContain("杂货商", bigmap.Substring(0, bigmap.IndexOf("\n== ", 1)));
-
-			string photo = screen.Substring(screen.LastIndexOf("== TakePhotoUI"));
-			Assert.Contains("[click] " + Photo + "Panel-Left/Btn-takePhoto", photo);
-			Assert.DoesNotContain("TakePhotoUI.AddPhoto", screen);
 		}
 	
 

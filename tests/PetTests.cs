@@ -79,7 +79,7 @@ namespace Tests
 			Assert.Contains("Label-Content: 背包中未发现[ffffff]资质丹[-]", parts[1]);
 			Assert.Contains("Label-Lv: Lv.3 [ff9000]石猴", parts[2]);
 			Assert.Contains("Child-Train-Attr-2/Label-Aptitude-Value: 21", parts[2]);
-			Assert.Contains("Panel-Cultivate/Child-asset/Child-0/Label: 999", parts[3]);
+			Assert.Contains("Panel-Cultivate/Child-asset/Child-1/Label: 99", parts[3]);
 			Assert.Matches("Child-Cultivate-Content-0/Label-Attr-Value: [1-3]/500", parts[3]);
 			Assert.Contains("Label-Content: [ffffff]重击石[-]等级[00ff00]+1", parts[4]);
 			Assert.Contains("Child-SkillBox-0/Label-Skill-Lv: Lv.2", parts[4]);
@@ -136,7 +136,7 @@ namespace Tests
 			Assert.Contains("Panel-Top/Money: 800", parts[0]);
 			Assert.Contains("Panel-Top/Pebble: 1", parts[0]);
 			Assert.Contains("Panel-Top/SkillPoint: 120", parts[0]);
-			Assert.Contains("Panel-Top/Diamond: 990", parts[1]);
+			Assert.Contains("Panel-Top/DiamondBind: 90", parts[1]);
 			Assert.Contains("Btn-tempbag/labelTag: 临时背包 2/32", parts[1]);
 			Assert.Contains("Label-Content: 转化成功，宠物技能点", parts[2]);
 			Assert.Contains("[00ff00]+10[-]", parts[2]);

@@ -180,7 +180,7 @@ namespace Tests
 			Assert.Contains("== USBigmap", screen);
 			Assert.Contains("Lab-MapName: 新手村", screen);
 			Assert.Contains("List/Lab-Object: 杂货商", screen);
-			Assert.Contains("List/Lab-Object[3]: 野外", screen);
+			Assert.Contains("List/Lab-Object[4]: 野外", screen);
 		}
 
 		[Fact]
