@@ -29,18 +29,6 @@ namespace Tests
 			"click " + Bag + "Panel-Right/Bag-Grid-All/Grid[" + n + "]", "click " + Bag + "Panel-Left/" + button, "wait 0.5", "print",
 		};
 
-		/// <summary>Asserts that the parts come in this order in the player's output.</summary>
-		static void InOrder(string output, params string[] parts)
-		{
-			int at = 0;
-			foreach (string part in parts)
-			{
-				int found = output.IndexOf(part, at, System.StringComparison.Ordinal);
-				Assert.True(found >= 0, "missing after position " + at + ": " + part + "\n" + output);
-				at = found + part.Length;
-			}
-		}
-
 		[Fact]
 		public void BagUsesAMapCardOnceOpensABoxAndAGiftAndEquipUIGivesTheSwordASoul()
 		{
@@ -59,7 +47,7 @@ namespace Tests
 			// 妖王宝箱 50, 新手礼包 30 and two 灵狐图鉴 20 diamonds. The card raises HP 60 by 50 once;
 			// the box gives one of its three awards; the gift 1000 money and five 小蓝药. The 剑魂
 			// (30) goes on the sword; then none is left to choose.
-			InOrder(output,
+			BagTests.InOrder(output,
 				Alert + "使用成功", "Lab-num: 11/30",
 				Alert + "获得", "Lab-num: 10/30",
 				Alert + "礼包开启成功", "Lab-num: 9/30", "Grid[3]/Lab-Count: 10",

@@ -9,7 +9,7 @@ namespace Tests
 		const string Alert = "UI_Alert_A\n  Label-Content: ";
 
 		/// <summary>Asserts that the parts come in this order in the player's output.</summary>
-		static void InOrder(string output, params string[] parts)
+		internal static void InOrder(string output, params string[] parts)
 		{
 			int at = 0;
 			foreach (string part in parts)

@@ -102,10 +102,7 @@ namespace GameServer
 			// piece's style, leaves the bag for the piece's record (info[11]); one there before is
 			// lost. Answer: none.
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
-			int id = r.Int();
-			ItemsOf(role);
-			var items = roleItems[role.Id];
-			JsonNode eq = items[0].AsArray().Concat(items[3].AsArray()).FirstOrDefault(g => (int)g["id"] == id && (int)g["type"] == 8);
+			JsonNode eq = EquipOf(role, r.Int());
 			if (eq == null) return Fail("没有这件装备");
 			JsonNode stack = GoodsIn(role, 0, r.Int());
 			if (stack == null || (int)stack["type"] != 7) return Fail("请选择要附的魂");

@@ -47,11 +47,9 @@ namespace GameServer
 		static readonly bool equipActs = Register((r, sid) =>
 		{
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
-			int id = r.Int();
-			ItemsOf(role);
-			var items = roleItems[role.Id];
-			JsonNode eq = items[0].AsArray().Concat(items[3].AsArray()).FirstOrDefault(g => (int)g["id"] == id && (int)g["type"] == 8);
+			JsonNode eq = EquipOf(role, r.Int());
 			if (eq == null) return Fail("没有这件装备");
+			var items = roleItems[role.Id];
 			int lv = (int)eq["info"][2];
 			var levels = EquipData["strengthen"][((int)EquipRow((int)eq["num"])["group"]).ToString()].AsArray();
 			if (lv >= levels.Count) return Fail("装备已强化到最高等级");
