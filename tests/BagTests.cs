@@ -89,79 +89,83 @@ namespace Tests
 				"TF-Bottom/Lab-Money: 650");
 		}
 
-		[Fact]
-		public void TheJewelShopSellsJewelsThatJewelRefineUIRefinesIntoAGemThatEquipUIInlays()
+		/// <summary>The other half of BagTests, a class of its own so that its player runs go side by side with the first half's.</summary>
+		public class More
 		{
-			const string Shop = A + "Panel-EquipJewelryShop/", Stands = Shop + "Child-MainList/Child-JewelContainer/", Refine = A + "Panel-JewelRefine/Child-Main/Child-Refining/";
-			const string Equip = A + "panel-EquipUI/";
-			const string ShopCity = A + "Panel-ShopCityUI/";
-			string output = PlayerRun.Play(Sessions.ToMainScreen.Then("click GameRoot/MainUI/Menus-Top/Menu-603", "wait 1",
-				"click " + ShopCity + "Left-button/Btn-Consume", "click " + ShopCity + "Panel-Hot/Panel-Right/ImgBtn-Buy",
-				"type " + ShopCity + "Panel-Hot/Panel-alertBuy/Input_num 50", "click " + ShopCity + "Panel-Hot/Panel-alertBuy/ImgBtn-buyOk", "wait 0.5",
-				"click " + ShopCity + "Btn-close", Screens.OpenMenu, "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-703", "wait 2",
-				"click " + Stands + "Child-Jewel-3/Sprite-Bg", "print",
-				"click " + Stands + "Child-Jewel-0/Sprite-Bg", "click " + Shop + "Child-JewelInfo/Button-Get", "wait 0.5",
-				"click " + Stands + "Child-Jewel-1/Sprite-Bg", "click " + Shop + "Child-JewelInfo/Button-Get", "wait 0.5", "print",
-				"click " + Shop + "Button-Close", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-704", "wait 2",
-				"click " + Refine + "Child-Select-2", "click " + Refine + "Button-Refine", "print",
-				"click " + Refine + "Child-Select-1", "click " + Refine + "Button-Refine", "wait 0.5", "print",
-				"click " + A + "Panel-JewelRefine/Button-Close", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-701", "wait 2",
-				"click " + Equip + "TF-LeftButton/Btn-Inlay", "wait 0.5",
-				"click " + Equip + "TF-Inlay/Spr-Inlay-3/IBtn-HoleM", "print",
-				"click " + Equip + "TF-Inlay/Spr-Inlay-1/IBtn-HoleM", "click " + Equip + "Panel-InlayHoleInfoSecondUI/IBtn-Ok", "wait 0.5", "print",
-				"click " + Equip + "TF-Inlay/Spr-Inlay-1/IBtn-InlayM", "click " + Equip + "Panel-SelectInlayGemUI/TF-Bottom/IBtn-Inlay", "wait 0.5", "print"));
-			InOrder(output,
-				// the fourth stand wants 20 diamonds, the role has none (its 1000 paid for 50 小红药 at 20 in
-				// the shop city; its bound ones don't count): alert 166, no confirmation
-				"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== EquipJewelryShopUI", "Label-Money: 1000", "Label-Diamond: 0",
-				"Child-Jewel-3/Label-Text: [e30c0c]点击解锁", "Child-Jewel-3/Child-Value/Label-Need: 20",
-				// two 红晶石 for 200 and one 黄晶石 for 150
-				"== EquipJewelryShopUI", "Label-Money: 650", "Child-Jewel-0/Label-Text: 红晶石", "Child-Jewel-1/Label-Text: 黄晶石", "Child-Jewel-2/Child-Value/Label-Need: 300",
-				// a 黄宝石 takes four 红晶石: refused
-				"== JewelRefineUI", "Sprite-CurInfo/Label: [e30c0c]2/4",
-				// a 红宝石 takes two
-				Alert + "提炼成功，获得[5fed32]红宝石 x 1[ffffff]", "== JewelRefineUI", "Sprite-Jewel/Label-Amount: 0", "Child-Jewel-0001/Label-Amount: 1",
-				// EquipUI's inlay tab: the third hole before the second: alert 181
-				"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== EquipUI", "Spr-Inlay-1/Spr-Item/Lab-Info: 未打孔", "Spr-Inlay-3/Spr-Item/Lab-Info: 未打孔",
-				// the first hole opened for a 强化石 and 100
-				"== EquipUI", "Spr-Inlay-1/Spr-Item/Lab-Info: 未镶嵌", "Spr-TopBar/Lab-Money: 550",
-				// the 红宝石 inlaid
-				"== EquipUI", "Spr-Inlay-1/Spr-Item/Lab-Name: [33cc33]红宝石[-]", "Spr-Inlay-1/Spr-Item/Lab-Info: 普攻  +10");
-		}
+			[Fact]
+			public void TheJewelShopSellsJewelsThatJewelRefineUIRefinesIntoAGemThatEquipUIInlays()
+			{
+				const string Shop = A + "Panel-EquipJewelryShop/", Stands = Shop + "Child-MainList/Child-JewelContainer/", Refine = A + "Panel-JewelRefine/Child-Main/Child-Refining/";
+				const string Equip = A + "panel-EquipUI/";
+				const string ShopCity = A + "Panel-ShopCityUI/";
+				string output = PlayerRun.Play(Sessions.ToMainScreen.Then("click GameRoot/MainUI/Menus-Top/Menu-603", "wait 1",
+					"click " + ShopCity + "Left-button/Btn-Consume", "click " + ShopCity + "Panel-Hot/Panel-Right/ImgBtn-Buy",
+					"type " + ShopCity + "Panel-Hot/Panel-alertBuy/Input_num 50", "click " + ShopCity + "Panel-Hot/Panel-alertBuy/ImgBtn-buyOk", "wait 0.5",
+					"click " + ShopCity + "Btn-close", Screens.OpenMenu, "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-703", "wait 2",
+					"click " + Stands + "Child-Jewel-3/Sprite-Bg", "print",
+					"click " + Stands + "Child-Jewel-0/Sprite-Bg", "click " + Shop + "Child-JewelInfo/Button-Get", "wait 0.5",
+					"click " + Stands + "Child-Jewel-1/Sprite-Bg", "click " + Shop + "Child-JewelInfo/Button-Get", "wait 0.5", "print",
+					"click " + Shop + "Button-Close", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-704", "wait 2",
+					"click " + Refine + "Child-Select-2", "click " + Refine + "Button-Refine", "print",
+					"click " + Refine + "Child-Select-1", "click " + Refine + "Button-Refine", "wait 0.5", "print",
+					"click " + A + "Panel-JewelRefine/Button-Close", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-701", "wait 2",
+					"click " + Equip + "TF-LeftButton/Btn-Inlay", "wait 0.5",
+					"click " + Equip + "TF-Inlay/Spr-Inlay-3/IBtn-HoleM", "print",
+					"click " + Equip + "TF-Inlay/Spr-Inlay-1/IBtn-HoleM", "click " + Equip + "Panel-InlayHoleInfoSecondUI/IBtn-Ok", "wait 0.5", "print",
+					"click " + Equip + "TF-Inlay/Spr-Inlay-1/IBtn-InlayM", "click " + Equip + "Panel-SelectInlayGemUI/TF-Bottom/IBtn-Inlay", "wait 0.5", "print"));
+				InOrder(output,
+					// the fourth stand wants 20 diamonds, the role has none (its 1000 paid for 50 小红药 at 20 in
+					// the shop city; its bound ones don't count): alert 166, no confirmation
+					"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== EquipJewelryShopUI", "Label-Money: 1000", "Label-Diamond: 0",
+					"Child-Jewel-3/Label-Text: [e30c0c]点击解锁", "Child-Jewel-3/Child-Value/Label-Need: 20",
+					// two 红晶石 for 200 and one 黄晶石 for 150
+					"== EquipJewelryShopUI", "Label-Money: 650", "Child-Jewel-0/Label-Text: 红晶石", "Child-Jewel-1/Label-Text: 黄晶石", "Child-Jewel-2/Child-Value/Label-Need: 300",
+					// a 黄宝石 takes four 红晶石: refused
+					"== JewelRefineUI", "Sprite-CurInfo/Label: [e30c0c]2/4",
+					// a 红宝石 takes two
+					Alert + "提炼成功，获得[5fed32]红宝石 x 1[ffffff]", "== JewelRefineUI", "Sprite-Jewel/Label-Amount: 0", "Child-Jewel-0001/Label-Amount: 1",
+					// EquipUI's inlay tab: the third hole before the second: alert 181
+					"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== EquipUI", "Spr-Inlay-1/Spr-Item/Lab-Info: 未打孔", "Spr-Inlay-3/Spr-Item/Lab-Info: 未打孔",
+					// the first hole opened for a 强化石 and 100
+					"== EquipUI", "Spr-Inlay-1/Spr-Item/Lab-Info: 未镶嵌", "Spr-TopBar/Lab-Money: 550",
+					// the 红宝石 inlaid
+					"== EquipUI", "Spr-Inlay-1/Spr-Item/Lab-Name: [33cc33]红宝石[-]", "Spr-Inlay-1/Spr-Item/Lab-Info: 普攻  +10");
+			}
 
-		[Fact]
-		public void LifeSkProduceUIMakesABronzeSword()
-		{
-			const string Produce = A + "Panel-LifeSkProduceUI/";
-			string output = Screens.BottomMenu(706, "wait 2",
-				"click " + Produce + "Panel-List/Grid/Item-0001", "click " + Produce + "IBtn-Produce", "print",
-				"click " + Produce + "Panel-List/Grid/Item-0000", "click " + Produce + "IBtn-Produce", "wait 1");
-			InOrder(output,
-				// 精钢剑 wants a 精炼石 the bag lacks: alert 268, no stamina spent
-				"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== LifeSkProduceUI",
-				"TF-Suffs/Lab-1: [33cc33]精炼石[-]", "TF-Suffs/Lab-C-1: 0/1", "Lab-Tl: 200/200",
-				// 青铜剑 made of two 强化石 for 10 stamina, shown in EquipInforUI
-				"== LifeSkProduceUI", "TF-Suffs/Lab-C-1: 3/2", "Lab-BagCount: 10/30", "Lab-Tl: 190/200",
-				"== EquipInforUI", "TF-0-PubIconAndName/Lab-Name: [ffffff]青铜剑[-]");
-		}
+			[Fact]
+			public void LifeSkProduceUIMakesABronzeSword()
+			{
+				const string Produce = A + "Panel-LifeSkProduceUI/";
+				string output = Screens.BottomMenu(706, "wait 2",
+					"click " + Produce + "Panel-List/Grid/Item-0001", "click " + Produce + "IBtn-Produce", "print",
+					"click " + Produce + "Panel-List/Grid/Item-0000", "click " + Produce + "IBtn-Produce", "wait 1");
+				InOrder(output,
+					// 精钢剑 wants a 精炼石 the bag lacks: alert 268, no stamina spent
+					"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== LifeSkProduceUI",
+					"TF-Suffs/Lab-1: [33cc33]精炼石[-]", "TF-Suffs/Lab-C-1: 0/1", "Lab-Tl: 200/200",
+					// 青铜剑 made of two 强化石 for 10 stamina, shown in EquipInforUI
+					"== LifeSkProduceUI", "TF-Suffs/Lab-C-1: 3/2", "Lab-BagCount: 10/30", "Lab-Tl: 190/200",
+					"== EquipInforUI", "TF-0-PubIconAndName/Lab-Name: [ffffff]青铜剑[-]");
+			}
 
-		[Fact]
-		public void GatherUIMinesInTheFieldsOreVein()
-		{
-			const string Gather = A + "Panel-GatherUI/Mining-UI/";
-			string output = PlayerRun.Play(Sessions.ToMainScreen.Then(
-				"click GameRoot/MainUI/Menus-Right/Menu-1204", "click " + A + "Panel-WorldMap/Tex-WorldMap",
-				"click " + A + "Panel-WorldMap/Tex-WorldMap/TF-Icon/Str-MapIcon", "wait 10",
-				"click GameRoot/UI_Root/Camera/GatherMark/Gather_Mark0", "wait 3",
-				"click " + Gather + "TF-4/IBtn-Left", "print",
-				"click " + Gather + "TF-4/IBtn-Right", "wait 11", "print"));
-			InOrder(output,
-				// 野外's entry lies in the ore vein's area: its mark walks the role to the vein, GatherUI opens;
-				// hanging up before mining starts: alert 254
-				"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== GatherUI", "Lab-TitleName: 挖矿 Lv.1", "Lab-Tl: 200/200",
-				"TF-Grid-1/Lab-1: [ffffff]红晶石[-]", "TF-Grid-2/Lab-2: [ffffff]强化石[-]", "SmallMap/Lab_MapName: 野外", "SmallMap/Lab_Pos: 0,-16",
-				// ten seconds of mining gain one of the two for a stamina point (act 651)
-				"== GatherUI", "Lab-Tl: 199/200", "TF-3/Lab-Content-1: 获得： [ffffff]", "Lab-StartOrStop: 停止");
+			[Fact]
+			public void GatherUIMinesInTheFieldsOreVein()
+			{
+				const string Gather = A + "Panel-GatherUI/Mining-UI/";
+				string output = PlayerRun.Play(Sessions.ToMainScreen.Then(
+					"click GameRoot/MainUI/Menus-Right/Menu-1204", "click " + A + "Panel-WorldMap/Tex-WorldMap",
+					"click " + A + "Panel-WorldMap/Tex-WorldMap/TF-Icon/Str-MapIcon", "wait 10",
+					"click GameRoot/UI_Root/Camera/GatherMark/Gather_Mark0", "wait 3",
+					"click " + Gather + "TF-4/IBtn-Left", "print",
+					"click " + Gather + "TF-4/IBtn-Right", "wait 11", "print"));
+				InOrder(output,
+					// 野外's entry lies in the ore vein's area: its mark walks the role to the vein, GatherUI opens;
+					// hanging up before mining starts: alert 254
+					"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== GatherUI", "Lab-TitleName: 挖矿 Lv.1", "Lab-Tl: 200/200",
+					"TF-Grid-1/Lab-1: [ffffff]红晶石[-]", "TF-Grid-2/Lab-2: [ffffff]强化石[-]", "SmallMap/Lab_MapName: 野外", "SmallMap/Lab_Pos: 0,-16",
+					// ten seconds of mining gain one of the two for a stamina point (act 651)
+					"== GatherUI", "Lab-Tl: 199/200", "TF-3/Lab-Content-1: 获得： [ffffff]", "Lab-StartOrStop: 停止");
+			}
 		}
 	}
 }

@@ -116,88 +116,92 @@ namespace Tests
 			Assert.Contains("Label-Content: [e30c0c]请依次解锁", parts[3]);
 		}
 
-		[Fact]
-		public void PetSkillBlessUIBlessesForMoneyAndDiamondsThenHarvestsAndTurnsTheBooksIntoPoints()
+		/// <summary>The other half of PetTests, a class of its own so that its player runs go side by side with the first half's.</summary>
+		public class More
 		{
-			const string bless = Screens.Anchor + "Panel-PetSkillBlessUI/", temp = bless + "Panel-Left/Panel-TempBag/RightInfo/";
-			string run = Screens.BottomMenu(301, "wait 1",
-				"click " + Pet + "Panel-ViewTitleBtn/Button-Skill", "wait 0.5",
-				"click " + Pet + "Panel-Skill/Button-GotoBless", "wait 1",
-				"click " + bless + "Panel-Left/Btn-tempbag",
-				"click " + bless + "Panel-Right/0/Btn-bless", "wait 3", "click " + bless + "Panel-ExtractResult/Button-Gather",
-				"click " + bless + "Panel-Right/0/Btn-bless", "wait 3", "click " + bless + "Panel-ExtractResult/Button-Gather",
-				"click " + bless + "Panel-Right/0/Btn-bless", "wait 3", "print", "click " + bless + "Panel-ExtractResult/Button-Gather",
-				"click " + bless + "Panel-Right/1/Btn-bless", "wait 3", "click " + bless + "Panel-ExtractResult/Button-Gather",
-				"click " + bless + "Panel-Left/Btn-tempbag", "wait 0.5", "print",
-				"click " + temp + "Btn-harvest", "wait 0.5",
-				"click " + temp + "Btn-change", "wait 0.5");
-			string[] parts = run.Split("== MGRNames");
-			Assert.Contains("Panel-ExtractResult/Prefab-Result(Clone)/Label-Desc: [ffffff]重击石", parts[0]);
-			Assert.Contains("Panel-Top/Money: 800", parts[0]);
-			Assert.Contains("Panel-Top/Pebble: 1", parts[0]);
-			Assert.Contains("Panel-Top/SkillPoint: 120", parts[0]);
-			Assert.Contains("Panel-Top/DiamondBind: 90", parts[1]);
-			Assert.Contains("Btn-tempbag/labelTag: 临时背包 2/32", parts[1]);
-			Assert.Contains("Label-Content: 转化成功，宠物技能点", parts[2]);
-			Assert.Contains("[00ff00]+10[-]", parts[2]);
-			Assert.Contains("Panel-Top/SkillPoint: 130", parts[2]);
-			Assert.Contains("Btn-tempbag/labelTag: 临时背包 0/32", parts[2]);
-			Assert.Contains("Btn-skillbag/labelTag: 技能背包 3/100", parts[2]);
-		}
+			[Fact]
+			public void PetSkillBlessUIBlessesForMoneyAndDiamondsThenHarvestsAndTurnsTheBooksIntoPoints()
+			{
+				const string bless = Screens.Anchor + "Panel-PetSkillBlessUI/", temp = bless + "Panel-Left/Panel-TempBag/RightInfo/";
+				string run = Screens.BottomMenu(301, "wait 1",
+					"click " + Pet + "Panel-ViewTitleBtn/Button-Skill", "wait 0.5",
+					"click " + Pet + "Panel-Skill/Button-GotoBless", "wait 1",
+					"click " + bless + "Panel-Left/Btn-tempbag",
+					"click " + bless + "Panel-Right/0/Btn-bless", "wait 3", "click " + bless + "Panel-ExtractResult/Button-Gather",
+					"click " + bless + "Panel-Right/0/Btn-bless", "wait 3", "click " + bless + "Panel-ExtractResult/Button-Gather",
+					"click " + bless + "Panel-Right/0/Btn-bless", "wait 3", "print", "click " + bless + "Panel-ExtractResult/Button-Gather",
+					"click " + bless + "Panel-Right/1/Btn-bless", "wait 3", "click " + bless + "Panel-ExtractResult/Button-Gather",
+					"click " + bless + "Panel-Left/Btn-tempbag", "wait 0.5", "print",
+					"click " + temp + "Btn-harvest", "wait 0.5",
+					"click " + temp + "Btn-change", "wait 0.5");
+				string[] parts = run.Split("== MGRNames");
+				Assert.Contains("Panel-ExtractResult/Prefab-Result(Clone)/Label-Desc: [ffffff]重击石", parts[0]);
+				Assert.Contains("Panel-Top/Money: 800", parts[0]);
+				Assert.Contains("Panel-Top/Pebble: 1", parts[0]);
+				Assert.Contains("Panel-Top/SkillPoint: 120", parts[0]);
+				Assert.Contains("Panel-Top/DiamondBind: 90", parts[1]);
+				Assert.Contains("Btn-tempbag/labelTag: 临时背包 2/32", parts[1]);
+				Assert.Contains("Label-Content: 转化成功，宠物技能点", parts[2]);
+				Assert.Contains("[00ff00]+10[-]", parts[2]);
+				Assert.Contains("Panel-Top/SkillPoint: 130", parts[2]);
+				Assert.Contains("Btn-tempbag/labelTag: 临时背包 0/32", parts[2]);
+				Assert.Contains("Btn-skillbag/labelTag: 技能背包 3/100", parts[2]);
+			}
 
-		[Fact]
-		public void PetExchangeUIGivesAPetForACardPetFuseUIFusesTwoPetsAndTheHandbookListsThem()
-		{
-			const string exchange = Screens.Anchor + "Panel-PetExchangeUI/", fuse = Screens.Anchor + "Panel-PetFuse/";
-			const string choose = fuse + "Panel-Choose/Panel-PetList/Grid/Child-Line0/Child-Pet-Item-000";
-			string run = PlayerRun.Play(Sessions.ToMainScreen.Then(Screens.OpenMenu, "wait 1",
-				"click GameRoot/MainUI/Menus-Bottom/Menus/Menu-308", "wait 1",
-				"click " + exchange + "Child-Right/Child-Exchange/Button-Exchange", "wait 0.5", "print", "wait 1",
-				"click " + exchange + "Child-Left/Panel-PetList/Grid/line-0/Child-Pet-Line(Clone)/Child-Pet-1002", "wait 0.3",
-				"click " + exchange + "Child-Right/Child-Exchange/Button-Exchange", "wait 0.3", "print",
-				"click " + exchange + "Button-Close", "wait 0.5", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-306", "wait 1",
-				"click " + fuse + "Child-RightContainer/Child-MainPet/Sprite-PetBg", "wait 0.3", "click " + choose + "50001", "wait 0.3",
-				"click " + fuse + "Child-RightContainer/Child-VicePet/Sprite-PetBg", "wait 0.3", "click " + choose + "50002", "wait 0.3",
-				"click " + fuse + "Child-RightContainer/Button-Fuse", "wait 0.3",
-				"click " + fuse + "Panel-Fuse/Button-Fusing-G", "wait 0.5", "print", "wait 1",
-				"click " + fuse + "Child-RightContainer/Button-Fuse", "wait 0.3", "print",
-				"click " + fuse + "Button-Close", "wait 0.5", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-311", "wait 1", "print"));
-			string[] parts = run.Split("== MGRNames");
-			Assert.Contains("Label-Content: 获得灵狐一只", parts[0]);
-			Assert.Contains("Child-Exchange/Label-Amount: 1", parts[0]);
-			Assert.Contains("Panel-PetAbstractInfoUI/TF-Attribute/Label-Basic-0/Lab-Value: 24", parts[0]);
-			Assert.Contains("石猴兑换卡[-][ffffff]不足，无法兑换", parts[1]);
-			Assert.Contains("Label-Content: [5fed32]融合成功", parts[2]);
-			Assert.Matches(@"Child-Stuff/Label-Amount: (\[e30c0c\])?0/1", parts[2]);
-			Assert.Contains("Spr-TopBar/Lab-Money: 900", parts[3]);
-			Assert.Contains("Label-Content: [e30c0c]请先选择主宠", parts[3]);
-			// The handbook (PetAppreciatsUI) counts pet_appreciates.txt's cards.
-			Assert.Contains("labelTotalObj: 总 2", parts[4]);
-			Assert.Contains("panelDetailsObj/Label-Get-Method: 捕捉、宠物兑换", parts[4]);
-		}
+			[Fact]
+			public void PetExchangeUIGivesAPetForACardPetFuseUIFusesTwoPetsAndTheHandbookListsThem()
+			{
+				const string exchange = Screens.Anchor + "Panel-PetExchangeUI/", fuse = Screens.Anchor + "Panel-PetFuse/";
+				const string choose = fuse + "Panel-Choose/Panel-PetList/Grid/Child-Line0/Child-Pet-Item-000";
+				string run = PlayerRun.Play(Sessions.ToMainScreen.Then(Screens.OpenMenu, "wait 1",
+					"click GameRoot/MainUI/Menus-Bottom/Menus/Menu-308", "wait 1",
+					"click " + exchange + "Child-Right/Child-Exchange/Button-Exchange", "wait 0.5", "print", "wait 1",
+					"click " + exchange + "Child-Left/Panel-PetList/Grid/line-0/Child-Pet-Line(Clone)/Child-Pet-1002", "wait 0.3",
+					"click " + exchange + "Child-Right/Child-Exchange/Button-Exchange", "wait 0.3", "print",
+					"click " + exchange + "Button-Close", "wait 0.5", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-306", "wait 1",
+					"click " + fuse + "Child-RightContainer/Child-MainPet/Sprite-PetBg", "wait 0.3", "click " + choose + "50001", "wait 0.3",
+					"click " + fuse + "Child-RightContainer/Child-VicePet/Sprite-PetBg", "wait 0.3", "click " + choose + "50002", "wait 0.3",
+					"click " + fuse + "Child-RightContainer/Button-Fuse", "wait 0.3",
+					"click " + fuse + "Panel-Fuse/Button-Fusing-G", "wait 0.5", "print", "wait 1",
+					"click " + fuse + "Child-RightContainer/Button-Fuse", "wait 0.3", "print",
+					"click " + fuse + "Button-Close", "wait 0.5", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-311", "wait 1", "print"));
+				string[] parts = run.Split("== MGRNames");
+				Assert.Contains("Label-Content: 获得灵狐一只", parts[0]);
+				Assert.Contains("Child-Exchange/Label-Amount: 1", parts[0]);
+				Assert.Contains("Panel-PetAbstractInfoUI/TF-Attribute/Label-Basic-0/Lab-Value: 24", parts[0]);
+				Assert.Contains("石猴兑换卡[-][ffffff]不足，无法兑换", parts[1]);
+				Assert.Contains("Label-Content: [5fed32]融合成功", parts[2]);
+				Assert.Matches(@"Child-Stuff/Label-Amount: (\[e30c0c\])?0/1", parts[2]);
+				Assert.Contains("Spr-TopBar/Lab-Money: 900", parts[3]);
+				Assert.Contains("Label-Content: [e30c0c]请先选择主宠", parts[3]);
+				// The handbook (PetAppreciatsUI) counts pet_appreciates.txt's cards.
+				Assert.Contains("labelTotalObj: 总 2", parts[4]);
+				Assert.Contains("panelDetailsObj/Label-Get-Method: 捕捉、宠物兑换", parts[4]);
+			}
 
-		[Fact]
-		public void TheWorldMapsPetHomeIconWalksTheRoleIntoThePetHomeWhoseStoreGoesUpAndItsButtonLeadsBack()
-		{
-			const string world = Screens.Anchor + "Panel-WorldMap/Tex-WorldMap";
-			const string upgrade = Screens.Anchor + "Panel-PetHomeUpgrade/";
-			const string store = upgrade + "Child-Building-Container/Child-Upgrade-0/Child-Next/Button-Upgrage";
-			string run = PlayerRun.Play(Sessions.ToMainScreen.Then("click GameRoot/MainUI/Menus-Right/Menu-1204", "wait 1",
-				"click " + world, "wait 1", "click " + world + "/TF-Icon/Str-MapIcon[3]", "wait 12", "print",
-				"click GameRoot/MainUI/PetHome/Btn-Up", "wait 1", "click " + store, "wait 0.5", "print", "wait 1",
-				"click " + store, "wait 1.5", "click " + store, "wait 0.3", "print",
-				"click " + upgrade + "Button-Close", "click GameRoot/MainUI/PetHome/Btn-ClosePetHome", "wait 8", "print"));
-			string[] parts = run.Split("== MainUI");
-			Assert.Contains("PetHome/Lab-Value2: 1000", parts[1]);
-			Assert.Contains("[click] GameRoot/MainUI/PetHome/Btn-ClosePetHome", parts[1]);
-			Assert.DoesNotContain("SmallMap/Lab_MapName", parts[1]);
-			Assert.Contains("Label-Content: 恭喜，[00ff00]仓库[ffffff]成功升至 [00ff00]Lv.1，家园积分 [00ff00]+ 10", parts[1]);
-			Assert.Contains("Lab-Stone-Amount: 200", parts[1]);
-			Assert.Contains("Child-Upgrade-0/Lab-BuildingLv: 仓库 Lv.2", parts[2]);
-			Assert.Contains("Lab-Stone-Amount: 0", parts[2]);
-			Assert.Contains("Label-Content: 主角等级不满足[00ff00]仓库[ffffff]升级条件", parts[2]);
-			Assert.Contains("SmallMap/Lab_MapName: 新手村", parts[4]);
-			Assert.DoesNotContain("Exception", run);
+			[Fact]
+			public void TheWorldMapsPetHomeIconWalksTheRoleIntoThePetHomeWhoseStoreGoesUpAndItsButtonLeadsBack()
+			{
+				const string world = Screens.Anchor + "Panel-WorldMap/Tex-WorldMap";
+				const string upgrade = Screens.Anchor + "Panel-PetHomeUpgrade/";
+				const string store = upgrade + "Child-Building-Container/Child-Upgrade-0/Child-Next/Button-Upgrage";
+				string run = PlayerRun.Play(Sessions.ToMainScreen.Then("click GameRoot/MainUI/Menus-Right/Menu-1204", "wait 1",
+					"click " + world, "wait 1", "click " + world + "/TF-Icon/Str-MapIcon[3]", "wait 12", "print",
+					"click GameRoot/MainUI/PetHome/Btn-Up", "wait 1", "click " + store, "wait 0.5", "print", "wait 1",
+					"click " + store, "wait 1.5", "click " + store, "wait 0.3", "print",
+					"click " + upgrade + "Button-Close", "click GameRoot/MainUI/PetHome/Btn-ClosePetHome", "wait 8", "print"));
+				string[] parts = run.Split("== MainUI");
+				Assert.Contains("PetHome/Lab-Value2: 1000", parts[1]);
+				Assert.Contains("[click] GameRoot/MainUI/PetHome/Btn-ClosePetHome", parts[1]);
+				Assert.DoesNotContain("SmallMap/Lab_MapName", parts[1]);
+				Assert.Contains("Label-Content: 恭喜，[00ff00]仓库[ffffff]成功升至 [00ff00]Lv.1，家园积分 [00ff00]+ 10", parts[1]);
+				Assert.Contains("Lab-Stone-Amount: 200", parts[1]);
+				Assert.Contains("Child-Upgrade-0/Lab-BuildingLv: 仓库 Lv.2", parts[2]);
+				Assert.Contains("Lab-Stone-Amount: 0", parts[2]);
+				Assert.Contains("Label-Content: 主角等级不满足[00ff00]仓库[ffffff]升级条件", parts[2]);
+				Assert.Contains("SmallMap/Lab_MapName: 新手村", parts[4]);
+				Assert.DoesNotContain("Exception", run);
+			}
 		}
 	}
 }

@@ -330,64 +330,68 @@ namespace Tests
 			Assert.DoesNotContain("超过正常次数", screen);
 		}
 
-		[Fact]
-		public void SportQuizUIShowsItsMatchesFromFlowersGuessUI()
+		/// <summary>The other half of ActivityScreenTests, a class of its own so that its player runs go side by side with the first half's.</summary>
+		public class More
 		{
-			string screen = Screens.TopMenu(1410,
-				"click " + Activities + "Child-Acitivities-001/Acitivity-1409/Node-1409/Menu-1409",
-				"wait 1",
-				"click " + Screens.Anchor + "Panel-FlowersGuessUI/Btn-sportquiz",
-				"wait 3");
-			Assert.Contains("Events/1/leftName: 红星队", screen);
-			Assert.Contains("countDown: 已结束", screen);
-			Assert.Contains("countDown: 竞猜中", screen);
-		}
+			[Fact]
+			public void SportQuizUIShowsItsMatchesFromFlowersGuessUI()
+			{
+				string screen = Screens.TopMenu(1410,
+					"click " + Activities + "Child-Acitivities-001/Acitivity-1409/Node-1409/Menu-1409",
+					"wait 1",
+					"click " + Screens.Anchor + "Panel-FlowersGuessUI/Btn-sportquiz",
+					"wait 3");
+				Assert.Contains("Events/1/leftName: 红星队", screen);
+				Assert.Contains("countDown: 已结束", screen);
+				Assert.Contains("countDown: 竞猜中", screen);
+			}
 
-		[Fact]
-		public void AWonCopyMapEndsInItsAwardWheelAndLeadsBackToTheWorld()
-		{
-			const string copyMap = Screens.Anchor + "Panel-CopyMapUI/";
-			const string award = Screens.Anchor + "Panel-CopyMapAwardUI/";
-			string screen = Screens.TopMenu(1801,
-				"wait 2",
-				"print",
-				"click " + copyMap + "TF-CopyMaps/TF-CopyMapLeft/IBtn-CreateRoom",
-				"wait 1",
-				"click " + copyMap + "Panel-CreateRoomUI/IBtn-SecondCreate",
-				"wait 6",
-				"touch GameRoot/Game_Root/GameScene/Npc/山贼头目",
-				"wait 6",
-				"click " + Screens.Anchor + "UI_NpcDialog/Root_AllOpt/Opt_Common_挑战山贼头目",
-				"wait 4",
-				"click BattleRoot/BattleUIRoot/TopCamera/Anchor/Auto/btnAuto",
-				"wait 25",
-				"print",
-				"click " + award + "Btn-Award",
-				"wait 30",
-				"print",
-				"click " + award + "Btn-Close",
-				"wait 8");
+			[Fact]
+			public void AWonCopyMapEndsInItsAwardWheelAndLeadsBackToTheWorld()
+			{
+				const string copyMap = Screens.Anchor + "Panel-CopyMapUI/";
+				const string award = Screens.Anchor + "Panel-CopyMapAwardUI/";
+				string screen = Screens.TopMenu(1801,
+					"wait 2",
+					"print",
+					"click " + copyMap + "TF-CopyMaps/TF-CopyMapLeft/IBtn-CreateRoom",
+					"wait 1",
+					"click " + copyMap + "Panel-CreateRoomUI/IBtn-SecondCreate",
+					"wait 6",
+					"touch GameRoot/Game_Root/GameScene/Npc/山贼头目",
+					"wait 6",
+					"click " + Screens.Anchor + "UI_NpcDialog/Root_AllOpt/Opt_Common_挑战山贼头目",
+					"wait 4",
+					"click BattleRoot/BattleUIRoot/TopCamera/Anchor/Auto/btnAuto",
+					"wait 25",
+					"print",
+					"click " + award + "Btn-Award",
+					"wait 30",
+					"print",
+					"click " + award + "Btn-Close",
+					"wait 8");
 
-			var maps = Regex.Matches(screen, @"Lab_MapName: (\S+)");
-			Assert.Contains("== CopyMapAwardUI", screen);
-			Assert.Contains("Lab-Alert: 还可以抽奖3次", screen);
-			Assert.Contains("妖王宝箱", screen);
-			Assert.Contains("Lab-Alert: 还可以抽奖2次", screen);
-			Assert.Equal(new[] { "新手村", "落霞谷·初探一", "落霞谷·初探一", "新手村" }, maps.Select(m => m.Groups[1].Value));
-		}
+				var maps = Regex.Matches(screen, @"Lab_MapName: (\S+)");
+				Assert.Contains("== CopyMapAwardUI", screen);
+				Assert.Contains("Lab-Alert: 还可以抽奖3次", screen);
+				Assert.Contains("妖王宝箱", screen);
+				Assert.Contains("Lab-Alert: 还可以抽奖2次", screen);
+				Assert.Equal(new[] { "新手村", "落霞谷·初探一", "落霞谷·初探一", "新手村" }, maps.Select(m => m.Groups[1].Value));
+			}
 
-		[Fact]
-		public void BattleHangUpUIShowsTheRolesMp()
-		{
-			string screen = Screens.TopMenu(803);
-			Assert.Contains("== BattleHangUpUI", screen);
-			Assert.Contains("25/25", screen);
-		}
+			[Fact]
+			public void BattleHangUpUIShowsTheRolesMp()
+			{
+				string screen = Screens.TopMenu(803);
+				Assert.Contains("== BattleHangUpUI", screen);
+				Assert.Contains("25/25", screen);
+			}
 
-		[Fact]
-		public void LifeSkProduceUIOpens()
-		{
-			Assert.Contains("== LifeSkProduceUI", Screens.BottomMenu(706));
+			[Fact]
+			public void LifeSkProduceUIOpens()
+			{
+				Assert.Contains("== LifeSkProduceUI", Screens.BottomMenu(706));
+			}
 		}
 	}
 

@@ -148,143 +148,147 @@ namespace Tests
 			Assert.Contains("Lab-Money: 1100", parts[parts.Length - 1]);
 		}
 
-		[Fact]
-		public void AFamilysLivenessChestIsTakenTheNextRefusedAndItsMasterLeavingDissolvesIt()
+		/// <summary>The other half of SocialTests, a class of its own so that its player runs go side by side with the first half's.</summary>
+		public class More
 		{
-			const string Apply = A + "Panel-FamilyApplyUI/Panel-Right/FamilyCreator/Backgrounds/";
-			const string Chat = A + "Panel-Bigchat/";
-			const string Liveness = A + "Panel-FamilyLivenessUI/Panel-Right/";
-			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(Screens.OpenMenu, "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-1501", "wait 2",
-				"type " + Apply + "Input-create 云飞阁",
-				"click " + Apply + "Btn-create", "wait 3",
-				"click " + A + "Panel-FamilyUI/Btn-close", "wait 1",
-				"click " + A + "Panel-MainChatUI/Panel-ChatBox",
-				"click " + Chat + "Tab4",
-				"type " + Chat + "Input 大家好", "click " + Chat + "Send",
-				"type " + Chat + "Input 一起升级", "click " + Chat + "Send", "wait 2",
-				"click " + Chat + "Close",
-				"touch GameRoot/Game_Root/GameScene/Npc/族务管事", "wait 6",
-				"click " + A + "UI_NpcDialog/Root_AllOpt/Opt_Common_家族活跃", "wait 2",
-				"print",
-				"click " + Liveness + "Content/Btn-receive", "wait 0.5",
-				"click " + Liveness + "PageControl/Btn-rightarrow",
-				"click " + Liveness + "Content/Btn-receive", "wait 0.3",
-				"print", "wait 1",
-				"click " + Liveness + "Btn-close", "wait 1",
-				Screens.OpenMenu, "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-1501", "wait 2",
-				"click " + A + "Panel-FamilyUI/Btn-exitFamily", "wait 0.5",
-				"click " + Operate + "Btn-OK", "wait 1",
-				"print"));
-			string[] parts = screen.Split("== FamilyLivenessUI");
-			Assert.Contains("Chests/00/Lab-tip: [00ff00]可领取[-]", parts[1]);
-			Assert.Contains("Label-Content: 家族活跃度不足", parts[1]);
-			Assert.Contains("Chests/00/Lab-tip: [f6e022]已领取[-]", parts[2]);
-			string last = screen.Substring(screen.LastIndexOf("== FamilyApplyUI"));
-			Assert.Contains("FamilyID_101/Lab-family: 青云阁", last);
-			Assert.DoesNotContain("云飞阁", last);
-		}
-
-		[Fact]
-		public void AFamilyTaskFromTheFamilysEnvoyIsFinishedByATalkAndItsTasksRefreshedOnceFree()
-		{
-			const string Apply = A + "Panel-FamilyApplyUI/Panel-Right/FamilyCreator/Backgrounds/";
-			const string Tasks = A + "UI_Task/Root_FamilyTask/";
-			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(Screens.OpenMenu, "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-1501", "wait 2",
-				"type " + Apply + "Input-create 云飞阁",
-				"click " + Apply + "Btn-create", "wait 3",
-				"click " + A + "Panel-FamilyUI/Btn-close", "wait 1",
-				"touch GameRoot/Game_Root/GameScene/Npc/家族使者", "wait 6",
-				"print",
-				"click " + Tasks + "Btn_Accepted", "wait 1",
-				"click " + Tasks + "Root_FamilyTaskCount/Btn_Refresh", "wait 0.3",
-				"print",
-				"click " + A + "UI_Task/Top/Btn-Close", "wait 1",
-				"touch GameRoot/Game_Root/GameScene/Npc/杂货商", "wait 6",
-				"click " + A + "UI_NpcDialog/Root_AllOpt/Opt_Task_[f2d724][族] 巡视新手村[f0ff00]   (对话完成)", "wait 3",
-				"touch GameRoot/Game_Root/GameScene/Npc/家族使者", "wait 6",
-				"click " + Tasks + "Btn_Accepted", "wait 1",
-				"print",
-				"click " + Tasks + "Root_FamilyTaskCount/Btn_Refresh", "wait 1",
-				"click " + Tasks + "Root_FamilyTaskCount/Btn_Refresh", "wait 0.3",
-				"print"));
-			string[] parts = screen.Split("== UI_Task");
-			Assert.Contains("TaskItem99394_2001/Lab-TaskName: [000000][族] 巡视新手村", parts[1]);
-			Assert.Contains("Label-Content: 抱歉，您已接取家族任务，请先放弃", parts[1]);
-			// Handed in: the task's 300 金币 and the day's count.
-			Assert.Contains("Lab_FamilyTaskCount: [00ff00]1 [ffffff]/ 5", parts[3]);
-			Assert.Contains("Lab-Money: 800", parts[3]);
-			// The first refresh is free, the second costs 10 diamonds, bound ones first.
-			Assert.Contains("Lab-DiamondBind: 100", parts[3]);
-			Assert.Contains("Lab_NeedDiamond: [ff0000]10", parts[4]);
-			Assert.Contains("Lab-DiamondBind: 90", parts[4]);
-		}
-
-		// Two players on one game server stand-in started alone (its own process), each on its lines.
-		static (string First, string Second) PlayTogether(string[] first, string[] second)
-		{
-			var serverStart = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "GameServer.dll") + "\" --port 0")
-				{ RedirectStandardOutput = true, RedirectStandardInput = true, UseShellExecute = false };
-			using var server = Process.Start(serverStart);
-			try
+			[Fact]
+			public void AFamilysLivenessChestIsTakenTheNextRefusedAndItsMasterLeavingDissolvesIt()
 			{
-				string address = Regex.Match(server.StandardOutput.ReadLine() ?? "", @"http://(127\.0\.0\.1:\d+)/").Groups[1].Value;
-				Task<string> one = System.Threading.Tasks.Task.Run(() => Play(address, first)), two = System.Threading.Tasks.Task.Run(() => Play(address, second));
-				return (one.Result, two.Result);
+				const string Apply = A + "Panel-FamilyApplyUI/Panel-Right/FamilyCreator/Backgrounds/";
+				const string Chat = A + "Panel-Bigchat/";
+				const string Liveness = A + "Panel-FamilyLivenessUI/Panel-Right/";
+				string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(Screens.OpenMenu, "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-1501", "wait 2",
+					"type " + Apply + "Input-create 云飞阁",
+					"click " + Apply + "Btn-create", "wait 3",
+					"click " + A + "Panel-FamilyUI/Btn-close", "wait 1",
+					"click " + A + "Panel-MainChatUI/Panel-ChatBox",
+					"click " + Chat + "Tab4",
+					"type " + Chat + "Input 大家好", "click " + Chat + "Send",
+					"type " + Chat + "Input 一起升级", "click " + Chat + "Send", "wait 2",
+					"click " + Chat + "Close",
+					"touch GameRoot/Game_Root/GameScene/Npc/族务管事", "wait 6",
+					"click " + A + "UI_NpcDialog/Root_AllOpt/Opt_Common_家族活跃", "wait 2",
+					"print",
+					"click " + Liveness + "Content/Btn-receive", "wait 0.5",
+					"click " + Liveness + "PageControl/Btn-rightarrow",
+					"click " + Liveness + "Content/Btn-receive", "wait 0.3",
+					"print", "wait 1",
+					"click " + Liveness + "Btn-close", "wait 1",
+					Screens.OpenMenu, "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-1501", "wait 2",
+					"click " + A + "Panel-FamilyUI/Btn-exitFamily", "wait 0.5",
+					"click " + Operate + "Btn-OK", "wait 1",
+					"print"));
+				string[] parts = screen.Split("== FamilyLivenessUI");
+				Assert.Contains("Chests/00/Lab-tip: [00ff00]可领取[-]", parts[1]);
+				Assert.Contains("Label-Content: 家族活跃度不足", parts[1]);
+				Assert.Contains("Chests/00/Lab-tip: [f6e022]已领取[-]", parts[2]);
+				string last = screen.Substring(screen.LastIndexOf("== FamilyApplyUI"));
+				Assert.Contains("FamilyID_101/Lab-family: 青云阁", last);
+				Assert.DoesNotContain("云飞阁", last);
 			}
-			finally
+
+			[Fact]
+			public void AFamilyTaskFromTheFamilysEnvoyIsFinishedByATalkAndItsTasksRefreshedOnceFree()
 			{
-				server.Kill(true);
+				const string Apply = A + "Panel-FamilyApplyUI/Panel-Right/FamilyCreator/Backgrounds/";
+				const string Tasks = A + "UI_Task/Root_FamilyTask/";
+				string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(Screens.OpenMenu, "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-1501", "wait 2",
+					"type " + Apply + "Input-create 云飞阁",
+					"click " + Apply + "Btn-create", "wait 3",
+					"click " + A + "Panel-FamilyUI/Btn-close", "wait 1",
+					"touch GameRoot/Game_Root/GameScene/Npc/家族使者", "wait 6",
+					"print",
+					"click " + Tasks + "Btn_Accepted", "wait 1",
+					"click " + Tasks + "Root_FamilyTaskCount/Btn_Refresh", "wait 0.3",
+					"print",
+					"click " + A + "UI_Task/Top/Btn-Close", "wait 1",
+					"touch GameRoot/Game_Root/GameScene/Npc/杂货商", "wait 6",
+					"click " + A + "UI_NpcDialog/Root_AllOpt/Opt_Task_[f2d724][族] 巡视新手村[f0ff00]   (对话完成)", "wait 3",
+					"touch GameRoot/Game_Root/GameScene/Npc/家族使者", "wait 6",
+					"click " + Tasks + "Btn_Accepted", "wait 1",
+					"print",
+					"click " + Tasks + "Root_FamilyTaskCount/Btn_Refresh", "wait 1",
+					"click " + Tasks + "Root_FamilyTaskCount/Btn_Refresh", "wait 0.3",
+					"print"));
+				string[] parts = screen.Split("== UI_Task");
+				Assert.Contains("TaskItem99394_2001/Lab-TaskName: [000000][族] 巡视新手村", parts[1]);
+				Assert.Contains("Label-Content: 抱歉，您已接取家族任务，请先放弃", parts[1]);
+				// Handed in: the task's 300 金币 and the day's count.
+				Assert.Contains("Lab_FamilyTaskCount: [00ff00]1 [ffffff]/ 5", parts[3]);
+				Assert.Contains("Lab-Money: 800", parts[3]);
+				// The first refresh is free, the second costs 10 diamonds, bound ones first.
+				Assert.Contains("Lab-DiamondBind: 100", parts[3]);
+				Assert.Contains("Lab_NeedDiamond: [ff0000]10", parts[4]);
+				Assert.Contains("Lab-DiamondBind: 90", parts[4]);
 			}
-		}
 
-		static string Play(string server, string[] lines)
-		{
-			var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\" --server " + server)
-				{ RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
-			using var player = Process.Start(start);
-			Task<string> output = player.StandardOutput.ReadToEndAsync(), errors = player.StandardError.ReadToEndAsync();
-			foreach (string line in lines) player.StandardInput.WriteLine(line);
-			player.StandardInput.Close();
-			if (!player.WaitForExit(180000))
+			// Two players on one game server stand-in started alone (its own process), each on its lines.
+			static (string First, string Second) PlayTogether(string[] first, string[] second)
 			{
-				player.Kill(true);
-				throw new TimeoutException("the player did not end: " + errors.Result);
+				var serverStart = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "GameServer.dll") + "\" --port 0")
+					{ RedirectStandardOutput = true, RedirectStandardInput = true, UseShellExecute = false };
+				using var server = Process.Start(serverStart);
+				try
+				{
+					string address = Regex.Match(server.StandardOutput.ReadLine() ?? "", @"http://(127\.0\.0\.1:\d+)/").Groups[1].Value;
+					Task<string> one = System.Threading.Tasks.Task.Run(() => Play(address, first)), two = System.Threading.Tasks.Task.Run(() => Play(address, second));
+					return (one.Result, two.Result);
+				}
+				finally
+				{
+					server.Kill(true);
+				}
 			}
-			return output.Result + "\n-- errors --\n" + errors.Result;
-		}
 
-		static string[] LogIn(string account, string role) => Sessions.ToMainScreen
-			.Select(l => l.Replace("Input-UserName abc123", "Input-UserName " + account).Replace("Input-Name 云飞", "Input-Name " + role)).ToArray();
+			static string Play(string server, string[] lines)
+			{
+				var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\" --server " + server)
+					{ RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
+				using var player = Process.Start(start);
+				Task<string> output = player.StandardOutput.ReadToEndAsync(), errors = player.StandardError.ReadToEndAsync();
+				foreach (string line in lines) player.StandardInput.WriteLine(line);
+				player.StandardInput.Close();
+				if (!player.WaitForExit(180000))
+				{
+					player.Kill(true);
+					throw new TimeoutException("the player did not end: " + errors.Result);
+				}
+				return output.Result + "\n-- errors --\n" + errors.Result;
+			}
 
-		[Fact]
-		public void ARolesApplicationToATeamIsTakenInByItsLeaderAndTheRoleLeaves()
-		{
-			string[] leader = LogIn("abc123", "云飞").Then(
-				"click GameRoot/MainUI/Team/Menu-802", "wait 1",
-				"click " + A + "Panel-TeamUI/ImgBtn-CreateTeam", "wait 1",
-				"click " + A + "Panel-TeamUI/Btn-Close", "wait 22",
-				"click GameRoot/MainUI/Menu-904", "wait 1",
-				"click " + A + "Panel-MyMailUI/Panel-TopButton/Btn-Request", "wait 1",
-				"print",
-				"click " + A + "Panel-MyMessageUI/Root-Request/List/Table/RequestItem0000/Btn-Ok", "wait 0.5",
-				"print");
-			// The second role enters the world once the team is made, so the team is among the map's.
-			string[] member = new[] { "wait 12" }.Concat(LogIn("xyz789", "碧落")).ToArray().Then(
-				"wait 2",
-				"click GameRoot/MainUI/Team/Menu-802", "wait 2",
-				"print",
-				"click " + A + "Panel-TeamUI/List/Item_云飞/Btn-Apply", "wait 0.5",
-				"print", "wait 13",
-				"click GameRoot/MainUI/Team/Menu-802", "wait 1",
-				"click " + Operate + "Btn-OK", "wait 0.5",
-				"print");
-			var (first, second) = PlayTogether(leader, member);
-			Assert.Contains("List/Item_云飞/Lab-Name: 云飞", second);
-			Assert.Contains("Label-Content: 申请已发出，等待对方确认", second);
-			Assert.Contains("RequestItem0000/Lab-Title: 碧落申请入队，确定同意吗？", first);
-			// Taken in (act 2005): the request is answered and gone; the member is in the team, which it leaves (2008).
-			Assert.DoesNotContain("RequestItem0000", first.Substring(first.LastIndexOf("== MyMessageUI")));
-			Assert.Contains("Label-Content: 您已离队", second);
+			static string[] LogIn(string account, string role) => Sessions.ToMainScreen
+				.Select(l => l.Replace("Input-UserName abc123", "Input-UserName " + account).Replace("Input-Name 云飞", "Input-Name " + role)).ToArray();
+
+			[Fact]
+			public void ARolesApplicationToATeamIsTakenInByItsLeaderAndTheRoleLeaves()
+			{
+				string[] leader = LogIn("abc123", "云飞").Then(
+					"click GameRoot/MainUI/Team/Menu-802", "wait 1",
+					"click " + A + "Panel-TeamUI/ImgBtn-CreateTeam", "wait 1",
+					"click " + A + "Panel-TeamUI/Btn-Close", "wait 22",
+					"click GameRoot/MainUI/Menu-904", "wait 1",
+					"click " + A + "Panel-MyMailUI/Panel-TopButton/Btn-Request", "wait 1",
+					"print",
+					"click " + A + "Panel-MyMessageUI/Root-Request/List/Table/RequestItem0000/Btn-Ok", "wait 0.5",
+					"print");
+				// The second role enters the world once the team is made, so the team is among the map's.
+				string[] member = new[] { "wait 12" }.Concat(LogIn("xyz789", "碧落")).ToArray().Then(
+					"wait 2",
+					"click GameRoot/MainUI/Team/Menu-802", "wait 2",
+					"print",
+					"click " + A + "Panel-TeamUI/List/Item_云飞/Btn-Apply", "wait 0.5",
+					"print", "wait 13",
+					"click GameRoot/MainUI/Team/Menu-802", "wait 1",
+					"click " + Operate + "Btn-OK", "wait 0.5",
+					"print");
+				var (first, second) = PlayTogether(leader, member);
+				Assert.Contains("List/Item_云飞/Lab-Name: 云飞", second);
+				Assert.Contains("Label-Content: 申请已发出，等待对方确认", second);
+				Assert.Contains("RequestItem0000/Lab-Title: 碧落申请入队，确定同意吗？", first);
+				// Taken in (act 2005): the request is answered and gone; the member is in the team, which it leaves (2008).
+				Assert.DoesNotContain("RequestItem0000", first.Substring(first.LastIndexOf("== MyMessageUI")));
+				Assert.Contains("Label-Content: 您已离队", second);
+			}
 		}
 	}
 }
