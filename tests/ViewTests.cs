@@ -62,7 +62,8 @@ namespace Tests
 			Assert.Contains("Panel-ViewSelections/Button-Selection-1001/Buddle/Label: 1", shown[1]);
 			Assert.Contains("== AssistantSignUI", shown[1]);
 			Assert.Contains("Child-Date-List/Child-Week-List/Child-Week-", shown[1]);
-			Assert.Contains("Child-Today-Award/prefabAward(Clone)/Child-Virtual/Label: 900", shown[1]);
+			// assistant.txt's dailySignAward: the day of the month's row, 600, 700, 800, 900, 500 money in turn
+			Assert.Contains("Child-Today-Award/prefabAward(Clone)/Child-Virtual/Label: " + new[] { 600, 700, 800, 900, 500 }[(System.DateTime.Now.Day - 1) % 5], shown[1]);
 			// The experience tab shows its part instead: its six kinds' toggles.
 			Assert.DoesNotContain("== AssistantSignUI", shown[2]);
 			Assert.Contains("Panel-AssistantUI/Panel-Experience/Child-Seclect/Toggle-6", shown[2]);
