@@ -63,11 +63,8 @@ namespace GameServer
 			var goods = new JsonArray();
 			foreach (string part in awards.Split('|', StringSplitOptions.RemoveEmptyEntries))
 			{
-				int[] row = part.Split(',').Select(int.Parse).ToArray();
-				if (row[0] == 1) goods.Add(AddToBag(role, row[1], row[2], row[3]));
-				else if (row[0] == 2) roleMoney[role.Id] = MoneyOf(role) + row[1];
-				else if (row[0] == 3) roleBindDiamonds[role.Id] = BindDiamondOf(role) + row[1];
-				else if (row[0] == 4) roleDiamonds[role.Id] = DiamondOf(role) + row[1];
+				JsonNode changed = GiveAward(role, new JsonArray(part.Split(',').Select(n => (JsonNode)int.Parse(n)).ToArray()));
+				if (changed != null) goods.Add(changed);
 			}
 			return goods;
 		}

@@ -90,14 +90,7 @@ namespace GameServer
 			var mail = MailboxOf(me.Id).FirstOrDefault(m => m.Id == id);
 			if (mail == null) return Fail("邮件不存在");
 			if (mail.Award == null || mail.Taken) return Fail("该邮件没有可领取的附件");
-			var changed = new JsonArray();
-			foreach (string row in mail.Award.Split('|'))
-			{
-				int[] v = row.Split(',').Select(int.Parse).ToArray();
-				if (v[0] == 2) roleMoney[me.Id] = MoneyOf(me) + v[1];
-				else if (v[0] == 4) roleDiamonds[me.Id] = DiamondOf(me) + v[1];
-				else if (v[0] == 1) changed.Add(AddToBag(me, v[1], v[2], v[3]));
-			}
+			var changed = GiveAwards(me, mail.Award);
 			mail.Taken = true;
 			return Ok(new JsonArray(changed));
 		}, 1603) && Register((r, sid) =>
