@@ -1159,10 +1159,9 @@ public class PetSkillBlessUI : UI, NetListener, NetListenerEx, Sdk.TouchListener
 
                             res.type = RESULT_TYPE_BOOK_SKILLBAG;
                             res.id = (int)node[j];
-                            // The server's second list holds only stone ids; the book number is
-                            // taken from the temp bag entry at the same position, so this relies
-                            // on the ids arriving in temp-bag order starting at index zero.
-                            res.num = _listTempInfo[j].Num;
+                            // The server's second list holds only stone ids, in the order of the
+                            // books of the first list; the book number is taken from there.
+                            res.num = resultList.FindAll(x => x.type == RESULT_TYPE_BOOK_TEMPBAG)[j].num;
                             res.quality = Pet_SkillStone.GetSkillQuility(res.num);
                             res.icon = Pet_SkillStone.GetInconPath(res.num);
                             sb.Length = 0;
