@@ -1,0 +1,68 @@
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// More screens that rely on what their prefab wires, built from their views (002_Battle/res/Views):
+	/// AuctionUI's inputs, PetSkillBlessUI's auto-harvest toggle, UI_Login's account name input.
+	/// </summary>
+	public class ViewsMoreTests
+	{
+		const string Auction = Screens.Anchor + "Panel-AuctionUI/";
+		const string Item = Auction + "Panel-Buy/Panel-buy-Item/";
+		const string Sale = Auction + "Panel-Sale/SelectInfo/";
+		const string Bless = Screens.Anchor + "Panel-PetSkillBlessUI/";
+
+		[Fact]
+		public void AuctionUIChecksTheTappedInputAndPetSkillBlessUIsAutoHarvestPutsTheBookInTheSkillBag()
+		{
+			string run = PlayerRun.Play(Sessions.ToMainScreen.Then(Screens.OpenMenu, "wait 1",
+				"click GameRoot/MainUI/Menus-Bottom/Menus/Menu-601", "wait 1",
+				"click " + Auction + "Panel-Filter/Left-button/Btn-Goods", "click " + Auction + "Panel-Filter/ImgBtn-FilterOk", "wait 1",
+				"click " + Auction + "Panel-Buy/Item[2]", "click " + Item + "Input-Bid", "type " + Item + "Input-Bid 50", "print",
+				"type " + Item + "Input-Bid 30", "print",
+				"click " + Auction + "Btn-sale", "wait 0.5", "click " + Sale + "Input-initPrice",
+				"type " + Sale + "Input-initPrice 12345678", "print", "type " + Sale + "Input-initPrice 007", "print",
+				"click " + Auction + "Btn-close", "wait 1",
+				"click GameRoot/MainUI/Menus-Bottom/Menus/Menu-301", "wait 2",
+				"click " + Screens.Anchor + "Panel-PetUI/Panel-ViewTitleBtn/Button-Skill",
+				"click " + Screens.Anchor + "Panel-PetUI/Panel-Skill/Button-GotoBless", "wait 1",
+				"click " + Bless + "Panel-Left/Btn-tempbag", "click " + Bless + "Panel-Right/Checkbox-AutoHarvest",
+				"click " + Bless + "Panel-Right/1/Btn-bless", "wait 3", "click " + Bless + "Panel-ExtractResult/Button-Gather", "print"));
+			string[] shown = run.Split("== AuctionUI");
+			// 强化石 from 10, 50 at once (data/auction.json): a bid of 50 is refused, 30 becomes its price.
+			Assert.Contains("Label-Content: 出价必须低于一口价", shown[0]);
+			Assert.Contains("Panel-Buy/Panel-buy-Item/Lab-curPrice: 30", shown[2]);
+			// The sale's start price: eight digits are refused, "007" is read as 7, a fee of 70 money.
+			Assert.Contains("Label-Content: 价格不能超过1000000", shown[2]);
+			Assert.Contains("Panel-Sale/SelectInfo/Input-initPrice: 7", shown[4]);
+			Assert.Contains("Panel-Sale/SelectInfo/Lab-cost: 70", shown[4]);
+			// The senior bless's first outcome is a 重击石 book (data/petscreens.json): harvested at once.
+			string bless = run.Substring(run.IndexOf("== PetSkillBlessUI"));
+			Assert.Contains("Panel-Right/Checkbox-AutoHarvest: [x]", bless);
+			Assert.Contains("Panel-Left/Btn-tempbag/labelTag: 临时背包 0/32", bless);
+			Assert.Contains("Panel-Left/Btn-skillbag/labelTag: 技能背包 3/100", bless);
+			Assert.DoesNotContain("Exception", run);
+		}
+
+		[Fact]
+		public void UI_LoginsNameInputBringsTheSavedPasswordOfAnotherAccount()
+		{
+			const string Login = Sessions.Login + "Root2-Login/";
+			const string ChooseUser = "click " + Sessions.Login + "Root-LastLoginServer/Spr-UserNameBg/Lab-ChooseUser";
+			string run = PlayerRun.Play("wait 3",
+				"type " + Login + "Spr-UserNameBg/Input-UserName abc123", "type " + Login + "Spr-PswBg/Input-Psw 123456",
+				"click " + Login + "Btn-Login", "wait 1", ChooseUser, "wait 1",
+				"type " + Login + "Spr-UserNameBg/Input-UserName xyz789", "type " + Login + "Spr-PswBg/Input-Psw 654321",
+				"click " + Login + "Btn-Login", "wait 1", ChooseUser, "wait 1", "print",
+				"click " + Login + "Spr-UserNameBg/Input-UserName", "type " + Login + "Spr-UserNameBg/Input-UserName abc123", "print",
+				"click " + Login + "Btn-Login", "wait 1", "print");
+			string[] shown = run.Split("== UI_Login");
+			// Logged out (act 202), the form holds the last account; the first one's name brings its password.
+			Assert.Contains("Root2-Login/Spr-PswBg/Input-Psw: 654321", shown[1]);
+			Assert.Contains("Root2-Login/Spr-PswBg/Input-Psw: 123456", shown[2]);
+			Assert.Contains("Root-LastLoginServer/Spr-UserNameBg/Lab-UserName: abc123", shown[3]);
+			Assert.DoesNotContain("Exception", run);
+		}
+	}
+}
