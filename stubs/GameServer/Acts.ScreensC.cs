@@ -82,6 +82,7 @@ namespace GameServer
 			if (list.Contains(id)) list.Remove(id);
 			else if (list.Count >= (int)ScreensC["maxApply"]) return Fail("最多同时申请" + (int)ScreensC["maxApply"] + "个家族");
 			else list.Add(id);
+			FamilyApplyChanged(role, id);
 			return Ok("");
 		}, 1752, 1753) && Register((r, sid) =>
 		{
@@ -139,9 +140,7 @@ namespace GameServer
 				return;
 			}
 			json["plafac"] = PlaFac(role, f);
-			json["fac"] = new JsonArray(FacInfo(f),
-				new JsonArray(f.Members.Select(m => (JsonNode)MemberRow(m)).ToArray()), new JsonArray(),
-				FacBuildings(f), FacSkills(f), new JsonArray());
+			json["fac"] = FacOf(f);
 		});
 
 		// A new role's copy-map data (placm: [vigor, last vigor add (java time), passed map numbers,

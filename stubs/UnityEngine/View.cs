@@ -77,9 +77,13 @@ namespace UnityEngine
 			foreach (var pair in map)
 			{
 				if (!(pair.Key is Component src) || !wires.TryGetValue(src, out var list)) continue;
+				// The copy keeps its wires too, so that a copy of it (a row copied from a screen's
+				// copied template) is wired again.
+				var copied = wires.GetOrCreateValue((Component)pair.Value);
 				foreach (var w in list)
 				{
 					var target = map.TryGetValue(w.target, out var t) ? (MonoBehaviour)t : w.target;
+					copied.Add(new Wire { field = w.field, target = target, method = w.method });
 					AddWire((Component)pair.Value, w.field, target, w.method);
 				}
 			}
