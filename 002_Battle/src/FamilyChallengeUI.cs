@@ -347,9 +347,9 @@ public class FamilyChallengeUI : FamilyState, NetListener, NetListenerEx, TouchL
             return;
         }
 
-        // This uses the current count, which differs from the times + 1 lookup in
-        // ChangeRefreshTip. Bound and unbound diamonds are counted together.
-        int diamondCost = Family.GetMonstRefreshPrice(GameData.mainRole.MonsterRefreshTimes);
+        // The price of this refresh, as ChangeRefreshTip shows it. Bound and unbound diamonds are
+        // counted together.
+        int diamondCost = Family.GetMonstRefreshPrice(GameData.mainRole.MonsterRefreshTimes + 1);
         if ((GameData.mainRole.Diamond + GameData.mainRole.DiamondOfBind) < diamondCost)
         {
             UI_Alert.ShowAlert(SysMsg.GetAlertContentByNum(221), 1.0f);// 魔晶不足
@@ -406,7 +406,7 @@ public class FamilyChallengeUI : FamilyState, NetListener, NetListenerEx, TouchL
                     // diamonds are charged and the count raised even when the refresh fails.
                     JSONObject bean = TinyJSON.JSON.Load(strData);
                     bool bIsRefreshSuccess = (((int)bean[0]) == 1) ? true : false;
-                    int price = Family.GetMonstRefreshPrice(GameData.mainRole.MonsterRefreshTimes);
+                    int price = Family.GetMonstRefreshPrice(GameData.mainRole.MonsterRefreshTimes + 1);
                     GameData.mainRole.AddDiamond(-1 * price, 1803, 1, "家族精英-刷新", true);
                     GameData.mainRole.MonsterRefreshTimes += 1;
                     ChangeRefreshTip();// 改变刷新提示

@@ -165,6 +165,11 @@ public class MyTrigger : MonoBehaviour
                                     }
 
                                 }
+                                // The family scene is entered through its own request, as it is left.
+                                else if (toMapNum == GameData.familyMapNum)
+                                {
+                                    Game.GetInstance().SendEnterFamilyScene();
+                                }
                                 else 
                                 {
                                     // null means the exit's change conditions are met; any other

@@ -126,7 +126,7 @@ namespace GameServer
 							if (fight.Type == 2) StoryWon(winner, fight.Num);
 						}
 						if (fight.From == 2351) DailyBossFought(fight);
-						PushServer.Push(sid, 909, EndJson(fight).ToJsonString(Plain));
+						PushServer.Push(sid, 909, FamilyFought(fight, EndJson(fight)).ToJsonString(Plain));
 					}
 					return Ok("");
 			}

@@ -39,6 +39,7 @@ namespace GameServer
 			{
 				growth[f.Id] = g = new Growth();
 				foreach (JsonNode b in ScreensC["familyBuildings"].AsArray()) g.Buildings[(int)b[0]] = (int)b[1];
+				SeedGrowth(f, g);
 			}
 			if (g.Day != DateTime.Today)
 			{
@@ -91,14 +92,14 @@ namespace GameServer
 			g.Done.TryGetValue(role.Id, out var done);
 			var items = new JsonArray((done ?? new Dictionary<int, int>()).Select(kv => (JsonNode)new JsonArray(kv.Key, kv.Value)).ToArray());
 			var me = f.Members.First(m => (int)m["id"] == role.Id);
-			return new JsonArray(f.Id, g.Today, items, new JsonArray(), g.Yesterday, g.Welfare.Contains(role.Id) ? 1 : 0,
-				(int)me["contribution"], 1, 0, 0, 0, 0, 0, 0, 0, 0L, 0);
+			return ChallengePlaFac(role, new JsonArray(f.Id, g.Today, items, new JsonArray(), g.Yesterday, g.Welfare.Contains(role.Id) ? 1 : 0,
+				(int)me["contribution"], 1, 0, 0, 0, 0, 0, 0, 0, 0L, 0));
 		}
 
 		static JsonArray FacInfo(FamilyRec f)
 		{
 			var g = G(f);
-			return new JsonArray(f.Name, f.Lv, g.Exp, 0, "", f.Notice, g.Capital, g.Today, 0, 0, "", "", 0, 0, 0L);
+			return BlessFacInfo(f, new JsonArray(f.Name, f.Lv, g.Exp, 0, "", f.Notice, g.Capital, g.Today, 0, 0, "", "", 0, 0, 0L));
 		}
 
 		static JsonArray FacBuildings(FamilyRec f) => new JsonArray(G(f).Buildings.Select(kv => (JsonNode)new JsonArray(kv.Key, kv.Value)).ToArray());

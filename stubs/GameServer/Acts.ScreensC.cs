@@ -81,7 +81,11 @@ namespace GameServer
 			if (!familyApplies.TryGetValue(role.Id, out var list)) familyApplies[role.Id] = list = new List<int>();
 			if (list.Contains(id)) list.Remove(id);
 			else if (list.Count >= (int)ScreensC["maxApply"]) return Fail("最多同时申请" + (int)ScreensC["maxApply"] + "个家族");
-			else list.Add(id);
+			else
+			{
+				list.Add(id);
+				AcceptedAtOnce(sid, role, id);
+			}
 			return Ok("");
 		}, 1752, 1753) && Register((r, sid) =>
 		{
