@@ -7,10 +7,10 @@
 // first; the refresh's count gives the price), 1804 fights it (a story battle; won, it pays its
 // quality's money, contribution and goods, and the quality goes back to 1, once a day), 1805 a
 // blessing (money or diamonds, once a day: contribution, funds and the family's blessing value, push
-// 424), 1771 the master calls the beast with the blessing value (push 422), 1806 fights the called
-// beast once a call (won, its level's award), 1768/1769 enter and leave the family scene. The
-// role's monster quality, refreshes, challenges, blessing and beast fought go in its plafac. Kept in
-// memory.
+// 424); the challenge and the blessing count for the family's liveness (Acts.Family.cs). 1771 the
+// master calls the beast with the blessing value (push 422), 1806 fights the called beast once a call
+// (won, its level's award), 1768/1769 enter and leave the family scene. The role's monster quality,
+// refreshes, challenges, blessing and beast fought go in its plafac. Kept in memory.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -135,6 +135,7 @@ namespace GameServer
 				merit = (int)row["merit"] * (100 + SkillRate(f, 4)) / 100;
 				c.Quality = 1;
 				c.Challenges++;
+				Liveness(f, role, 7, 1);
 			}
 			else
 			{
@@ -218,6 +219,7 @@ namespace GameServer
 			G(f).Capital += capital;
 			var me = f.Members.First(m => (int)m["id"] == role.Id);
 			me["contribution"] = (int)me["contribution"] + (int)wish["merit"];
+			Liveness(f, role, 5, 1);
 			foreach (var kv in MembersOnline(f))
 			{
 				PushServer.Push(kv.Key, 424, (b.Wish - before).ToString());
