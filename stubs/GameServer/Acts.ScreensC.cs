@@ -83,6 +83,7 @@ namespace GameServer
 			else if (list.Count >= (int)ScreensC["maxApply"]) return Fail("最多同时申请" + (int)ScreensC["maxApply"] + "个家族");
 			else list.Add(id);
 			FamilyApplyChanged(role, id);
+			if (list.Contains(id)) AcceptedAtOnce(sid, role, id);
 			return Ok("");
 		}, 1752, 1753) && Register((r, sid) =>
 		{
