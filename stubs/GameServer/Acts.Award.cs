@@ -30,6 +30,7 @@ namespace GameServer
 		{
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
 			if (!offlineExp.Remove(role.Id, out long exp) || exp <= 0) return Fail("没有可领取奖励");
+			AddExp(role, exp);
 			return Ok("");
 		}, 2951);
 	}

@@ -20,7 +20,7 @@ namespace GameServer
 		static readonly bool pictureData = AddRoleData((role, json) =>
 			json["petpicture"] = new JsonArray(new JsonArray(), new JsonArray(SetOf(rolePicturesUsed, role).Select(n => (JsonNode)n).ToArray())));
 
-		/// <summary>Gives the role an award row (GameTools' kinds): 1 goods, whose changed stack it returns; 2 money, 3 bound diamonds, 4 diamonds. Experience the client keeps.</summary>
+		/// <summary>Gives the role an award row (GameTools' kinds): 1 goods, whose changed stack it returns; 2 money, 3 bound diamonds, 4 diamonds, 7 experience (Acts.Prop.cs).</summary>
 		static JsonNode GiveAward(RoleRec role, JsonNode award)
 		{
 			int kind = (int)award[0];
@@ -28,6 +28,7 @@ namespace GameServer
 			if (kind == 2) roleMoney[role.Id] = MoneyOf(role) + (int)award[1];
 			else if (kind == 3) roleBindDiamonds[role.Id] = BindDiamondOf(role) + (int)award[1];
 			else if (kind == 4) roleDiamonds[role.Id] = DiamondOf(role) + (int)award[1];
+			else if (kind == 7) AddExp(role, (int)award[1]);
 			return null;
 		}
 

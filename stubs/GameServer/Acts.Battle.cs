@@ -123,6 +123,7 @@ namespace GameServer
 						if (fight.Result == 1 && inWorld.TryGetValue(sid, out var winner))
 						{
 							roleMoney[winner.Id] = MoneyOf(winner) + fight.Roles.Where(f => !f.Friend).Sum(f => f.Money);
+							AddExp(winner, fight.Roles.Where(f => !f.Friend).Sum(f => f.Exp));
 							if (fight.Type == 2) StoryWon(winner, fight.Num);
 						}
 						if (fight.From == 2351) DailyBossFought(fight);

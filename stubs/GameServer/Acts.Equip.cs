@@ -40,7 +40,7 @@ namespace GameServer
 		static readonly bool equipData0 = AddRoleData((role, json) =>
 		{
 			foreach (var e in ItemsOf(role)[3].AsArray())
-				json["plarole"][11 + (int)EquipRow((int)e["num"])["slot"]] = (int)e["id"];
+				json["plarole"][11 + SlotOf(e)] = (int)e["id"];
 		});
 
 		// 551 strengthen: equipment id, auto (vip) flag. Answer: [[the stones' stack], 1 success / 0 failure].
@@ -75,7 +75,7 @@ namespace GameServer
 			int slot = r.Int();
 			ItemsOf(role);
 			var items = roleItems[role.Id];
-			JsonNode worn = items[3].AsArray().FirstOrDefault(e => (int)EquipRow((int)e["num"])["slot"] == slot);
+			JsonNode worn = items[3].AsArray().FirstOrDefault(e => SlotOf(e) == slot);
 			if (worn == null) return Fail("该位置没有装备");
 			if (items[0].AsArray().Count >= BagGridsOf(role)) return Fail("背包空间不足！");
 			items[3].AsArray().Remove(worn);

@@ -73,7 +73,8 @@ namespace GameServer
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
 			int number = r.Int(), count = r.Int(), way = r.Byte();
 			JsonNode g = ShopGoods(number);
-			if (g == null || (int)g["saleType"] == 2) return Fail("没有这件商品");
+			if (g == null) return Fail("没有这件商品");
+			if ((int)g["saleType"] == 2) return BuyFashion(role, g, way, r.Byte());
 			if (count < 1 || count > 99) return Fail("购买数量有误");
 			// The bound-diamond goods are paid at their price, bound diamonds first; other goods
 			// with a bound price are paid at that price when the way is 1.

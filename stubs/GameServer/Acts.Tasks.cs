@@ -21,8 +21,9 @@ namespace GameServer
 		// The story battle's win (Acts.Battle.cs) counts for the tasks that need it.
 		static void StoryWon(RoleRec role, int battleNum) => SetOf(wonBattles, role).Add(battleNum);
 
-		// A task's one condition: its story battle won, or a talk with its NPC (505).
-		static bool TaskDone(RoleRec role, JsonNode task) => task["battle"] != null ? SetOf(wonBattles, role).Contains((int)task["battle"])
+		// A task's one condition: its goods gathered (504, Acts.Prop.cs), its story battle won, or a talk with its NPC (505).
+		static bool TaskDone(RoleRec role, JsonNode task) => task["gather"] != null ? GatheredEnough(role, task["gather"])
+			: task["battle"] != null ? SetOf(wonBattles, role).Contains((int)task["battle"])
 			: SetOf(talkedTasks, role).Contains((int)task["talk"]);
 
 		// growtask: [[[task number, [progress of its one condition]]...], [ended task numbers], [tasks to accept (task.txt decides them)]].
@@ -49,6 +50,7 @@ namespace GameServer
 			SetOf(endedTasks, role).Add(num);
 			// The award rows as task.txt has them: {2, money} the client adds itself, {1, goods type, number, count} come as bag changes.
 			var changed = new JsonArray();
+			if (task["gather"] != null) changed.Add(TakeGathered(role, task["gather"]));
 			foreach (var row in task["award"].AsArray())
 				if ((int)row[0] == 2) roleMoney[role.Id] = MoneyOf(role) + (int)row[1];
 				else if ((int)row[0] == 1) changed.Add(AddToBag(role, (int)row[1], (int)row[2], (int)row[3]));
