@@ -161,7 +161,7 @@ namespace GameServer
 
 		/// <summary>
 		/// 951's fashion rows: a fashion for the period asked (1-3: prop.json's days), at that period's
-		/// price; way 1 pays bound diamonds first, way 0 diamonds and a point each 10. Answer: the bag's
+		/// price; way 1 pays the bound price, bound diamonds first, way 0 diamonds and a point each 10. Answer: the bag's
 		/// new piece {id, type 10, num, amount, bind, info [id, number, expiry]}.
 		/// </summary>
 		static byte[] BuyFashion(RoleRec role, JsonNode g, int way, int period)
@@ -170,7 +170,8 @@ namespace GameServer
 			ItemsOf(role);
 			var bag = roleItems[role.Id][0].AsArray();
 			if (bag.Count >= BagGridsOf(role)) return Fail("背包空间不足！");
-			int cost = (int)g["prices"][period - 1];
+			int cost = (int)g[way == 1 ? "bindPrices" : "prices"][period - 1];
+			if (cost <= 0) return Fail("该商品不能用绑定钻石购买");
 			if (!SpendDiamonds(role, cost, way == 1)) return Fail("钻石不足！");
 			if (way != 1) roleDiamondScore[role.Id] = DiamondScoreOf(role) + cost / 10;
 			int id = nextItemId++;
