@@ -44,8 +44,8 @@ namespace GameServer
 		static readonly bool itemActs = Register((r, sid) =>
 		{
 			// 754 use a consumable: target (0 the role, else a pet id), goods id. Function 3 adds
-			// its value to the stored HP, 4 to the stored MP (at most storeMax); the others act on
-			// the target, which the client applies.
+			// its value to the stored HP, 4 to the stored MP (at most storeMax); 10 resets the role's
+			// points (Acts.Prop.cs); the others act on the target, which the client applies.
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
 			r.Int();
 			JsonNode stack = GoodsIn(role, 0, r.Int());
@@ -60,6 +60,7 @@ namespace GameServer
 				if (stored[which] >= max) return Fail(which == 0 ? "储备HP已达到最大值！" : "储备MP已达到最大值！");
 				stored[which] = Math.Min(max, stored[which] + (int)function[1]);
 			}
+			else if (logic == 10 && !ResetPoints(role)) return Fail("没有需要重置的属性点");
 			TakeOne(role, stack);
 			return Ok("");
 		}, 754);

@@ -4,9 +4,10 @@
 // gather_Task.txt's areas). The role's experience (credited where the server pays it: award rows of
 // kind 7, battles won, the offline award) gives its level and its attribute points: 1451 spends
 // them, 1454 resets them for the shop city's price of the reset charm in diamonds (bound ones
-// first, as the client pays), 1501 sets a title whose level the role has. 1452 wears a piece of the
-// bag in its slot (the worn one goes to the bag); 951's fashion rows (saleType 2) sell a fashion for
-// one of three periods; 504 gathers a task's goods in its gather area.
+// first, as the client pays; the charm itself goes through Acts.Items' 754), 1501 sets a title
+// whose level the role has. 1452 wears a piece of the bag in its slot (the worn one goes to the
+// bag); 951's fashion rows (saleType 2) sell a fashion for one of three periods; 504 gathers a
+// task's goods in its gather area.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -41,6 +42,14 @@ namespace GameServer
 		}
 
 		static int[] PointsOf(RoleRec role) => rolePoints.TryGetValue(role.Id, out var p) ? p : rolePoints[role.Id] = new int[5];
+
+		/// <summary>Gives the role's spent points back (1454, or 754 with the reset charm); false when none are spent.</summary>
+		static bool ResetPoints(RoleRec role)
+		{
+			if (PointsOf(role).Sum() == 0) return false;
+			rolePoints[role.Id] = new int[5];
+			return true;
+		}
 
 		/// <summary>The points the role's level gives that it hasn't spent.</summary>
 		static int SparePoints(RoleRec role) => (LevelOf(role).lv - 1) * (int)PropData["pointsPerLevel"] - PointsOf(role).Sum();
@@ -86,7 +95,7 @@ namespace GameServer
 			JsonNode g = ShopData["shopcity"].AsArray().FirstOrDefault(s => (int)s["type"] == (int)charm[0] && (int)s["num"] == (int)charm[1]);
 			if (g == null) return Fail("商城没有出售重置道具");
 			if (!SpendDiamonds(role, (int)g["price"], true)) return Fail("钻石不够");
-			rolePoints[role.Id] = new int[5];
+			ResetPoints(role);
 			return Ok("");
 		}, 1454)
 			&& Register((r, sid) =>
