@@ -74,9 +74,7 @@ namespace GameServer
 			// 1451 add points: "[n0,...,n4]". Each attribute's base and points stay within half of
 			// the base points and the level's points (RoleBase.GetHaveAddPointTotal).
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
-			int[] add;
-			try { add = JsonNode.Parse(r.Utf()).AsArray().Select(n => (int)n).ToArray(); }
-			catch (Exception) { return Fail("加点数据有误"); }
+			int[] add = JsonNode.Parse(r.Utf()).AsArray().Select(n => (int)n).ToArray();
 			if (add.Length != 5 || add.Any(n => n < 0) || add.Sum() == 0) return Fail("加点数据有误");
 			if (add.Sum() > SparePoints(role)) return Fail("没有更多可分配的属性点！");
 			var basePoints = PropData["basePoints"].AsArray().Select(n => (int)n).ToArray();
