@@ -52,7 +52,9 @@ namespace GameServer
 			foreach (var row in task["award"].AsArray())
 				if ((int)row[0] == 2) roleMoney[role.Id] = MoneyOf(role) + (int)row[1];
 				else if ((int)row[0] == 1) changed.Add(AddToBag(role, (int)row[1], (int)row[2], (int)row[3]));
-			return Ok(new JsonArray(changed)); // [goods changed]
+			var answer = new JsonArray(changed); // [goods changed]
+			RingsAfterTask(role, num, answer);
+			return Ok(answer);
 		}, 502) && Register((r, sid) =>
 		{
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);

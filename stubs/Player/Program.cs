@@ -1,7 +1,7 @@
 // The host's part: plays the Unity player for the game's scripts. The start command:
 //   dotnet run --project stubs/Player [-- --server host:port] [--prefs FILE] [--verbose] [--dev]
 // then one action a line on standard input:
-//   click <path> | touch <path> | type <path> <text> | wait <seconds> | print | quit
+//   click <path> | touch <path> | press <path> | release <path> | type <path> <text> | wait <seconds> | print | quit
 // (touch: a finger on the world object at <path>, e.g. an NPC under GameRoot/Game_Root/GameScene/Npc;
 // the game's own touch code casts the ray and walks the role there.)
 // The game server: --server or the environment variable GAME_SERVER (host:port of its HTTP side);

@@ -1,6 +1,6 @@
 // The host's part: plays the Unity player for the game's scripts. A Session loads scene "Start",
 // runs frames at a fixed step paced by the clock (the game's network threads answer in real time)
-// and does the typed actions: click, touch, type, wait, print, quit. Program feeds it standard input;
+// and does the typed actions: click, touch, press, release, type, wait, print, quit. Program feeds it standard input;
 // tests can drive the same path in-process.
 using System;
 using System.Diagnostics;
@@ -159,6 +159,8 @@ namespace Player
 			{
 				case "click": Click(rest); break;
 				case "touch": Touch(rest); break;
+				case "press": Press(rest, true); break;
+				case "release": Press(rest, false); break;
 				case "type":
 					int p = rest.IndexOf(' ');
 					Type(p < 0 ? rest : rest.Substring(0, p), p < 0 ? "" : rest.Substring(p + 1));
@@ -169,7 +171,7 @@ namespace Player
 					return null;
 				case "print": shown = Screen(); break;
 				case "quit": Ended = true; return null;
-				default: Debug.LogError("Player: unknown action " + verb + " (click, touch, type, wait, print, quit)"); return null;
+				default: Debug.LogError("Player: unknown action " + verb + " (click, touch, press, release, type, wait, print, quit)"); return null;
 			}
 			Wait(Settle);
 			return shown;
@@ -214,6 +216,22 @@ namespace Player
 			Wait(Step);
 			Host.Press(false);
 			Host.Send(world, "OnPress", false);
+		}
+
+		// A finger held on a UI object (press) and lifted (release): it is where the UI shows the object
+		// (its offset from the UI's camera, in the standard UI units scaled to the screen, from the
+		// screen's middle), and NGUI's OnPress(true) or OnPress(false) reaches the object.
+		public void Press(string path, bool down)
+		{
+			GameObject go = Find(path);
+			if (go == null) return;
+			if (!go.activeInHierarchy) { Debug.LogError("Player: not active: " + path); return; }
+			Transform ui = go.transform;
+			while (ui.parent != null && ui.GetComponent<Camera>() == null) ui = ui.parent;
+			Vector3 offset = go.transform.position - ui.position;
+			Host.Finger = new Vector3(UnityEngine.Screen.width * 0.5f + offset.x * Sdk.Tools._GameScreenWidthScale,
+				UnityEngine.Screen.height * 0.5f + offset.y * Sdk.Tools._GameScreenHeightScale, 0f);
+			Host.Send(go, "OnPress", down);
 		}
 
 		static GameObject RoleCreation()

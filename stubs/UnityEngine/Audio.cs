@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: AudioSource, AudioClip and Microphone (nothing is played or recorded).
+// Stand-in for the Unity engine: AudioSource, AudioClip and Microphone (nothing is played; the microphone records silence).
 namespace UnityEngine
 {
 	public class AudioSource : Behaviour
@@ -34,10 +34,11 @@ namespace UnityEngine
 		}
 	}
 
-	// No recording device: nothing is recorded.
+	// The device's microphone: it records a silent clip of the length and rate asked for.
 	public static class Microphone
 	{
-		public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency) => null;
+		public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency) =>
+			AudioClip.Create("Microphone", lengthSec * frequency, 1, frequency, false, false);
 		public static void End(string deviceName) { }
 	}
 }
