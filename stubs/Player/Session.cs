@@ -227,7 +227,7 @@ namespace Player
 			if (go == null) return;
 			if (!go.activeInHierarchy) { Debug.LogError("Player: not active: " + path); return; }
 			Transform ui = go.transform;
-			while (ui.parent != null && ui.GetComponent<Camera>() == null) ui = ui.parent;
+			while (ui.parent != null && ui.GetComponents<Camera>().Length == 0) ui = ui.parent;
 			Vector3 offset = go.transform.position - ui.position;
 			Host.Finger = new Vector3(UnityEngine.Screen.width * 0.5f + offset.x * Sdk.Tools._GameScreenWidthScale,
 				UnityEngine.Screen.height * 0.5f + offset.y * Sdk.Tools._GameScreenHeightScale, 0f);
