@@ -37,8 +37,8 @@ namespace Tests
 				// Ring 1 from 族务管事: its talk is with 杂货商, where the role walks; then back to hand it in.
 				"touch GameRoot/Game_Root/GameScene/Npc/族务管事", "wait 3",
 				"click " + Ring(1) + "[4f9aff]   (可接)", "wait 1",
-				"click " + Dialog + "Btn_Accept", "wait 8",
-				"click " + Ring(1) + "[f0ff00]   (对话完成)", "wait 8",
+				"click " + Dialog + "Btn_Accept", "wait 5",
+				"click " + Ring(1) + "[f0ff00]   (对话完成)", "wait 5",
 				"click " + Ring(1) + "[00ff00]   (已完成)", "wait 1",
 				"click " + Dialog + "Btn_Accept", "wait 3",
 				"print",
@@ -48,7 +48,7 @@ namespace Tests
 				"print", "wait 1",
 				// Ring 2 taken, its NPC's dialog pressed away, given up in UI_Task.
 				"click " + Ring(2) + "[4f9aff]   (可接)", "wait 1",
-				"click " + Dialog + "Btn_Accept", "wait 8",
+				"click " + Dialog + "Btn_Accept", "wait 5",
 				"press " + A + "UI_NpcDialog", "wait 1",
 				"print",
 				"click GameRoot/MainUI/Task/Spr_MainTaskBg1/Menu-902", "wait 1",
