@@ -6,7 +6,7 @@
 // stand-in has no other players to match them with. The free arena's rooms (AthleticsRandomUI): 2768
 // lists them a page of four at a time, 2769 finds one by number, 2770 gives its members, 2760 makes a
 // room (its maker in it, ready), 2771 sets its password, 2764/2765 get ready and cancel, 2762 leaves it
-// (an empty room closes), 2759 leaves the free arena.
+// (an empty room closes), 2759 leaves the free arena. The other acts of its rooms: Acts.TeamCopy.cs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -114,6 +114,7 @@ namespace GameServer
 				case 2765:
 					if (mine == null) return Fail("你不在房间中");
 					if (act == 2764 ? !mine.Ready.Add(role.Id) : !mine.Ready.Remove(role.Id)) return Fail(act == 2764 ? "已经准备" : "没有准备");
+					PushToArenaRoom(mine, role.Id, (short)(act == 2764 ? 759 : 760), role.Id.ToString());
 					return Ok("");
 				case 2762:
 					if (mine == null) return Fail("你不在房间中");

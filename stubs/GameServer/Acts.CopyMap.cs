@@ -58,12 +58,14 @@ namespace GameServer
 		}, 2854) && Register((r, sid) =>
 		{
 			if (!copyMapRooms.TryGetValue(sid, out var room)) return Fail("你不在副本房间中");
+			if (TeamCopyNotReady(sid) is string notReady) return Fail(notReady);
 			var layers = room.Data["layers"].AsArray();
 			room.Layer = 1;
 			var joined = CountsOf(copyMapJoins, RoleOf(sid));
 			joined[room.Num] = joined.GetValueOrDefault(room.Num) + 1;
 			var push = new JsonArray(Column(layers, "map"), Column(layers, "in"), Column(layers, "out"));
 			PushServer.Push(sid, 1012, push.ToJsonString(Plain)); // PushAct.ACT_COPYMAP_INTO_CM
+			TeamCopyEntered(sid, push.ToJsonString(Plain));
 			return Ok("");
 		}, 2864) && Register((r, sid) =>
 		{
@@ -88,7 +90,7 @@ namespace GameServer
 			int[] award = ((string)slots[slot]).Split(',').Select(int.Parse).ToArray();
 			return Ok(new JsonArray(slot, new JsonArray(new JsonArray(AddToBag(role, award[1], award[2], 1)))));
 		}, 2870) && Register((r, sid) => copyMapRooms.ContainsKey(sid) ? Ok("") : Fail("你不在副本中"), 2871)
-			&& Register((r, sid) => copyMapRooms.Remove(sid) ? Ok("") : Fail("你不在副本房间中"), 2856)
+			&& Register((r, sid) => { TeamCopyLeft(sid); return copyMapRooms.Remove(sid) ? Ok("") : Fail("你不在副本房间中"); }, 2856)
 			&& Register((r, sid) => copyMapRooms.TryGetValue(sid, out var room) && room.Layer > 0 ? Ok("") : Fail("你不在副本中"), 2872);
 
 		// 2867: a random encounter on the copy map's layer: its random group of battle.json ("random"
