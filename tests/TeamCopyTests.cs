@@ -124,7 +124,9 @@ namespace Tests
 		{
 			string[] owner = LogIn("abc123", "云飞").Concat(ToTeamCopyMap).ToArray().Then(
 				"click " + Copy + "TF-CopyMaps/TF-CopyMapLeft/IBtn-CreateRoom", "wait 1",
-				"click " + Copy + "Panel-CreateRoomUI/IBtn-SecondCreate", "wait 17",
+				"click " + Copy + "Panel-CreateRoomUI/IBtn-SecondCreate", "wait 1",
+				"type " + Copy + "TF-CopyMaps/TF-RoomLeft/Input-RoomPassword 123", "wait 0.3",
+				"print", "wait 16",
 				"print",
 				"click " + Copy + "TF-CopyMaps/TF-RoomLeft/IBtn-Go", "wait 0.5",
 				"print",
@@ -138,7 +140,9 @@ namespace Tests
 			string[] member = LogInLater("xyz789", "碧落").Concat(ToTeamCopyMap).ToArray().Then(
 				"click " + Copy + "TF-CopyMaps/TF-CopyMapLeft/IBtn-Enter", "wait 2",
 				"print",
-				"click " + Copy + "TF-Rooms/TF-RoomRight/Spr-RoomRole/IBtn-JoinCopyMap", "wait 4",
+				"click " + Copy + "TF-Rooms/TF-RoomRight/Spr-RoomRole/IBtn-JoinCopyMap", "wait 0.5",
+				"type " + Copy + "Panel-PasswordUI/Input-PasswordUI 123",
+				"click " + Copy + "Panel-PasswordUI/IBtn-JoinRoomPassswordUI", "wait 3.5",
 				"click " + Copy + "TF-CopyMaps/TF-RoomLeft/IBtn-Prefare", "wait 14",
 				"print");
 			var (first, second) = PlayTogether(owner, member);
@@ -147,17 +151,19 @@ namespace Tests
 			// The room list (2861) and the chosen room's members (2863).
 			Assert.Contains("Room-1/Lab-Name: 落霞谷·组队 (英雄) (1/5）", secondParts[0]);
 			Assert.Contains("RoomPlayer-0/Lab-Name: 云飞", secondParts[0]);
-			// Taken in (2855): the owner sees the member, not ready yet, so the entry is refused.
-			Assert.Contains("Spr-RoomRoleClone(Clone)[2]/Lab-Name: 碧落", firstParts[0]);
-			Assert.Contains("Spr-RoomRoleClone(Clone)[2]/Lab-Alert: 提醒准备", firstParts[0]);
-			Assert.Contains("Label-Content: 还有队员没有准备", firstParts[1]);
+			// The room's password (2869) locks it: the member joins through the password (2855); the owner sees
+			// the member, not ready yet, so the entry is refused.
+			Assert.Contains("Label-Content: 房间密码已设为123", firstParts[0]);
+			Assert.Contains("Spr-RoomRoleClone(Clone)[2]/Lab-Name: 碧落", firstParts[1]);
+			Assert.Contains("Spr-RoomRoleClone(Clone)[2]/Lab-Alert: 提醒准备", firstParts[1]);
+			Assert.Contains("Label-Content: 还有队员没有准备", firstParts[2]);
 			// The reminder (2873) reaches the member as a private line, the recruit (2874) the world channel.
-			Assert.Contains("Label-Content: 已提醒队员准备", firstParts[2]);
-			Assert.Contains("Label-Content: 招募已发布", firstParts[3]);
+			Assert.Contains("Label-Content: 已提醒队员准备", firstParts[3]);
+			Assert.Contains("Label-Content: 招募已发布", firstParts[4]);
 			Assert.Contains("说：房主提醒你准备进入副本", second);
 			Assert.Contains("落霞谷·组队（房间001）招募队员", second);
 			// Ready (2858, push 1004), the room goes in (2864, push 1012 to each), a team of the two.
-			Assert.DoesNotContain("Lab-Alert: 提醒准备", firstParts[4]);
+			Assert.DoesNotContain("Lab-Alert: 提醒准备", firstParts[5]);
 			Assert.Contains("SmallMap/Lab_MapName: 落霞谷·组队一", firstParts.Last());
 			Assert.Contains("SmallMap/Lab_MapName: 落霞谷·组队一", secondParts.Last());
 			Assert.Contains("Team/Member/MemberItem1/Lab-Lv: 1", secondParts.Last());
