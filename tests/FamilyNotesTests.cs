@@ -21,32 +21,10 @@ namespace Tests
 		const string Apply = A + "Panel-FamilyApplyUI/Panel-Right/";
 		const string Operate = "TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_IO_Operate/";
 
-		// Two players on one game server stand-in started alone (its own process), each on its lines.
-		static (string First, string Second) PlayTogether(string[] first, string[] second)
-		{
-			var serverStart = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "GameServer.dll") + "\" --port 0")
-				{ RedirectStandardOutput = true, RedirectStandardInput = true, UseShellExecute = false };
-			using var server = Process.Start(serverStart);
-			try
-			{
-				string address = Regex.Match(server.StandardOutput.ReadLine() ?? "", @"http://(127\.0\.0\.1:\d+)/").Groups[1].Value;
-				Task<string> one = System.Threading.Tasks.Task.Run(() => PlayerRun.PlayWithOptions("--server " + address, first)),
-					two = System.Threading.Tasks.Task.Run(() => PlayerRun.PlayWithOptions("--server " + address, second));
-				return (one.Result, two.Result);
-			}
-			finally
-			{
-				server.Kill(true);
-			}
-		}
-
-		static string[] LogIn(string account, string role) => Sessions.ToMainScreen
-			.Select(l => l.Replace("Input-UserName abc123", "Input-UserName " + account).Replace("Input-Name 云飞", "Input-Name " + role)).ToArray();
-
 		[Fact]
 		public void AFamilysMasterTakesInAnApplicantMakesHerDeputyAndHandsHerTheFamilyWhichSheRulesAndPutsHimOut()
 		{
-			string[] master = LogIn("abc123", "云飞").Then(
+			string[] master = Sessions.LogIn("abc123", "云飞").Then(
 				Screens.OpenMenu, "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-1501", "wait 2",
 				"type " + A + "Panel-FamilyApplyUI/Panel-Right/FamilyCreator/Backgrounds/Input-create 凌云殿",
 				"click " + A + "Panel-FamilyApplyUI/Panel-Right/FamilyCreator/Backgrounds/Btn-create", "wait 3",
@@ -76,7 +54,7 @@ namespace Tests
 				"print", "wait 8",
 				"print");
 			// The second role enters the world once the family is made, and applies to it twice.
-			string[] member = new[] { "wait 12" }.Concat(LogIn("xyz789", "碧落")).ToArray().Then(
+			string[] member = new[] { "wait 12" }.Concat(Sessions.LogIn("xyz789", "碧落")).ToArray().Then(
 				"wait 2", Screens.OpenMenu, "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-1501", "wait 2",
 				"click " + A + "Panel-FamilyApplyUI/FamilyList/FamilyID_104",
 				"click " + Apply + "FamilySelected/Backgrounds/Btn-apply",
@@ -93,7 +71,7 @@ namespace Tests
 				"click " + Family + "Panel-Left/ImgBtn-kick",
 				"click " + Operate + "Btn-OK",
 				"print", "wait 3");
-			var (first, second) = PlayTogether(master, member);
+			var (first, second) = PlayerRun.PlayTogether(master, member);
 
 			// The inner notice is saved (1755); a qq of letters is the client's own checked mistake.
 			Assert.Contains("Panel-Right/Lab-inNote: 今晚八点家族战", first);

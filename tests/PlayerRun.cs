@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -41,6 +42,25 @@ namespace Tests
 				throw new TimeoutException("the player did not end: " + errors.Result);
 			}
 			return output.Result + "\n-- errors --\n" + errors.Result;
+		}
+
+		/// <summary>Two players on one game server stand-in started alone (its own process), each on its lines.</summary>
+		public static (string First, string Second) PlayTogether(string[] first, string[] second)
+		{
+			var serverStart = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "GameServer.dll") + "\" --port 0")
+				{ RedirectStandardOutput = true, RedirectStandardInput = true, UseShellExecute = false };
+			using var server = Process.Start(serverStart);
+			try
+			{
+				string address = Regex.Match(server.StandardOutput.ReadLine() ?? "", @"http://(127\.0\.0\.1:\d+)/").Groups[1].Value;
+				Task<string> one = System.Threading.Tasks.Task.Run(() => PlayWithOptions("--server " + address, first)),
+					two = System.Threading.Tasks.Task.Run(() => PlayWithOptions("--server " + address, second));
+				return (one.Result, two.Result);
+			}
+			finally
+			{
+				server.Kill(true);
+			}
 		}
 	}
 }

@@ -1,3 +1,5 @@
+using System.Linq;
+
 namespace Tests
 {
 	/// <summary>Typed lines of the player that the job tests share.</summary>
@@ -19,6 +21,10 @@ namespace Tests
 			"click LoginRoot/UI_Info_Root/Camera/Anchor/UI_CreateRole/Root-Create/Btn-Create",
 			"wait 5",
 		};
+
+		/// <summary>The same for another account and role.</summary>
+		public static string[] LogIn(string account, string role) => ToMainScreen
+			.Select(l => l.Replace("Input-UserName abc123", "Input-UserName " + account).Replace("Input-Name 云飞", "Input-Name " + role)).ToArray();
 
 		public static string[] Then(this string[] lines, params string[] more)
 		{

@@ -222,47 +222,10 @@ namespace Tests
 				Assert.Contains("Lab-DiamondBind: 90", parts[4]);
 			}
 
-			// Two players on one game server stand-in started alone (its own process), each on its lines.
-			static (string First, string Second) PlayTogether(string[] first, string[] second)
-			{
-				var serverStart = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "GameServer.dll") + "\" --port 0")
-					{ RedirectStandardOutput = true, RedirectStandardInput = true, UseShellExecute = false };
-				using var server = Process.Start(serverStart);
-				try
-				{
-					string address = Regex.Match(server.StandardOutput.ReadLine() ?? "", @"http://(127\.0\.0\.1:\d+)/").Groups[1].Value;
-					Task<string> one = System.Threading.Tasks.Task.Run(() => Play(address, first)), two = System.Threading.Tasks.Task.Run(() => Play(address, second));
-					return (one.Result, two.Result);
-				}
-				finally
-				{
-					server.Kill(true);
-				}
-			}
-
-			static string Play(string server, string[] lines)
-			{
-				var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\" --server " + server)
-					{ RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
-				using var player = Process.Start(start);
-				Task<string> output = player.StandardOutput.ReadToEndAsync(), errors = player.StandardError.ReadToEndAsync();
-				foreach (string line in lines) player.StandardInput.WriteLine(line);
-				player.StandardInput.Close();
-				if (!player.WaitForExit(180000))
-				{
-					player.Kill(true);
-					throw new TimeoutException("the player did not end: " + errors.Result);
-				}
-				return output.Result + "\n-- errors --\n" + errors.Result;
-			}
-
-			static string[] LogIn(string account, string role) => Sessions.ToMainScreen
-				.Select(l => l.Replace("Input-UserName abc123", "Input-UserName " + account).Replace("Input-Name 云飞", "Input-Name " + role)).ToArray();
-
 			[Fact]
 			public void ARolesApplicationToATeamIsTakenInByItsLeaderAndTheRoleLeaves()
 			{
-				string[] leader = LogIn("abc123", "云飞").Then(
+				string[] leader = Sessions.LogIn("abc123", "云飞").Then(
 					"click GameRoot/MainUI/Team/Menu-802", "wait 1",
 					"click " + A + "Panel-TeamUI/ImgBtn-CreateTeam", "wait 1",
 					"click " + A + "Panel-TeamUI/Btn-Close", "wait 22",
@@ -272,7 +235,7 @@ namespace Tests
 					"click " + A + "Panel-MyMessageUI/Root-Request/List/Table/RequestItem0000/Btn-Ok", "wait 0.5",
 					"print");
 				// The second role enters the world once the team is made, so the team is among the map's.
-				string[] member = new[] { "wait 12" }.Concat(LogIn("xyz789", "碧落")).ToArray().Then(
+				string[] member = new[] { "wait 12" }.Concat(Sessions.LogIn("xyz789", "碧落")).ToArray().Then(
 					"wait 2",
 					"click GameRoot/MainUI/Team/Menu-802", "wait 2",
 					"print",
@@ -281,7 +244,7 @@ namespace Tests
 					"click GameRoot/MainUI/Team/Menu-802", "wait 1",
 					"click " + Operate + "Btn-OK", "wait 0.5",
 					"print");
-				var (first, second) = PlayTogether(leader, member);
+				var (first, second) = PlayerRun.PlayTogether(leader, member);
 				Assert.Contains("List/Item_云飞/Lab-Name: 云飞", second);
 				Assert.Contains("Label-Content: 申请已发出，等待对方确认", second);
 				Assert.Contains("RequestItem0000/Lab-Title: 碧落申请入队，确定同意吗？", first);

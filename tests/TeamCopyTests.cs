@@ -20,45 +20,8 @@ namespace Tests
 		const string Fight = "BattleRoot/BattleUIRoot/TopCamera/Anchor/";
 		const string Activities = A + "Panel-DailyAcitivities/Panel-Acitivities/Grid/";
 
-		// Two players on one game server stand-in started alone (its own process), each on its lines.
-		static (string First, string Second) PlayTogether(string[] first, string[] second)
-		{
-			var serverStart = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "GameServer.dll") + "\" --port 0")
-				{ RedirectStandardOutput = true, RedirectStandardInput = true, UseShellExecute = false };
-			using var server = Process.Start(serverStart);
-			try
-			{
-				string address = Regex.Match(server.StandardOutput.ReadLine() ?? "", @"http://(127\.0\.0\.1:\d+)/").Groups[1].Value;
-				Task<string> one = System.Threading.Tasks.Task.Run(() => Play(address, first)), two = System.Threading.Tasks.Task.Run(() => Play(address, second));
-				return (one.Result, two.Result);
-			}
-			finally
-			{
-				server.Kill(true);
-			}
-		}
-
-		static string Play(string server, string[] lines)
-		{
-			var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\" --server " + server)
-				{ RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
-			using var player = Process.Start(start);
-			Task<string> output = player.StandardOutput.ReadToEndAsync(), errors = player.StandardError.ReadToEndAsync();
-			foreach (string line in lines) player.StandardInput.WriteLine(line);
-			player.StandardInput.Close();
-			if (!player.WaitForExit(180000))
-			{
-				player.Kill(true);
-				throw new TimeoutException("the player did not end: " + errors.Result);
-			}
-			return output.Result + "\n-- errors --\n" + errors.Result;
-		}
-
-		static string[] LogIn(string account, string role) => Sessions.ToMainScreen
-			.Select(l => l.Replace("Input-UserName abc123", "Input-UserName " + account).Replace("Input-Name 云飞", "Input-Name " + role)).ToArray();
-
 		// The second role logs in once the first has made its room.
-		static string[] LogInLater(string account, string role) => new[] { "wait 14" }.Concat(LogIn(account, role)).ToArray();
+		static string[] LogInLater(string account, string role) => new[] { "wait 14" }.Concat(Sessions.LogIn(account, role)).ToArray();
 
 		static readonly string[] ToFreeArena =
 		{
@@ -76,7 +39,7 @@ namespace Tests
 		[Fact]
 		public void ASecondRoleJoinsTheFreeArenasRoomMovesAndFightsAndIsPutOut()
 		{
-			string[] owner = LogIn("abc123", "云飞").Concat(ToFreeArena).ToArray().Then(
+			string[] owner = Sessions.LogIn("abc123", "云飞").Concat(ToFreeArena).ToArray().Then(
 				"click " + Room + "TF-RandomUI/TF-RightBottom/IBtn-CreateRoom", "wait 1",
 				"click " + Room + "Panel-Second/IBtn-SecondCreate", "wait 1",
 				"type " + Room + "TF-RoomUI/TF-Title/Input-Room 123", "wait 18",
@@ -99,7 +62,7 @@ namespace Tests
 				"click " + Fight + "Auto/btnAuto", "wait 6",
 				"print", "wait 6", "print", "wait 6", "print", "wait 10",
 				"print");
-			var (first, second) = PlayTogether(owner, member);
+			var (first, second) = PlayerRun.PlayTogether(owner, member);
 			// Each print ends with the main screen's part.
 			string[] firstParts = first.Split("== MainUI"), secondParts = second.Split("== MainUI");
 			// The password the owner set (2771) turns a wrong one away (2761), the right one takes the role in.
@@ -122,7 +85,7 @@ namespace Tests
 		[Fact]
 		public void ASecondRoleJoinsTheTeamCopyMapsRoomAndTheRoomEntersTheCopyMapOnceAllAreReady()
 		{
-			string[] owner = LogIn("abc123", "云飞").Concat(ToTeamCopyMap).ToArray().Then(
+			string[] owner = Sessions.LogIn("abc123", "云飞").Concat(ToTeamCopyMap).ToArray().Then(
 				"click " + Copy + "TF-CopyMaps/TF-CopyMapLeft/IBtn-CreateRoom", "wait 1",
 				"click " + Copy + "Panel-CreateRoomUI/IBtn-SecondCreate", "wait 1",
 				"type " + Copy + "TF-CopyMaps/TF-RoomLeft/Input-RoomPassword 123", "wait 0.3",
@@ -145,7 +108,7 @@ namespace Tests
 				"click " + Copy + "Panel-PasswordUI/IBtn-JoinRoomPassswordUI", "wait 3.5",
 				"click " + Copy + "TF-CopyMaps/TF-RoomLeft/IBtn-Prefare", "wait 14",
 				"print");
-			var (first, second) = PlayTogether(owner, member);
+			var (first, second) = PlayerRun.PlayTogether(owner, member);
 			// Each print ends with the main screen's part.
 			string[] firstParts = first.Split("== MainUI"), secondParts = second.Split("== MainUI");
 			// The room list (2861) and the chosen room's members (2863).
