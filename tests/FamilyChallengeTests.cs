@@ -16,15 +16,21 @@ namespace Tests
 		const string Auto = "click BattleRoot/BattleUIRoot/TopCamera/Anchor/Auto/btnAuto";
 		const string BigMap = "click GameRoot/MainUI/SmallMap/Base2-SmallMap/bg_SmallMap";
 
-		/// <summary>The application to 青云阁, taken at once, then a return.</summary>
-		static readonly string[] JoinAndReturn = Sessions.ToMainScreen.Then(Screens.OpenMenu, "wait 1",
+		/// <summary>The application to 青云阁, taken at once.</summary>
+		static readonly string[] Join = Sessions.ToMainScreen.Then(Screens.OpenMenu, "wait 1",
 			"click GameRoot/MainUI/Menus-Bottom/Menus/Menu-1501", "wait 2",
 			"click " + Apply + "FamilyList/FamilyID_101",
 			"click " + Apply + "Panel-Right/FamilySelected/Backgrounds/Btn-apply", "wait 2", "print",
-			"click " + Apply + "Btn-close", "wait 1",
+			"click " + Apply + "Btn-close", "wait 1");
+
+		/// <summary>A return: the role's data again, from the server.</summary>
+		static readonly string[] Return = {
 			"click GameRoot/MainUI/SmallMap/Base2-SmallMap/Menu-908",
 			"click " + A + "UI_GameSet/Panel-Right/ImgBtn-changeServer", "wait 8",
-			"click LoginRoot/UI_Info_Root/Camera/Anchor/UI_Login/Root-ServerList/Root_NoLately/List/Table/ServerItem0000/Btn-Enter", "wait 6");
+			"click LoginRoot/UI_Info_Root/Camera/Anchor/UI_Login/Root-ServerList/Root_NoLately/List/Table/ServerItem0000/Btn-Enter", "wait 6" };
+
+		/// <summary>The application to 青云阁, taken at once, then a return.</summary>
+		static readonly string[] JoinAndReturn = Join.Then(Return);
 
 		[Fact]
 		public void TheEliteMonsterIsRaisedToItsTopAndFoughtAndYesterdaysWelfareIsPaidOnce()
@@ -112,6 +118,38 @@ namespace Tests
 				string back = run.Substring(run.LastIndexOf("== MGRNames"));
 				Assert.Contains("杂货商", back);
 				Assert.DoesNotContain("招财兽", back);
+				Assert.DoesNotContain("Exception", run);
+			}
+		}
+
+		/// <summary>A class of its own, so that its player run goes side by side with the others.</summary>
+		public class Impeachment
+		{
+			[Fact]
+			public void AMemberImpeachesTheAbsentMasterForAHundredDiamondsAndAsMasterCallsTheBeast()
+			{
+				const string Call = "click " + A + "Panel-FamilyBlessUI/RightInfo/Btn-call";
+				string run = PlayerRun.Play(Join.Then(
+					Steward, "wait 6", Option + "全家祝福", "wait 2", Call, "wait 0.3", "print", "wait 1",
+					"click " + A + "Panel-FamilyBlessUI/TopInfo/Btn-close", "wait 1",
+					Screens.OpenMenu, "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-1501", "wait 2",
+					"click " + A + "Panel-FamilyUI/Panel-family/Panel-Left/Panel-accuse/Lab-kick", "print",
+					"click TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_IO_Operate/Btn-OK", "wait 0.3", "print", "wait 1",
+					"click " + A + "Panel-FamilyUI/Btn-close", "wait 1").Then(Return).Then(
+					Steward, "wait 6", Option + "全家祝福", "wait 2", "click " + A + "Panel-FamilyBlessUI/BottomInfo/0/Btn-bless", "wait 2",
+					Call, "wait 0.3", "print"));
+				// A member's call is the client's own refusal; the master 凌霄 has been away 5 days (data).
+				Assert.Contains("Label-Content: 只有族长才能召唤神兽", run);
+				Assert.Contains("Lab00: 弹劾族长“凌霄”", run);
+				// Impeached (1770): the role is the master, charged 100 diamonds (the return shows them).
+				Assert.Contains("Label-Content: 弹劾成功，你已成为族长", run);
+				Assert.Contains("Spr-TopBar/Lab-Diamond: 900", run);
+				// The master blesses (the family's blessing value 100) and calls the beast with it (1771): its
+				// cool-down hides the call.
+				string bless = run.Substring(run.LastIndexOf("== FamilyBlessUI"));
+				Assert.Contains("Label-Content: 成功召唤1级神兽", run);
+				Assert.Contains("TopInfo/Lab-blessing: 0", bless);
+				Assert.Contains("RightInfo/Lab-cooltime: 冷却时间", bless);
 				Assert.DoesNotContain("Exception", run);
 			}
 		}

@@ -53,14 +53,14 @@ namespace GameServer
 
 		static JsonNode FamilyState(FamilyRec f) => ChallengeData["families"][f.Id.ToString()];
 
-		// A data family's blessing value and the beast it has called (its level, called when the
-		// server started).
+		// A data family's blessing value and the beast it has called (its level, "calledHoursAgo" hours
+		// before the server first reads it).
 		static BlessState BlessOf(FamilyRec f)
 		{
 			if (blessings.TryGetValue(f.Id, out var b)) return b;
 			var state = FamilyState(f);
 			blessings[f.Id] = b = new BlessState { Wish = (int?)state?["wish"] ?? 0, CallNum = (int?)state?["beast"] ?? 0 };
-			if (b.CallNum > 0) b.CallTime = JavaTime(DateTimeOffset.Now);
+			if (b.CallNum > 0) b.CallTime = JavaTime(DateTimeOffset.Now.AddHours(-(double)state["calledHoursAgo"]));
 			return b;
 		}
 

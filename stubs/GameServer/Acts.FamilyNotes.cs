@@ -76,6 +76,11 @@ namespace GameServer
 
 		static readonly bool familyLogins = AddRoleData((role, json) => lastLogins[role.Id] = DateTimeOffset.Now);
 
+		// When a member last entered the world: a role's login here, a data family's member's "awayDays"
+		// (its data: days out of the world), else an hour ago.
+		static DateTimeOffset LastLogin(JsonObject member) => lastLogins.TryGetValue((int)member["id"], out var last) ? last
+			: DateTimeOffset.Now.AddDays(-((double?)member["awayDays"] ?? 1 / 24.0));
+
 		// The role's place in its family (0 member, 1 deputy, 2 master) or a failure for a role outside one.
 		static (FamilyRec f, JsonObject me, byte[] fail) Place(string sid)
 		{
@@ -200,7 +205,7 @@ namespace GameServer
 			var master = f.Members.First(m => (int)m["pos"] == 2);
 			if (master == me) return Fail("族长不能弹劾自己");
 			int masterId = (int)master["id"];
-			if (SessionOf(masterId) != null || !lastLogins.TryGetValue(masterId, out var last) || DateTimeOffset.Now - last < TimeSpan.FromDays(3)) return Fail("族长离开未满3天，不能弹劾");
+			if (SessionOf(masterId) != null || DateTimeOffset.Now - LastLogin(master) < TimeSpan.FromDays(3)) return Fail("族长离开未满3天，不能弹劾");
 			if (!SpendDiamonds(role, 100, false)) return Fail("钻石不足");
 			master["pos"] = 0;
 			me["pos"] = 2;

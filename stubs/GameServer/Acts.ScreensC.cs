@@ -53,7 +53,7 @@ namespace GameServer
 		// [id, name, lv, online, role number, vip, -, last login (java time), position, in family map, contribution]
 		static JsonArray MemberRow(JsonObject m) => new JsonArray((int)m["id"], (string)m["name"], (int)m["lv"],
 			inWorld.Values.Any(r => r.Id == (int)m["id"]) ? 1 : 0, (int)m["num"], (int)m["vip"], 0,
-			JavaTime(DateTimeOffset.Now.AddHours(-1)), (int)m["pos"], 0, (int)m["contribution"]);
+			JavaTime(LastLogin(m)), (int)m["pos"], 0, (int)m["contribution"]);
 
 		static FamilyRec FamilyOfRole(int roleId) => Families.FirstOrDefault(f => f.Members.Any(m => (int)m["id"] == roleId));
 
