@@ -24,14 +24,27 @@ public class PickableObject : MonoBehaviour
         PickableObject[] objs = root.GetComponentsInChildren<PickableObject>(true);
         for (int i = 0; i < objs.Length; i++)
         {
-            GameObject go = objs[i].gameObject;
-            go.layer = Globals.Layer_TouchBuilding;
-            PickableProxy proxy = go.GetComponent<PickableProxy>();
-            if (proxy == null)
-            {
-                proxy = go.AddComponent<PickableProxy>();
-            }
-            proxy._Pickable = go;
+            MakeClickable(objs[i].gameObject);
         }
+    }
+
+    /// <summary>
+    /// A pickable object that joins the map after its load (PetHome finds the home's buildings by
+    /// name) is made clickable as it wakes.
+    /// </summary>
+    void Awake()
+    {
+        MakeClickable(gameObject);
+    }
+
+    static void MakeClickable(GameObject go)
+    {
+        go.layer = Globals.Layer_TouchBuilding;
+        PickableProxy proxy = go.GetComponent<PickableProxy>();
+        if (proxy == null)
+        {
+            proxy = go.AddComponent<PickableProxy>();
+        }
+        proxy._Pickable = go;
     }
 }

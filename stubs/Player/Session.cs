@@ -187,8 +187,8 @@ namespace Player
 		}
 
 		// A finger on a world object: it lands where the world camera (Globals.mainCamera, the battle's
-		// in a battle) shows the centre of the object's collider (a placeholder with none gets a box, as
-		// its prefab had), and the touch falls through the UI to the game scene's root (NGUI's
+		// in a battle) shows the centre of the object's collider (a placeholder with none gets a box for the
+		// touch, as its prefab had one), and the touch falls through the UI to the game scene's root (NGUI's
 		// fall-through receiver, carrying Games.Game): OnPress down, then up a frame later, the mouse
 		// button (Input, which the battle reads) with it. The game casts its own ray from there
 		// (Physics hits colliders by their bounds).
@@ -200,20 +200,24 @@ namespace Player
 			GameObject go = Find(path);
 			if (go == null) return;
 			Collider[] colliders = go.GetComponentsInChildren<Collider>();
-			if (colliders.Length == 0 && go.GetComponent<BoxCollider>() != null) colliders = go.GetComponents<Collider>();
+			// The box of a placeholder lasts this touch only: the placeholders of one scene's models
+			// (the pet home's buildings) stand at one point, and a box left there would take the next touch.
+			BoxCollider touchBox = colliders.Length == 0 ? go.GetComponent<BoxCollider>() : null;
+			if (touchBox != null) colliders = new Collider[] { touchBox };
 			bool inWorld = Games.Game.GetInstance() != null;
 			Camera cam = inWorld ? Globals.mainCamera : LoginRoot.camera_LoginScene;
 			GameObject world = inWorld ? Games.Game.GetInstance().gameObject : RoleCreation();
 			if (colliders.Length == 0 || cam == null || world == null) { Debug.LogError("Player: nothing to touch at " + path); return; }
 			Vector3 point = cam.WorldToScreenPoint(colliders[0].bounds.center);
 			if (point.z <= 0f || point.x < 0f || point.y < 0f || point.x > UnityEngine.Screen.width || point.y > UnityEngine.Screen.height)
-			{ Debug.LogError("Player: not on the screen: " + path); return; }
+			{ Debug.LogError("Player: not on the screen: " + path); if (touchBox != null) UnityEngine.Object.DestroyImmediate(touchBox); return; }
 			Host.Finger = point;
 			Host.Press(true);
 			Host.Send(world, "OnPress", true);
 			Wait(Step);
 			Host.Press(false);
 			Host.Send(world, "OnPress", false);
+			if (touchBox != null) UnityEngine.Object.DestroyImmediate(touchBox);
 		}
 
 		static GameObject RoleCreation()
