@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>The pet home's buildings, chosen from the home's menu and touched (PetWorkUI, PetFarmUI).</summary>
+	/// <summary>The pet home's buildings, chosen from the home's menu and touched (PetWorkUI's training and work, PetFarmUI).</summary>
 	public class PetHomeTests
 	{
 		const string Work = Screens.Anchor + "Panel-PetWorkUI/";
@@ -12,13 +12,17 @@ namespace Tests
 		const string Home = "GameRoot/Game_Root/GameScene/小木屋/";
 
 		[Fact]
-		public void TheHomesPetLeavesItsWorkPlantsAndClearsACropOpensAnotherAndGoesBackToWork()
+		public void TheHomesPetLeavesItsWorkTrainsPlantsAndClearsACropOpensAnotherAndGoesBackToWork()
 		{
 			const string world = Screens.Anchor + "Panel-WorldMap/Tex-WorldMap";
 			string run = PlayerRun.Play(Sessions.ToMainScreen.Then("click GameRoot/MainUI/Menus-Right/Menu-1204", "wait 1",
 				"click " + world, "wait 1", "click " + world + "/TF-Icon/Str-MapIcon[3]", "wait 12",
 				"click GameRoot/MainUI/Menus-Top/Menu-1104", "wait 2", "touch " + Home + "Building_3", "wait 1", "print",
 				"click " + Work + "Spr-WorkList/WorkList/Grid/WorkItem0000", Ok, "wait 1", "print",
+				"click " + Work + "Btn-Close", "wait 2",
+				"click GameRoot/MainUI/Menus-Top/Menu-1103", "wait 2", "touch " + Home + "Building_2", "wait 1",
+				"click " + Work + "Spr-PetList/PetList/Grid/PetItem0000_1001", "click " + Work + "Child-Instruction/Btn-Operate", Ok,
+				"wait 1", "print", "click " + Work + "Spr-WorkList/WorkList/Grid/WorkItem0000", Ok, "wait 1", "print",
 				"click " + Work + "Btn-Close", "wait 2",
 				"click GameRoot/MainUI/Menus-Top/Menu-1108", "wait 2", "touch " + Home + "Land_1", "wait 1",
 				"click " + Crops + "Child-Crop-2", "print",
@@ -36,20 +40,25 @@ namespace Tests
 			Assert.Matches(@"WorkItem0000/Lab-Time: 0:00:\d\d", parts[0]);
 			Assert.Contains("PetItem0000_1001/Lab-Name: 灵狐", parts[1]);
 			Assert.Contains("Child-Instruction/Lab-Harvest: [ffff00]可获得金钱[-]:60", parts[1]);
+			// The training (1209), broken off (1211): 30 experience and the pet's talent's 10%.
+			Assert.Contains("Title/Label: 训练场", parts[2]);
+			Assert.Matches(@"WorkItem0000/Lab-Time: 0:00:5\d", parts[2]);
+			Assert.DoesNotContain("PetItem0000_1001", parts[2]);
+			Assert.Contains("Child-Instruction/Lab-Harvest: [ffff00]可获得经验[-]:33", parts[3]);
 			// The farm: 灵花 waits for the farm's Lv.2; 灵果 opens for 100 of the home's 300 crystal stuff (1226).
-			Assert.Contains("Label-Content: 解锁需要[f5de20]农场[e30c0c] Lv.2", parts[2]);
-			Assert.Contains("Child-NeedAsset/Label-Amount: 100", parts[3]);
-			Assert.Contains("Child-HaveAsset/Label-Amount: 300", parts[3]);
-			Assert.Contains("Label-Content: 成功解锁[5fed32] 灵果 [ffffff]，赶快种植吧", parts[4]);
-			Assert.Contains("Child-Crop-1/Lab-Times: 0/3", parts[4]);
+			Assert.Contains("Label-Content: 解锁需要[f5de20]农场[e30c0c] Lv.2", parts[4]);
+			Assert.Contains("Child-NeedAsset/Label-Amount: 100", parts[5]);
+			Assert.Contains("Child-HaveAsset/Label-Amount: 300", parts[5]);
+			Assert.Contains("Label-Content: 成功解锁[5fed32] 灵果 [ffffff]，赶快种植吧", parts[6]);
+			Assert.Contains("Child-Crop-1/Lab-Times: 0/3", parts[6]);
 			// The pet plants 灵草 (1220); the land shows it growing, and clearing it (1222) frees the pet.
-			Assert.Contains("Label-Content: 成功种植一颗[5fed32] 灵草", parts[5]);
-			Assert.Contains("Child-Planted-Crop/Lab-Name: 灵草", parts[6]);
-			Assert.Contains("Child-Planted-Pet/Lab-Name: 灵狐", parts[6]);
-			Assert.Matches(@"Lab-Harvest-Time: 0:\d\d", parts[6]);
-			Assert.Contains("Label-Content: 成功铲除[5fed32]灵草", parts[7]);
+			Assert.Contains("Label-Content: 成功种植一颗[5fed32] 灵草", parts[7]);
+			Assert.Contains("Child-Planted-Crop/Lab-Name: 灵草", parts[8]);
+			Assert.Contains("Child-Planted-Pet/Lab-Name: 灵狐", parts[8]);
+			Assert.Matches(@"Lab-Harvest-Time: 0:\d\d", parts[8]);
+			Assert.Contains("Label-Content: 成功铲除[5fed32]灵草", parts[9]);
 			// Back to work (1213): a minute of it.
-			Assert.Matches(@"WorkItem0000/Lab-Time: 0:00:5\d", parts[8]);
+			Assert.Matches(@"WorkItem0000/Lab-Time: 0:00:5\d", parts[10]);
 			Assert.DoesNotContain("Exception", run);
 		}
 	}

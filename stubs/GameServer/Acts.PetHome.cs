@@ -37,7 +37,7 @@ namespace GameServer
 		{
 			var h = PetHomeOf(role);
 			json["homeland"] = new JsonArray(new JsonArray(h.Buildings.Select(b => (JsonNode)new JsonArray(b.Key, b.Value)).ToArray()),
-				HomeSciencesJson(role), new JsonArray(), HomeWorkJson(role), new JsonArray(), FarmLandsJson(role), FarmCropsJson(role), new JsonArray());
+				HomeSciencesJson(role), HomeTrainJson(role), HomeWorkJson(role), new JsonArray(), FarmLandsJson(role), FarmCropsJson(role), new JsonArray());
 			long now = JavaTime(DateTimeOffset.Now);
 			json["plahl"] = new JsonArray(h.Assets, 0, 0, h.Score, new JsonArray(), new JsonArray(), 0, now, now);
 		});

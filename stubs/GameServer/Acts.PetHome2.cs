@@ -1,10 +1,11 @@
-// Stand-in for the game's server (not rebuilt): the pet home's buildings past the upgrade: the work
-// (PetWorkUI's 商会: 1213 a pet of the home goes to work, 1214 its pay once the work is done, 1215 the
-// work broken off) and the farm (PetFarmUI and its planting and land screens: 1220 a crop planted by a
+// Stand-in for the game's server (not rebuilt): the pet home's buildings past the upgrade: the
+// training and the work (PetWorkUI: 1209 a pet of the home goes to training, 1210 its experience once
+// done, 1211 the training broken off; 1213 to work, 1214 its pay once done, 1215 broken off) and the farm (PetFarmUI and its planting and land screens: 1220 a crop planted by a
 // pet of the home, 1221 a ripe crop harvested for its crystal stuff and the home's score, 1222 a
 // growing crop cleared, 1226 a crop opened for its crystal stuff); in the login data's "homeland" the
-// sciences' levels, the pets at work, the lands and the opened crops. A new role's home keeps a pet,
-// at work since the role was made. From data/pethome2.json (pet_home_work.txt's work, pet_farm.txt's
+// sciences' levels, the pets training and at work, the lands and the opened crops. A new role's home
+// keeps a pet, at work since the role was made. From data/pethome2.json (pet_home_train.txt's
+// training, pet_home_work.txt's work, pet_farm.txt's
 // lands and crops, pet_home.txt's scores, pet.txt's stars); each role's home is kept in memory.
 using System;
 using System.Collections.Generic;
@@ -31,6 +32,7 @@ namespace GameServer
 			// the sciences' levels (building number to level), and the pets at work with the end of it
 			public Dictionary<int, int> Sciences = new Dictionary<int, int>();
 			public Dictionary<int, long> Working = new Dictionary<int, long>();
+			public Dictionary<int, long> Training = new Dictionary<int, long>();
 		}
 
 		static readonly Dictionary<int, PetFarmRec> petFarms = new Dictionary<int, PetFarmRec>();
@@ -58,9 +60,13 @@ namespace GameServer
 			return f;
 		}
 
-		const int PetInStore = 2, WorkBuilding = 3;
+		const int PetInStore = 2, TrainBuilding = 2, WorkBuilding = 3;
 
-		static JsonNode WorkScience(PetFarmRec f) => PetHome2Data["work"][f.Sciences.TryGetValue(WorkBuilding, out int lv) ? lv.ToString() : "0"];
+		// The science of the building (train, work) at the home's level of it.
+		static JsonNode ScienceOf(PetFarmRec f, string building, int number) =>
+			PetHome2Data[building][f.Sciences.TryGetValue(number, out int lv) ? lv.ToString() : "0"];
+
+		static JsonNode WorkScience(PetFarmRec f) => ScienceOf(f, "work", WorkBuilding);
 
 		static int WorkMinutes(PetFarmRec f) => (int)WorkScience(f)["minutes"];
 
@@ -68,7 +74,10 @@ namespace GameServer
 		static JsonArray HomeSciencesJson(RoleRec role) =>
 			new JsonArray(PetFarmOf(role).Sciences.Select(s => (JsonNode)new JsonArray(s.Key, s.Value)).ToArray());
 
-		// homeland[3]: [pet, end of the work, start of its idling (none)] each pet at work.
+		// homeland[2] and [3]: [pet, end, start of its idling (none)] each pet training, at work.
+		static JsonArray HomeTrainJson(RoleRec role) =>
+			new JsonArray(PetFarmOf(role).Training.Select(w => (JsonNode)new JsonArray(w.Key, w.Value, 0L)).ToArray());
+
 		static JsonArray HomeWorkJson(RoleRec role) =>
 			new JsonArray(PetFarmOf(role).Working.Select(w => (JsonNode)new JsonArray(w.Key, w.Value, 0L)).ToArray());
 
@@ -92,7 +101,8 @@ namespace GameServer
 
 		static JsonNode CropOf(int crop) => PetHome2Data["crops"][crop.ToString()];
 
-		static bool PetBusy(PetFarmRec f, int petId) => f.Working.ContainsKey(petId) || f.Lands.Values.Any(l => l.Crop != 0 && l.Pet == petId);
+		static bool PetBusy(PetFarmRec f, int petId) =>
+			f.Working.ContainsKey(petId) || f.Training.ContainsKey(petId) || f.Lands.Values.Any(l => l.Crop != 0 && l.Pet == petId);
 
 		static JsonNode HomePetOf(RoleRec role, int petId)
 		{
@@ -100,21 +110,50 @@ namespace GameServer
 			return pet != null && (int)pet[14] == PetInStore ? pet : null;
 		}
 
-		// 1213 to work: a free pet of the home, while the work building has room (pet_home_work.txt).
-		static readonly bool petWorkActs = Register((r, sid) =>
+		// A free pet of the home starts in the building (its room by the building's level, its time by
+		// the science) and is kept in the list of the building's pets.
+		static byte[] PetToBuilding(WireReader r, string sid, string building, int number, Func<PetFarmRec, Dictionary<int, long>> list)
 		{
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
 			var f = PetFarmOf(role);
 			JsonNode pet = HomePetOf(role, r.Int());
-			if (pet == null) return Fail("只有家园中的宠物才能打工");
+			if (pet == null) return Fail("只有家园中的宠物才能进入");
 			int petId = (int)pet[0];
 			if (PetBusy(f, petId)) return Fail("该宠物正忙");
-			int buildingLv = PetHomeOf(role).Buildings.TryGetValue(WorkBuilding, out int lv) ? lv : 0;
-			JsonNode room = PetHome2Data["workRoom"][buildingLv.ToString()];
-			if (room == null || f.Working.Count >= (int)room) return Fail("无空闲位置");
-			f.Working[petId] = JavaTime(DateTimeOffset.Now) + WorkMinutes(f) * 60000L;
+			int buildingLv = PetHomeOf(role).Buildings.TryGetValue(number, out int lv) ? lv : 0;
+			JsonNode room = PetHome2Data[building + "Room"][buildingLv.ToString()];
+			if (room == null || list(f).Count >= (int)room) return Fail("无空闲位置");
+			list(f)[petId] = JavaTime(DateTimeOffset.Now) + (int)ScienceOf(f, building, number)["minutes"] * 60000L;
 			return Ok("");
-		}, 1213) && Register((r, sid) =>
+		}
+
+		// 1209 to training, 1213 to work.
+		static readonly bool petWorkActs = Register((r, sid) => PetToBuilding(r, sid, "train", TrainBuilding, f => f.Training), 1209)
+			&& Register((r, sid) => PetToBuilding(r, sid, "work", WorkBuilding, f => f.Working), 1213) && Register((r, sid) =>
+		{
+			// 1210 the experience of a training that is done: the train science's with the pet's talent
+			// (pet.txt's talentSkill), into the pet's experience (a pet at or over the role's level
+			// doesn't rise).
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			var f = PetFarmOf(role);
+			JsonNode pet = HomePetOf(role, r.Int());
+			if (pet == null || !f.Training.TryGetValue((int)pet[0], out long end)) return Fail("该宠物没有在训练");
+			if (JavaTime(DateTimeOffset.Now) < end) return Fail("训练尚未结束");
+			JsonNode science = ScienceOf(f, "train", TrainBuilding);
+			f.Training.Remove((int)pet[0]);
+			int exp = (int)science["exp"] * (int)science["efficiency"] / 100;
+			pet[4] = (int)pet[4] + exp + exp * (int)PetHome2Data["trainTalent"][((int)pet[1]).ToString()] / 100;
+			PetHomeOf(role).Score += (int)PetHome2Data["trainScore"];
+			return Ok("");
+		}, 1210) && Register((r, sid) =>
+		{
+			// 1211 the training broken off: no experience.
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			var f = PetFarmOf(role);
+			JsonNode pet = HomePetOf(role, r.Int());
+			if (pet == null || !f.Training.Remove((int)pet[0])) return Fail("该宠物没有在训练");
+			return Ok("");
+		}, 1211) && Register((r, sid) =>
 		{
 			// 1214 the pay of a work that is done: the work science's money, by the pet's stars and level.
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
