@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>The pet home's buildings, chosen from the home's menu and touched (PetWorkUI's training and work, PetFarmUI).</summary>
+	/// <summary>The pet home's buildings, chosen from the home's menu and touched (PetWorkUI's training and work, PetFarmUI), and its shop.</summary>
 	public class PetHomeTests
 	{
 		const string Work = Screens.Anchor + "Panel-PetWorkUI/";
@@ -59,6 +59,29 @@ namespace Tests
 			Assert.Contains("Label-Content: 成功铲除[5fed32]灵草", parts[9]);
 			// Back to work (1213): a minute of it.
 			Assert.Matches(@"WorkItem0000/Lab-Time: 0:00:5\d", parts[10]);
+			Assert.DoesNotContain("Exception", run);
+		}
+
+		[Fact]
+		public void TheHomesShopGivesGoodsForTheHomesPointsAndRefusesThemWithTooFew()
+		{
+			const string world = Screens.Anchor + "Panel-WorldMap/Tex-WorldMap";
+			const string shop = Screens.Anchor + "Panel-PetHomeShopUI/";
+			const string upgrade = Screens.Anchor + "Panel-PetHomeUpgrade/";
+			string run = PlayerRun.Play(Sessions.ToMainScreen.Then("click GameRoot/MainUI/Menus-Right/Menu-1204", "wait 1",
+				"click " + world, "wait 1", "click " + world + "/TF-Icon/Str-MapIcon[3]", "wait 12",
+				"click GameRoot/MainUI/Menus-Top/Menu-1110", "wait 1", "click " + shop + "Panel-LeftInfo/Btn-exchange", "wait 0.3", "print",
+				"click " + shop + "Btn-close", "wait 1", "click GameRoot/MainUI/PetHome/Btn-Up", "wait 1",
+				"click " + upgrade + "Child-Building-Container/Child-Upgrade-0/Child-Next/Button-Upgrage", "wait 1",
+				"click " + upgrade + "Button-Close", "wait 1", "click GameRoot/MainUI/Menus-Top/Menu-1110", "wait 1",
+				"click " + shop + "Panel-LeftInfo/Btn-exchange", "wait 0.5", "print"));
+			string[] parts = run.Split("== MainUI");
+			// A new home has no points; the store's upgrade gives 10, and 资质丹 takes 5 of them (act 1207).
+			Assert.Contains("Panel-RightInfo/Content/Amount: 0", parts[0]);
+			Assert.Contains("Label-Content: 家园积分不够哦~", parts[0]);
+			Assert.Contains("Items/Item(Clone)[2]/_lbName: 易性果", parts[0]);
+			Assert.Contains("Label-Content: 恭喜获得 资质丹 ，家园积分 [e30c0c]-5[-]", parts[1]);
+			Assert.Contains("Panel-RightInfo/Content/Amount: 5", parts[1]);
 			Assert.DoesNotContain("Exception", run);
 		}
 	}

@@ -1,12 +1,14 @@
 // Stand-in for the game's server (not rebuilt): the pet home's buildings past the upgrade: the
 // training and the work (PetWorkUI: 1209 a pet of the home goes to training, 1210 its experience once
-// done, 1211 the training broken off; 1213 to work, 1214 its pay once done, 1215 broken off) and the farm (PetFarmUI and its planting and land screens: 1220 a crop planted by a
-// pet of the home, 1221 a ripe crop harvested for its crystal stuff and the home's score, 1222 a
-// growing crop cleared, 1226 a crop opened for its crystal stuff); in the login data's "homeland" the
-// sciences' levels, the pets training and at work, the lands and the opened crops. A new role's home
-// keeps a pet, at work since the role was made. From data/pethome2.json (pet_home_train.txt's
-// training, pet_home_work.txt's work, pet_farm.txt's
-// lands and crops, pet_home.txt's scores, pet.txt's stars); each role's home is kept in memory.
+// done, 1211 the training broken off; 1213 to work, 1214 its pay once done, 1215 broken off), the farm
+// (PetFarmUI and its planting and land screens: 1220 a crop planted by a pet of the home, 1221 a ripe
+// crop harvested for its crystal stuff and the home's points, 1222 a growing crop cleared, 1226 a crop
+// opened for its crystal stuff) and the shop (PetHomeShopUI: 1207 goods for the home's points); in the
+// login data's "homeland" the sciences' levels, the pets training and at work, the lands and the
+// opened crops. A new role's home keeps a pet, at work since the role was made. From
+// data/pethome2.json (pet_home_train.txt's training, pet_home_work.txt's work, pet_farm.txt's lands and
+// crops, pet_home.txt's points and shop, pet.txt's stars and talents); each role's home is kept in
+// memory.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -244,6 +246,16 @@ namespace GameServer
 			h.Assets -= cost;
 			f.Crops[cropNum] = 0;
 			return Ok("");
-		}, 1226);
+		}, 1226) && Register((r, sid) =>
+		{
+			// 1207 the home's shop: a row of pet_home.txt's shop for its home points, into the bag.
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			JsonNode row = PetHome2Data["shop"][r.Int().ToString()];
+			if (row == null) return Fail("没有这种物品");
+			var h = PetHomeOf(role);
+			if (h.Score < (int)row["score"]) return Fail("家园积分不够哦~");
+			h.Score -= (int)row["score"];
+			return Ok(new JsonArray(AddToBag(role, (int)row["type"], (int)row["num"], 1)));
+		}, 1207);
 	}
 }
