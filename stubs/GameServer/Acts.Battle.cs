@@ -123,10 +123,11 @@ namespace GameServer
 						if (fight.Result == 1 && inWorld.TryGetValue(sid, out var winner))
 						{
 							roleMoney[winner.Id] = MoneyOf(winner) + fight.Roles.Where(f => !f.Friend).Sum(f => f.Money);
+							AddExp(winner, fight.Roles.Where(f => !f.Friend).Sum(f => f.Exp));
 							if (fight.Type == 2) StoryWon(winner, fight.Num);
 						}
 						if (fight.From == 2351) DailyBossFought(fight);
-						PushServer.Push(sid, 909, EndJson(fight).ToJsonString(Plain));
+						PushServer.Push(sid, 909, FamilyFought(fight, EndJson(fight)).ToJsonString(Plain));
 					}
 					return Ok("");
 			}

@@ -53,7 +53,7 @@ namespace GameServer
 		// [id, name, lv, online, role number, vip, -, last login (java time), position, in family map, contribution]
 		static JsonArray MemberRow(JsonObject m) => new JsonArray((int)m["id"], (string)m["name"], (int)m["lv"],
 			inWorld.Values.Any(r => r.Id == (int)m["id"]) ? 1 : 0, (int)m["num"], (int)m["vip"], 0,
-			JavaTime(DateTimeOffset.Now.AddHours(-1)), (int)m["pos"], 0, (int)m["contribution"]);
+			JavaTime(LastLogin(m)), (int)m["pos"], 0, (int)m["contribution"]);
 
 		static FamilyRec FamilyOfRole(int roleId) => Families.FirstOrDefault(f => f.Members.Any(m => (int)m["id"] == roleId));
 
@@ -82,6 +82,8 @@ namespace GameServer
 			if (list.Contains(id)) list.Remove(id);
 			else if (list.Count >= (int)ScreensC["maxApply"]) return Fail("最多同时申请" + (int)ScreensC["maxApply"] + "个家族");
 			else list.Add(id);
+			FamilyApplyChanged(role, id);
+			if (list.Contains(id)) AcceptedAtOnce(sid, role, id);
 			return Ok("");
 		}, 1752, 1753) && Register((r, sid) =>
 		{
@@ -139,9 +141,7 @@ namespace GameServer
 				return;
 			}
 			json["plafac"] = PlaFac(role, f);
-			json["fac"] = new JsonArray(FacInfo(f),
-				new JsonArray(f.Members.Select(m => (JsonNode)MemberRow(m)).ToArray()), new JsonArray(),
-				FacBuildings(f), FacSkills(f), new JsonArray());
+			json["fac"] = FacOf(f);
 		});
 
 		// A new role's copy-map data (placm: [vigor, last vigor add (java time), passed map numbers,
