@@ -1246,7 +1246,7 @@ public class PetHomeReseurchUI : UI, NetListener, NetListenerEx, TouchListener
             }
             else
             {
-                GameData.mainRole.LuckyValue = (Int32)subJson;
+                GameData.mainRole.PetEquipLuckValue = (Int32)subJson;
             }
         }
 

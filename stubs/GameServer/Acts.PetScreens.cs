@@ -58,7 +58,7 @@ namespace GameServer
 			json["petpicture"] = new JsonArray(new JsonArray(PetsOf(role).Select(pet => (int?)PetScreens["appreciates"][((int)pet[1]).ToString()])
 				.Where(n => n != null).Distinct().Select(n => (JsonNode)n.Value).ToArray()), new JsonArray());
 			json["plapet"] = new JsonArray(p.TempBag.DeepClone(), p.NormalBless, p.SeniorBless, roleCardDraws.TryGetValue(role.Id, out int d) ? d : 0, p.SkillPoints, p.Crystals, p.Luck,
-				new JsonArray(), 0, 0, RunesOf(role), 0, 0, p.CultivateTimes);
+				ResearchTempJson(role), ResearchOf(role).NormalTimes, ResearchOf(role).SeniorTimes, RunesOf(role), ResearchOf(role).StarSands, ResearchOf(role).Luck, p.CultivateTimes);
 		});
 
 		/// <summary>Takes count of the goods from the role's bag; the stack as a bag change, or null when it holds fewer.</summary>
