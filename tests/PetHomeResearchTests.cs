@@ -33,6 +33,8 @@ namespace Tests
 			Assert.Contains("Label-Content: 转化成功，获得符石 10 点", parts[1]);
 			Assert.Contains("Panel-Top/Pebble: 15", parts[1]);
 			Assert.Contains("Panel-Top/DiamondBind: 90", parts[1]);
+			// The server's luck after each research: 1 for money, 5 for diamonds.
+			Assert.Contains("Panel-Right/LuckyValue/Lab-value: 7 / 100", parts[1]);
 			Assert.Contains("Panel-Left/Btn-tempbag/labelTag: 临时背包 0/32", parts[1]);
 			Assert.Contains("Panel-Left/Btn-equipbag/labelTag: 装备背包 3/100", parts[1]);
 			// The bag's first, the role's 灵牙, into 5 runes (1029).
