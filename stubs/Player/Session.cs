@@ -1,6 +1,6 @@
 // The host's part: plays the Unity player for the game's scripts. A Session loads scene "Start",
 // runs frames at a fixed step paced by the clock (the game's network threads answer in real time)
-// and does the typed actions: click, touch, press, release, type, wait, print, quit. Program feeds it standard input;
+// and does the typed actions: click, touch, press, release, drag, type, wait, print, quit. Program feeds it standard input;
 // tests can drive the same path in-process.
 using System;
 using System.Diagnostics;
@@ -161,6 +161,7 @@ namespace Player
 				case "touch": Touch(rest); break;
 				case "press": Press(rest, true); break;
 				case "release": Press(rest, false); break;
+				case "drag": DragTo(rest); break;
 				case "type":
 					int p = rest.IndexOf(' ');
 					Type(p < 0 ? rest : rest.Substring(0, p), p < 0 ? "" : rest.Substring(p + 1));
@@ -171,7 +172,7 @@ namespace Player
 					return null;
 				case "print": shown = Screen(); break;
 				case "quit": Ended = true; return null;
-				default: Debug.LogError("Player: unknown action " + verb + " (click, touch, press, release, type, wait, print, quit)"); return null;
+				default: Debug.LogError("Player: unknown action " + verb + " (click, touch, press, release, drag, type, wait, print, quit)"); return null;
 			}
 			Wait(Settle);
 			return shown;
@@ -230,12 +231,58 @@ namespace Player
 			GameObject go = Find(path);
 			if (go == null) return;
 			if (!go.activeInHierarchy) { Debug.LogError("Player: not active: " + path); return; }
+			Host.Finger = OnScreen(go);
+			Host.Send(go, "OnPress", down);
+		}
+
+		// Where the UI shows an object: its offset from the UI's camera, in the standard UI units scaled
+		// to the screen, from the screen's middle.
+		static Vector3 OnScreen(GameObject go)
+		{
 			Transform ui = go.transform;
 			while (ui.parent != null && ui.GetComponents<Camera>().Length == 0) ui = ui.parent;
 			Vector3 offset = go.transform.position - ui.position;
-			Host.Finger = new Vector3(UnityEngine.Screen.width * 0.5f + offset.x * Sdk.Tools._GameScreenWidthScale,
+			return new Vector3(UnityEngine.Screen.width * 0.5f + offset.x * Sdk.Tools._GameScreenWidthScale,
 				UnityEngine.Screen.height * 0.5f + offset.y * Sdk.Tools._GameScreenHeightScale, 0f);
-			Host.Send(go, "OnPress", down);
+		}
+
+		// A finger put on a UI object and dragged onto another ("drag <from-path> <to-path>"; the second
+		// path starts at a root): NGUI's OnPress(true), OnDragStart and OnDrag reach the first object, the
+		// finger moves from where the UI shows it to where it shows the other, and OnDragEnd and
+		// OnPress(false) reach the first, OnDrop (with the first) the other. The absent prefab carried Drag
+		// on what it lets drag: an object that nothing would answer gets one first, so the drag reaches
+		// DragCenter and its listening screen.
+		public void DragTo(string paths)
+		{
+			int split = -1;
+			foreach (var root in Host.Roots)
+			{
+				int at = paths.IndexOf(" " + root.name.Trim() + "/", StringComparison.Ordinal);
+				if (at > 0 && (split < 0 || at < split)) split = at;
+			}
+			if (split < 0) { Debug.LogError("Player: drag <from-path> <to-path>"); return; }
+			GameObject from = Find(paths.Substring(0, split)), to = Find(paths.Substring(split + 1));
+			if (from == null || to == null) return;
+			if (!from.activeInHierarchy) { Debug.LogError("Player: not active: " + paths.Substring(0, split)); return; }
+			if (!HasMethod(from, "OnDragStart") && !HasMethod(from, "OnDrag") && !HasMethod(from, "OnDragEnd")) from.AddComponent<Drag>();
+			Vector3 start = OnScreen(from), end = OnScreen(to);
+			Host.Finger = start;
+			Host.Send(from, "OnPress", true);
+			Host.Send(from, "OnDragStart", null);
+			Wait(Step);
+			Host.Finger = end;
+			Host.Send(from, "OnDrag", new Vector2(end.x - start.x, end.y - start.y));
+			Wait(Step);
+			Host.Send(from, "OnDragEnd", null);
+			Host.Send(from, "OnPress", false);
+			Host.Send(to, "OnDrop", from);
+		}
+
+		static bool HasMethod(GameObject go, string name)
+		{
+			foreach (var mb in go.GetComponents<MonoBehaviour>())
+				if (HasMethod(mb.GetType(), name)) return true;
+			return false;
 		}
 
 		static GameObject RoleCreation()

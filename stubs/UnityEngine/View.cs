@@ -15,7 +15,8 @@
 //   an NGUI event list (List<EventDelegate>) or a delegate: "path:Component.Method" (commas for
 //   more), calling Method on that component; a Method with one parameter gets the GameObject the
 //   event belongs to (as the toolkit's SendMessage-style wiring hands on its sender);
-//   a number, text, flag or enum: its value.
+//   a number, text, flag or enum: its value; a Vector3: "x,y,z" (Transform.localPosition=0,150,0: a
+//   property kept by the engine names its field so).
 // A line starting with # is a comment. The built tree is a placeholder tree as before: what Find
 // asks for and the view does not hold is made blank. Instantiate copies the tree; the event lists
 // and delegates (which the copy leaves empty) are wired again on the copy (Copied).
@@ -187,9 +188,12 @@ namespace UnityEngine
 					if (type.IsArray) list[i] = Value(root, element, parts[i]); else list.Add(Value(root, element, parts[i]));
 				return list;
 			}
+			if (type == typeof(Vector3)) { string[] v = value.Split(','); return new Vector3(Number(v[0]), Number(v[1]), Number(v[2])); }
 			if (type.IsEnum) return Enum.Parse(type, value);
 			return Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
 		}
+
+		static float Number(string text) { return float.Parse(text, System.Globalization.CultureInfo.InvariantCulture); }
 
 		static GameObject Find(GameObject root, string path)
 		{
@@ -200,7 +204,8 @@ namespace UnityEngine
 		{
 			for (Type t = type; t != null; t = t.BaseType)
 			{
-				var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+				var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+					?? t.GetField("<" + name + ">k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
 				if (f != null) return f;
 			}
 			return null;
