@@ -202,10 +202,12 @@ namespace Player
 		{
 			GameObject go = Find(path);
 			if (go == null) return;
+			if (touchBox != null) UnityEngine.Object.DestroyImmediate(touchBox);
 			Collider[] colliders = go.GetComponentsInChildren<Collider>();
-			// The box of a placeholder lasts this touch only: the placeholders of one scene's models
-			// (the pet home's buildings) stand at one point, and a box left there would take the next touch.
-			BoxCollider touchBox = colliders.Length == 0 ? go.GetComponent<BoxCollider>() : null;
+			// The box of a placeholder lasts until the next touch (the game casts its ray after the finger
+			// is up): the placeholders of one scene's models (the pet home's buildings) stand at one point,
+			// and a box left there would take the next touch.
+			touchBox = colliders.Length == 0 ? go.GetComponent<BoxCollider>() : null;
 			if (touchBox != null) colliders = new Collider[] { touchBox };
 			bool inWorld = Games.Game.GetInstance() != null;
 			Camera cam = inWorld ? Globals.mainCamera : LoginRoot.camera_LoginScene;
@@ -213,15 +215,16 @@ namespace Player
 			if (colliders.Length == 0 || cam == null || world == null) { Debug.LogError("Player: nothing to touch at " + path); return; }
 			Vector3 point = cam.WorldToScreenPoint(colliders[0].bounds.center);
 			if (point.z <= 0f || point.x < 0f || point.y < 0f || point.x > UnityEngine.Screen.width || point.y > UnityEngine.Screen.height)
-			{ Debug.LogError("Player: not on the screen: " + path); if (touchBox != null) UnityEngine.Object.DestroyImmediate(touchBox); return; }
+			{ Debug.LogError("Player: not on the screen: " + path); return; }
 			Host.Finger = point;
 			Host.Press(true);
 			Host.Send(world, "OnPress", true);
 			Wait(Step);
 			Host.Press(false);
 			Host.Send(world, "OnPress", false);
-			if (touchBox != null) UnityEngine.Object.DestroyImmediate(touchBox);
 		}
+
+		BoxCollider touchBox;
 
 		// A finger held on a UI object (press) and lifted (release): it is where the UI shows the object
 		// (its offset from the UI's camera, in the standard UI units scaled to the screen, from the
