@@ -37,9 +37,10 @@ namespace GameServer
 		{
 			var h = PetHomeOf(role);
 			json["homeland"] = new JsonArray(new JsonArray(h.Buildings.Select(b => (JsonNode)new JsonArray(b.Key, b.Value)).ToArray()),
-				HomeSciencesJson(role), HomeTrainJson(role), HomeWorkJson(role), new JsonArray(), FarmLandsJson(role), FarmCropsJson(role), new JsonArray());
+				HomeSciencesJson(role), HomeTrainJson(role), HomeWorkJson(role), HomeExploreJson(role), FarmLandsJson(role), FarmCropsJson(role), new JsonArray());
 			long now = JavaTime(DateTimeOffset.Now);
-			json["plahl"] = new JsonArray(h.Assets, 0, 0, h.Score, new JsonArray(), new JsonArray(), 0, now, now);
+			var w = WorkshopOf(role);
+			json["plahl"] = new JsonArray(h.Assets, w.Points, 0, h.Score, WorkshopGoodsJson(), WorkshopSoldJson(role), w.Opens, w.PointsSince, now);
 		});
 
 		// 1203 a building one level up: its crystal stuff, when the role's level allows.

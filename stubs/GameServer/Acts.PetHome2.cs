@@ -26,7 +26,7 @@ namespace GameServer
 			public long Begin, Over;
 		}
 
-		class PetFarmRec
+		partial class PetFarmRec
 		{
 			public Dictionary<int, FarmLandRec> Lands = new Dictionary<int, FarmLandRec>();
 			// opened crops and the times each was planted
@@ -104,7 +104,8 @@ namespace GameServer
 		static JsonNode CropOf(int crop) => PetHome2Data["crops"][crop.ToString()];
 
 		static bool PetBusy(PetFarmRec f, int petId) =>
-			f.Working.ContainsKey(petId) || f.Training.ContainsKey(petId) || f.Lands.Values.Any(l => l.Crop != 0 && l.Pet == petId);
+			f.Working.ContainsKey(petId) || f.Training.ContainsKey(petId) || f.Lands.Values.Any(l => l.Crop != 0 && l.Pet == petId)
+			|| f.Exploring.Values.Any(t => t.Pets.Contains(petId));
 
 		static JsonNode HomePetOf(RoleRec role, int petId)
 		{
