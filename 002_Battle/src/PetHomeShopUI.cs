@@ -283,7 +283,7 @@ public class PetHomeShopUI : UI, NetListener, NetListenerEx, TouchListener
 		}
 		// The price and name come from whichever slot is selected when the reply arrives.
 		int needAmount = _listExchangeInfo [SelectedIndex].NeedAmount;
-		GameData.mainRole.AddPetHomeScore (0 - needAmount, PetHome.HomeLogAct.LogAct_ShopSpend);
+		GameData.mainRole.AddPetHomeScore (0 - needAmount, PetHome.HomeLogAct.LogAct_ShopSpend, GameData.GetServerTime(), _listExchangeInfo[SelectedIndex].Name, needAmount);
 		
 		UI_Alert.ShowAlert("恭喜获得物品 " + _listExchangeInfo[SelectedIndex].Name, 1f);
 		UI_Alert.ShowAlert(string.Format("恭喜获得 {0} ，家园积分 [e30c0c]-{1}[-]", _listExchangeInfo[SelectedIndex].Name, needAmount), 1f);

@@ -39,7 +39,7 @@ namespace GameServer
 			json["homeland"] = new JsonArray(new JsonArray(h.Buildings.Select(b => (JsonNode)new JsonArray(b.Key, b.Value)).ToArray()),
 				HomeSciencesJson(role), HomeTrainJson(role), HomeWorkJson(role), new JsonArray(), FarmLandsJson(role), FarmCropsJson(role), new JsonArray());
 			long now = JavaTime(DateTimeOffset.Now);
-			json["plahl"] = new JsonArray(h.Assets, 0, 0, h.Score, new JsonArray(), new JsonArray(), 0, now, now);
+			json["plahl"] = new JsonArray(h.Assets, 0, HomeActionOf(role), h.Score, new JsonArray(), new JsonArray(), 0, now, now);
 		});
 
 		// 1203 a building one level up: its crystal stuff, when the role's level allows.

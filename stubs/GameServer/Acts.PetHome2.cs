@@ -88,7 +88,7 @@ namespace GameServer
 		// one.
 		static JsonArray FarmLandsJson(RoleRec role) =>
 			new JsonArray(PetFarmOf(role).Lands.Select(l => (JsonNode)(l.Value.Crop == 0 ? new JsonArray(l.Key)
-				: new JsonArray(l.Key, l.Value.Crop, l.Value.Pet, l.Value.Begin, l.Value.Over, 0, -1L, -1L, 0, -1L, -1L, 0, -1L, -1L))).ToArray());
+				: new JsonArray(l.Key, l.Value.Crop, l.Value.Pet, l.Value.Begin, l.Value.Over, LandWatered(role, l.Key), l.Value.Begin, l.Value.Over, 0, -1L, -1L, 0, -1L, -1L))).ToArray());
 
 		// homeland[6]: [crop, planted times] each opened crop.
 		static JsonArray FarmCropsJson(RoleRec role) =>
