@@ -48,5 +48,30 @@ namespace Tests
 			Assert.Matches(@"Lab-note: \d+秒前，你帮凌霄的农场除草，家园积分\+5", parts[3]);
 			Assert.DoesNotContain("Exception", run);
 		}
+
+		[Fact]
+		public void TheRolesDryLandIsWateredForPointsAfterAReturnAndNoted()
+		{
+			const string work = Screens.Anchor + "Panel-PetWorkUI/";
+			const string plant = Screens.Anchor + "Panel-PetFarm/Panel-Plant/";
+			string run = PlayerRun.Play(Sessions.ToMainScreen.Then(ToPetHome).Then(
+				"click GameRoot/MainUI/Menus-Top/Menu-1104", "wait 2", "touch " + Home + "Building_3", "wait 1",
+				"click " + work + "Spr-WorkList/WorkList/Grid/WorkItem0000", "click TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_IO_Operate/Btn-OK",
+				"wait 1", "click " + work + "Btn-Close", "wait 2",
+				"click GameRoot/MainUI/Menus-Top/Menu-1108", "wait 2", "touch " + Home + "Land_1", "wait 1",
+				"click " + plant + "Child-SelectCrop/Panel-CropContainer/Child-CropContainer/Child-Crop-0", "click " + plant + "Child-SelectCrop/Button-Next-Pet",
+				"click " + plant + "Child-SelectPet/Button-Next-Commit", "click " + plant + "Child-CommitPlant/Button-Commit-Plant", "wait 0.5",
+				"click GameRoot/MainUI/PetHome/Btn-ClosePetHome", "wait 8",
+				"click GameRoot/MainUI/SmallMap/Base2-SmallMap/Menu-908", "click GameRoot/UI_Root/Camera/Anchor/UI_GameSet/Panel-Right/ImgBtn-changeServer", "wait 8",
+				"click LoginRoot/UI_Info_Root/Camera/Anchor/UI_Login/Root-ServerList/Root_NoLately/List/Table/ServerItem0000/Btn-Enter", "wait 6").Then(ToPetHome).Then(
+				"click GameRoot/MainUI/Menus-Top/Menu-1108", "wait 2", "touch " + Home + "Land_1/Debuff1", "wait 0.3", "print",
+				"click GameRoot/MainUI/Menus-Top/Menu-1111", "wait 1", "print"));
+			string[] parts = run.Split("== MainUI");
+			// The crop planted before the return is dry (the login data's watering time): watering it (act 1228) gives 5 of the home's points.
+			Assert.Contains("Label-Content: 浇水成功，获得5积分", parts[0]);
+			Assert.Contains("PetHome/Lab-Value4: 5", parts[1]);
+			Assert.Matches(@"Lab-note: \d+秒前，你给农场浇了水，家园积分\+5", parts[1]);
+			Assert.DoesNotContain("Exception", run);
+		}
 	}
 }

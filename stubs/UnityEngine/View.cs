@@ -9,7 +9,8 @@
 // on the way); objects come in the order of their lines, as GetChild and foreach see them. A name
 // holding spaces is written in double quotes. Component: a type by its simple name, added to the
 // object (the root always carries the script that a placeholder would). inactive: the object starts
-// inactive. field=value: a field that the prefab wired, set on that component of the object:
+// inactive. whole: the object carries just the components named (GetComponent of another gives
+// null, as on the prefab that lacks it). field=value: a field that the prefab wired, set on that component of the object:
 //   a GameObject or component field: the path of the object ("." the root), the component of the
 //   field's type on it; an array or list of them: paths separated by commas;
 //   an NGUI event list (List<EventDelegate>) or a delegate: "path:Component.Method" (commas for
@@ -45,6 +46,7 @@ namespace UnityEngine
 			var root = new GameObject(name, true);
 			if (script != null) root.AddComponent(script);
 			var settings = new List<KeyValuePair<GameObject, string>>();
+			var wholes = new List<GameObject>();
 			int number = 0;
 			foreach (string line in File.ReadAllLines(file))
 			{
@@ -57,6 +59,7 @@ namespace UnityEngine
 					string token = tokens[i];
 					if (token.Contains("=")) settings.Add(new KeyValuePair<GameObject, string>(go, token));
 					else if (token == "inactive") go.activeSelfRaw = false;
+					else if (token == "whole") wholes.Add(go);
 					else
 					{
 						Type type = Host.FindType(token, typeof(Component));
@@ -67,6 +70,7 @@ namespace UnityEngine
 			}
 			foreach (var s in settings) Set(root, s.Key, s.Value, name);
 			MarkPlaceholder(root);
+			foreach (var go in wholes) go.placeholder = false;
 			return root;
 		}
 
