@@ -40,7 +40,7 @@ namespace GameServer
 				HomeSciencesJson(role), HomeTrainJson(role), HomeWorkJson(role), HomeExploreJson(role), FarmLandsJson(role), FarmCropsJson(role), new JsonArray());
 			long now = JavaTime(DateTimeOffset.Now);
 			var w = WorkshopOf(role);
-			json["plahl"] = new JsonArray(h.Assets, w.Points, 0, h.Score, WorkshopGoodsJson(), WorkshopSoldJson(role), w.Opens, w.PointsSince, now);
+			json["plahl"] = new JsonArray(h.Assets, w.Points, HomeActionOf(role), h.Score, WorkshopGoodsJson(), WorkshopSoldJson(role), w.Opens, w.PointsSince, now);
 		});
 
 		// 1203 a building one level up: its crystal stuff, when the role's level allows.
