@@ -30,6 +30,7 @@ namespace Tests
 				"click GameRoot/MainUI/Menus-Top/Menu-1108", "wait 2", "click GameRoot/MainUI/Menus-Top/Menu-1109", "wait 1",
 				"click " + Friends + "20002/Btn-goto", "wait 0.3", "print",
 				"click " + Friends + "20001/Btn-goto", "wait 2", "print",
+				"touch GameRoot/Game_Root/GameScene/Pets/pet1002(Clone)/Debuff-Sleep-9002", "wait 0.3", "print",
 				"touch " + Home + "Land_1/Debuff1", "wait 0.3", "print",
 				"click " + Visit + "Button-BackToSelf", "wait 1", "click " + Screens.Anchor + "Panel-PetHomeFriendUI/Btn-close", "wait 1",
 				"click GameRoot/MainUI/Menus-Top/Menu-1111", "wait 1", "print"));
@@ -40,12 +41,16 @@ namespace Tests
 			// 凌霄's home, with the visitor's 200 action points.
 			Assert.Contains("Lab-Title: 凌霄的家园", parts[1]);
 			Assert.Contains("Lab-ActionValue: 200", parts[1]);
-			// Weeding his land (1229): 10 action points for 5 of the home's points.
-			Assert.Contains("Label-Content: 除草成功，家园积分 [00ff00]+5[-]，行动值 [e30c0c]-10[-]", parts[2]);
+			// Waking his idle working pet 石猴 (its sleep marker; 1216): 10 action points for 5 of the home's points.
+			Assert.Contains("Label-Content: 叫醒宠物成功，家园积分 [00ff00]+5[-]，行动值 [e30c0c]-10", parts[2]);
 			Assert.Contains("Lab-ActionValue: 190", parts[2]);
 			Assert.Contains("Lab-HomeScore: 5", parts[2]);
+			// Weeding his land (1229): 10 more action points for 5 more of the home's points.
+			Assert.Contains("Label-Content: 除草成功，家园积分 [00ff00]+5[-]，行动值 [e30c0c]-10[-]", parts[3]);
+			Assert.Contains("Lab-ActionValue: 180", parts[3]);
+			Assert.Contains("Lab-HomeScore: 10", parts[3]);
 			// The home's notes tell of it.
-			Assert.Matches(@"Lab-note: \d+秒前，你帮凌霄的农场除草，家园积分\+5", parts[3]);
+			Assert.Matches(@"Lab-note: \d+秒前，你帮凌霄的农场除草，家园积分\+5", parts[4]);
 			Assert.DoesNotContain("Exception", run);
 		}
 
