@@ -103,6 +103,8 @@ namespace Tests
 				"click " + Pet + "Panel-PetList/Grid-Pet/Child-Pet-Item0001", "wait 0.5",
 				"click " + list + "10", "click " + equip + "Child-Equip-dress/Button-dress10", "wait 0.3",
 				"click " + box + "4", "click TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_IO_Operate/Btn-OK", "wait 0.3", "print", "wait 1",
+				"click " + box + "6", "wait 0.3", "print", "wait 1",
+				"click " + box + "5", "click TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_IO_Operate/Btn-OK", "wait 1.3",
 				"click " + box + "6", "wait 0.3");
 			string[] parts = run.Split("== MGRNames");
 			Assert.Contains("Child-Equip-Pos-1/Label: [ffffff]灵牙", parts[0]);
@@ -113,7 +115,12 @@ namespace Tests
 			Assert.Contains("Child-Equip-Pos-1/Label: [00ff00]灵目", parts[2]);
 			Assert.Contains("Label-Content: [00ff00]装备栏[ffffff]解锁成功", parts[2]);
 			Assert.DoesNotContain("Child-Equip-Pos-4/Label", parts[2]);
+			// Each box for its diamonds (pet_equip.txt's equip_box, act 1034): 4 for 200, 5 for 500; 6's 1000 are more than the 300 left.
+			Assert.Contains("Child-Equip-Pos-5/Label: [e30c0c]消耗钻石x500开启", parts[2]);
+			Assert.Contains("Spr-TopBar/Lab-Diamond: 800", parts[3]);
 			Assert.Contains("Label-Content: [e30c0c]请依次解锁", parts[3]);
+			Assert.Contains("Spr-TopBar/Lab-Diamond: 300", parts[5]);
+			Assert.Contains("Label-Content: [e30c0c]钻石[ffffff]不足", parts[4]);
 		}
 
 		/// <summary>The other half of PetTests, a class of its own so that its player runs go side by side with the first half's.</summary>

@@ -454,7 +454,7 @@ public class PetEquipUI : MonoBehaviour, NetListener, NetListenerEx {
 								                        new MyGameListener(0,"取消",null)
 								                        ,string.Empty,null,0);
 							}else{
-								UI_Alert.ShowAlert("[e30c0c]钻石[ffffff]");
+								UI_Alert.ShowAlert("[e30c0c]钻石[ffffff]不足");
 							}
 						}else{
 							//弹出条件

@@ -266,13 +266,15 @@ namespace GameServer
 			return Ok("");
 		}, 1010) && Register((r, sid) =>
 		{
-			// 1034 open the next equipment box (from 1); pet_equip.txt's equip_box prices none
+			// 1034 open the next equipment box (from 1) for its diamonds (pet_equip.txt's equip_box)
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
 			var pet = PetOf(sid, r.Int());
 			int box = r.Int();
 			if (pet == null) return Fail("宠物不存在");
 			var boxes = pet[PetEquips].AsArray();
-			if (box != boxes.Count + 1 || box > (int)PetScreens["equipBoxes"]) return Fail("[e30c0c]请依次解锁");
+			JsonNode spend = PetScreens["equipBoxes"][box.ToString()];
+			if (box != boxes.Count + 1 || spend == null) return Fail("[e30c0c]请依次解锁");
+			if (!SpendDiamonds(role, (int)spend, false)) return Fail("[e30c0c]钻石[ffffff]不足");
 			boxes.Add(0);
 			return Ok("");
 		}, 1034) && Register((r, sid) =>
