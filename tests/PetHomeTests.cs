@@ -63,25 +63,43 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheHomesShopGivesGoodsForTheHomesPointsAndRefusesThemWithTooFew()
+		public void TheWorkBuildingAndItsScienceAreUpgradedForCrystalStuffAndTheShopGivesGoodsForTheHomesPoints()
 		{
 			const string world = Screens.Anchor + "Panel-WorldMap/Tex-WorldMap";
 			const string shop = Screens.Anchor + "Panel-PetHomeShopUI/";
-			const string upgrade = Screens.Anchor + "Panel-PetHomeUpgrade/";
+			const string upgrade = Screens.Anchor + "Panel-PetHomeUpgrade/Child-Building-Container/";
 			string run = PlayerRun.Play(Sessions.ToMainScreen.Then("click GameRoot/MainUI/Menus-Right/Menu-1204", "wait 1",
 				"click " + world, "wait 1", "click " + world + "/TF-Icon/Str-MapIcon[3]", "wait 12",
 				"click GameRoot/MainUI/Menus-Top/Menu-1110", "wait 1", "click " + shop + "Panel-LeftInfo/Btn-exchange", "wait 0.3", "print",
 				"click " + shop + "Btn-close", "wait 1", "click GameRoot/MainUI/PetHome/Btn-Up", "wait 1",
-				"click " + upgrade + "Child-Building-Container/Child-Upgrade-0/Child-Next/Button-Upgrage", "wait 1",
-				"click " + upgrade + "Button-Close", "wait 1", "click GameRoot/MainUI/Menus-Top/Menu-1110", "wait 1",
-				"click " + shop + "Panel-LeftInfo/Btn-exchange", "wait 0.5", "print"));
+				"click " + upgrade + "Child-Upgrade-2/Child-Next/Button-Upgrage", "wait 1",
+				"click " + upgrade + "Child-Upgrade-1/Child-Next/Button-Upgrage", "wait 0.3", "print",
+				"click " + Screens.Anchor + "Panel-PetHomeUpgrade/Button-Close", "wait 1", "click GameRoot/MainUI/Menus-Top/Menu-1110", "wait 1",
+				"click " + shop + "Panel-LeftInfo/Btn-exchange", "wait 0.5", "print",
+				"click " + shop + "Btn-close", "wait 1", "click GameRoot/MainUI/Menus-Top/Menu-1104", "wait 2", "touch " + Home + "Building_3", "wait 1",
+				"click " + Work + "Child-Top-Operate/Button-Operate", "wait 0.3", "print",
+				"click " + Work + "Panel-Commit-Operate/Button-Commite-Operate", "wait 0.3", "print"));
 			string[] parts = run.Split("== MainUI");
-			// A new home has no points; the store's upgrade gives 10, and 资质丹 takes 5 of them (act 1207).
+			// A new home has no points; the work building's upgrade (act 1203) to Lv.2 takes 200 of the
+			// home's 300 crystal stuff and gives 10 points, and 资质丹 takes 5 of them (act 1207).
 			Assert.Contains("Panel-RightInfo/Content/Amount: 0", parts[0]);
 			Assert.Contains("Label-Content: 家园积分不够哦~", parts[0]);
 			Assert.Contains("Items/Item(Clone)[2]/_lbName: 易性果", parts[0]);
-			Assert.Contains("Label-Content: 恭喜获得 资质丹 ，家园积分 [e30c0c]-5[-]", parts[1]);
-			Assert.Contains("Panel-RightInfo/Content/Amount: 5", parts[1]);
+			Assert.Contains("Child-Upgrade-2/Lab-BuildingLv: 贸易商会 Lv.2", parts[1]);
+			Assert.Contains("Child-Upgrade-2/Lab-Desc-Content: 3", parts[1]);
+			Assert.Contains("Lab-Stone-Amount: 100", parts[1]);
+			// The training building's Lv.2 wants 200 too.
+			Assert.Contains("Label-Content: [e30c0c]水晶资材[ffffff]数量不满足[00ff00]训练所[ffffff]升级条件", parts[1]);
+			Assert.Contains("Child-Upgrade-1/Lab-BuildingLv: 训练所 Lv.1", parts[1]);
+			Assert.Contains("Label-Content: 恭喜获得 资质丹 ，家园积分 [e30c0c]-5[-]", parts[2]);
+			Assert.Contains("Panel-RightInfo/Content/Amount: 5", parts[2]);
+			// The work's science (act 1204), open at the work building's Lv.2: the base money 50 -> 60 for the other 100.
+			Assert.Contains("Child-Operate/Label-Next: 60", parts[3]);
+			Assert.Contains("Child-BuildingCondition/Label-Condition: 商会Lv.2", parts[3]);
+			Assert.Contains("Child-NeedAsset/Label-Amount: 100", parts[3]);
+			Assert.Contains("Label-Content: 提升成功，金钱加成增加至", parts[4]);
+			Assert.Contains("Child-Top-Operate/Sprite-Data/Label-Data: 60", parts[4]);
+			Assert.DoesNotContain("Child-Top-Operate/Button-Operate", parts[4]);
 			Assert.DoesNotContain("Exception", run);
 		}
 	}

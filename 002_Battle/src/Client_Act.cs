@@ -3,7 +3,7 @@
 /// </summary>
 public class Client_Act
 {
-    public const short Act_PetHome_UpScienceLv = 1203;
+    public const short Act_PetHome_UpScienceLv = 1204;
     public const short Act_PetHome_PetGoToTrain = 1209;
     public const short Act_PetHome_ObtainPetTrainAwards = 1210;
     public const short Act_PetHome_InterruptPetTrain = 1211;

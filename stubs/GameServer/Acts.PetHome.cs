@@ -1,7 +1,9 @@
 // Stand-in for the game's server (not rebuilt): the role's pet home in the login data ("homeland":
 // its buildings' levels, none of its pets at work; "plahl": its crystal stuff, points and score) and
-// the building upgrade of PetHomeUpgradeUI (act 1203), from data/pethome.json (pet_home.txt's
-// store_buliding: each level's role level and crystal stuff). Each role's home is kept in memory.
+// the building upgrade of PetHomeUpgradeUI (act 1203) and the science upgrade of PetWorkUI (1204), from
+// data/pethome.json (pet_home.txt's store_buliding and work_buliding, pet_home_train.txt's and
+// pet_home_explore.txt's buildings: each level's role level and crystal stuff; their sciences: each
+// level's building level and crystal stuff). Each role's home is kept in memory.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -62,5 +64,23 @@ namespace GameServer
 			h.Score += (int)PetHomeData["buildingScore"];
 			return Ok("");
 		}, 1203);
+
+		// 1204 a building's science (PetWorkUI: training 2, work 3, explore 4) one level up: its crystal
+		// stuff, when the building's level allows ([level, building level, crystal stuff]).
+		static readonly bool petHomeScienceActs = Register((r, sid) =>
+		{
+			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
+			var h = PetHomeOf(role);
+			var sciences = PetFarmOf(role).Sciences;
+			int building = r.Int();
+			int lv = sciences.TryGetValue(building, out int l) ? l : 0;
+			JsonNode next = PetHomeData["sciences"][building.ToString()]?.AsArray().FirstOrDefault(x => (int)x[0] == lv + 1);
+			if (next == null) return Fail("该科技不能提升");
+			if ((h.Buildings.TryGetValue(building, out int b) ? b : 0) < (int)next[1]) return Fail("建筑的等级不满足提升条件");
+			if (h.Assets < (int)next[2]) return Fail("水晶资材不足");
+			h.Assets -= (int)next[2];
+			sciences[building] = lv + 1;
+			return Ok("");
+		}, 1204);
 	}
 }
