@@ -138,8 +138,8 @@ namespace Tests
 		const string Quiz = Anchor + "Panel-SportQuizUI/Panel-Quiz/Panel-Right/";
 
 		// LineupUI saves a changed lineup as it closes (act 1951) and opens again on the saved one;
-		// BattleHangUpUI saves its settings as it closes (2701), and stays open when the server refuses
-		// them; the quiz stakes the role's flowers (2202), and diamonds where they are short.
+		// BattleHangUpUI checks a typed percent (CompleteInputHp) and saves its settings as it closes
+		// (2701); the quiz stakes the role's flowers (2202), and diamonds where they are short.
 		[Fact]
 		public void LineupHangUpAndQuizSaveThroughTheServer()
 		{
@@ -154,11 +154,11 @@ namespace Tests
 				"click " + Pets + "0002/Btn-Back", "wait 0.5", "print",
 				"click " + Lineup + "TF-TopButton/Btn-Close", "wait 2", "print",
 				"click GameRoot/MainUI/Menus-Top/Menu-803", "wait 2",
-				"type " + HangUp + "TF-1/TF-AutoReturnHpMp/Input-PerHp 150",
+				"type " + HangUp + "TF-1/TF-AutoReturnHpMp/Input-PerHp 0", "print",
+				"type " + HangUp + "TF-1/TF-AutoReturnHpMp/Input-PerMp 150",
 				"click " + HangUp + "TF-TopButton/Btn-Close", "wait 2", "print",
-				"type " + HangUp + "TF-1/TF-AutoReturnHpMp/Input-PerHp 80",
-				"click " + HangUp + "TF-1/TF-AutoSkill/CB-AutoSkill",
-				"click " + HangUp + "TF-TopButton/Btn-Close", "wait 2", "print",
+				"click GameRoot/MainUI/Menus-Top/Menu-803", "wait 2", "print",
+				"click " + HangUp + "TF-TopButton/Btn-Close", "wait 1",
 				"click GameRoot/MainUI/Menus-Top/Menu-1410", "wait 2",
 				"click " + Anchor + "Panel-DailyAcitivities/Panel-Acitivities/Grid/Child-Acitivities-001/Acitivity-1409/Node-1409/Menu-1409", "wait 2",
 				"click " + Anchor + "Panel-FlowersGuessUI/Btn-sportquiz", "wait 2",
@@ -176,13 +176,17 @@ namespace Tests
 			Assert.Contains("== UI_Alert", prints[1]);
 			Assert.Contains("== LineupUI", prints[1]);
 			Assert.DoesNotContain("== LineupUI", prints[2]);
-			Assert.Contains("== BattleHangUpUI", prints[3]);
+			// 0 percent is refused and becomes 1; 150 is kept, saved and shown when the screen opens again.
+			Assert.Contains("Label-Content: 气血百分比必须大于0", prints[3]);
+			Assert.Contains("TF-AutoReturnHpMp/Input-PerHp: 1", prints[3]);
 			Assert.DoesNotContain("== BattleHangUpUI", prints[4]);
-			Assert.Contains("FlowersLeft: 50", prints[5]);
-			Assert.Contains("LeftInfo/Lab-total: 总鲜花数 150", prints[5]);
-			Assert.Contains("RightInfo/Lab-total: 总鲜花数 260", prints[5]);
-			Assert.Contains("Lab-award: 当时获利比1:2.4, 支持数量30", prints[5]);
-			Assert.Contains("Label-Content: 鲜花不足，钻石也不够补足", prints[6]);
+			Assert.Contains("TF-AutoReturnHpMp/Input-PerHp: 1", prints[5]);
+			Assert.Contains("TF-AutoReturnHpMp/Input-PerMp: 150", prints[5]);
+			Assert.Contains("FlowersLeft: 50", prints[6]);
+			Assert.Contains("LeftInfo/Lab-total: 总鲜花数 150", prints[6]);
+			Assert.Contains("RightInfo/Lab-total: 总鲜花数 260", prints[6]);
+			Assert.Contains("Lab-award: 当时获利比1:2.4, 支持数量30", prints[6]);
+			Assert.Contains("Label-Content: 鲜花不足，钻石也不够补足", prints[7]);
 			Assert.DoesNotContain("服务器暂不支持此操作", screen);
 		}
 	}
