@@ -45,6 +45,7 @@ namespace Tests
 		{
 			const string Buy = "click " + Shop + "Panel-Right/ImgBtn-Buy";
 			const string Ok = "click " + Shop + "Panel-alertBuy/ImgBtn-buyOk";
+			const string Sex = "click " + Shop + "Panel-Right/PopupList_sex";
 			string output = PlayerRun.Play(Sessions.ToMainScreen.Then(
 				"click GameRoot/MainUI/Menus-Bottom/Btn-OpenMenu", "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-101", "wait 1",
 				"click " + Prop + "Panel-TopButton/Btn-Equip", "wait 1",
@@ -53,14 +54,18 @@ namespace Tests
 				"click " + A + "Panel-ProEquip/TF-TopButton/Btn-Close", "wait 0.5", "click GameRoot/MainUI/Menus-Top/Menu-603", "wait 1", "click " + A + "Panel-ShopCityUI/Left-button/Btn-Fashion", "wait 0.5",
 				Buy, "click " + Shop + "Panel-alertBuy/Checkbox06", Ok, "wait 1", "print",
 				Buy, "click " + Shop + "Panel-alertBuy/Checkbox07", Ok, "wait 1",
-				Buy, "click " + Shop + "Panel-alertBuy/Checkbox07", Ok, "wait 0.3", "print"));
+				Buy, "click " + Shop + "Panel-alertBuy/Checkbox07", Ok, "wait 0.3", "print",
+				Sex, Sex + "/女", "print", Sex, Sex + "/男", "click " + Shop + "Panel-Left/Panel-ListView-fashion/Grid-fashion/Item[2]",
+				Buy, "click " + Shop + "Panel-alertBuy/Checkbox06", Ok, "wait 0.3", "print"));
 
 			// The sword off: 物攻 10; worn again (act 1452): 35. 青衫 for 30 days costs 200 diamonds
-			// and gives 20 points; for 90 days 500; a third buy finds 300 diamonds.
+			// and gives 20 points; for 90 days 500; a third buy finds 300 diamonds. The sex popup shows 女
+			// (the list holds 罗裙, fashion.txt's for her) and 男 again; 罗裙 is not for the role's sex.
 			BagTests.InOrder(output, "ObjTag-0/Obj-0/Lab-Cnt: 10", "ObjTag-0/Obj-0/Lab-Cnt: 35",
-				"Lab-bagNum: 10/30", "Lab-bangzuanNum: 800", "Lab-Integral: 20",
 				"Grid-fashion/Item/Lab-name: [33cc33]青衫[-]",
-				Alert + "钻石不足！", "Lab-bagNum: 11/30", "Lab-bangzuanNum: 300", "Lab-Integral: 70", "Lab-thirty: 200", "Lab-ninety: 500");
+				"Lab-bagNum: 10/30", "Lab-bangzuanNum: 800", "Lab-Integral: 20",
+				Alert + "钻石不足！", "Lab-thirty: 200", "Lab-ninety: 500", "Lab-bagNum: 11/30", "Lab-bangzuanNum: 300", "Lab-Integral: 70",
+				"Panel-Right/Lab-sex: 女", "Grid-fashion/Item[2]/Lab-name: [33cc33]罗裙[-]", Alert + "性别不符！", "Panel-Right/Lab-sex: 男");
 		}
 
 		[Fact]
