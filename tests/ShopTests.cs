@@ -155,12 +155,13 @@ namespace Tests
 		{
 			const string Auction = Screens.Anchor + "Panel-AuctionUI/";
 			const string Item = Auction + "Panel-Buy/Panel-buy-Item/";
+			const string GoodType = Auction + "Panel-Filter/Obj-Other/PopupList-Parent/PopupList-goodType";
 			string output = Screens.BottomMenu(601,
 				"wait 1",
 				"click " + Auction + "Panel-Filter/Left-button/Btn-Goods",
 				"click " + Auction + "Panel-Filter/ImgBtn-FilterOk",
 				"wait 1",
-				"click " + Auction + "Panel-Buy/Item[3]",
+				"click " + Auction + "Panel-Buy/Item[2]",
 				"type " + Item + "Input-Bid 15",
 				"click " + Item + "ImgBtn-item-confirmPrice",
 				"wait 0.3",
@@ -168,6 +169,12 @@ namespace Tests
 				"type " + Item + "Input-Bid 25",
 				"click " + Item + "ImgBtn-item-confirmPrice",
 				"wait 0.5",
+				"click " + Auction + "Bottom-info/ImgBtn-filter",
+				"click " + GoodType,
+				"click " + GoodType + "/材料",
+				"click " + Auction + "Panel-Filter/ImgBtn-FilterOk",
+				"wait 1",
+				"print",
 				"click " + Auction + "Panel-Buy/Item[2]",
 				"click " + Item + "ImgBtn-item-directBuy",
 				"wait 1",
@@ -187,10 +194,16 @@ namespace Tests
 				"click " + Auction + "Panel-SecondTitle/Panel-Title/Title-02",
 				"wait 0.5");
 
-			// The house's listings of other players (data/auction.json): 强化石 from 10 (50 at once), 烟雾弹 from 20.
-			Assert.Contains("出价不得低于起拍价20", output);
+			// The house's listings of other players (data/auction.json), by the goods type chosen: 消耗道具
+			// (the popup's first, at start) lists 烟雾弹 from 20, 材料 lists 强化石 from 10 (50 at once).
+			string[] shown = output.Split("== AuctionUI");
+			Assert.Contains("Panel-Buy/Item[2]/Lab-name: [33cc33]烟雾弹[-]", shown[1]);
+			Assert.DoesNotContain("Panel-Buy/Item[3]", shown[1]);
+			Assert.Contains("出价不得低于起拍价20", shown[0]);
+			Assert.Contains("Panel-Buy/Item[2]/Lab-name: [ffffff]强化石[-]", shown[2]);
+			Assert.DoesNotContain("Panel-Buy/Item[3]", shown[2]);
 			// A bid of 25 on 烟雾弹 and 强化石 bought at once: 1000 - 25 - 50 diamonds.
-			Assert.Contains("Panel-Buy/Item[2]/Lab-curPrice: 25", output);
+			Assert.Contains("Spr-TopBar/Lab-Diamond: 975", shown[2]);
 			Assert.Contains("Spr-TopBar/Lab-Diamond: 925", output);
 			// Two of the new role's five unbound 强化石 put up at 5, 20 at once (act 757), for a fee of 50 money.
 			Assert.Contains("Panel-Auction/Item[2]/Lab-Count: 2", output);

@@ -1,6 +1,7 @@
 // Stand-in for the game's server (not rebuilt): the auction house (AuctionUI: acts 757, 1032,
 // 2801-2807), answered from the request and data/auction.json (the listings of other players that
-// the house opens with, a listing's hours, the listings a role may have at VIP 0 in vip.txt, the
+// the house opens with, goods, equipment and pets; the equipment part code of each slot of equip.json,
+// the race of each pet, pet.txt's pettype; a listing's hours, the listings a role may have at VIP 0 in vip.txt, the
 // fee in money a diamond of the price). Bids and buys are paid in diamonds; the listings, bids and
 // favourites are kept in memory.
 using System;
@@ -18,7 +19,7 @@ namespace GameServer
 		{
 			public int Id, Seller, Kind, Type, Num, Count, Price, Fixed, Bidder;
 			public long End;
-			public JsonNode Pet;
+			public JsonNode Pet, Equip;
 		}
 
 		static List<Listing> listings;
@@ -34,7 +35,10 @@ namespace GameServer
 				listings = new List<Listing>();
 				foreach (JsonNode l in AuctionData["listings"].AsArray())
 					listings.Add(new Listing { Id = nextListingId++, Seller = (int)l["seller"], Kind = 1, Type = (int)l["type"], Num = (int)l["num"],
-						Count = (int)l["count"], Price = (int)l["price"], Fixed = (int)l["fixed"], End = ListingEnd() });
+						Count = (int)l["count"], Price = (int)l["price"], Fixed = (int)l["fixed"], End = ListingEnd(), Equip = (int)l["type"] == 8 ? NewEquip(l) : null });
+				foreach (JsonNode l in AuctionData["pets"].AsArray())
+					listings.Add(new Listing { Id = nextListingId++, Seller = (int)l["seller"], Kind = 2, Num = (int)l["num"], Count = 1,
+						Price = (int)l["price"], Fixed = (int)l["fixed"], End = ListingEnd(), Pet = PetRow(nextPetId++, (int)l["num"], (int)l["lv"]) });
 			}
 			listings.RemoveAll(l => l.End <= JavaTime(DateTimeOffset.Now));
 			return listings;
@@ -68,7 +72,8 @@ namespace GameServer
 		}
 
 		// 2801 the listings to buy: kind (1 goods, 2 pets), goods type (8 equipment, an item type, or 0),
-		// filters [[code, ...]...] (1 number, 3 level range, 10 equipment part), page (9 a page), order.
+		// filters [[code, ...]...] (1 number, 2 equipment attribute [code, min, max] of its base, 3 a pet's level
+		// range, 8 a pet's race, 10 equipment part), page (9 a page), order.
 		// Answer: [the count, [this page's listings]]. The role's own listings are not offered.
 		// 2804 the role's own listings, bids and favourites: [[...], [...], [...]].
 		static readonly bool auctionLists = Register((r, sid) =>
@@ -86,6 +91,14 @@ namespace GameServer
 			foreach (JsonNode f in filters)
 				if ((int)f[0] == 1) { int num = (int)f[1]; found = found.Where(l => l.Num == num); }
 				else if ((int)f[0] == 3 && kind == 2) { int lo = (int)f[1], hi = (int)f[2]; found = found.Where(l => (int)l.Pet[5] >= lo && (int)l.Pet[5] <= hi); }
+				else if ((int)f[0] == 10) { int part = (int)f[1]; found = found.Where(l => (int)AuctionData["partOfSlot"][((int)EquipRow(l.Num)["slot"]).ToString()] == part); }
+				else if ((int)f[0] == 2)
+				{
+					int attr = (int)f[1], lo = (int)f[2], hi = (int)f[3];
+					found = found.Where(l => l.Equip != null && ((string)l.Equip["info"][4]).Split('|').Select(a => a.Split(',').Select(int.Parse).ToArray())
+						.Any(a => a[0] == attr && a[1] >= lo && a[1] <= hi));
+				}
+				else if ((int)f[0] == 8) { int race = (int)f[1]; found = found.Where(l => (int)AuctionData["petRaces"][l.Num.ToString()] == race); }
 			var all = found.ToList();
 			return Ok(new JsonArray(all.Count, Rows(all.Skip((page - 1) * 9).Take(9))));
 		}, 2801)
@@ -137,7 +150,8 @@ namespace GameServer
 		// 2802 bid: listing id, price (diamonds, above the current price); the bidder before gets his back.
 		// 2803 buy at the fixed price: listing id; the goods go to the bag, a pet to the pets, the
 		// diamonds to the seller. 2805 / 2806 favourite / no more: listing id. Answers: empty.
-		// 2807 a pet's detail: listing id; answer: the pet, as the login data gives it.
+		// 2807 a pet's or equipment's detail: listing id; answer: the pet, as the login data gives it, or the
+		// equipment's record.
 		static readonly bool auctionDeals = Register((r, sid) =>
 		{
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
@@ -192,8 +206,8 @@ namespace GameServer
 			int id = r.Int();
 			Listing l = Listings().FirstOrDefault(x => x.Id == id);
 			if (l == null) return Fail("该物品已下架");
-			if (l.Pet == null) return Fail("没有详细信息");
-			return Ok(l.Pet);
+			if (l.Pet == null && l.Equip == null) return Fail("没有详细信息");
+			return Ok(l.Pet ?? l.Equip);
 		}, 2807);
 	}
 }

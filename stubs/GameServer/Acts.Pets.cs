@@ -50,15 +50,21 @@ namespace GameServer
 			JsonNode[] apt = p["aptitudes"].AsArray().Select(a => (JsonNode)(int)a).ToArray();
 			var given = new JsonArray(id, number, lv, 0, nature, new JsonArray(apt), new JsonArray(0, 0, 0, 0, 0, 0), (int)p["skillBoxes"], nextItemId++, (int)p["stone"]);
 			if (role == null) return given;
-			// The role's pets keep the login data's layout: full hp/mp, in the bag.
-			var a = new JsonArray(id, number, "", nature, 0, lv, (int)p["hp"], (int)p["mp"], 0, 0, 0, 0, 0, 0, 1);
+			PetsOf(role).Add(PetRow(id, number, lv));
+			return given;
+		}
+
+		/// <summary>A pet of the number (catch.json's pets) at the level in the login data's layout: full hp/mp, in the bag.</summary>
+		static JsonArray PetRow(int id, int number, int lv)
+		{
+			JsonNode p = Data.Of("catch.json")["pets"][number.ToString()];
+			var a = new JsonArray(id, number, "", (int)p["nature"], 0, lv, (int)p["hp"], (int)p["mp"], 0, 0, 0, 0, 0, 0, 1);
 			foreach (JsonNode v in p["aptitudes"].AsArray()) a.Add((int)v);
 			for (int i = 0; i < 6; i++) a.Add(0);
 			a.Add(new JsonArray(Enumerable.Repeat(0, (int)p["skillBoxes"]).Select(x => (JsonNode)x).ToArray()));
 			a.Add(new JsonArray(Enumerable.Repeat(0, (int)p["equipBoxes"]).Select(x => (JsonNode)x).ToArray()));
 			a.Add(0);
-			PetsOf(role).Add(a);
-			return given;
+			return a;
 		}
 
 		static JsonNode PetOf(string sid, int petId)
