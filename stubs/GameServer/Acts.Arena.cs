@@ -93,7 +93,7 @@ namespace GameServer
 					if (!arenaRooms.TryGetValue(num, out var room)) return Fail("房间不存在");
 					if (act == 2769) return Ok(ArenaRoomRow(room));
 					// [[id, name, "lv", profession]]
-					return Ok(new JsonArray(new JsonArray(room.Members.Select(m => (JsonNode)new JsonArray(m.Id, m.Name, ((int)Data.Root["newRole"]["lv"]).ToString(), m.Number)).ToArray())));
+					return Ok(new JsonArray(new JsonArray(room.Members.Select(m => (JsonNode)new JsonArray(m.Id, m.Name, LevelOf(m).lv.ToString(), m.Number)).ToArray())));
 				}
 				case 2760:
 				{

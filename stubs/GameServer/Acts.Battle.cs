@@ -60,7 +60,7 @@ namespace GameServer
 				Mp = (int)nr["mp"], MpMax = (int)nr["mp"], Atk = (int)p["atk"], Def = (int)p["def"] };
 			foreach (JsonNode s in FriendsData["newRoleSkills"].AsArray()) player.Skills[(int)s[0]] = (int)s[1];
 			fight.Roles.Add(player);
-			var records = new JsonArray(Record(player, me.Name, (int)nr["lv"], 1, (int)p["profType"]));
+			var records = new JsonArray(Record(player, me.Name, LevelOf(me).lv, 1, (int)p["profType"]));
 			var friends = Team(new[] { player.Id });
 			var enemyIds = new List<int>();
 			foreach (JsonNode n in group["monsters"].AsArray())

@@ -55,7 +55,7 @@ namespace GameServer
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
 			var s = SupplyOf(role);
 			if (s.MoneyTimes >= (int)BuyData["maxTimes"]) return Fail("今日购买金币次数已用完");
-			JsonNode cost = BuyRow("money", s.MoneyTimes + 1), amount = BuyRow("getmoney", (int)Data.Root["newRole"]["lv"]);
+			JsonNode cost = BuyRow("money", s.MoneyTimes + 1), amount = BuyRow("getmoney", LevelOf(role).lv);
 			if (cost == null || amount == null) return Fail("今日购买金币次数已用完");
 			if (!SpendDiamonds(role, (int)cost[1], true)) return Fail("钻石不足");
 			roleMoney[role.Id] = MoneyOf(role) + (int)amount[1];

@@ -112,7 +112,7 @@ namespace GameServer
 			var f = Families.First(x => x.Id == familyId);
 			if (!ChallengeData["acceptAtOnce"].AsArray().Any(id => (int)id == familyId) || f.Members.Count >= f.MaxMember) return;
 			familyApplies.Remove(role.Id);
-			f.Members.Add(new JsonObject { ["id"] = role.Id, ["name"] = role.Name, ["lv"] = (int)Data.Root["newRole"]["lv"], ["num"] = role.Number, ["vip"] = 0, ["pos"] = 0, ["contribution"] = 0 });
+			f.Members.Add(new JsonObject { ["id"] = role.Id, ["name"] = role.Name, ["lv"] = LevelOf(role).lv, ["num"] = role.Number, ["vip"] = 0, ["pos"] = 0, ["contribution"] = 0 });
 			string push = new JsonArray(f.Id, f.Leader, f.Name, 0, FacOf(f)).ToJsonString(Plain);
 			// After the application's answer, which the client takes first.
 			new Thread(() => { Thread.Sleep(300); PushServer.Push(sid, 403, push); }) { IsBackground = true }.Start();

@@ -68,7 +68,7 @@ namespace GameServer
 			var f = Families.First(x => x.Id == familyId);
 			if (familyApplies[role.Id].Contains(familyId))
 			{
-				var row = applicantRows[role.Id] = new JsonArray(role.Id, role.Name, (int)Data.Root["newRole"]["lv"], 0, role.Number, JavaTime(DateTimeOffset.Now));
+				var row = applicantRows[role.Id] = new JsonArray(role.Id, role.Name, LevelOf(role).lv, 0, role.Number, JavaTime(DateTimeOffset.Now));
 				PushToMembers(f, null, 401, row.ToJsonString(Plain));
 			}
 			else PushToMembers(f, null, 402, role.Id.ToString());

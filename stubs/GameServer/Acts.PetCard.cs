@@ -46,7 +46,7 @@ namespace GameServer
 			if (type != 1 && type != 2) return Fail("参数错误");
 			int done = roleCardDraws.TryGetValue(role.Id, out int d) ? d : 0, cost = CardSpend(done, count);
 			if (DiamondOf(role) + BindDiamondOf(role) < cost) return Fail("[e30c0c]钻石不足");
-			var cards = PetCardData["cards"].AsArray().Where(c => (int)c["openLv"] <= (int)Data.Root["newRole"]["lv"]).ToList();
+			var cards = PetCardData["cards"].AsArray().Where(c => (int)c["openLv"] <= LevelOf(role).lv).ToList();
 			if (cards.Count == 0) return Fail("没有可抽取的卡片");
 			SpendDiamonds(role, cost, true);
 			roleCardDraws[role.Id] = done + count;

@@ -55,7 +55,7 @@ namespace GameServer
 			// [level, role level, crystal stuff]
 			JsonNode next = levels.FirstOrDefault(x => (int)x[0] == lv + 1);
 			if (next == null) return Fail("建筑已升至最高等级");
-			if ((int)Data.Root["newRole"]["lv"] < (int)next[1]) return Fail("主角等级不满足升级条件");
+			if (LevelOf(role).lv < (int)next[1]) return Fail("主角等级不满足升级条件");
 			if (h.Assets < (int)next[2]) return Fail("[e30c0c]水晶资材[ffffff]数量不满足升级条件");
 			h.Assets -= (int)next[2];
 			h.Buildings[building] = lv + 1;

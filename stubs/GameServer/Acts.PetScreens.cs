@@ -282,7 +282,7 @@ namespace GameServer
 			var p = PetRoleOf(role);
 			int num = r.Int();
 			JsonNode row = PetScreens["stones"][num.ToString()];
-			if (row == null || (int)row["openLv"] > (int)Data.Root["newRole"]["lv"]) return Fail("该技能不可兑换");
+			if (row == null || (int)row["openLv"] > LevelOf(role).lv) return Fail("该技能不可兑换");
 			if (p.Crystals < (int)row["exchange"]) return Fail("技能晶石不够哦~");
 			p.Crystals -= (int)row["exchange"];
 			int id = nextItemId++;
@@ -332,7 +332,7 @@ namespace GameServer
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
 			int number = r.Int();
 			JsonNode row = PetScreens["exchange"][number.ToString()];
-			if (row == null || (int)row["openLv"] > (int)Data.Root["newRole"]["lv"]) return Fail("该宠物不可兑换");
+			if (row == null || (int)row["openLv"] > LevelOf(role).lv) return Fail("该宠物不可兑换");
 			var changed = TakeFromBag(role, 3, (int)row["need"][0], (int)row["need"][1]);
 			if (changed == null) return Fail("兑换所需的卡片不足");
 			return Ok(new JsonArray(GivePet(role, number, (int)row["lv"]), new JsonArray(changed)));

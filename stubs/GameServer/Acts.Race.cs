@@ -174,7 +174,7 @@ namespace GameServer
 			if (raceBets.Any(b => b.RoleId == role.Id && b.RaceId == rec.Id)) return Fail("本场比赛已下注");
 			int cost = (int)rec.Type["diamonds"];
 			if (DiamondOf(role) < cost) return Fail("钻石不够");
-			if ((int)Data.Root["newRole"]["lv"] < (int)rec.Type["lv"]) return Fail("级别不够");
+			if (LevelOf(role).lv < (int)rec.Type["lv"]) return Fail("级别不够");
 			roleDiamonds[role.Id] = DiamondOf(role) - cost;
 			var bet = new RaceBet { Id = raceBets.Count + 1, RoleId = role.Id, RaceId = rec.Id, Track = track };
 			raceBets.Add(bet);

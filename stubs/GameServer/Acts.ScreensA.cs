@@ -25,7 +25,7 @@ namespace GameServer
 				Series = (int)p["series"], Lv = (int)p["lv"], Sex = (int)p["sex"], Arena = (int)p["arenaRank"] }).ToList();
 			foreach (var role in accounts.Values.SelectMany(a => a.Roles.Values))
 				list.Add(new Player { Id = role.Id, Name = role.Name, Number = role.Number, Series = (int)ScreensA["seriesOfNumber"][role.Number.ToString()],
-					Lv = (int)Data.Root["newRole"]["lv"], Sex = 1, Online = inWorld.Values.Contains(role) });
+					Lv = LevelOf(role).lv, Sex = 1, Online = inWorld.Values.Contains(role) });
 			return list;
 		}
 

@@ -99,7 +99,7 @@ namespace GameServer
 			if (MoneyOf(role) < fee) return Fail("金币不足");
 			roleMoney[role.Id] = MoneyOf(role) - fee;
 			var rec = new FamilyRec { Id = Families.Max(f => f.Id) + 1, Name = name, Lv = 1, Notice = "" };
-			rec.Members.Add(new JsonObject { ["id"] = role.Id, ["name"] = role.Name, ["lv"] = (int)Data.Root["newRole"]["lv"], ["num"] = role.Number, ["vip"] = 0, ["pos"] = 2, ["contribution"] = 0 });
+			rec.Members.Add(new JsonObject { ["id"] = role.Id, ["name"] = role.Name, ["lv"] = LevelOf(role).lv, ["num"] = role.Number, ["vip"] = 0, ["pos"] = 2, ["contribution"] = 0 });
 			Families.Add(rec);
 			AnnounceRace(sid);
 			familyApplies.Remove(role.Id);

@@ -33,7 +33,7 @@ namespace GameServer
 		static HashSet<int> SetOfRole(Dictionary<int, HashSet<int>> sets, int roleId) => sets.TryGetValue(roleId, out var s) ? s : sets[roleId] = new HashSet<int>();
 
 		// [id, name, role number, lv]
-		static JsonArray TeamRoleRow(RoleRec o) => new JsonArray(o.Id, o.Name, o.Number, (int)Data.Root["newRole"]["lv"]);
+		static JsonArray TeamRoleRow(RoleRec o) => new JsonArray(o.Id, o.Name, o.Number, LevelOf(o).lv);
 
 		// The teams on the map (act 1558) whose leader is another role there: [[leader id, member ids...]...]
 		static JsonArray TeamsOnMap(RoleRec me, int map) => new JsonArray(inWorld.Values
@@ -97,7 +97,7 @@ namespace GameServer
 			if (joiner == null) return Fail("对方不在线");
 			PushToTeam(me.Id, me.Id, 453, TeamRoleRow(joiner).ToJsonString(Plain));
 			MembersOf(me.Id).Add(id);
-			PushToRole(id, 460, new JsonArray(new JsonArray(new JsonArray(me.Id, me.Name, me.Number, (int)Data.Root["newRole"]["lv"]))).ToJsonString(Plain));
+			PushToRole(id, 460, new JsonArray(new JsonArray(new JsonArray(me.Id, me.Name, me.Number, LevelOf(me).lv))).ToJsonString(Plain));
 			return Ok("");
 		}, 2005) && Register((r, sid) =>
 		{

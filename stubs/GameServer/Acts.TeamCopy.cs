@@ -22,7 +22,7 @@ namespace GameServer
 	static partial class Acts
 	{
 		static JsonNode TeamCopyData => Data.Of("teamcopy.json");
-		static int RoleLv => (int)Data.Root["newRole"]["lv"];
+		static int RoleLv(RoleRec role) => LevelOf(role).lv;
 
 		// The free arena's seats, room number → the role id on each of the ten seats (0-4 left, 5-9 right).
 		static readonly Dictionary<int, int[]> arenaSeats = new Dictionary<int, int[]>();
@@ -72,7 +72,7 @@ namespace GameServer
 					// [the ten seats: [id, name, lv, role number, ready 1/0] or null (the joiner's too), the owner's seat]
 					var list = new JsonArray(seats.Select(id => id == 0 ? null : (JsonNode)ArenaSeatRow(room, room.Members.First(m => m.Id == id))).ToArray());
 					int owner = Array.IndexOf(seats, room.Members[0].Id);
-					PushToArenaRoom(room, role.Id, 756, new JsonArray(role.Id, role.Name, RoleLv, role.Number).ToJsonString(Plain));
+					PushToArenaRoom(room, role.Id, 756, new JsonArray(role.Id, role.Name, RoleLv(role), role.Number).ToJsonString(Plain));
 					room.Members.Add(role);
 					seats[seat] = role.Id;
 					return Ok(new JsonArray(list, owner));
@@ -121,7 +121,7 @@ namespace GameServer
 			}
 		}
 
-		static JsonArray ArenaSeatRow(ArenaRoom room, RoleRec m) => new JsonArray(m.Id, m.Name, RoleLv, m.Number, room.Ready.Contains(m.Id) ? 1 : 0);
+		static JsonArray ArenaSeatRow(ArenaRoom room, RoleRec m) => new JsonArray(m.Id, m.Name, RoleLv(m), m.Number, room.Ready.Contains(m.Id) ? 1 : 0);
 
 		// A role as a fighter: the new role's HP/MP and the stand-in's player attack and defence (battle.json "player").
 		static Fighter PlayerFighter(RoleRec role, int id, bool friend)
@@ -140,14 +140,14 @@ namespace GameServer
 			var player = PlayerFighter(me, me.Id, true);
 			foreach (JsonNode s in FriendsData["newRoleSkills"].AsArray()) player.Skills[(int)s[0]] = (int)s[1];
 			fight.Roles.Add(player);
-			var records = new JsonArray(Record(player, me.Name, RoleLv, 1, profType));
+			var records = new JsonArray(Record(player, me.Name, RoleLv(me), 1, profType));
 			var enemyIds = new List<int>();
 			foreach (var foe in foes)
 			{
 				var f = PlayerFighter(foe, foe.Id, false);
 				fight.Roles.Add(f);
 				enemyIds.Add(f.Id);
-				records.Add(Record(f, foe.Name, RoleLv, 1, profType));
+				records.Add(Record(f, foe.Name, RoleLv(foe), 1, profType));
 			}
 			fights[fight.Id] = fight;
 			var push = new JsonObject
@@ -229,7 +229,7 @@ namespace GameServer
 					if (!teamCopyRooms.TryGetValue(r.Int(), out var room)) return Fail("房间不存在");
 					// [[id, name, lv, role number]], the owner first
 					var members = room.Members.OrderBy(m => m.Id == room.Owner ? 0 : 1);
-					return Ok(new JsonArray(new JsonArray(members.Select(m => (JsonNode)new JsonArray(m.Id, m.Name, RoleLv, m.Number)).ToArray())));
+					return Ok(new JsonArray(new JsonArray(members.Select(m => (JsonNode)new JsonArray(m.Id, m.Name, RoleLv(m), m.Number)).ToArray())));
 				}
 				case 2855:
 				{
@@ -243,8 +243,8 @@ namespace GameServer
 					if (room.Password.Length > 0 && room.Password != password) return Fail("房间密码错误");
 					if (CountsOf(copyMapJoins, role).GetValueOrDefault(room.CopyMap) >= (int)CopyMapData["joins"]) return Fail("今日参加次数已用完");
 					// [the five seats: [id, name, lv, role number, ready 1/0] or null (the joiner's seat the first), the owner's seat]
-					var list = new JsonArray(room.Seats.Select(m => m == null ? null : (JsonNode)new JsonArray(m.Id, m.Name, RoleLv, m.Number, room.Ready.Contains(m.Id) ? 1 : 0)).ToArray());
-					PushToTeamCopyRoom(room, role.Id, 1001, new JsonArray(role.Id, role.Name, RoleLv, role.Number).ToJsonString(Plain));
+					var list = new JsonArray(room.Seats.Select(m => m == null ? null : (JsonNode)new JsonArray(m.Id, m.Name, RoleLv(m), m.Number, room.Ready.Contains(m.Id) ? 1 : 0)).ToArray());
+					PushToTeamCopyRoom(room, role.Id, 1001, new JsonArray(role.Id, role.Name, RoleLv(role), role.Number).ToJsonString(Plain));
 					room.Seats[seat] = role;
 					SeatInCopyMap(role, room);
 					return Ok(new JsonArray(list, Array.FindIndex(room.Seats, m => m != null && m.Id == room.Owner)));

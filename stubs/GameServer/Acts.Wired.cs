@@ -75,7 +75,7 @@ namespace GameServer
 			{
 				JsonArray Rows(Dictionary<int, List<int>> lists) => new JsonArray((lists.TryGetValue(n, out var l) ? l : new List<int>()).Take(5)
 					.Select(id => accounts.Values.SelectMany(x => x.Roles.Values).First(x => x.Id == id))
-					.Select(x => (JsonNode)new JsonArray((int)Data.Root["newRole"]["lv"], x.Number, x.Name)).ToArray());
+					.Select(x => (JsonNode)new JsonArray(LevelOf(x).lv, x.Number, x.Name)).ToArray());
 				return Ok(new JsonArray(Rows(waveCleared), Rows(waveChallenged)));
 			}
 			int floor = act == 2251 ? (n - 1) / 5 + 1 : n;
