@@ -6,8 +6,9 @@
 // Acts.Battle.cs, from 2868), 2865 goes down a layer, 2870 turns the wheel once, 2871 and 2856 leave.
 // A role's vigor (a new role's from data/screensC.json), its entries of each copy map today (at most
 // the data's "joins") and the resets of them are kept with the rooms, in memory, and sent in the login
-// data ("placm"); 2877 buys vigor and 2876 resets a copy map's entries once they are used up, both for
-// diamonds; 2867 fights the layer's random group, where it has one.
+// data ("placm"); entering takes the copy map's vigor (copymap.txt's column 11); 2877 buys vigor and
+// 2876 resets a copy map's entries once they are used up, both for bound diamonds, as CopyMapUI takes
+// them; 2867 fights the layer's random group, where it has one.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -59,8 +60,10 @@ namespace GameServer
 		{
 			if (!copyMapRooms.TryGetValue(sid, out var room)) return Fail("你不在副本房间中");
 			if (TeamCopyNotReady(sid) is string notReady) return Fail(notReady);
+			if (VigorOf(RoleOf(sid)) < (int)room.Data["vigor"]) return Fail("精力不足");
 			var layers = room.Data["layers"].AsArray();
 			room.Layer = 1;
+			TakeVigor(RoleOf(sid), room.Data);
 			var joined = CountsOf(copyMapJoins, RoleOf(sid));
 			joined[room.Num] = joined.GetValueOrDefault(room.Num) + 1;
 			var push = new JsonArray(Column(layers, "map"), Column(layers, "in"), Column(layers, "out"));
@@ -114,9 +117,7 @@ namespace GameServer
 			var resets = CountsOf(copyMapResets, role);
 			if (resets.GetValueOrDefault(num) >= (int)CopyMapData["resets"]) return Fail("重置次数已用完");
 			if (joins.GetValueOrDefault(num) < (int)CopyMapData["joins"]) return Fail("还有参加次数，无需重置");
-			int cost = (int)CopyMapData["resetCost"];
-			if (DiamondOf(role) < cost) return Fail("钻石不足");
-			roleDiamonds[role.Id] = DiamondOf(role) - cost;
+			if (!SpendBindDiamonds(role, (int)CopyMapData["resetCost"])) return Fail("钻石不足");
 			joins[num] = 0;
 			resets[num] = resets.GetValueOrDefault(num) + 1;
 			return Ok("");
@@ -127,12 +128,22 @@ namespace GameServer
 		{
 			var role = RoleOf(sid);
 			if (role == null) return Fail(SessionLost);
-			int cost = (int)CopyMapData["vigor"]["cost"];
-			if (DiamondOf(role) < cost) return Fail("钻石不足");
-			roleDiamonds[role.Id] = DiamondOf(role) - cost;
+			if (!SpendBindDiamonds(role, (int)CopyMapData["vigor"]["cost"])) return Fail("钻石不足");
 			roleVigor[role.Id] = VigorOf(role) + (int)CopyMapData["vigor"]["amount"];
 			return Ok("");
 		}, 2877);
+
+		// CopyMapUI's purse for its reset and vigor: it wants the cost in diamonds and bound ones, and
+		// takes it from the bound ones alone (Role.AddDiamondOfBind, which stops at 0).
+		static bool SpendBindDiamonds(RoleRec role, int cost)
+		{
+			if (DiamondOf(role) + BindDiamondOf(role) < cost) return false;
+			roleBindDiamonds[role.Id] = Math.Max(0, BindDiamondOf(role) - cost);
+			return true;
+		}
+
+		// Entering takes the copy map's vigor, as the client does on push 1012 (down to 0).
+		static void TakeVigor(RoleRec role, JsonNode copyMap) => roleVigor[role.Id] = Math.Max(0, VigorOf(role) - (int)copyMap["vigor"]);
 
 		static JsonArray Column(JsonArray layers, string key) => new JsonArray(layers.Select(l => (JsonNode)(int)l[key]).ToArray());
 	}

@@ -321,6 +321,7 @@ namespace GameServer
 				string memberSid = SidOfRole(m.Id);
 				if (memberSid == null || !copyMapRooms.TryGetValue(memberSid, out var own)) continue;
 				own.Layer = 1;
+				TakeVigor(m, own.Data);
 				var joined = CountsOf(copyMapJoins, m);
 				joined[own.Num] = joined.GetValueOrDefault(own.Num) + 1;
 				PushServer.Push(memberSid, 1012, push);
