@@ -14,11 +14,8 @@ namespace GameServer
 	{
 		static JsonNode Bag2Data => Data.Of("bag2.json");
 
+		// The pictures each role has used, sent in the login data's "petpicture" (Acts.PetScreens.cs).
 		static readonly Dictionary<int, HashSet<int>> rolePicturesUsed = new Dictionary<int, HashSet<int>>();
-
-		// The login data's "petpicture": [pictures met, pictures used].
-		static readonly bool pictureData = AddRoleData((role, json) =>
-			json["petpicture"] = new JsonArray(new JsonArray(), new JsonArray(SetOf(rolePicturesUsed, role).Select(n => (JsonNode)n).ToArray())));
 
 		/// <summary>Gives the role an award row (GameTools' kinds): 1 goods, whose changed stack it returns; 2 money, 3 bound diamonds, 4 diamonds, 7 experience (Acts.Prop.cs).</summary>
 		static JsonNode GiveAward(RoleRec role, JsonNode award)
@@ -51,7 +48,7 @@ namespace GameServer
 			if (stack == null || (int)stack["type"] != 6) return Fail("背包中没有该物品");
 			JsonNode gift = Bag2Data["gifts"][((int)stack["num"]).ToString()];
 			if (gift == null) return Fail("该物品不能使用");
-			if ((int)Data.Root["newRole"]["lv"] < (int)gift["lv"]) return Fail("等级不足，无法使用");
+			if (LevelOf(role).lv < (int)gift["lv"]) return Fail("等级不足，无法使用");
 			var awards = gift["awards"].AsArray();
 			if (BagGridsOf(role) - roleItems[role.Id][0].AsArray().Count <= awards.Count) return Fail("背包或宠物栏已满");
 			var changed = new JsonArray();

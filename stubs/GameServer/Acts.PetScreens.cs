@@ -54,9 +54,11 @@ namespace GameServer
 			json["item"] = ItemsOf(role);
 			json["petskill"] = p.Stones.DeepClone();
 			json["petequip"] = p.Equips.DeepClone();
-			// The handbook (pet_appreciates.txt): the cards of the pets the role has met (those it has), none used.
+			// The handbook (pet_appreciates.txt): the cards of the pets the role has met (those it has) but not used, and
+			// the cards used (the map cards of Acts.Bag2.cs).
+			var used = SetOf(rolePicturesUsed, role);
 			json["petpicture"] = new JsonArray(new JsonArray(PetsOf(role).Select(pet => (int?)PetScreens["appreciates"][((int)pet[1]).ToString()])
-				.Where(n => n != null).Distinct().Select(n => (JsonNode)n.Value).ToArray()), new JsonArray());
+				.Where(n => n != null && !used.Contains(n.Value)).Distinct().Select(n => (JsonNode)n.Value).ToArray()), new JsonArray(used.Select(n => (JsonNode)n).ToArray()));
 			json["plapet"] = new JsonArray(p.TempBag.DeepClone(), p.NormalBless, p.SeniorBless, roleCardDraws.TryGetValue(role.Id, out int d) ? d : 0, p.SkillPoints, p.Crystals, p.Luck,
 				ResearchTempJson(role), ResearchOf(role).NormalTimes, ResearchOf(role).SeniorTimes, RunesOf(role), ResearchOf(role).StarSands, ResearchOf(role).Luck, p.CultivateTimes);
 		});
