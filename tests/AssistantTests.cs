@@ -28,7 +28,9 @@ namespace Tests
 				tab + "1004", activeAward, "wait 0.5", "print",
 				activeAward, "print",
 				tab + "1002", "wait 0.5", "click " + Assist + "Panel-Tips/Panel-Tips-List/TipsGrid/Child-Tps-Line0000/Child-Tips-Item-0002", "print",
-				"click " + Assist + "Button-Close", "wait 3", "print", "wait 8", "print"));
+				"click " + Assist + "Button-Close", "wait 3", "print", "wait 8", "print",
+				"click GameRoot/MainUI/Menus-Top/Menu-1403", "wait 1", "click " + Screens.Anchor + "Panel-BuyUI/Panel-List/Grid/Item-00/IBtn-Buy", "wait 0.5", "print",
+				"click " + Screens.Anchor + "Panel-BuyUI/Btn-Close", "wait 0.5").Then(Sessions.Return).Then("print"));
 			// Each print lists the alert and the assistant before MainUI: part k holds print k's
 			// MainUI and print k + 1's alert and assistant.
 			string[] part = run.Split("== MainUI");
@@ -67,6 +69,13 @@ namespace Tests
 			Assert.DoesNotContain("== UI_Teach", part[8]);
 			Assert.Contains("Lab_1: 新功能：论坛。点击小地图旁的论坛，与各路玩家交流", part[9]);
 			Assert.DoesNotContain("== UI_Teach", part[10]);
+			// At level 2 BuyUI's money buy (2901) pays buy.txt's 1100, as the server does: the money
+			// is the same after a return.
+			Assert.Contains("Item-00/Str-Title/3-Lab: 1100", part[11]);
+			Assert.Contains("Label-Content: 获得1100金币", part[11]);
+			Assert.Contains("Spr-TopBar/Lab-Money: " + (2600 + money), part[12]);
+			Assert.Contains("LeftTopHead/Lab-Lv: 2", part[13]);
+			Assert.Contains("Spr-TopBar/Lab-Money: " + (2600 + money), part[13]);
 			Assert.DoesNotContain("Exception", run);
 		}
 			[Fact]

@@ -42,11 +42,14 @@ namespace Tests
 				"click " + Equip + "Spr-Top/Spr-TopLeftSoul/Spr-Item", "wait 0.5", "print",
 				"click " + Equip + "Panel-SelectSoulItemUI/IBtn-OkSelectSoulItemUI", "wait 0.5", "print",
 				"click " + Equip + "Spr-Top/Spr-TopLeftSoul/Spr-Item", "click " + Equip + "Panel-SelectSoulItemUI/IBtn-OkSelectSoulItemUI", "wait 0.5", "print",
-				"click " + Equip + "TF-TopButton/Btn-Close", "wait 0.5", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-101", "wait 1", "print"));
+				"click " + Equip + "TF-TopButton/Btn-Close", "wait 0.5", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-101", "wait 1", "print",
+				"click " + A + "Panel-Prop/Panel-TopButton/Btn-Close", "wait 0.5").Then(Sessions.Return).Then(
+				"click GameRoot/MainUI/Menus-Bottom/Btn-OpenMenu", "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-101", "wait 1", "print"));
 
 			// 妖王宝箱 50, 新手礼包 30 and two 灵狐图鉴 20 diamonds. The card raises HP 60 by 50 once;
 			// the box gives one of its three awards; the gift 1000 money and five 小蓝药. The 剑魂
-			// (30) goes on the sword; then none is left to choose.
+			// (30) goes on the sword; then none is left to choose. After a return the card's HP is
+			// still there (the login data's used pictures).
 			BagTests.InOrder(output,
 				Alert + "使用成功", "Lab-num: 11/30",
 				Alert + "获得", "Lab-num: 10/30",
@@ -57,6 +60,7 @@ namespace Tests
 				"Panel-Line1/Lab-Value-0: 110");
 			Assert.Matches(Alert + "获得(金币×500|经验×300|\\[ffffff\\]小红药\\[-\\]×3)\n", output);
 			Assert.Matches("Lab-money-num: (2000|2500)\n", output);
+			Assert.Contains("Panel-Line1/Lab-Value-0: 110", output.Substring(output.LastIndexOf("== PropUI")));
 		}
 	}
 }

@@ -41,9 +41,10 @@ namespace Tests
 			Assert.Contains("第2回合", screen);
 		}
 
-		// Vigor bought twice in CopyMapUI (act 2877, 50 diamonds for 40), the copy map's entries not
-		// reset while some are left; the altar's floor reset three times (2253, 50 each) and refused
-		// the fourth time; back from the server list, the role has the 1000 diamonds less the 250 spent.
+		// Vigor bought twice in CopyMapUI (act 2877, 50 bound diamonds for 40, as the screen takes them),
+		// the copy map's entries not reset while some are left; the altar's floor reset three times
+		// (2253, 50 diamonds each) and refused the fourth time; back from the server list, the role has
+		// no bound diamonds left and the 1000 diamonds less the altar's 150.
 		[Fact]
 		public void CopyMapVigorAndTheAltarsResetsAreChargedByTheServer()
 		{
@@ -65,11 +66,13 @@ namespace Tests
 
 			string[] prints = Regex.Split(screen, "(?m)^== MainUI ");
 			Assert.Contains("Spr-Tl/Lab-TlValue: 240/200", prints[0]);
+			Assert.Contains("Spr-TopBar/Lab-DiamondBind: 50", prints[1]);
 			Assert.Contains("Spr-Tl/Lab-TlValue: 280/200", prints[1]);
 			Assert.Contains("== UI_Alert", prints[2]);
 			Assert.Contains("Cost/Lab-left: 重置当前层，今日还剩0次", prints[3]);
 			Assert.Contains("== UI_Alert", prints[4]);
-			Assert.Contains("Spr-TopBar/Lab-Diamond: 750", prints[6]);
+			Assert.Contains("Spr-TopBar/Lab-Diamond: 850", prints[6]);
+			Assert.Contains("Spr-TopBar/Lab-DiamondBind: 0", prints[6]);
 			Assert.DoesNotContain("服务器暂不支持此操作", screen);
 		}
 

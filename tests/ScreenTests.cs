@@ -351,7 +351,7 @@ namespace Tests
 			{
 				const string copyMap = Screens.Anchor + "Panel-CopyMapUI/";
 				const string award = Screens.Anchor + "Panel-CopyMapAwardUI/";
-				string screen = Screens.TopMenu(1801,
+				string screen = Screens.TopMenu(1801, new[] {
 					"wait 2",
 					"print",
 					"click " + copyMap + "TF-CopyMaps/TF-CopyMapLeft/IBtn-CreateRoom",
@@ -369,7 +369,9 @@ namespace Tests
 					"wait 30",
 					"print",
 					"click " + award + "Btn-Close",
-					"wait 8");
+					"wait 8",
+					"click " + copyMap + "Btn-Close",
+					"wait 1" }.Then(Sessions.Return).Then("click GameRoot/MainUI/Menus-Top/Menu-1801", "wait 2"));
 
 				var maps = Regex.Matches(screen, @"Lab_MapName: (\S+)");
 				Assert.Contains("== CopyMapAwardUI", screen);
@@ -377,6 +379,9 @@ namespace Tests
 				Assert.Contains("妖王宝箱", screen);
 				Assert.Contains("Lab-Alert: 还可以抽奖2次", screen);
 				Assert.Equal(new[] { "新手村", "落霞谷·初探一", "落霞谷·初探一", "新手村" }, maps.Select(m => m.Groups[1].Value));
+				// Entering took the copy map's 10 vigor (copymap.txt), on the server too: after a return 190 are left.
+				Assert.Contains("Spr-Tl/Lab-TlValue: 200/200", screen);
+				Assert.Contains("Spr-Tl/Lab-TlValue: 190/200", screen.Substring(screen.LastIndexOf("== CopyMapUI")));
 			}
 
 			[Fact]

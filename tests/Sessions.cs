@@ -22,6 +22,14 @@ namespace Tests
 			"wait 5",
 		};
 
+		/// <summary>A return: the settings' change of server and the server list's first server, the role's data again from the server.</summary>
+		public static readonly string[] Return =
+		{
+			"click GameRoot/MainUI/SmallMap/Base2-SmallMap/Menu-908",
+			"click GameRoot/UI_Root/Camera/Anchor/UI_GameSet/Panel-Right/ImgBtn-changeServer", "wait 8",
+			"click LoginRoot/UI_Info_Root/Camera/Anchor/UI_Login/Root-ServerList/Root_NoLately/List/Table/ServerItem0000/Btn-Enter", "wait 6",
+		};
+
 		/// <summary>The same for another account and role.</summary>
 		public static string[] LogIn(string account, string role) => ToMainScreen
 			.Select(l => l.Replace("Input-UserName abc123", "Input-UserName " + account).Replace("Input-Name 云飞", "Input-Name " + role)).ToArray();
