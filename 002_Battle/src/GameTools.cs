@@ -121,19 +121,6 @@ public static class GameTools
 	}
 
 	/// <summary>
-	/// A pair {attribute, value} as the full row of a base attribute {first type, attribute, plain, value};
-	/// a full row as it is.
-	/// </summary>
-	public static int[] FullAttri(int[] attri)
-	{
-		if (attri.Length < 4)
-		{
-			attri = new int[] { (int)First_T.First_T_Add_roleBaseAttri, attri[0], (int)Second_T.Second_P_True, attri[1] };
-		}
-		return attri;
-	}
-
-	/// <summary>
 	/// {name, value} of an attribute row; a pair {attribute, value} is a base attribute.
 	/// Ten-thousandths show as a percentage.
 	/// </summary>
@@ -143,7 +130,10 @@ public static class GameTools
 		{
 			return null;
 		}
-		attri = FullAttri(attri);
+		if (attri.Length < 4)
+		{
+			attri = new int[] { (int)First_T.First_T_Add_roleBaseAttri, attri[0], (int)Second_T.Second_P_True, attri[1] };
+		}
 		int sub = attri[Equip_Com._sub_T_index];
 		string name = string.Empty;
 		switch ((First_T)attri[Equip_Com._first_T_index])

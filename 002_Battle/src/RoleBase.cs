@@ -1237,14 +1237,13 @@ public class RoleBase : RoleSprite
 					{
 						for(int j = 0; j < tempAddValues.Length; j++)
 						{
-							// A pet card entry is read as {first_T, subType, ?, value}; a pair
-							// {attribute, value}, as the map card's row gives it (item.txt), is a
-							// base attribute. Only the first matching entry on each card is added,
-							// but matches from different cards add up.
-							int[] add = tempAddValues[j].Length > 1 ? GameTools.FullAttri(tempAddValues[j]) : tempAddValues[j];
-							if(add.Length > 3 && add[0] == (int)first_T && add[1] == subType)
+							// A pet card entry is read as {first_T, subType, ?, value}, and only
+							// entries with at least four fields count. Only the first matching
+							// entry on each card is added, but matches from different cards add
+							// up.
+							if(tempAddValues[j].Length > 3 && tempAddValues[j][0] == (int)first_T && tempAddValues[j][1] == subType)
 							{
-								tempValue += add[3];
+								tempValue += tempAddValues[j][3];
 								break;
 							}
 						}
