@@ -54,9 +54,11 @@ namespace GameServer
 			json["item"] = ItemsOf(role);
 			json["petskill"] = p.Stones.DeepClone();
 			json["petequip"] = p.Equips.DeepClone();
-			// The handbook (pet_appreciates.txt): the cards of the pets the role has met (those it has), none used.
+			// The handbook (pet_appreciates.txt): the cards of the pets the role has met (those it has) but not used, and
+			// the cards used (the map cards of Acts.Bag2.cs).
+			var used = SetOf(rolePicturesUsed, role);
 			json["petpicture"] = new JsonArray(new JsonArray(PetsOf(role).Select(pet => (int?)PetScreens["appreciates"][((int)pet[1]).ToString()])
-				.Where(n => n != null).Distinct().Select(n => (JsonNode)n.Value).ToArray()), new JsonArray());
+				.Where(n => n != null && !used.Contains(n.Value)).Distinct().Select(n => (JsonNode)n.Value).ToArray()), new JsonArray(used.Select(n => (JsonNode)n).ToArray()));
 			json["plapet"] = new JsonArray(p.TempBag.DeepClone(), p.NormalBless, p.SeniorBless, roleCardDraws.TryGetValue(role.Id, out int d) ? d : 0, p.SkillPoints, p.Crystals, p.Luck,
 				ResearchTempJson(role), ResearchOf(role).NormalTimes, ResearchOf(role).SeniorTimes, RunesOf(role), ResearchOf(role).StarSands, ResearchOf(role).Luck, p.CultivateTimes);
 		});
@@ -284,7 +286,7 @@ namespace GameServer
 			var p = PetRoleOf(role);
 			int num = r.Int();
 			JsonNode row = PetScreens["stones"][num.ToString()];
-			if (row == null || (int)row["openLv"] > (int)Data.Root["newRole"]["lv"]) return Fail("该技能不可兑换");
+			if (row == null || (int)row["openLv"] > LevelOf(role).lv) return Fail("该技能不可兑换");
 			if (p.Crystals < (int)row["exchange"]) return Fail("技能晶石不够哦~");
 			p.Crystals -= (int)row["exchange"];
 			int id = nextItemId++;
@@ -334,7 +336,7 @@ namespace GameServer
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
 			int number = r.Int();
 			JsonNode row = PetScreens["exchange"][number.ToString()];
-			if (row == null || (int)row["openLv"] > (int)Data.Root["newRole"]["lv"]) return Fail("该宠物不可兑换");
+			if (row == null || (int)row["openLv"] > LevelOf(role).lv) return Fail("该宠物不可兑换");
 			var changed = TakeFromBag(role, 3, (int)row["need"][0], (int)row["need"][1]);
 			if (changed == null) return Fail("兑换所需的卡片不足");
 			return Ok(new JsonArray(GivePet(role, number, (int)row["lv"]), new JsonArray(changed)));
