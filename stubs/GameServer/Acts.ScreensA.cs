@@ -49,6 +49,7 @@ namespace GameServer
 				case 2001: // create a team, led by the role
 					if (me == null) return Fail(SessionLost);
 					if (!teamLeaders.Add(me.Id)) return Fail("已在队伍中");
+					PushAround(me, me.Map, 1056, me.Id.ToString());
 					return Ok("");
 				case 2011: // players to invite: [[id, name, role number, lv]...]
 					return Ok(new JsonArray(Nearby(sid).Where(o => !teamLeaders.Contains(o.Id))

@@ -1,8 +1,10 @@
 // Stand-in for the game's server (not rebuilt): a team's members after act 2001 made it (its leader
 // in teamLeaders, Acts.ScreensA.cs): invite (2002, push 451 to the invited) and its answer (2003,
-// push 453 to the team), apply (2004, push 452 to the leader) and its answer (2005, push 460 or
-// 461 to the applicant), the leader handed over (2006, push 454), a member kicked (2007, pushes
-// 455 and 456), leave (2008, push 457) and dissolve (2009, push 458). Kept in memory.
+// push 453 to the team), apply (2004, push 452 to the leader) and its answer (2005, push 453 to
+// the team, its leader too, and 460 or 461 to the applicant), the leader handed over (2006, push
+// 454), a member kicked (2007, pushes 455 and 456), leave (2008, push 457) and dissolve (2009,
+// push 458). Kept in memory. The roles around, out of the team, see it change: made (1056,
+// Acts.ScreensA.cs), joined (1054), left or kicked from (1055), dissolved (1057) and handed over (1058).
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -67,6 +69,7 @@ namespace GameServer
 			if (LeaderOf(me.Id) != 0) return Fail("你已在队伍中");
 			PushToTeam(leader, me.Id, 453, TeamRoleRow(me).ToJsonString(Plain));
 			MembersOf(leader).Add(me.Id);
+			PushAround(me, me.Map, 1054, me.Id + "," + leader);
 			return Ok("");
 		}, 2003) && Register((r, sid) =>
 		{
@@ -95,8 +98,9 @@ namespace GameServer
 			if (LeaderOf(id) != 0) return Fail("对方已在队伍中");
 			var joiner = inWorld.Values.FirstOrDefault(o => o.Id == id);
 			if (joiner == null) return Fail("对方不在线");
-			PushToTeam(me.Id, me.Id, 453, TeamRoleRow(joiner).ToJsonString(Plain));
+			PushToTeam(me.Id, id, 453, TeamRoleRow(joiner).ToJsonString(Plain));
 			MembersOf(me.Id).Add(id);
+			PushAround(me, me.Map, 1054, id + "," + me.Id);
 			PushToRole(id, 460, new JsonArray(new JsonArray(new JsonArray(me.Id, me.Name, me.Number, (int)Data.Root["newRole"]["lv"]))).ToJsonString(Plain));
 			return Ok("");
 		}, 2005) && Register((r, sid) =>
@@ -115,6 +119,7 @@ namespace GameServer
 			teamLeaders.Remove(me.Id);
 			teamLeaders.Add(id);
 			PushToTeam(id, me.Id, 454, id.ToString());
+			PushAround(me, me.Map, 1058, id + "," + me.Id);
 			return Ok("");
 		}, 2006) && Register((r, sid) =>
 		{
@@ -122,7 +127,9 @@ namespace GameServer
 			if (me == null) return Fail(SessionLost);
 			int id = r.Int();
 			if (!teamLeaders.Contains(me.Id)) return Fail("只有队长才能踢出队员");
-			if (!MembersOf(me.Id).Remove(id)) return Fail("对方不是队员");
+			if (!MembersOf(me.Id).Contains(id)) return Fail("对方不是队员");
+			PushAround(me, me.Map, 1055, id.ToString());
+			MembersOf(me.Id).Remove(id);
 			PushToTeam(me.Id, me.Id, 455, id.ToString());
 			PushToRole(id, 456, "");
 			return Ok("");
@@ -133,6 +140,7 @@ namespace GameServer
 			if (me == null) return Fail(SessionLost);
 			int leader = LeaderOf(me.Id);
 			if (leader == 0 || leader == me.Id) return Fail(leader == 0 ? "你不在队伍中" : "队长请解散队伍");
+			PushAround(me, me.Map, 1055, me.Id.ToString());
 			MembersOf(leader).Remove(me.Id);
 			PushToTeam(leader, me.Id, 457, me.Id.ToString());
 			return Ok("");
@@ -143,6 +151,7 @@ namespace GameServer
 			if (me == null) return Fail(SessionLost);
 			if (!teamLeaders.Contains(me.Id)) return Fail("只有队长才能解散队伍");
 			PushToTeam(me.Id, me.Id, 458, "");
+			PushAround(me, me.Map, 1057, me.Id.ToString());
 			teamLeaders.Remove(me.Id);
 			teamMembers.Remove(me.Id);
 			return Ok("");
