@@ -219,16 +219,19 @@ namespace Tests
 			}
 
 			[Fact]
-			public void ARolesApplicationToATeamIsTakenInByItsLeaderAndTheRoleLeaves()
+			public void ARoleEnteringTheMapIsSeenByALeaderWhoTakesHimInAndSeesHimWalkOffAndLeave()
 			{
 				string[] leader = Sessions.LogIn("abc123", "云飞").Then(
 					"click GameRoot/MainUI/Team/Menu-802", "wait 1",
 					"click " + A + "Panel-TeamUI/ImgBtn-CreateTeam", "wait 1",
 					"click " + A + "Panel-TeamUI/Btn-Close", "wait 22",
+					"print",
 					"click GameRoot/MainUI/Menu-904", "wait 1",
 					"click " + A + "Panel-MyMailUI/Panel-TopButton/Btn-Request", "wait 1",
 					"print",
 					"click " + A + "Panel-MyMessageUI/Root-Request/List/Table/RequestItem0000/Btn-Ok", "wait 0.5",
+					"print", "wait 15",
+					"touch GameRoot/Game_Root/碧落,id=10002", "wait 12",
 					"print");
 				// The second role enters the world once the team is made, so the team is among the map's.
 				string[] member = new[] { "wait 12" }.Concat(Sessions.LogIn("xyz789", "碧落")).ToArray().Then(
@@ -239,14 +242,26 @@ namespace Tests
 					"print", "wait 13",
 					"click GameRoot/MainUI/Team/Menu-802", "wait 1",
 					"click " + Operate + "Btn-OK", "wait 0.5",
-					"print");
+					"print",
+					"click GameRoot/MainUI/SmallMap/Base2-SmallMap/bg_SmallMap", "wait 1",
+					"click " + A + "Panel-Bigmap/List/Lab-Object[6]", "wait 10",
+					"click GameRoot/MainUI/SmallMap/Base2-SmallMap/Menu-908", "wait 1",
+					"click " + A + "UI_GameSet/Panel-Right/ImgBtn-changeServer", "wait 3");
 				var (first, second) = PlayerRun.PlayTogether(leader, member);
 				Assert.Contains("List/Item_云飞/Lab-Name: 云飞", second);
 				Assert.Contains("Label-Content: 申请已发出，等待对方确认", second);
 				Assert.Contains("RequestItem0000/Lab-Title: 碧落申请入队，确定同意吗？", first);
-				// Taken in (act 2005): the request is answered and gone; the member is in the team, which it leaves (2008).
+				// The leader sees him come onto the map (push 1059) and, taken in (act 2005), join (push 453).
+				string[] names = first.Split("== MGRNames").Select(n => n.Substring(0, n.IndexOf("\n==", StringComparison.Ordinal) + 1)).ToArray();
+				Assert.Contains(": 碧落\n", names[1]);
+				Assert.Contains("Label-Content: “碧落”加入队伍", first);
+				Assert.Contains("Team/Member/MemberItem1/Lab-Lv: 1", first);
+				// The request is answered and gone; the member leaves the team (2008).
 				Assert.DoesNotContain("RequestItem0000", first.Substring(first.LastIndexOf("== MyMessageUI")));
 				Assert.Contains("Label-Content: 您已离队", second);
+				// His walk to 家族领地's exit (push 1051) takes him off the leader's screen, and his going out of the world (1060) off the map.
+				Assert.Contains("Player: not on the screen: GameRoot/Game_Root/碧落,id=10002", first);
+				Assert.DoesNotContain(": 碧落\n", names[^1]);
 			}
 		}
 	}
