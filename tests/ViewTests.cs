@@ -25,7 +25,7 @@ namespace Tests
 			Assert.Contains("Panel-DetailAttr/Panel-AddPointUI/Panel-ProValue/Lab-0: 72", shown[1]);
 			Assert.Contains("Panel-DetailAttr/Panel-AddPointUI/Panel-ProValue/Lab-9: 3", shown[1]);
 			Assert.Contains("Child-Skill-BoxGrid/Child-SkillBox-7/Label-Skill-Name: [e30c0c]技能槽8", shown[2]);
-			Assert.Contains("Child-Equip-main/Child-Equip-Pos-6/Label: [e30c0c]消耗钻石x0开启", shown[3]);
+			Assert.Contains("Child-Equip-main/Child-Equip-Pos-6/Label: [e30c0c]消耗钻石x1000开启", shown[3]);
 			Assert.Contains("Panel-Cultivate/Child-asset/Child-2/Label: 1000", shown[4]);
 			Assert.Contains("确定修改宠物昵称为 [e30c0c]小白[-]吗？", run);
 			Assert.DoesNotContain("Exception", run);
