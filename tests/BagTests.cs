@@ -66,7 +66,7 @@ namespace Tests
 		[Fact]
 		public void CompoundUIBlendsThreeStonesIntoOneAndEquipUIOpensRecastLines()
 		{
-			const string Cast = A + "panel-EquipUI/TF-Cast/";
+			const string Cast = A + "panel-EquipUI/TF-Cast/", ShopCity = A + "Panel-ShopCityUI/";
 			string output = Screens.BottomMenu(710, "wait 2",
 				"click " + A + "Panel-CompoundUI/TF-Grids/TF-Grid-1/Spr-Bg-1", "wait 0.5",
 				"click " + A + "Panel-CompoundUI/Plane-Right/TF-Down/Btn-D-2", "print",
@@ -75,7 +75,14 @@ namespace Tests
 				"click " + A + "panel-EquipUI/TF-LeftButton/Btn-Cast", "wait 0.5",
 				"click " + Cast + "Spr-1/TF-OpenImmediately/Lab-ClickOpenRecast", "wait 0.5",
 				"click " + Cast + "Spr-2/TF-OpenImmediately/Lab-ClickOpenRecast", "wait 1.5",
-				"click " + Cast + "TF-Right/TF-Bottom/IBtn-Cast", "print");
+				"click " + Cast + "TF-Right/TF-Bottom/IBtn-Cast", "print",
+				"click " + Cast + "TF-Right/Tog-AutoBuy", "click " + Cast + "TF-Right/TF-Bottom/IBtn-Cast", "wait 0.5", "print",
+				"click " + A + "panel-EquipUI/TF-TopButton/Btn-Close", "click GameRoot/MainUI/Menus-Top/Menu-603", "wait 1",
+				"click " + ShopCity + "Left-button/Btn-Battle", "click " + ShopCity + "Panel-Hot/Panel-Left/Panel-ListView/Grid/Item[3]",
+				"click " + ShopCity + "Panel-Hot/Panel-Right/ImgBtn-Buy", "click " + ShopCity + "Panel-Hot/Panel-alertBuy/ImgBtn-buyOk", "wait 0.5",
+				"click " + ShopCity + "Btn-close", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-701", "wait 2",
+				"click " + A + "panel-EquipUI/TF-LeftButton/Btn-Cast", "wait 0.5", "print",
+				"click " + Cast + "TF-Right/TF-Bottom/IBtn-Cast", "wait 0.5", "print");
 			InOrder(output,
 				// a second 精炼石 would take 6 of the 5 强化石: alert 118, the count stays 1
 				"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== CompoundUI",
@@ -83,10 +90,15 @@ namespace Tests
 				// blended: 3 stones and 50 money gone, one more goods in the bag
 				"== CompoundUI", "TF-Bag/Lab-Count: 10/30", "TF-MoneyTotal/Lab-Count: 950", "TF-Grid-1/Lab-Count: 2",
 				// EquipUI's cast tab: two recast lines opened for 100 and 200 (act 557); a recast
-				// without a 初级重铸石 refused (alert 179)
+				// without a 初级重铸石 refused (alert 179); the auto-buy offers the shop city's price
 				"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== EquipUI", "Spr-Item-1/Lab-Count: [ff0000]0",
-				"TF-Cast/Spr-1/Lab-Attri: ", "TF-Cast/Spr-2/Lab-Attri: ", "TF-Cast/Spr-3/TF-OpenImmediately/Lab-Diamond: 300",
-				"TF-Bottom/Lab-Money: 650");
+				"Tog-AutoBuy/Label: 材料不足，使用          50 购买", "TF-Cast/Spr-1/Lab-Attri: ", "TF-Cast/Spr-2/Lab-Attri: ", "TF-Cast/Spr-3/TF-OpenImmediately/Lab-Diamond: 300",
+				"TF-Bottom/Lab-Money: 650",
+				// with the auto-buy ticked, the stone is bought at the shop city's price (556: diamonds 1000 → 950)
+				Alert + "重铸成功！", "Spr-Item-1/Lab-Count: 0", "TF-Bottom/Lab-Diamond: 950",
+				// one bought in the shop city's battle tab (951) is used by the recast
+				"== EquipUI", "Spr-Item-1/Lab-Count: 1", "TF-Bottom/Lab-Diamond: 900",
+				Alert + "重铸成功！", "Spr-Item-1/Lab-Count: 0", "TF-Bottom/Lab-Diamond: 900");
 		}
 
 		/// <summary>The other half of BagTests, a class of its own so that its player runs go side by side with the first half's.</summary>

@@ -5,8 +5,8 @@
 // bought] or null while locked], refreshes) and acts 2601-2603, and refining (2604), from equip.json's
 // jewels, stand costs and refine table (equip_jewelry.txt's); the holes of a piece (552 open, 553 inlay a gem,
 // 554 remove it) from equip.json's hole costs (equip.txt's eqholeneed: stuff, count, money, success %); its five
-// recast lines (557 opens the next for money or diamonds, 556 recasts the open, unlocked ones with a recast stone
-// and diamonds by the locks) from equip.json's recast tables (equip.txt's recastgridopen, eqrecastneed, eqrecStPro).
+// recast lines (557 opens the next for money or diamonds, 556 recasts the open, unlocked ones with a recast stone,
+// bought at its shop city price when the bag has none, and diamonds by the locks) from equip.json's recast tables (equip.txt's recastgridopen, eqrecastneed, eqrecStPro).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -289,7 +289,7 @@ namespace GameServer
 		}, 557);
 
 		// 556 recast: equipment id, recast stone, locked lines as a JSON list of 1-5, auto flag.
-		// Answer: [[[line, its new attribute]...], [the stone's stack]].
+		// Answer: [[[line, its new attribute]...], [the stone's stack (none when bought)]].
 		static readonly bool recastActs = Register((r, sid) =>
 		{
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
@@ -305,19 +305,26 @@ namespace GameServer
 			if (open.All(i => locked.Contains(i + 1))) return Fail("至少保留一条未锁定的属性");
 			var need = EquipData["recastNeed"][Math.Min(locked.Count, 4)].AsArray();
 			JsonNode stack = roleItems[role.Id][0].AsArray().FirstOrDefault(g => (int)g["type"] == 3 && (int)g["num"] == stoneNum);
-			if (stack == null || (int)stack["amount"] < (int)need[0]) return Fail("重铸石不足");
-			if (!SpendDiamonds(role, (int)need[1], true)) return Fail("钻石不足");
-			stack["amount"] = (int)stack["amount"] - (int)need[0];
-			var changed = stack.DeepClone();
-			changed["zone"] = 0;
-			if ((int)stack["amount"] <= 0) roleItems[role.Id][0].AsArray().Remove(stack);
+			// None in the bag: the client's auto-buy (Tog-AutoBuy) takes the stone's shop city price, in diamonds.
+			int price = stack == null ? (int?)ShopData["shopcity"].AsArray().FirstOrDefault(g => (int)g["type"] == 3 && (int)g["num"] == stoneNum)?["price"] ?? -1 : 0;
+			if (price < 0 || stack != null && (int)stack["amount"] < (int)need[0]) return Fail("重铸石不足");
+			if (DiamondOf(role) - Math.Max(0, (int)need[1] - BindDiamondOf(role)) < price || !SpendDiamonds(role, (int)need[1], true)) return Fail("钻石不足");
+			roleDiamonds[role.Id] = DiamondOf(role) - price;
+			var changed = new JsonArray();
+			if (stack != null)
+			{
+				stack["amount"] = (int)stack["amount"] - (int)need[0];
+				changed.Add(stack.DeepClone());
+				changed[0]["zone"] = 0;
+				if ((int)stack["amount"] <= 0) roleItems[role.Id][0].AsArray().Remove(stack);
+			}
 			var lines = new JsonArray();
 			foreach (int i in open.Where(i => !locked.Contains(i + 1)))
 			{
 				info[FirstRecast + i] = RollRecastLine(stone);
 				lines.Add(new JsonArray(i + 1, (string)info[FirstRecast + i]));
 			}
-			return Ok(new JsonArray(lines, new JsonArray(changed)));
+			return Ok(new JsonArray(lines, changed));
 		}, 556);
 	}
 }
