@@ -27,15 +27,26 @@ namespace Tests
 		static string Ring(int ring) => Dialog + "Root_AllOpt/Opt_Task_[f2d724]每日跑环[00ff00](第" + ring + "环)";
 
 		[Fact]
-		public void ASideTaskStartsTheRingsARingIsHandedInGivenUpAndTheRestFinishedAtOnce()
+		public void ASideTaskStartsTheRingsARingIsGivenUpTakenAnewAndHandedInAndTheRestFinishedAtOnce()
 		{
 			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(SideTaskTaken).Then(
 				"click " + Side + "[f0ff00]   (对话完成)", "wait 3",
 				"click " + Side + "[00ff00]   (已完成)", "wait 1",
 				"click " + Dialog + "Btn_Accept", "wait 3",
 				"print",
-				// Ring 1 from 族务管事: its talk is with 杂货商, where the role walks; then back to hand it in.
+				// Ring 1 from 族务管事: its talk is with 杂货商, where the role walks; his dialog pressed away,
+				// the ring is given up in UI_Task, taken anew, talked and handed in back at 族务管事.
 				"touch GameRoot/Game_Root/GameScene/Npc/族务管事", "wait 3",
+				"click " + Ring(1) + "[4f9aff]   (可接)", "wait 1",
+				"click " + Dialog + "Btn_Accept", "wait 5",
+				"press " + A + "UI_NpcDialog", "wait 1",
+				"print",
+				"click GameRoot/MainUI/Task/Spr_MainTaskBg1/Menu-902", "wait 1",
+				"click " + A + "UI_Task/Root_Task/List_Task/Grid/TaskItem94995_999999",
+				"click " + A + "UI_Task/Root_Right/Btn_GiveUp", "wait 2",
+				"click " + A + "UI_Task/Top/Btn-Close",
+				"print",
+				"touch GameRoot/Game_Root/GameScene/Npc/族务管事", "wait 4",
 				"click " + Ring(1) + "[4f9aff]   (可接)", "wait 1",
 				"click " + Dialog + "Btn_Accept", "wait 5",
 				"click " + Ring(1) + "[f0ff00]   (对话完成)", "wait 5",
@@ -46,16 +57,7 @@ namespace Tests
 				"touch GameRoot/Game_Root/GameScene/Npc/族务管事", "wait 3",
 				"click " + Dialog + "Root_AllOpt/Opt_Task_一键完成跑环", "wait 0.3",
 				"print", "wait 1",
-				// Ring 2 taken, its NPC's dialog pressed away, given up in UI_Task.
-				"click " + Ring(2) + "[4f9aff]   (可接)", "wait 1",
-				"click " + Dialog + "Btn_Accept", "wait 5",
 				"press " + A + "UI_NpcDialog", "wait 1",
-				"print",
-				"click GameRoot/MainUI/Task/Spr_MainTaskBg1/Menu-902", "wait 1",
-				"click " + A + "UI_Task/Root_Task/List_Task/Grid/TaskItem94995_999999",
-				"click " + A + "UI_Task/Root_Right/Btn_GiveUp", "wait 2",
-				"click " + A + "UI_Task/Top/Btn-Close",
-				"print",
 				// PayUI's Btn_Pay raises the VIP level on the client alone; VIP 4 finishes the rings left.
 				"click GameRoot/MainUI/Menus-Top/Menu-401", "wait 1",
 				"click " + A + "UI_Pay/Btn_Pay", "click " + A + "UI_Pay/Btn_Pay", "click " + A + "UI_Pay/Btn_Pay", "click " + A + "UI_Pay/Btn_Pay",
@@ -68,19 +70,60 @@ namespace Tests
 			// The side task's 100 and ring 1 to be taken.
 			Assert.Contains("TaskItem99495_999999/Lab-TaskName: 每日跑环[00ff00](第1环)" + NextLine + "[4f9aff](可接)", parts[1]);
 			Assert.Contains("Lab-Money: 1100", parts[1]);
-			// Ring 1 handed in: its award 100 and ring 2.
-			Assert.Contains("每日跑环[00ff00](第2环)" + NextLine + "[4f9aff](可接)", parts[2]);
-			Assert.Contains("Lab-Money: 1200", parts[2]);
-			Assert.Contains("Label-Content: VIP4开启", parts[2]);
-			// Ring 2 taken, and given up (2653): to be taken anew, with no award.
-			Assert.Contains("每日跑环[00ff00](第2环)" + NextLine + "[f0ff00](未完成)", parts[4]);
-			Assert.DoesNotContain("== NpcDialogUI", parts[3]);
-			Assert.Contains("每日跑环[00ff00](第2环)" + NextLine + "[4f9aff](可接)", parts[5]);
-			Assert.Contains("Lab-Money: 1200", parts[5]);
+			// Ring 1 taken, and given up (2653): to be taken anew, with no award.
+			Assert.Contains("每日跑环[00ff00](第1环)" + NextLine + "[f0ff00](未完成)", parts[2]);
+			Assert.DoesNotContain("== NpcDialogUI", parts[2]);
+			Assert.Contains("每日跑环[00ff00](第1环)" + NextLine + "[4f9aff](可接)", parts[3]);
+			// Taken anew and handed in: its award 100 and ring 2.
+			Assert.Contains("每日跑环[00ff00](第2环)" + NextLine + "[4f9aff](可接)", parts[4]);
+			Assert.Contains("Lab-Money: 1200", parts[4]);
+			Assert.Contains("Label-Content: VIP4开启", parts[4]);
 			// Every ring left (2-10: 120 + 140 + ... + 280) for 100 bound diamonds (2655).
 			Assert.DoesNotContain("每日跑环", parts[6]);
 			Assert.Contains("Lab-Money: 3000", parts[6]);
 			Assert.Contains("Lab-DiamondBind: 0", parts[6]);
+		}
+
+		/// <summary>Rings of the other kinds, a class of its own so that its player run goes side by side with the others.</summary>
+		public class Kinds
+		{
+			[Fact]
+			public void AGatherRingIsFinishedByTheGatherAndAKillRingByTheBattle()
+			{
+				const string Hunter = "touch GameRoot/Game_Root/GameScene/Npc/猎户";
+				string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(SideTaskTaken).Then(
+					"click " + Side + "[f0ff00]   (对话完成)", "wait 3",
+					"click " + Side + "[00ff00]   (已完成)", "wait 1",
+					"click " + Dialog + "Btn_Accept", "wait 3",
+					"touch GameRoot/Game_Root/GameScene/Npc/族务管事", "wait 3",
+					"click " + Ring(1) + "[4f9aff]   (可接)", "wait 1",
+					"click " + Dialog + "Btn_Accept", "wait 5",
+					"click " + Ring(1) + "[f0ff00]   (对话完成)", "wait 5",
+					"click " + Ring(1) + "[00ff00]   (已完成)", "wait 1",
+					"click " + Dialog + "Btn_Accept", "wait 3",
+					// Ring 2 from 族务管事: the role walks to its gather area on 野外, whose mark mines a 黄晶石 (504).
+					"touch GameRoot/Game_Root/GameScene/Npc/族务管事", "wait 3",
+					"click " + Ring(2) + "[4f9aff]   (可接)", "wait 1",
+					"click " + Dialog + "Btn_Accept", "wait 12",
+					"click GameRoot/UI_Root/Camera/GatherMark/Gather_Mark0", "wait 15",
+					"print",
+					// Handed in at 猎户 (2652: 120 and the stone); ring 3, taken at him, walks the role among the
+					// 史莱姆 until a random battle, won by itself.
+					Hunter, "wait 3",
+					"click " + Ring(2) + "[00ff00]   (已完成)", "wait 1",
+					"click " + Dialog + "Btn_Accept", "wait 3",
+					Hunter, "wait 3",
+					"click " + Ring(3) + "[4f9aff]   (可接)", "wait 1",
+					"click " + Dialog + "Btn_Accept", "wait 12",
+					"click BattleRoot/BattleUIRoot/TopCamera/Anchor/Auto/btnAuto", "wait 16",
+					"print"));
+				string[] parts = screen.Split("== MainUI");
+				// Ring 2's 黄晶石 mined (504).
+				Assert.Contains("每日跑环[00ff00](第2环)" + NextLine + "[00ff00](已完成)", parts[1]);
+				// Ring 3's two 史莱姆 beaten: 1200 + 120 for ring 2 + 40 won.
+				Assert.Contains("每日跑环[00ff00](第3环)" + NextLine + "[00ff00](已完成)", parts[2]);
+				Assert.Contains("Lab-Money: 1360", parts[2]);
+			}
 		}
 
 		/// <summary>The other half, a class of its own so that its player run goes side by side with the first.</summary>

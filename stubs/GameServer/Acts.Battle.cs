@@ -6,7 +6,8 @@
 // pushes 908 (next turn) or 909 (the end, with the rewards). Attack hits for attack - defence (at
 // least 1), halved on a defender; a skill of the role (the login data's, data/friends.json) costs its
 // level's MP and hits for its level's share of the attack (data/battle.json "skills"); escape always works and ends the battle. A win adds the money won
-// to the role's (Acts.Npc.cs); a story battle's win counts for the tasks that need it (Acts.Tasks.cs).
+// to the role's (Acts.Npc.cs); a story battle's win counts for the tasks that need it (Acts.Tasks.cs), a random
+// battle's for the run-rings ring (Acts.RunRings.cs).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -125,6 +126,7 @@ namespace GameServer
 							roleMoney[winner.Id] = MoneyOf(winner) + fight.Roles.Where(f => !f.Friend).Sum(f => f.Money);
 							AddExp(winner, fight.Roles.Where(f => !f.Friend).Sum(f => f.Exp));
 							if (fight.Type == 2) StoryWon(winner, fight.Num);
+							if (fight.Type == 1) fight.Func = RingFought(winner, fight) ?? fight.Func;
 						}
 						if (fight.From == 2351) DailyBossFought(fight);
 						PushServer.Push(sid, 909, FamilyFought(fight, EndJson(fight)).ToJsonString(Plain));

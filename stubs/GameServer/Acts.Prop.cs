@@ -132,13 +132,13 @@ namespace GameServer
 		}, 1452)
 			&& Register((r, sid) =>
 		{
-			// 504 gather in a task's gather area: the area. An accepted task that asks to gather
+			// 504 gather in a task's gather area: the area. An accepted task (or run-rings ring) that asks to gather
 			// there and hasn't its goods yet gets one. Answer: [[the goods' stack], the count].
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
 			int area = r.Int();
 			JsonNode where = PropData["taskGatherAreas"][area.ToString()];
 			if (where == null || (int)where["map"] != role.Map) return Fail("不在采集区域");
-			JsonNode gather = SetOf(acceptedTasks, role).Select(n => TaskData["tasks"][n.ToString()]?["gather"])
+			JsonNode gather = SetOf(acceptedTasks, role).Select(n => TaskData["tasks"][n.ToString()]?["gather"]).Append(RingGather(role))
 				.FirstOrDefault(g => g != null && (int)g[0] == area && !GatheredEnough(role, g));
 			if (gather == null) return Fail("没有需要在这里采集的任务");
 			ItemsOf(role);
