@@ -5,7 +5,7 @@
 // ("livenessReward": per family level, each chest's liveness needed and its goods, as family.txt's
 // livenessReward rows), once a day for each role; the family tasks (family_task.txt's rows as
 // family.json "tasks" has them: the tasks offered, each task's NPC to talk with and award, the
-// refresh costs): 2454 the role's tasks of the day, 2451 accept one, its talk (505, Acts.Tasks.cs),
+// refresh costs, the tasks a day): 2454 the role's tasks of the day, 2451 accept one, its talk (505, Acts.Tasks.cs),
 // 2452 hand it in, 2453 give it up, 2455 new tasks for diamonds. Kept in memory.
 using System.Collections.Generic;
 using System.Linq;
@@ -21,7 +21,7 @@ namespace GameServer
 		class FamilyTaskState
 		{
 			public System.DateTime Day = System.DateTime.Today;
-			public int Refreshes, Accepted;
+			public int Refreshes, Accepted, Done;
 			public bool Talked;
 			public List<int[]> Offered;
 		}
@@ -106,6 +106,9 @@ namespace GameServer
 			var t = FamilyTasksOf(role);
 			if (!t.Offered.Any(o => o[0] == num)) return Fail("没有这个家族任务");
 			if (t.Accepted != 0) return Fail("家族任务同时只能接一个");
+			// The day's tasks: perDay, and more by the task hall's (building 6) level (family_task.txt's taskCountAdd).
+			G(FamilyOfRole(role.Id)).Buildings.TryGetValue(6, out int hall);
+			if (t.Done >= (int)FamilyTaskData["perDay"] + ((int?)FamilyTaskData["countAdd"][hall.ToString()] ?? 0)) return Fail("今日家族任务次数已用完");
 			t.Accepted = num;
 			t.Talked = false;
 			return Ok(new JsonArray()); // no goods change
@@ -119,6 +122,7 @@ namespace GameServer
 			if (!t.Talked) return Fail("任务还没有完成");
 			t.Offered.RemoveAt(t.Offered.FindIndex(o => o[0] == num));
 			t.Accepted = 0;
+			t.Done++;
 			var changed = new JsonArray();
 			foreach (var row in FamilyTaskData["rows"][num.ToString()]["award"].AsArray())
 				if ((int)row[0] == 2) roleMoney[role.Id] = MoneyOf(role) + (int)row[1];
