@@ -3,7 +3,7 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// The run-rings task (RunRingsTask, acts 2651-2655) as the player reaches it; a side task given up
+	/// The run-rings task (RunRingsTask, acts 2651-2655) as the player reaches it, its talk, gather and kill rings; a side task given up
 	/// from UI_Task (503) once its NPC's dialog is pressed away; the chat's voice message (452).
 	/// </summary>
 	public class RunRingsTests
@@ -26,16 +26,31 @@ namespace Tests
 
 		static string Ring(int ring) => Dialog + "Root_AllOpt/Opt_Task_[f2d724]每日跑环[00ff00](第" + ring + "环)";
 
+		// The side task talked and handed in at 族务管事, which brings ring 1.
+		static readonly string[] SideTaskHandedIn =
+		{
+			"click " + Side + "[f0ff00]   (对话完成)", "wait 3",
+			"click " + Side + "[00ff00]   (已完成)", "wait 1",
+			"click " + Dialog + "Btn_Accept", "wait 3",
+		};
+
+		// Ring 1 taken at 族务管事: its talk is with 杂货商, where the role walks; then back to hand it in.
+		static readonly string[] Ring1HandedIn =
+		{
+			"touch GameRoot/Game_Root/GameScene/Npc/族务管事", "wait 4",
+			"click " + Ring(1) + "[4f9aff]   (可接)", "wait 1",
+			"click " + Dialog + "Btn_Accept", "wait 5",
+			"click " + Ring(1) + "[f0ff00]   (对话完成)", "wait 5",
+			"click " + Ring(1) + "[00ff00]   (已完成)", "wait 1",
+			"click " + Dialog + "Btn_Accept", "wait 3",
+		};
+
 		[Fact]
 		public void ASideTaskStartsTheRingsARingIsGivenUpTakenAnewAndHandedInAndTheRestFinishedAtOnce()
 		{
-			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(SideTaskTaken).Then(
-				"click " + Side + "[f0ff00]   (对话完成)", "wait 3",
-				"click " + Side + "[00ff00]   (已完成)", "wait 1",
-				"click " + Dialog + "Btn_Accept", "wait 3",
+			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(SideTaskTaken).Then(SideTaskHandedIn).Then(
 				"print",
-				// Ring 1 from 族务管事: its talk is with 杂货商, where the role walks; his dialog pressed away,
-				// the ring is given up in UI_Task, taken anew, talked and handed in back at 族务管事.
+				// Ring 1 taken, 杂货商's dialog pressed away, the ring given up in UI_Task; then taken anew and handed in.
 				"touch GameRoot/Game_Root/GameScene/Npc/族务管事", "wait 3",
 				"click " + Ring(1) + "[4f9aff]   (可接)", "wait 1",
 				"click " + Dialog + "Btn_Accept", "wait 5",
@@ -45,13 +60,7 @@ namespace Tests
 				"click " + A + "UI_Task/Root_Task/List_Task/Grid/TaskItem94995_999999",
 				"click " + A + "UI_Task/Root_Right/Btn_GiveUp", "wait 2",
 				"click " + A + "UI_Task/Top/Btn-Close",
-				"print",
-				"touch GameRoot/Game_Root/GameScene/Npc/族务管事", "wait 4",
-				"click " + Ring(1) + "[4f9aff]   (可接)", "wait 1",
-				"click " + Dialog + "Btn_Accept", "wait 5",
-				"click " + Ring(1) + "[f0ff00]   (对话完成)", "wait 5",
-				"click " + Ring(1) + "[00ff00]   (已完成)", "wait 1",
-				"click " + Dialog + "Btn_Accept", "wait 3",
+				"print").Then(Ring1HandedIn).Then(
 				"print",
 				// Finishing every ring wants VIP 4.
 				"touch GameRoot/Game_Root/GameScene/Npc/族务管事", "wait 3",
@@ -91,16 +100,7 @@ namespace Tests
 			public void AGatherRingIsFinishedByTheGatherAndAKillRingByTheBattle()
 			{
 				const string Hunter = "touch GameRoot/Game_Root/GameScene/Npc/猎户";
-				string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(SideTaskTaken).Then(
-					"click " + Side + "[f0ff00]   (对话完成)", "wait 3",
-					"click " + Side + "[00ff00]   (已完成)", "wait 1",
-					"click " + Dialog + "Btn_Accept", "wait 3",
-					"touch GameRoot/Game_Root/GameScene/Npc/族务管事", "wait 3",
-					"click " + Ring(1) + "[4f9aff]   (可接)", "wait 1",
-					"click " + Dialog + "Btn_Accept", "wait 5",
-					"click " + Ring(1) + "[f0ff00]   (对话完成)", "wait 5",
-					"click " + Ring(1) + "[00ff00]   (已完成)", "wait 1",
-					"click " + Dialog + "Btn_Accept", "wait 3",
+				string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(SideTaskTaken).Then(SideTaskHandedIn).Then(Ring1HandedIn).Then(
 					// Ring 2 from 族务管事: the role walks to its gather area on 野外, whose mark mines a 黄晶石 (504).
 					"touch GameRoot/Game_Root/GameScene/Npc/族务管事", "wait 3",
 					"click " + Ring(2) + "[4f9aff]   (可接)", "wait 1",
