@@ -106,11 +106,12 @@ namespace Tests
 					BigMap, "wait 1", "click " + A + "Panel-Bigmap/List/Lab-Object[6]", "wait 12", BigMap, "wait 1", "print", "click " + A + "Panel-Bigmap/Btn-Close",
 					Beast, "wait 6", Option + "点击战斗", "wait 4", Auto, "wait 25", "print",
 					Beast, "wait 4", Option + "点击战斗", "wait 0.3", "print", "wait 1",
-					BigMap, "wait 1", "click " + A + "Panel-Bigmap/List/Lab-Object", "wait 12", "print"));
-				// Walked into 新手村's exit 家族领地 (act 1768): the family scene, with the beast its family called.
+					BigMap, "wait 1", "click " + A + "Panel-Bigmap/List/Lab-Object[2]", "wait 12", "print"));
+				// Walked into 新手村's exit 家族领地 (act 1768): the family scene, with the family tasks' envoy and the beast its family called.
 				string[] scene = run.Split("== USBigmap");
 				Assert.Contains("Lab-MapName: 家族领地", scene[1]);
-				Assert.Contains("UILabel[2]: 招财兽", scene[1]);
+				Assert.Contains("UILabel[2]: 家族使者", scene[1]);
+				Assert.Contains("UILabel[3]: 招财兽", scene[1]);
 				// Won (1806): its level's 500 money; a second fight is refused.
 				Assert.Contains("Spr-TopBar/Lab-Money: 1500", run.Substring(run.LastIndexOf("== MainUI")));
 				Assert.Contains("Label-Content: 您已通过本次神兽的试炼，请等待下次！", run);

@@ -203,8 +203,19 @@ namespace Tests
 					"touch GameRoot/Game_Root/GameScene/Npc/家族使者", "wait 6",
 					"click " + Tasks + "Btn_Accepted", "wait 1",
 					"print",
+					"click " + Tasks + "Btn_Accepted", "wait 1",
+					"click " + A + "UI_Task/Top/Btn-Close", "wait 1",
+					"click GameRoot/MainUI/Task/TaskRoot2/TaskList/Grid/TaskItem93994_2002", "wait 3",
+					"click " + A + "UI_NpcDialog/Root_AllOpt/Opt_Task_[f2d724][族] 拜会族务管事[f0ff00]   (对话完成)", "wait 9",
+					"click " + Tasks + "Btn_Accepted", "wait 1",
+					"print",
 					"click " + Tasks + "Root_FamilyTaskCount/Btn_Refresh", "wait 1",
 					"click " + Tasks + "Root_FamilyTaskCount/Btn_Refresh", "wait 0.3",
+					"print",
+					"click " + A + "UI_Task/Top/Btn-Close", "wait 1",
+					"click GameRoot/MainUI/SmallMap/Base2-SmallMap/bg_SmallMap", "wait 1",
+					"click " + A + "Panel-Bigmap/List/Lab-Object[2]", "wait 8",
+					"touch GameRoot/Game_Root/GameScene/Npc/杂货商", "wait 4",
 					"print"));
 				string[] parts = screen.Split("== UI_Task");
 				Assert.Contains("TaskItem99394_2001/Lab-TaskName: [000000][族] 巡视新手村", parts[1]);
@@ -214,8 +225,17 @@ namespace Tests
 				Assert.Contains("Lab-Money: 800", parts[3]);
 				// The first refresh is free, the second costs 10 diamonds, bound ones first.
 				Assert.Contains("Lab-DiamondBind: 100", parts[3]);
-				Assert.Contains("Lab_NeedDiamond: [ff0000]10", parts[4]);
-				Assert.Contains("Lab-DiamondBind: 90", parts[4]);
+				// The second, a talk with 族务管事 (his dialog reached from the task's line): done, the role walks on into
+				// 家族领地 to the envoy (npc_map.txt), whose list hands it in for 200 金币.
+				Assert.Contains("Lab-Money: 1000", parts[4]);
+				Assert.Contains("UILabel[2]: 家族使者", parts[4]);
+				Assert.DoesNotContain("杂货商", parts[4]);
+				Assert.Contains("Lab_FamilyTaskCount: [00ff00]2 [ffffff]/ 5", parts[5]);
+				Assert.Contains("Lab_NeedDiamond: [ff0000]10", parts[5]);
+				Assert.Contains("Lab-DiamondBind: 90", parts[5]);
+				// Back on 新手村 by the big map's label, the camera follows the role to its entry: the grocer's touch reaches him.
+				Assert.Contains("Lab_NpcName: 杂货商", screen.Substring(screen.LastIndexOf("== NpcDialogUI")));
+				Assert.DoesNotContain("Exception", screen);
 			}
 
 			[Fact]

@@ -42,8 +42,8 @@ public class MainCameraLogic : MonoBehaviour
 		
 		if (!this.isCloseFollow)
 		{
-			// Skips the work while the target stays still; the setters reset pos_TargetPre to zero
-			// to force one update.
+			// Skips the work while the target stays still; the setters reset pos_TargetPre to a point
+			// where no target stands (zero was one: a role entering a map at its origin) to force one update.
 			if(Vector3.Distance(this.pos_TargetPre, this.target.position) == 0)
 			{
 				return;
@@ -99,7 +99,7 @@ public class MainCameraLogic : MonoBehaviour
 	/// </summary>
 	public static void OpenDragLookMap()
 	{
-		self.pos_TargetPre = Vector3.zero;
+		self.pos_TargetPre = Vector3.one * float.MaxValue;
 		self.isDragLookMap = true;
 		self.distance = 90;
 		self.height = 2f;
@@ -110,7 +110,7 @@ public class MainCameraLogic : MonoBehaviour
 	/// </summary>
 	public static void CloseDragLookMap()
 	{
-		self.pos_TargetPre = Vector3.zero;
+		self.pos_TargetPre = Vector3.one * float.MaxValue;
 		self.isDragLookMap = false;
 		self.distance = 8;
 		self.height = 8;
@@ -122,7 +122,7 @@ public class MainCameraLogic : MonoBehaviour
 	/// </summary>
 	public static void OpenFollow()
 	{
-		self.pos_TargetPre = Vector3.zero;
+		self.pos_TargetPre = Vector3.one * float.MaxValue;
 		self.isCloseFollow = false;
 	}
 	
