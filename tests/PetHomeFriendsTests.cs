@@ -29,7 +29,7 @@ namespace Tests
 				.Then(AddFriend("凌霄")).Then(AddFriend("碧瑶")).Then("click " + Social + "TF-Top/Btn-Close", "wait 1").Then(ToPetHome).Then(
 				"click GameRoot/MainUI/Menus-Top/Menu-1108", "wait 2", "click GameRoot/MainUI/Menus-Top/Menu-1109", "wait 1",
 				"click " + Friends + "20002/Btn-goto", "wait 0.3", "print",
-				"click " + Friends + "20001/Btn-goto", "wait 2", "print",
+				"click " + Friends + "20001/Btn-goto", "wait 3", "print",
 				"touch GameRoot/Game_Root/GameScene/Pets/pet1002(Clone)/Debuff-Sleep-9002", "wait 0.3", "print",
 				"touch " + Home + "Land_1/Debuff1", "wait 0.3", "print",
 				"click " + Visit + "Button-BackToSelf", "wait 1", "click " + Screens.Anchor + "Panel-PetHomeFriendUI/Btn-close", "wait 1",

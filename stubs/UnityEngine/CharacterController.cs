@@ -1,4 +1,6 @@
-// Stand-in for the Unity engine: CharacterController, moves its transform by the motion (no collisions).
+// Stand-in for the Unity engine: CharacterController, moves its transform by the motion (no collisions but the
+// ground: the maps' collision models don't ship, and a move down onto height 0, where the tables put the maps'
+// points, stops there, as a pet of the home or a racer falling by its gravity lands).
 namespace UnityEngine
 {
 	public class CharacterController : Collider
@@ -13,10 +15,12 @@ namespace UnityEngine
 
 		public CollisionFlags Move(Vector3 motion)
 		{
-			transform.position = transform.position + motion;
-			float dt = Time.deltaTime;
-			velocity = dt > 0f ? motion / dt : Vector3.zero;
+			Vector3 from = transform.position, to = from + motion;
 			collisionFlags = CollisionFlags.None;
+			if (motion.y < 0f && from.y >= 0f && to.y < 0f) { to.y = 0f; collisionFlags = CollisionFlags.Below; }
+			transform.position = to;
+			float dt = Time.deltaTime;
+			velocity = dt > 0f ? (to - from) / dt : Vector3.zero;
 			return collisionFlags;
 		}
 	}
