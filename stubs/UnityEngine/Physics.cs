@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: Physics with no physics world. A ray cast as a Ray (the game's touch
 // rays, from Camera.ScreenPointToRay) hits the active colliders of the masked layers by the
 // collider's bounds (Raycast: the nearest, RaycastAll: each); the other casts (the ground probes)
-// hit nothing: no ground ships.
+// hit nothing: no ground model ships (only a CharacterController stops at height 0).
 using System;
 using System.Collections.Generic;
 using System.Linq;
