@@ -131,7 +131,7 @@ namespace Tests
 				"click " + A + "UI_Task/Root_Task/List_Task/Grid/TaskItem99192_1002/Btn-FindPath", "wait 6",
 				"print",
 				"click " + Side + "[4f9aff]   (可接)", "wait 1",
-				"click " + Dialog + "Btn_Accept", "wait 6",
+				"click " + Dialog + "Btn_Accept", "wait 8",
 				"click " + Side + "[f0ff00]   (对话完成)", "wait 3",
 				"print",
 				"click " + Side + "[00ff00]   (已完成)", "wait 1",
