@@ -113,7 +113,8 @@ namespace GameServer
 			if (!RingDone(role, ring)) return Fail("任务还没有完成");
 			JsonNode phase = PhaseOf(ring);
 			var goods = GiveAwards(role, (string)phase["awards"][ring.Ring - 1]);
-			if (RingGoods(ring) != null) goods.Add(TakeGathered(role, RingGoods(ring)));
+			JsonArray asked = RingGoods(ring);
+			if (asked != null) goods.Add(TakeGathered(role, asked));
 			var answer = new JsonArray(goods, new JsonArray());
 			if (ring.Ring < (int)phase["rings"])
 			{
