@@ -34,6 +34,7 @@ namespace Tests
 				Again, "click " + Equip + "power", "click " + Equip + "power/物攻", Search, "wait 0.5", "print",
 				Again, "click " + Filter + "Left-button/Btn-Pet", "click " + Filter + "Obj-Pet/Checkbox10", "click " + Race, "click " + Race + "/妖兽", Search, "wait 0.5", "print",
 				Again, "click " + Race, "click " + Race + "/灵兽", Search, "wait 0.5", "print",
+				Again, "click " + Filter + "Left-button/Btn-Goods", Search, "wait 0.5", "print",
 				"click " + Auction + "Btn-sale", "wait 0.5", "click " + Sale + "Input-initPrice",
 				"type " + Sale + "Input-initPrice 12345678", "print", "type " + Sale + "Input-initPrice 007", "print",
 				"click " + Auction + "Btn-close", "wait 1",
@@ -51,10 +52,13 @@ namespace Tests
 			foreach (int none in new[] { 3, 4, 6 }) Assert.DoesNotContain("Panel-Buy/Item[2]", shown[none]);
 			Assert.Contains("Panel-Buy/Item[2]/Lab-name: [ffffff]青铜剑[-]", shown[5]);
 			Assert.Contains("Panel-Buy/Item[2]/Lab-name: [ffffff]灵狐", shown[7]);
+			// Back on the goods tab after the pet's search, its popup's 材料 lists 强化石 only again (not the pets' goods type 0).
+			Assert.Contains("Panel-Buy/Item[2]/Lab-name: [ffffff]强化石[-]", shown[8]);
+			Assert.DoesNotContain("Panel-Buy/Item[3]", shown[8]);
 			// The sale's start price: eight digits are refused, "007" is read as 7, a fee of 70 money.
-			Assert.Contains("Label-Content: 价格不能超过1000000", shown[7]);
-			Assert.Contains("Panel-Sale/SelectInfo/Input-initPrice: 7", shown[9]);
-			Assert.Contains("Panel-Sale/SelectInfo/Lab-cost: 70", shown[9]);
+			Assert.Contains("Label-Content: 价格不能超过1000000", shown[8]);
+			Assert.Contains("Panel-Sale/SelectInfo/Input-initPrice: 7", shown[10]);
+			Assert.Contains("Panel-Sale/SelectInfo/Lab-cost: 70", shown[10]);
 			// The senior bless's first outcome is a 重击石 book (data/petscreens.json): harvested at once.
 			string bless = run.Substring(run.IndexOf("== PetSkillBlessUI"));
 			Assert.Contains("Panel-Right/Checkbox-AutoHarvest: [x]", bless);

@@ -1330,8 +1330,8 @@ public partial class AuctionUI : UI, NetListener, NetListenerEx, TouchListener
                 }
                 _label_quality.text = _qualityName_arr[_qualityIndex];
                 _selectBtnIndex = 1;
-                // goodType is 8 for equipment and 0 for pets. The goods category leaves it at
-                // whatever value it had.
+                // goodType is 8 for equipment and 0 for pets. The goods category takes its popup's
+                // type again.
                 goodType = 8;
                 ClickBtn(sender);
             }
@@ -1364,6 +1364,8 @@ public partial class AuctionUI : UI, NetListener, NetListenerEx, TouchListener
                 }
                 _label_rare_other.text = _qualityName_arr[_rareOtherIndex];
                 _selectBtnIndex = 2;
+                _selectIndex_Type = -1;
+                OnSelectGoodsType();
                 ClickBtn(sender);
             }
             return true;
