@@ -3389,7 +3389,7 @@ public class BagUI:UI, NetListener, NetListenerEx, TouchListener
                     Item item=(Item)_curGrid.good;
                     GameData.mainRole.AddBaseAttrsByItem(item.GetAddValue(),758,1,"背包使用图鉴卡片");
                     Nickname.CheckNickNameIsFinish(Nickname.STATE_CT._STATE_picture_count,1,0,GameData.mainRole);
-                    PetAppreciate.UsePetAppreciateCard(GameData.mainRole,item.Number);
+                    PetAppreciate.UsePetAppreciateCard(GameData.mainRole,item.Get_mapIdentify_Num());
                     Assistant.AddAssistantTaskProgress(GameData.mainRole,Assistant.TypeModule_Assistant.TypeModule_Experience,3,0);
                     
                     SaleGoods_EnterStore(1);

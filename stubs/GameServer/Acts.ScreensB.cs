@@ -29,13 +29,16 @@ namespace GameServer
 			return items.DeepClone();
 		}
 
-		/// <summary>Adds count of the goods to the role's bag (to its stack of the same binding, or a new one, bound as the goods' item row gives it) and gives the stack as a bag change (zone 0).</summary>
+		/// <summary>Whether the goods stack in the bag: not a map card whose item row holds one a stack (bag2.json's mapCards).</summary>
+		static bool Stacks(int type, int num) => type != 11 || (int?)Bag2Data["mapCards"][num.ToString()]?["stack"] != 1;
+
+		/// <summary>Adds count of the goods to the role's bag (to its stack of the same binding, or a new one, bound as the goods' item row gives it; goods that don't stack always a new one) and gives the stack as a bag change (zone 0).</summary>
 		static JsonNode AddToBag(RoleRec role, int type, int num, int count)
 		{
 			ItemsOf(role);
 			var bag = roleItems[role.Id][0].AsArray();
 			int bind = BindOf(type, num);
-			JsonNode stack = bag.FirstOrDefault(b => (int)b["type"] == type && (int)b["num"] == num && (int)b["bind"] == bind);
+			JsonNode stack = Stacks(type, num) ? bag.FirstOrDefault(b => (int)b["type"] == type && (int)b["num"] == num && (int)b["bind"] == bind) : null;
 			if (stack == null)
 				bag.Add(stack = new JsonObject { ["id"] = nextItemId++, ["type"] = type, ["num"] = num, ["amount"] = 0, ["bind"] = bind });
 			stack["amount"] = (int)stack["amount"] + count;
@@ -43,6 +46,10 @@ namespace GameServer
 			changed["zone"] = 0;
 			return changed;
 		}
+
+		/// <summary>AddToBag for count goods at once, goods that don't stack a stack each; gives the stacks that changed.</summary>
+		static JsonNode[] AddStacksToBag(RoleRec role, int type, int num, int count) => Stacks(type, num)
+			? new[] { AddToBag(role, type, num, count) } : Enumerable.Range(0, count).Select(_ => AddToBag(role, type, num, 1)).ToArray();
 
 		/// <summary>The assistant's saved data (Assistant's constructor): [signed days of the month, claimed sign awards, activeness, task progress, claimed activeness awards, claimed experience awards].</summary>
 		static JsonNode WelfareOf(RoleRec role)

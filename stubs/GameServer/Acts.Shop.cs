@@ -83,7 +83,7 @@ namespace GameServer
 			if (unit <= 0) return Fail("该商品不能用绑定钻石购买");
 			if (!SpendDiamonds(role, unit * count, bindFirst)) return Fail("钻石不足！");
 			if (!bindFirst) roleDiamondScore[role.Id] = DiamondScoreOf(role) + unit * count / 10;
-			return Ok(new JsonArray(AddToBag(role, (int)g["type"], (int)g["num"], count)));
+			return Ok(new JsonArray(AddStacksToBag(role, (int)g["type"], (int)g["num"], count)));
 		}, 951)
 			&& Register((r, sid) =>
 		{
