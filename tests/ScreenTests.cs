@@ -354,6 +354,9 @@ namespace Tests
 				string screen = Screens.TopMenu(1801, new[] {
 					"wait 2",
 					"print",
+					"click " + copyMap + "TF-CopyMaps/TF-CopyMapRight/Spr-Tl/Btn-AddTl",
+					"click " + copyMap + "Panel-ResetJoinCountUI/IBtn-Reset",
+					"wait 1",
 					"click " + copyMap + "TF-CopyMaps/TF-CopyMapLeft/IBtn-CreateRoom",
 					"wait 1",
 					"click " + copyMap + "Panel-CreateRoomUI/IBtn-SecondCreate",
@@ -379,9 +382,10 @@ namespace Tests
 				Assert.Contains("妖王宝箱", screen);
 				Assert.Contains("Lab-Alert: 还可以抽奖2次", screen);
 				Assert.Equal(new[] { "新手村", "落霞谷·初探一", "落霞谷·初探一", "新手村" }, maps.Select(m => m.Groups[1].Value));
-				// Entering took the copy map's 10 vigor (copymap.txt), on the server too: after a return 190 are left.
+				// Entering took the copy map's 10 vigor (copymap.txt) from the 240 of a buy, kept at the
+				// maximum as the client keeps it, on the server too: after a return 200 are left.
 				Assert.Contains("Spr-Tl/Lab-TlValue: 200/200", screen);
-				Assert.Contains("Spr-Tl/Lab-TlValue: 190/200", screen.Substring(screen.LastIndexOf("== CopyMapUI")));
+				Assert.Contains("Spr-Tl/Lab-TlValue: 200/200", screen.Substring(screen.LastIndexOf("== CopyMapUI")));
 			}
 
 			[Fact]

@@ -142,8 +142,9 @@ namespace GameServer
 			return true;
 		}
 
-		// Entering takes the copy map's vigor, as the client does on push 1012 (down to 0).
-		static void TakeVigor(RoleRec role, JsonNode copyMap) => roleVigor[role.Id] = Math.Max(0, VigorOf(role) - (int)copyMap["vigor"]);
+		// Entering takes the copy map's vigor, as the client does on push 1012 (down to 0, and a
+		// result above the maximum kept at the maximum, GameTools.AddOrReduceCurValue).
+		static void TakeVigor(RoleRec role, JsonNode copyMap) => roleVigor[role.Id] = Math.Clamp(VigorOf(role) - (int)copyMap["vigor"], 0, (int)CopyMapData["vigor"]["max"]);
 
 		static JsonArray Column(JsonArray layers, string key) => new JsonArray(layers.Select(l => (JsonNode)(int)l[key]).ToArray());
 	}
