@@ -103,11 +103,14 @@ namespace Tests
 			{
 				const string Beast = "touch GameRoot/Game_Root/GameScene/Npc/招财兽";
 				string run = PlayerRun.Play(JoinAndReturn.Then(
-					BigMap, "wait 1", "click " + A + "Panel-Bigmap/List/Lab-Object[6]", "wait 12", BigMap, "wait 1", "print", "click " + A + "Panel-Bigmap/Btn-Close",
+					BigMap, "wait 1", "click " + A + "Panel-Bigmap/List/Lab-Object[6]", "wait 12",
+					"click " + A + "Panel-Bigmap/Btn-Close", BigMap, "wait 1", "print", "click " + A + "Panel-Bigmap/Btn-Close",
 					Beast, "wait 6", Option + "点击战斗", "wait 4", Auto, "wait 25", "print",
 					Beast, "wait 4", Option + "点击战斗", "wait 0.3", "print", "wait 1",
 					BigMap, "wait 1", "click " + A + "Panel-Bigmap/List/Lab-Object[2]", "wait 12", "print"));
-				// Walked into 新手村's exit 家族领地 (act 1768): the family scene, with the family tasks' envoy and the beast its family called.
+				// Walked into 新手村's exit 家族领地 (act 1768): the big map closed on the way (a close then finds nothing), the family scene,
+				// with the family tasks' envoy and the beast its family called.
+				Assert.Contains("Player: nothing at " + A + "Panel-Bigmap/Btn-Close", run);
 				string[] scene = run.Split("== USBigmap");
 				Assert.Contains("Lab-MapName: 家族领地", scene[1]);
 				Assert.Contains("UILabel[2]: 家族使者", scene[1]);

@@ -18,7 +18,7 @@ namespace Tests
 			string output = PlayerRun.Play(Sessions.ToMainScreen.Then(
 				"click GameRoot/MainUI/Menus-Top/Menu-1001", "wait 1",
 				"click " + A + "Panel-AssistantUI/Panel-ViewSelections/Button-Selection-1003",
-				"click " + A + "Panel-AssistantUI/Panel-Content-List/Content-Grid/Item-Line000/Child-Item#1/Button-Get-Exp", "wait 1",
+				"click " + A + "Panel-AssistantUI/Panel-Experience/Panel-Content-List/Content-Grid/Item-Line000/Child-Item#1/Button-Get-Exp", "wait 1",
 				"click " + A + "Panel-AssistantUI/Button-Close", "wait 1",
 				"click GameRoot/MainUI/Menus-Bottom/Btn-OpenMenu", "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-101", "wait 1",
 				"click " + Prop + "Panel-Left/Panel-AddPoint/IBtn-AddPoint",

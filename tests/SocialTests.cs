@@ -246,13 +246,13 @@ namespace Tests
 					"click " + A + "Panel-TeamUI/ImgBtn-CreateTeam", "wait 1",
 					"click " + A + "Panel-TeamUI/Btn-Close", "wait 22",
 					"print",
-					"click GameRoot/MainUI/Menu-904", "wait 1",
+					"click GameRoot/MainUI/Menu-904", "wait 2",
 					"click " + A + "Panel-MyMailUI/Panel-TopButton/Btn-Request", "wait 1",
 					"print",
 					"click " + A + "Panel-MyMessageUI/Root-Request/List/Table/RequestItem0000/Btn-Ok", "wait 0.5",
-					"print", "wait 15",
+					"print", "wait 14",
 					"touch GameRoot/Game_Root/碧落,id=10002", "wait 12",
-					"print");
+					"print", "touch GameRoot/Game_Root/碧落,id=10002");
 				// The second role enters the world once the team is made, so the team is among the map's.
 				string[] member = new[] { "wait 12" }.Concat(Sessions.LogIn("xyz789", "碧落")).ToArray().Then(
 					"wait 2",
@@ -279,9 +279,11 @@ namespace Tests
 				// The request is answered and gone; the member leaves the team (2008).
 				Assert.DoesNotContain("RequestItem0000", first.Substring(first.LastIndexOf("== MyMessageUI")));
 				Assert.Contains("Label-Content: 您已离队", second);
-				// His walk to 家族领地's exit (push 1051) takes him off the leader's screen, and his going out of the world (1060) off the map.
+				// His walk to 家族领地's exit (push 1051) takes him off the leader's screen, and his going out of the world (1060) off the map:
+				// a touch on him then finds nothing.
 				Assert.Contains("Player: not on the screen: GameRoot/Game_Root/碧落,id=10002", first);
 				Assert.DoesNotContain(": 碧落\n", names[^1]);
+				Assert.Contains("Player: nothing at GameRoot/Game_Root/碧落,id=10002", first);
 			}
 		}
 	}

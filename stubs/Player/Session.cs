@@ -320,7 +320,9 @@ namespace Player
 			}
 		}
 
-		// A path from the roots: "RootName/child/...". On a placeholder tree Find makes what is missing.
+		// A path from the roots: "RootName/child/...". On a placeholder tree Find makes the path's last part
+		// when it is missing inside an open screen (a button its absent prefab carried); any other part
+		// that names nothing present (a closed screen, a role gone) finds nothing.
 		// "Name[n]" is the n-th (from 1) of the siblings named Name, as print shows them.
 		public GameObject Find(string path)
 		{
@@ -336,7 +338,7 @@ namespace Player
 					Transform named = null;
 					for (int j = parts.Length; j > i + 1 && named == null; j--)
 						if ((named = Nth(t, string.Join("/", parts, i, j - i))) != null) i = j - 1;
-					t = named ?? Nth(t, parts[i]) ?? t.Find(parts[i]);
+					t = named ?? Nth(t, parts[i]) ?? (i == parts.Length - 1 && InScreen(t) ? t.Find(parts[i]) : null);
 				}
 				if (t != null) return t.gameObject;
 			}
@@ -442,6 +444,12 @@ namespace Player
 			foreach (var mb in go.GetComponents<MonoBehaviour>())
 				if (mb is UI || mb is Sdk.TouchListener || mb is MGRNames || mb is Battle.Battle || mb is RaceRoot || mb.GetType().Name.StartsWith("UI_")) return mb;
 			return null;
+		}
+
+		static bool InScreen(Transform t)
+		{
+			for (; t != null; t = t.parent) if (ScreenOf(t.gameObject) != null) return true;
+			return false;
 		}
 
 		static bool Clickable(GameObject go)
