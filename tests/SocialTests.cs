@@ -283,6 +283,46 @@ namespace Tests
 				Assert.Contains("Player: not on the screen: GameRoot/Game_Root/碧落,id=10002", first);
 				Assert.DoesNotContain(": 碧落\n", names[^1]);
 			}
+
+			[Fact]
+			public void ALeaderWhoseInviteIsRefusedInvitesAgainAndTakesHisMemberIntoTheFieldAndAcrossIt()
+			{
+				const string Invite = A + "Panel-TeamUI/List/Item_碧落/Btn-Invite", Request = A + "Panel-MyMessageUI/Root-Request/List/Table/RequestItem0000/";
+				string[] leader = new[] { "wait 4" }.Concat(Sessions.LogIn("abc123", "云飞")).ToArray().Then(
+					"click GameRoot/MainUI/Team/Menu-802", "wait 1",
+					"click " + A + "Panel-TeamUI/ImgBtn-CreateTeam", "wait 1.5",
+					"click " + Invite, "wait 3.5").Then(Enumerable.Repeat("print", 7).ToArray()).Then(
+					"wait 5.5",
+					"click " + Invite, "wait 7",
+					"click " + A + "Panel-TeamUI/Btn-Close", "wait 2",
+					"click GameRoot/MainUI/Menus-Right/Menu-1204",
+					"click " + A + "Panel-WorldMap/Tex-WorldMap",
+					"click " + A + "Panel-WorldMap/Tex-WorldMap/TF-Icon/Str-MapIcon", "wait 12",
+					"click GameRoot/MainUI/SmallMap/Base2-SmallMap/bg_SmallMap",
+					"click " + A + "Panel-Bigmap/List/Lab-Object", "wait 10",
+					"print");
+				string[] member = Sessions.LogIn("xyz789", "碧落").Then(
+					"wait 10",
+					"click GameRoot/MainUI/Menu-904", "wait 1",
+					"click " + A + "Panel-MyMailUI/Panel-TopButton/Btn-Request", "wait 1.5",
+					"click " + Request + "Btn-Cancel",
+					"click " + A + "Panel-MyMessageUI/Top/Btn-Close", "wait 7.5",
+					"click GameRoot/MainUI/Menu-904", "wait 1",
+					"click " + A + "Panel-MyMailUI/Panel-TopButton/Btn-Request", "wait 1",
+					"click " + Request + "Btn-Ok", "wait 19",
+					"print", "wait 13",
+					"touch GameRoot/Game_Root/GameScene/Npc/猎户");
+				var (first, second) = PlayerRun.PlayTogether(leader, member);
+				// The refusal (act 2003 with 1) is told to the leader (push 459); the second invite is taken.
+				Assert.Contains("Label-Content: 您的组队邀请被碧落拒绝", first);
+				Assert.Contains("Team/Member/MemberItem1/Lab-Lv: 1", second);
+				// The leader's map change (1551) takes the member along (push 462): on 野外 beside him.
+				Assert.Contains("SmallMap/Lab_MapName: 野外", second);
+				Assert.Contains("SmallMap/Lab_Pos: 0,-20", second);
+				// Across it the member's role follows the leader's moves (push 465), 猎户 left behind the camera.
+				Assert.Contains("SmallMap/Lab_Pos: 0,14", first);
+				Assert.Contains("Player: not on the screen: GameRoot/Game_Root/GameScene/Npc/猎户", second);
+			}
 		}
 	}
 }

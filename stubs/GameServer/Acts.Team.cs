@@ -1,10 +1,12 @@
 // Stand-in for the game's server (not rebuilt): a team's members after act 2001 made it (its leader
 // in teamLeaders, Acts.ScreensA.cs): invite (2002, push 451 to the invited) and its answer (2003,
-// push 453 to the team), apply (2004, push 452 to the leader) and its answer (2005, push 453 to
-// the team, its leader too, and 460 or 461 to the applicant), the leader handed over (2006, push
-// 454), a member kicked (2007, pushes 455 and 456), leave (2008, push 457) and dissolve (2009,
-// push 458). Kept in memory. The roles around, out of the team, see it change: made (1056,
-// Acts.ScreensA.cs), joined (1054), left or kicked from (1055), dissolved (1057) and handed over (1058).
+// push 453 to the team, or 459 to the leader when refused), apply (2004, push 452 to the leader)
+// and its answer (2005, push 453 to the team, its leader too, and 460 or 461 to the applicant), the
+// leader handed over (2006, push 454), a member kicked (2007, pushes 455 and 456), leave (2008, push
+// 457) and dissolve (2009, push 458). Kept in memory. The members follow their leader: his moves
+// (push 465, Acts.cs) and his map changes (push 462). The roles around, out of the team, see it
+// change: made (1056, Acts.ScreensA.cs), joined (1054), left or kicked from (1055), dissolved (1057)
+// and handed over (1058).
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -30,6 +32,18 @@ namespace GameServer
 		static void PushToTeam(int leader, int except, short act, string text)
 		{
 			foreach (int id in new[] { leader }.Concat(MembersOf(leader)).Where(id => id != except)) PushToRole(id, act, text);
+		}
+
+		// A leader's map change (1551, Acts.World.cs) takes his team's members along: their roles to his map and place,
+		// and push 462 (the map, the entry's number) brings them onto it.
+		static void TakeTeamAlong(RoleRec leader, int inNum)
+		{
+			if (!teamLeaders.Contains(leader.Id)) return;
+			foreach (var o in inWorld.Values.Where(o => MembersOf(leader.Id).Contains(o.Id)))
+			{
+				o.Map = leader.Map; o.X = leader.X; o.Y = leader.Y; o.Z = leader.Z; o.Rot = leader.Rot;
+			}
+			PushToTeam(leader.Id, leader.Id, 462, new JsonArray(leader.Map, inNum).ToJsonString(Plain));
 		}
 
 		static HashSet<int> SetOfRole(Dictionary<int, HashSet<int>> sets, int roleId) => sets.TryGetValue(roleId, out var s) ? s : sets[roleId] = new HashSet<int>();
@@ -65,7 +79,11 @@ namespace GameServer
 			if (me == null) return Fail(SessionLost);
 			int leader = r.Int(), refuse = r.Byte();
 			if (!SetOfRole(teamInvites, me.Id).Remove(leader) || !teamLeaders.Contains(leader)) return Fail("邀请已失效");
-			if (refuse != 0) return Ok("");
+			if (refuse != 0)
+			{
+				PushToRole(leader, 459, new JsonArray(me.Id, me.Name).ToJsonString(Plain));
+				return Ok("");
+			}
 			if (LeaderOf(me.Id) != 0) return Fail("你已在队伍中");
 			PushToTeam(leader, me.Id, 453, TeamRoleRow(me).ToJsonString(Plain));
 			MembersOf(leader).Add(me.Id);

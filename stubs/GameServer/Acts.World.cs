@@ -2,8 +2,8 @@
 // when the role walks into the exit's trigger), answered from the request's exit number and
 // data/world.json (each exit's map and the entry it leads to, as map.txt's out/in rows; each entry's
 // map and point). The role's map and place are kept, so the other players' list (1558) and the next
-// login find it on the new map. A gift code (act 3101, the development build's UI_Debug) puts its
-// goods of world.json in the bag, once a role.
+// login find it on the new map; a leader's team goes with him (Acts.Team.cs). A gift code (act 3101,
+// the development build's UI_Debug) puts its goods of world.json in the bag, once a role.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -25,6 +25,7 @@ namespace GameServer
 			JsonNode entry = WorldData["entries"][((int)exit["in"]).ToString()];
 			role.Map = (int)entry["map"];
 			role.X = (float)entry["x"]; role.Y = (float)entry["y"]; role.Z = (float)entry["z"]; role.Rot = (float)entry["rot"];
+			TakeTeamAlong(role, (int)exit["in"]);
 			return Ok("");
 		}, 1551) && Register((r, sid) =>
 		{
