@@ -203,6 +203,9 @@ namespace Tests
 					"touch GameRoot/Game_Root/GameScene/Npc/家族使者", "wait 6",
 					"click " + Tasks + "Btn_Accepted", "wait 1",
 					"print",
+					"click " + A + "UI_Task/Top/Btn-Close", "wait 1").Then(Sessions.Return).Then(
+					"touch GameRoot/Game_Root/GameScene/Npc/家族使者", "wait 6",
+					"print",
 					"click " + Tasks + "Btn_Accepted", "wait 1",
 					"click " + A + "UI_Task/Top/Btn-Close", "wait 1",
 					"click GameRoot/MainUI/Task/TaskRoot2/TaskList/Grid/TaskItem93994_2002", "wait 3",
@@ -222,17 +225,21 @@ namespace Tests
 				Assert.Contains("Label-Content: 抱歉，您已接取家族任务，请先放弃", parts[1]);
 				// Handed in: the task's 300 金币 and the day's count.
 				Assert.Contains("Lab_FamilyTaskCount: [00ff00]1 [ffffff]/ 5", parts[3]);
+				// The hand-in's reply brings a new task while the day's count allows (the offer's first not on the list).
+				Assert.Contains("TaskItem99394_2001/Lab-TaskName: [000000][族] 巡视新手村", parts[3]);
 				Assert.Contains("Lab-Money: 800", parts[3]);
 				// The first refresh is free, the second costs 10 diamonds, bound ones first.
 				Assert.Contains("Lab-DiamondBind: 100", parts[3]);
+				// After a return the day's count comes with the login data (factask).
+				Assert.Contains("Lab_FamilyTaskCount: [00ff00]1 [ffffff]/ 5", parts[4]);
 				// The second, a talk with 族务管事 (his dialog reached from the task's line): done, the role walks on into
 				// 家族领地 to the envoy (npc_map.txt), whose list hands it in for 200 金币.
-				Assert.Contains("Lab-Money: 1000", parts[4]);
-				Assert.Contains("UILabel[2]: 家族使者", parts[4]);
-				Assert.DoesNotContain("杂货商", parts[4]);
-				Assert.Contains("Lab_FamilyTaskCount: [00ff00]2 [ffffff]/ 5", parts[5]);
-				Assert.Contains("Lab_NeedDiamond: [ff0000]10", parts[5]);
-				Assert.Contains("Lab-DiamondBind: 90", parts[5]);
+				Assert.Contains("Lab-Money: 1000", parts[5]);
+				Assert.Contains("UILabel[2]: 家族使者", parts[5]);
+				Assert.DoesNotContain("杂货商", parts[5].Substring(parts[5].IndexOf("== MGRNames")));
+				Assert.Contains("Lab_FamilyTaskCount: [00ff00]2 [ffffff]/ 5", parts[6]);
+				Assert.Contains("Lab_NeedDiamond: [ff0000]10", parts[6]);
+				Assert.Contains("Lab-DiamondBind: 90", parts[6]);
 				// Back on 新手村 by the big map's label, the camera follows the role to its entry: the grocer's touch reaches him.
 				Assert.Contains("Lab_NpcName: 杂货商", screen.Substring(screen.LastIndexOf("== NpcDialogUI")));
 				Assert.DoesNotContain("Exception", screen);

@@ -6,7 +6,8 @@
 // livenessReward rows), once a day for each role; the family tasks (family_task.txt's rows as
 // family.json "tasks" has them: the tasks offered, each task's NPC to talk with and award, the
 // refresh costs, the tasks a day): 2454 the role's tasks of the day, 2451 accept one, its talk (505, Acts.Tasks.cs),
-// 2452 hand it in, 2453 give it up, 2455 new tasks for diamonds. Kept in memory.
+// 2452 hand it in (a new task while the day's count allows), 2453 give it up, 2455 new tasks for diamonds;
+// the login data's factask. Kept in memory.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -36,6 +37,13 @@ namespace GameServer
 			return t;
 		}
 
+		// The day's tasks: perDay, and more by the task hall's (building 6) level (family_task.txt's taskCountAdd).
+		static int FamilyTasksADay(RoleRec role)
+		{
+			G(FamilyOfRole(role.Id)).Buildings.TryGetValue(6, out int hall);
+			return (int)FamilyTaskData["perDay"] + ((int?)FamilyTaskData["countAdd"][hall.ToString()] ?? 0);
+		}
+
 		static JsonArray OfferedJson(FamilyTaskState t) => new JsonArray(t.Offered.Select(o => (JsonNode)new JsonArray(o[0], o[1])).ToArray());
 
 		// 505 for a family task: its talk with the task's NPC is done.
@@ -54,11 +62,13 @@ namespace GameServer
 			return c.Chests;
 		}
 
-		// plafac's liveness awards taken (its 4th part).
+		// plafac's liveness awards taken (its 4th part); factask: [[[the task taken, [its talk's progress]]], the tasks handed in today].
 		static readonly bool family2Data = AddRoleData((role, json) =>
 		{
 			if (json["plafac"] is JsonArray plafac && plafac.Count > 3)
 				plafac[3] = new JsonArray(ChestsTaken(role).Select(i => (JsonNode)i).ToArray());
+			var t = FamilyTasksOf(role);
+			json["factask"] = new JsonArray(t.Accepted == 0 ? new JsonArray() : new JsonArray(new JsonArray(t.Accepted, new JsonArray(t.Talked ? 1 : 0))), t.Done);
 		});
 
 		static readonly bool family2Acts = Register((r, sid) =>
@@ -106,9 +116,7 @@ namespace GameServer
 			var t = FamilyTasksOf(role);
 			if (!t.Offered.Any(o => o[0] == num)) return Fail("没有这个家族任务");
 			if (t.Accepted != 0) return Fail("家族任务同时只能接一个");
-			// The day's tasks: perDay, and more by the task hall's (building 6) level (family_task.txt's taskCountAdd).
-			G(FamilyOfRole(role.Id)).Buildings.TryGetValue(6, out int hall);
-			if (t.Done >= (int)FamilyTaskData["perDay"] + ((int?)FamilyTaskData["countAdd"][hall.ToString()] ?? 0)) return Fail("今日家族任务次数已用完");
+			if (t.Done >= FamilyTasksADay(role)) return Fail("今日家族任务次数已用完");
 			t.Accepted = num;
 			t.Talked = false;
 			return Ok(new JsonArray()); // no goods change
@@ -127,7 +135,11 @@ namespace GameServer
 			foreach (var row in FamilyTaskData["rows"][num.ToString()]["award"].AsArray())
 				if ((int)row[0] == 2) roleMoney[role.Id] = MoneyOf(role) + (int)row[1];
 				else if ((int)row[0] == 1) changed.Add(AddToBag(role, (int)row[1], (int)row[2], (int)row[3]));
-			return Ok(new JsonArray(changed)); // [goods changed]
+			if (t.Done >= FamilyTasksADay(role)) return Ok(new JsonArray(changed)); // [goods changed]
+			// While the day's count allows, a new task: the first of the offer not on the list now.
+			var next = FamilyTaskData["offer"].AsArray().Select(o => new[] { (int)o[0], (int)o[1] }).First(o => !t.Offered.Any(f => f[0] == o[0]));
+			t.Offered.Add(next);
+			return Ok(new JsonArray(changed, new JsonArray(), new JsonArray(next[0], next[1]))); // [goods changed, pets, [task number, star]]
 		}, 2452) && Register((r, sid) =>
 		{
 			var role = RoleOf(sid);
