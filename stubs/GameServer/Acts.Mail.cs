@@ -32,8 +32,10 @@ namespace GameServer
 		static List<MailRec> MailboxOf(int roleId)
 		{
 			if (mailboxes.TryGetValue(roleId, out var box)) return box;
+			// The system mails come at one moment: one end time keeps the client's newest-first order the data's.
+			var now = DateTimeOffset.Now;
 			return mailboxes[roleId] = MailData["systemMails"].AsArray().Select(m => new MailRec { Id = (int)m["id"], Title = (string)m["title"],
-				Sender = (string)m["sender"], Text = (string)m["text"], Award = (string)m["award"], End = DateTimeOffset.Now.AddDays((int)m["days"]) }).ToList();
+				Sender = (string)m["sender"], Text = (string)m["text"], Award = (string)m["award"], End = now.AddDays((int)m["days"]) }).ToList();
 		}
 
 		// [id, title, sender, run-out time, read, taken]
