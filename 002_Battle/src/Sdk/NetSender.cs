@@ -192,7 +192,8 @@ namespace Sdk
 
         /// <summary>
         /// This returns true while any queued request, including the one in flight, was sent with
-        /// needWaitResult set.
+        /// needWaitResult set and is not answered yet. An answered request leaves the queue on its
+        /// own thread after its result is queued, so the game may handle the result first.
         /// </summary>
         public bool NetNeedWaitResult()
         {
@@ -204,7 +205,7 @@ namespace Sdk
                 senderArr.CopyTo(senderArray, 0);
                 foreach (Sender iter in senderArray)
                 {
-                    if (iter != null && iter.needWaitResult)
+                    if (iter != null && iter.needWaitResult && !iter.success)
                     {
                         return true;
                     }
@@ -227,7 +228,7 @@ namespace Sdk
             public NetSender netSender;
             public NetResult netResult;
             public byte[] sendBytes;
-            bool success;
+            public bool success;
             public bool needWaitResult;//是否需要等待结果
             System.Threading.Timer timer_StartWait;//开始等待计时器
             public long delayAlertTime;//延时提示时间；0代表不使用该功能
