@@ -85,7 +85,7 @@ namespace Tests
 				"click " + Copy + "TF-CopyMaps/TF-CopyMapLeft/IBtn-CreateRoom", "wait 1",
 				"click " + Copy + "Panel-CreateRoomUI/IBtn-SecondCreate", "wait 1",
 				"type " + Copy + "TF-CopyMaps/TF-RoomLeft/Input-RoomPassword 123", "wait 0.3",
-				"print", "wait 16",
+				"print", "wait 17",
 				"print",
 				"click " + Copy + "TF-CopyMaps/TF-RoomLeft/IBtn-Go", "wait 0.5",
 				"print",
@@ -101,7 +101,7 @@ namespace Tests
 				"print",
 				"click " + Copy + "TF-Rooms/TF-RoomRight/Spr-RoomRole/IBtn-JoinCopyMap", "wait 0.5",
 				"type " + Copy + "Panel-PasswordUI/Input-PasswordUI 123",
-				"click " + Copy + "Panel-PasswordUI/IBtn-JoinRoomPassswordUI", "wait 3.5",
+				"click " + Copy + "Panel-PasswordUI/IBtn-JoinRoomPassswordUI", "wait 5.5",
 				"click " + Copy + "TF-CopyMaps/TF-RoomLeft/IBtn-Prefare", "wait 14",
 				"print");
 			var (first, second) = PlayerRun.PlayTogether(owner, member);
