@@ -7,7 +7,7 @@ using Xunit;
 
 // Tests that run the player each start their own process, so they may run side by side; the tests
 // that call the game in this process share its statics and go in the collection "engine".
-[assembly: CollectionBehavior(MaxParallelThreads = 12)]
+[assembly: CollectionBehavior(MaxParallelThreads = 16)]
 
 namespace Tests
 {
