@@ -227,6 +227,7 @@ public class Assistant
 		// first, or the lists come out empty.
 		owner = role;
 		signAwardList = new List<int> ();
+		signList = new List<int> ();
 		InitActiveTaskList ();
 		InitActiveAwardList ();
 		InitExperienceList ();
@@ -688,11 +689,13 @@ public class Assistant
 	public static void ClearLocalData(){
 		_signDays = null;
 		_signDailyAwards = null;
+		_specialAwardsNums = null;
 		_specialDays = null;
 		_specialAwards = null;
 		experienceNums = null;
 		experienceNames = null;
 		experienceConditionTypeDatas = null;
+		experienceConditonContentDatas = null;
 		experienceAwards = null;
 		preExperienceNums = null;
 		activeTaskNums = null;
@@ -707,6 +710,8 @@ public class Assistant
 		tipsNames = null;
 		tipsConditions = null;
 		tipsContents = null;
+		favorSceneNums = null;
+		favorSceneMainTaskNums = null;
 	}
 
 	/// <summary>
