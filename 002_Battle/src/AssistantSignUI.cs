@@ -29,6 +29,10 @@ public class AssistantSignUI : MonoBehaviour, NetListener, NetListenerEx, TouchL
 
 	int currentAwardType;												//领取签到奖励类型
 
+	bool todayAwardIconsAdded;
+
+	bool specialAwardIconsAdded;
+
 	void Awake () {
 		foreach (Transform child in gameObject.transform) {
 			if(child.name.Equals("Child-Date-List")){
@@ -75,14 +79,15 @@ public class AssistantSignUI : MonoBehaviour, NetListener, NetListenerEx, TouchL
 			Log("data " + (data == null ? " = null " : " != null "));
 			if(data != null){
 				// Today's reward icons are laid out left to right, starting at x = 36 and 110
-				// units apart. They are added each time this method runs.
+				// units apart. They are added only the first time this method runs.
 				int width = 36;
-				for (int i = 0; i < data.Length; i++) {
+				for (int i = 0; !todayAwardIconsAdded && i < data.Length; i++) {
 					btnObj = NGUITools.AddChild(todayAwardObj,prefabAward);
 					btnObj.transform.localPosition = new Vector3(width, btnObj.transform.localPosition.y, btnObj.transform.localPosition.z);
 					AssistantUI.UpdateAwardCell(btnObj, data[i]);
 					width += 110;
 				}
+				todayAwardIconsAdded = true;
 
 				if(GameData.mainRole.AssistantInstance.isSigned(curDay)){
 					//已签到
@@ -182,8 +187,8 @@ public class AssistantSignUI : MonoBehaviour, NetListener, NetListenerEx, TouchL
 				data = GameTools.GetAwardsNote(Assistant.GetSpecialAwardByDays(Assistant._specialAwardsNums[i]), null);
 				Log("特殊奖励 - > data " + (data == null ? " = null " : " != null"));
 
-				// These children are added on every call and never removed, so each call to this
-				// method adds another set of icons on top of any already there.
+				// These children are added only on the first call that has milestone data and are
+				// never removed.
 				int width = -99;
 				int height = 4;
 
@@ -215,7 +220,7 @@ public class AssistantSignUI : MonoBehaviour, NetListener, NetListenerEx, TouchL
 
 				// Award icons are stacked downward 26 units apart, starting at (-99, 4). A null
 				// entry is skipped and leaves no gap.
-				for (int j = 0; data != null && j < data.Length; j++) {
+				for (int j = 0; !specialAwardIconsAdded && data != null && j < data.Length; j++) {
 					if(data[j] != null){
 						childObj = NGUITools.AddChild(btnObj,prefabAward);
 						childObj.transform.localPosition = new Vector3(width, height, 0);
@@ -225,10 +230,8 @@ public class AssistantSignUI : MonoBehaviour, NetListener, NetListenerEx, TouchL
 				}
 
 
-				// The claimed state is taken from how many entries signAwardList holds, not from
-				// which awards it holds. Milestone i counts as claimed once more than i awards are
-				// recorded, so the awards are assumed to be claimed in order 0, 1, 2.
-				if(GameData.mainRole.AssistantInstance.signAwardList.Count > i){
+				// The claimed state is taken from whether signAwardList holds this milestone's award.
+				if(GameData.mainRole.AssistantInstance.signAwardList.Contains(Assistant._specialAwardsNums[i])){
 					//已领取，隐藏领取按钮
 					childObj = btnObj.transform.FindChild("Button-Special").gameObject;
 					childObj.SetActive(false);
@@ -241,6 +244,9 @@ public class AssistantSignUI : MonoBehaviour, NetListener, NetListenerEx, TouchL
 					childObj = btnObj.transform.FindChild("Sprite-Accept").gameObject;
 					childObj.SetActive(false);
 				}
+			}
+			if(Assistant._specialAwardsNums != null){
+				specialAwardIconsAdded = true;
 			}
 		}
 	}
@@ -459,8 +465,7 @@ public class AssistantSignUI : MonoBehaviour, NetListener, NetListenerEx, TouchL
 
 						//特殊按钮变色
 						UIImageButton sprBtn; UILabel labelSpr; UISprite sprSpr; GameObject btnObj;
-						// This repeats only the colour part of UpdateSpecialAwards. Calling the
-						// full method here would add a second set of award icons.
+						// This repeats only the colour part of UpdateSpecialAwards.
 						for (int i = 0; Assistant._specialAwardsNums != null && i < 3; i++) {
 							btnObj = specialAwardContainer.transform.FindChild("Child-Special-" + i).gameObject;
 							sprBtn = btnObj.transform.FindChild("Button-Special").GetComponent<UIImageButton>();
