@@ -299,6 +299,7 @@ public class Athletics{
 		}
 
 		int timeDays = (int)GameData.GetServerDateTime().DayOfWeek;
+		if(timeDays == 0)timeDays = 7;
 		for (int i = 0; i < _matchDates.Length; i++) {
 			for (int j = 0; j < _matchDates[i].Length; j++) {
 				if(_matchDates[i][j] == timeDays){
@@ -323,14 +324,14 @@ public class Athletics{
         string str = string.Empty;
 
         int timeDays = (int)GameData.GetServerDateTime().DayOfWeek;
+        if(timeDays == 0)timeDays = 7;
 
         int[] recentArr = null;
         
 		for (int i = 0; i < _matchDates.Length; i++) {
 			for (int j = 0; j < _matchDates[i].Length; j++) {
-                // DayOfWeek gives Sunday as 0, and stored dates are 1..7. So on Sunday every day
-                // counts as upcoming, while a Sunday (7) event is still upcoming from Monday to
-                // Saturday.
+                // Stored dates are 1..7 with Sunday as 7, as timeDays is, so a Sunday (7) event is
+                // still upcoming from Monday to Saturday, and on Sunday no day is.
                 if (_matchDates[i][j] > timeDays)
                 {
                     recentArr = Sdk.Tools.addToIntArr(recentArr, _matchDates[i][j]);
