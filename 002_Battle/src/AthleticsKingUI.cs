@@ -487,8 +487,8 @@ public class AthleticsKingUI : UI, NetListener, NetListenerEx, TouchListener
             ShowOrHide(false);
             _isSelfAtCurMatch = CheckSelfIsAtMatch(2);
             // Fills in the final-slot labels with the in-battle text during the semi-final battle.
-            // That happens only where the label text equals 无 exactly, while Start writes it as
-            // [000000]无.
+            // That happens only where the label still holds the [000000]无 placeholder written at
+            // Start.
             SetBattleingName(2);
         }
         else if (curTime < _T_Start_T)
@@ -979,7 +979,7 @@ public class AthleticsKingUI : UI, NetListener, NetListenerEx, TouchListener
             if (_grids_Left[6]._bar == null || _grids_Left[6]._bar.alpha == 0)
             {
                 UILabel gridSprite_6_7 = (UILabel)_tf_Left.transform.Find("Lab-Name-7").GetComponent<UILabel>();
-                if (gridSprite_6_7.text.Equals("无"))
+                if (gridSprite_6_7.text.Equals("[000000]无"))
                 {
                     gridSprite_6_7.text = "[ff0000]" + "激战中";
                 }
@@ -987,7 +987,7 @@ public class AthleticsKingUI : UI, NetListener, NetListenerEx, TouchListener
             if (_grids_Right[6]._bar == null || _grids_Right[6]._bar.alpha == 0)
             {
                 UILabel gridSprite_R6_7 = (UILabel)_tf_Right.transform.Find("Lab-Name-7").GetComponent<UILabel>();
-                if (gridSprite_R6_7.text.Equals("无"))
+                if (gridSprite_R6_7.text.Equals("[000000]无"))
                 {
                     gridSprite_R6_7.text = "[ff0000]" + "激战中";
                 }
