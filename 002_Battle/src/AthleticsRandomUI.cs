@@ -412,7 +412,7 @@ public class AthleticsRandomUI : UI, NetListener, NetListenerEx, TouchListener
 		}
 		_input_SearchRoom.value = num + string.Empty;
 
-		if (_input_SearchRoom.value.Equals("搜索房间号"))
+		if (!inputValue.Equals("搜索房间号"))
 		{
 			_iBtn_Ok.SetActive(true);
 			_iBtn_Cancel.SetActive(false);
@@ -431,6 +431,7 @@ public class AthleticsRandomUI : UI, NetListener, NetListenerEx, TouchListener
 
 	public void OnClickToggle()
 	{
+		_curPage = 1;
 		SendGetRoomList(1, _toggle.value);
 	}
 
@@ -632,7 +633,7 @@ public class AthleticsRandomUI : UI, NetListener, NetListenerEx, TouchListener
 						UI_Alert.ShowAlert(SysMsg.GetAlertContentByNum(25), 1);
 						return true;
 					}
-					SendCreateRoom(_input_RoomName.value, _input_Password.value);
+					SendCreateRoom(_input_RoomName.value, _tg_IsPassword.value ? _input_Password.value : string.Empty);
 				}
 				else if (sender == _btn_CloseSecond)
 				{
@@ -691,7 +692,7 @@ public class AthleticsRandomUI : UI, NetListener, NetListenerEx, TouchListener
 				}
 				return true;
 			}
-			else if (sender.name.StartsWith("TF-Item-"))
+			else if (sender.name.StartsWith("TF-Item-") && sender != _tf_Item_Find)
 			{
 				// The row index comes from the last digit of "TF-Item-1..4", minus 1, giving
 				// indices 0-3.
@@ -729,7 +730,7 @@ public class AthleticsRandomUI : UI, NetListener, NetListenerEx, TouchListener
 			}
 			else if (sender == _iBtn_JoinRoom)
 			{
-				Room r = _roomList[_selectRoom];
+				Room r = _findRoom != null ? _findRoom : _roomList[_selectRoom];
 				if (r._isBattleing)
 				{
 					UI_Alert.ShowAlert(SysMsg.GetAlertContentByNum(28), 1);
@@ -1192,7 +1193,7 @@ public class AthleticsRandomUI : UI, NetListener, NetListenerEx, TouchListener
 					_selfCreateRoom._roomName = _input_RoomName.value;
 					// The password flag comes from the create dialog, which is still filled in
 					// when the reply arrives.
-					_selfCreateRoom._isHavePassword = !string.IsNullOrEmpty(_input_Password.value);
+					_selfCreateRoom._isHavePassword = _tg_IsPassword.value && !string.IsNullOrEmpty(_input_Password.value);
 					_selfCreateRoom._roleName = GameData.mainRole.Name;
 					_selfCreateRoom._roleCount = 1;
 					_selfCreateRoom._isBattleing = false;
@@ -1260,9 +1261,10 @@ public class AthleticsRandomUI : UI, NetListener, NetListenerEx, TouchListener
                     UpdateRole(_R_ObjArr[pos]);
 
 					// The local count is raised by one so the header matches without another
-					// request. This assumes the joined room is the selected list row.
-					_roomList[_selectRoom]._roleCount++;
-					UpdateSelfRoom(_roomList[_selectRoom]);
+					// request. A room found by search is used when there is one, else the selected list row.
+					Room joinedRoom = _findRoom != null ? _findRoom : _roomList[_selectRoom];
+					joinedRoom._roleCount++;
+					UpdateSelfRoom(joinedRoom);
 					_input_Room_self.GetComponent<BoxCollider>().gameObject.SetActive(false);
 
 					_tf_RoomUI.SetActive(true);
