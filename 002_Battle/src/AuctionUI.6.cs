@@ -637,12 +637,12 @@ public partial class AuctionUI : UI,NetListener,NetListenerEx,TouchListener
 
         if (_BuyGoodsOrPet != null && _BuyGoodsOrPet.Count > 0)
         {
-            if (_BuyGoodsOrPet[0].GetComponent<UILink>().Goods != null)
+            if (_BuyGoodsOrPet[0].GetComponent<UILink>() != null && _BuyGoodsOrPet[0].GetComponent<UILink>().Goods != null)
             {
                 _curObj = _BuyGoodsOrPet[0];
                 _curPetObj = null;
             }
-            else if (_BuyGoodsOrPet[0].GetComponent<UILink>().PetItem != null)
+            else if (_BuyGoodsOrPet[0].GetComponent<UILink>() != null && _BuyGoodsOrPet[0].GetComponent<UILink>().PetItem != null)
             {
                 _curPetObj = _BuyGoodsOrPet[0];
                 _curObj = null;
