@@ -406,7 +406,7 @@ public partial class AuctionUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.Tou
 		for (int gap = len/2; gap != 0; gap /= 2) {
 			for (int i = gap; i < len; i++) {
 				int value = 0,value1 = 0;
-				GameObject tempObj = null;
+				GameObject tempObj = grid_Arr[i];
 				// A row with no UILink, or with neither goods nor a pet, ranks as int.MinValue, so
 				// it sinks to the front in ascending order.
 				if(grid_Arr[i].GetComponent<UILink>() == null || ( grid_Arr[i].GetComponent<UILink>().Goods == null && grid_Arr[i].GetComponent<UILink>().MySprite == null)){
@@ -430,9 +430,8 @@ public partial class AuctionUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.Tou
 				}
 				_gap =i-gap;
 				// The earlier row's key depends only on Goods: a pet row here counts as
-				// int.MinValue. This check also reads UILink without the null test used for the
-				// current row.
-				if(grid_Arr[_gap].GetComponent<UILink>().Goods == null){
+				// int.MinValue.
+				if(grid_Arr[_gap].GetComponent<UILink>() == null || grid_Arr[_gap].GetComponent<UILink>().Goods == null){
 					value1 = int.MinValue;
 				}else if(Goods.IsEquipType(grid_Arr[_gap].GetComponent<UILink>().Goods.GoodsType)){
 					Equip equip = (Equip)grid_Arr[_gap].GetComponent<UILink>().Goods;
@@ -448,7 +447,7 @@ public partial class AuctionUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.Tou
 						grid_Arr[_gap+gap] = grid_Arr[_gap];  
 						_gap = _gap - gap;
 						if(_gap < 0 || _gap >= len)break;
-						if(grid_Arr[_gap].GetComponent<UILink>().Goods == null){
+						if(grid_Arr[_gap].GetComponent<UILink>() == null || grid_Arr[_gap].GetComponent<UILink>().Goods == null){
 							value1 = int.MinValue;
 						}else if(Goods.IsEquipType(grid_Arr[_gap].GetComponent<UILink>().Goods.GoodsType)){
 							Equip equip = (Equip)grid_Arr[_gap].GetComponent<UILink>().Goods;
@@ -463,7 +462,7 @@ public partial class AuctionUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.Tou
 						grid_Arr[_gap+gap] = grid_Arr[_gap];  
 						_gap = _gap - gap;
 						if(_gap < 0 || _gap >= len)break;
-						if(grid_Arr[_gap].GetComponent<UILink>().Goods == null){
+						if(grid_Arr[_gap].GetComponent<UILink>() == null || grid_Arr[_gap].GetComponent<UILink>().Goods == null){
 							// In descending order an empty earlier row counts as int.MaxValue, so
 							// the shift stops at it.
 							value1 = int.MaxValue;
@@ -476,8 +475,7 @@ public partial class AuctionUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.Tou
 						}
 					}
 				}
-				// The held row drops into the slot left by the last shift. A row that failed the
-				// UILink check leaves tempObj null, so that slot is set to null.
+				// The held row drops into the slot left by the last shift.
 				grid_Arr[_gap+gap] = tempObj; 
 			}	
 		}
