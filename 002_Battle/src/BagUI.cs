@@ -561,7 +561,7 @@ public class BagUI:UI, NetListener, NetListenerEx, TouchListener
 				if(GameData.mainRole.GetStoreSurplusGrid()>0)
 				{
 					// _needWait is set here because SendMoveGoods does not set it itself. It is
-					// cleared by the 753 handler only when the response carries data.
+					// cleared by the 753 handler when the response carries data, or by a refusal.
 					if(!_needWait)
 					{
 						_needWait=true;
@@ -3535,6 +3535,7 @@ public class BagUI:UI, NetListener, NetListenerEx, TouchListener
             }
             else if(result==1)
             {
+                _needWait=false;
                 UI_Alert.ShowAlert(strData);
             }
         }
