@@ -276,12 +276,14 @@ namespace Battle
             {
                 Sdk.Print.printWarning("服务端推送给角色加buff=" + pushResult.strData);                                
 
-                JSONObject jsonObject = JSON.Load(pushResult.strData);
-                // Unlike the other acts, there is no null check on the instance here. The payload
-                // is read as an array of role id and buff id by index.
-                Battle.getInstance().addBuffToRole((int)jsonObject[0], (int)jsonObject[1]);
+                if (null != Battle.getInstance())
+                {
+                    JSONObject jsonObject = JSON.Load(pushResult.strData);
+                    // The payload is read as an array of role id and buff id by index.
+                    Battle.getInstance().addBuffToRole((int)jsonObject[0], (int)jsonObject[1]);
 
-                return true;
+                    return true;
+                }
             }
             else if (pushResult.act == TcpAct.ACT_CHAT)
             {
