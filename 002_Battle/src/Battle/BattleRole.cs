@@ -346,7 +346,7 @@ namespace Battle
 			{
 				if(this.buffArr != null)
 				{
-					for(int i = buffArr.Count - 1; i >= 0 && i >=0; i--)
+					for(int i = buffArr.Count - 1; i >= 0 && i < buffArr.Count; i--)
 					{
 						Buff buff = (Buff)buffArr[i];
 						if(buff.buffFixData.num == buffNum[j])
@@ -1081,9 +1081,9 @@ namespace Battle
 				//如果是连击３个动作连续播放
 				if(currBattleSkill==null)
 					Debug.LogWarning(name + "的currBattleSkill == null");
-				// This line throws if currBattleSkill is null, since the warning above does not
-				// return.
-				if(currBattleSkill.battleSkillFixData.type == (byte)BattleSkill.SKILL_TYPE_COMBO)
+				// The warning above does not return, so a null currBattleSkill skips the combo
+				// check here.
+				if(currBattleSkill != null && currBattleSkill.battleSkillFixData.type == (byte)BattleSkill.SKILL_TYPE_COMBO)
 				{
 					int targetId = currBattleSkill.skillTargets[0].id;
 					BattleResult skillResult = this.currCommand.getBattleResultByTargetId(targetId);
