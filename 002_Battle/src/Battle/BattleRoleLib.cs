@@ -114,6 +114,7 @@ namespace Battle
                     if (resource == null)
                     {
                         Print.printWarning("模型编号" + modelNum + "不存在");
+                        return;
                     }
                     // Events are added to the shared prefab asset, so each folder is handled once;
                     // without this guard, reloading would add duplicate events and fire bt_hit
@@ -174,11 +175,12 @@ namespace Battle
                             ae.functionName = "bt_lastComboSkillHit";
                         }
                         ae.messageOptions = SendMessageOptions.RequireReceiver;
-                        // Only a warning is logged here; the AddEvent call that follows still runs
-                        // on the same clip lookup.
+                        // Only a warning is logged here, and the event is skipped when the clip is
+                        // missing.
                         if (resource.animation.GetClip("BattleCombo") == null)
                         {
                             Print.printWarning(battleRoleFixData.name+battleRoleFixData.path+"的BattleCombo动作不存在");
+                            continue;
                         }
                         resource.animation.GetClip("BattleCombo").AddEvent(ae);
                     }              
@@ -199,11 +201,14 @@ namespace Battle
                     ae2.messageOptions = SendMessageOptions.RequireReceiver;
                     resource.animation.GetClip("BattlePhySkill").AddEvent(ae2);
 
-                    AnimationEvent ae3 = new AnimationEvent();
-                    ae3.time = resource.animation.GetClip("BattleCombo").length;
-                    ae3.functionName = "bt_attackEnd";
-                    ae3.messageOptions = SendMessageOptions.RequireReceiver;
-                    resource.animation.GetClip("BattleCombo").AddEvent(ae3);
+                    if (resource.animation.GetClip("BattleCombo") != null)
+                    {
+                        AnimationEvent ae3 = new AnimationEvent();
+                        ae3.time = resource.animation.GetClip("BattleCombo").length;
+                        ae3.functionName = "bt_attackEnd";
+                        ae3.messageOptions = SendMessageOptions.RequireReceiver;
+                        resource.animation.GetClip("BattleCombo").AddEvent(ae3);
+                    }
 
 
                     AnimationEvent ae4 = new AnimationEvent();
@@ -223,7 +228,7 @@ namespace Battle
                         resource.animation.GetClip("BattleAtk").AddEvent(ae5);
                     }
 
-                    // BattleAtkSkill and BattleBeLive are optional clips; only they are
+                    // BattleAtkSkill and BattleBeLive, like BattleCombo, are optional clips and are
                     // null-checked before events are added.
                     if (resource.animation.GetClip("BattleAtkSkill") != null)
                     {
@@ -386,6 +391,7 @@ namespace Battle
                     if(weaponRes == null )
 					{
 						Debug.LogError (weaponPath+"资源不存在");
+						return;
 					}
                     Print.printWarning(battleRole.name + "挂载武器" + weaponPath + "到" + atPointName);
 					GameObject weaponObj = (GameObject)GameObject.Instantiate(weaponRes,Vector3.one,Quaternion.identity);
