@@ -126,7 +126,7 @@ namespace Battle
 					
 				}
 				
-				if( (Battle.battleType == Const.BATTLE_TYPE_STORY && Battle.storyNum == 15) || ( Battle.isCatchTeach&& Battle.turnCount == 1 ) )
+				if( itemBtn != null && ( (Battle.battleType == Const.BATTLE_TYPE_STORY && Battle.storyNum == 15) || ( Battle.isCatchTeach&& Battle.turnCount == 1 ) ) )
 				{
 					//新手引导 显示数量按钮
 					showHand = true;
