@@ -344,14 +344,29 @@ public class BattleHangUpUI : UI, NetListener, NetListenerEx, TouchListener
 		_tog_BattleAutoClose.gameObject.SetActive(_tog_AutoBattle.value);
 		_tog_BattleAutoClose_a.SetActive(!_tog_AutoBattle.value);
 		
-		// Pet and front-row slots are read with no length check; if the escape or auto-battle slot
-		// was missing, _count already points past the array and this throws.
-		_tog_PetAutoSkill.value = battleConfs[_count] == 1 ? true : false;//宠物自动技能
-		_count++;
+		// Pet and front-row slots are read only when present; missing slots default to off.
+		if(_count < battleConfs.Length)
+		{
+			_tog_PetAutoSkill.value = battleConfs[_count] == 1 ? true : false;//宠物自动技能
+			_count++;
+		}
+		else
+		{
+			_tog_PetAutoSkill.value = false;
+			GameData.mainRole.BattleConf_js.Add(0);
+		}
 		// Stored as 1 for off and 2 for on, unlike the other toggles; GetHangUpSetJs writes the
 		// same 1/2 pair.
-		_tog_FrontPetDef.value = battleConfs[_count] == 2 ? true : false;//前排宠物防守
-		_count++;
+		if(_count < battleConfs.Length)
+		{
+			_tog_FrontPetDef.value = battleConfs[_count] == 2 ? true : false;//前排宠物防守
+			_count++;
+		}
+		else
+		{
+			_tog_FrontPetDef.value = false;
+			GameData.mainRole.BattleConf_js.Add(1);
+		}
 		
 		if(_count < battleConfs.Length)//点击次数为0 关闭战斗
 		{
