@@ -456,11 +456,13 @@ public class BuyUI : UI, NetListener, NetListenerEx, TouchListener {
 				
 				}
 				else if(act == 2903) {
-					// Recovery does not change FindVitalityValue here, so the row keeps showing
-					// the same value after success.
+					// Recovery uses up FindVitalityValue here, so the row shows zero after
+					// success.
 					GameData.mainRole.AddCurVitality(GameData.mainRole.FindVitalityValue, act, 1, "找回活力", true);
+					GameData.mainRole.AddDiamond(-_findVirConDiamond, act, 1, "找回活力", true);
 					
 					UI_Alert.ShowAlert(string.Format(SysMsg.GetAlertContentByNum(116), GameData.mainRole.FindVitalityValue), 1.0f);
+					GameData.mainRole.FindVitalityValue = 0;
 
 
 					UpdateArr();
