@@ -49,7 +49,7 @@ public class CMBattleTalk : MonoBehaviour
 		}
 
 		// An empty input leaves the state unchanged, so an idle talker stays idle.
-		if(_talks.Count > 0)
+		if(_talks.Count > 0 && State.kSTWaiting != _State)
 		{
 			_State = State.kSTRunning;
 		}
