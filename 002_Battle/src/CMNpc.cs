@@ -420,7 +420,7 @@ public class CMNpc : CMNpcMotor
             pos.y -= (_pathMovingTrack.groundOffset - 0.02f);
         SimpleMove(pos);
 
-        if (!_gravityEnabled)
+        if (_gravityEnabled)
             dir = Tools.xz(dir).normalized;
         transform.rotation = Quaternion.LookRotation(dir, Vector3.up);
         if (_pathMovingTime >= _pathMovingDur)
