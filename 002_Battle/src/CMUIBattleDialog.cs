@@ -101,9 +101,9 @@ public class CMUIBattleDialog : MonoBehaviour
     {
         if (State.kSTBusy == _State)
         {
-            // Cancels every pending Invoke on this component, including a scheduled
-            // FadeOutImmediate.
-            CancelInvoke();     //invoke comes from ShowNextChar
+            // Cancels only the pending ShowNextChar, so a scheduled FadeOutImmediate
+            // still runs.
+            CancelInvoke("ShowNextChar");     //invoke comes from ShowNextChar
             _State = State.kSTExpanded;
             _Text.text = _fulltext;
         }
