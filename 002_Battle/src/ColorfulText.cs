@@ -41,6 +41,7 @@ public class ColorfulText
 	/// parameters. CreateContentObj overwrites width with the piece's x position.
 	/// </summary>
 	private List<float[]> newTextInfoVc = new List<float[]> ();
+	private List<float> pieceScale = new List<float> ();
 	private GameObject obj_root = null;
 	private GameObject obj_ColorfulText = null;
 	private UIPanel mainPanel = null;
@@ -292,6 +293,7 @@ public class ColorfulText
 								ss =ss+sb[i];
 							}
 						}
+						type = Text_TYPE._Text_Type_Word;
 						if(ss.EndsWith("spr"))
 						{
 							type = Text_TYPE._Text_Type_Sprite;
@@ -428,7 +430,7 @@ public class ColorfulText
 						{
 							newTexts.Add(sb.ToString());
 						}
-						else
+						else if(type == Text_TYPE._Text_Type_Texture || type == Text_TYPE._Text_Type_Sprite)
 						{
 							newTexts.Add(sb.ToString());
 						}
@@ -641,13 +643,14 @@ public class ColorfulText
 					{
 						remainder0 = BagUI.GetStrWidth(src[k+1].ToString(),1);
 					}
-					// This records a line break without adding height. Height is added at the next
-					// source line or at the wraps above.
+					// This starts a new line when the next character would overflow the panel width.
 					if(totalRectWidth + remainder0 > width_panel)  
 					{
 						if(sb != null && sb.Length > 0)
 						{
 							haveImageCount ++;
+							height += width;
+							totalHeight += width;
 							drawDepth = 1;	
 						
 							haveImg = Sdk.Tools.addToFloatArr2( haveImg, new float[] { drawDepth, width } );	
@@ -739,13 +742,13 @@ public class ColorfulText
 					if(newTextInfoVc[i][0] == j)
 					{
 						drawWidth = (int)newTextInfoVc[i][1];
-						newTextInfoVc[i][1] = strAnchor + newTextInfoVc[i][1] / 2 - lineWidth[j];
+						newTextInfoVc[i][1] = strAnchor - lineWidth[j];
 						strAnchor += drawWidth;
 						newTextInfoVc[i][2] = newTextInfoVc[i][2] -hhh;
 					}
 				} 
 			} else if(anchorType == LEFT_ANCHOR) {
-				float strAnchor = 0;
+				float strAnchor = -width_panel / 2;
 				float hhh = totalHeight/2;
 				for (int i =0; (newTextInfoVc != null) && i<newTextInfoVc.Count; i++) {
 					int drawWidth = 0;
@@ -954,7 +957,8 @@ public class ColorfulText
 		label.overflowMethod = UILabel.Overflow.ResizeFreely;
 		label.MakePixelPerfect ();
 		obj_Lab.gameObject.transform.localPosition = Sdk.Tools.GetVector3 (x_position, -y_position, -3);
-		obj_Lab.gameObject.transform.localScale = Sdk.Tools.GetVector3(ScaleSize,ScaleSize,ScaleSize);//不change当前设置的scale，被Label本身的MakePixelPerfect函数里将scale自动转为了1		
+		float pieceSize = (pieceScale != null && index >= 0 && index < pieceScale.Count) ? pieceScale[index] : ScaleSize;
+		obj_Lab.gameObject.transform.localScale = Sdk.Tools.GetVector3(pieceSize,pieceSize,pieceSize);//不change当前设置的scale，被Label本身的MakePixelPerfect函数里将scale自动转为了1		
 	}
 
 	//创建Texture
@@ -967,10 +971,12 @@ public class ColorfulText
 		new_Texture.mainTexture = tex;
 		new_Texture.shader = Shader.Find ("Unlit/Transparent Colored");
 		new_Texture.pivot = UIWidget.Pivot.Left;
-		// The texture pivot is Left, so y is halved here. Labels and sprites use TopLeft with the
-		// full y.
-		obj_Tex.transform.localPosition = Sdk.Tools.GetVector3 (x_position, -y_position/2, -2);
-		obj_Tex.transform.localScale = Sdk.Tools.GetVector3(tex.width, tex.height,1);
+		// The texture pivot is Left, so y places its vertical centre. Labels and sprites use
+		// TopLeft.
+		obj_Tex.transform.localPosition = Sdk.Tools.GetVector3 (x_position, -y_position, -2);
+		obj_Tex.transform.localScale = Vector3.one;
+		new_Texture.width = tex.width;
+		new_Texture.height = tex.height;
 	}
 
 	//创建Sprite
@@ -1060,6 +1066,9 @@ public class ColorfulText
 		if (! string.IsNullOrEmpty (text)) {
 			ScaleSize = fontSize * 1.0f / _fontSize;
 			spliColorText (text, splitStr);
+			while (pieceScale.Count < newTexts.Count) {
+				pieceScale.Add (ScaleSize);
+			}
 		}
 	}
 
