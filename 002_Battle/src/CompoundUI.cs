@@ -445,7 +445,7 @@ public class CompoundUI : UI ,Sdk.NetListener ,Sdk.NetListenerEx, TouchListener
 					t._goods = _grids_list[j + 1]._goods;
 					t._compoundGoods= _grids_list[j + 1]._compoundGoods;
 					t._obj = _grids_list[j + 1]._obj;
-					_grids_list[i] = t;
+					_grids_list[j] = t;
 				}
 				removeCount++;
 			}
@@ -464,7 +464,15 @@ public class CompoundUI : UI ,Sdk.NetListener ,Sdk.NetListenerEx, TouchListener
 			t._obj = _grids_eight[(_grids_list != null ? _grids_list.Count + 1 : 0) % _grids_eight.Count];
 			
 			int[] need = item.GetCompound_need();
-			t._compoundGoods = new Item ((Goods.GOODS_TYPE)need[0] , need[1] , need[2]);
+			if (need[0] == 9) 
+			{
+				t._compoundGoods = new Equip_Gem (need[1]);
+				t._compoundGoods.Count = need[2];
+			} 
+			else
+			{
+				t._compoundGoods = new Item ((Goods.GOODS_TYPE)need[0] , need[1] , need[2]);
+			}
 			
 			_grids_list.Add(t);
 		}
@@ -754,7 +762,7 @@ public class CompoundUI : UI ,Sdk.NetListener ,Sdk.NetListenerEx, TouchListener
 					}
 					else
 					{
-						int count = t._goods.Count / _grids_list[temp_select]._compoundGoods.Count;
+						int count = t._goods.Count / t._compoundGoods.Count;
 						if (_com_count > count) 
 						{
 							_com_count = count;
@@ -766,17 +774,17 @@ public class CompoundUI : UI ,Sdk.NetListener ,Sdk.NetListenerEx, TouchListener
 							else
 							{
 								_down_Lab_Count.GetComponent<UILabel>().color = new Color(1, 1, 1);
-								_up_Lab_Count.GetComponent<UILabel>().text = (_com_count * _grids_list[temp_select]._compoundGoods.Count) + string.Empty;
+								_up_Lab_Count.GetComponent<UILabel>().text = (_com_count * t._compoundGoods.Count) + string.Empty;
 							}
 						}
 						int cost1 = 0;
-						if (_grids_list[temp_select]._compoundGoods.GoodsType == Goods.GOODS_TYPE._GOODS_TYPE_Equip_Gem) 
+						if (t._compoundGoods.GoodsType == Goods.GOODS_TYPE._GOODS_TYPE_Equip_Gem) 
 						{
-							cost1 = Equip_Com.GetCostByGroup (((Equip_Gem)_grids_list[temp_select]._compoundGoods).Group);
+							cost1 = Equip_Com.GetCostByGroup (((Equip_Gem)t._compoundGoods).Group);
 						}
 						else
 						{
-							cost1 = Equip_Com.GetCostByGroup (((Item)_grids_list[temp_select]._compoundGoods).GetGroup ());
+							cost1 = Equip_Com.GetCostByGroup (((Item)t._compoundGoods).GetGroup ());
 						}
 						_down_Lab_Count.GetComponent<UILabel>().text = _com_count + string.Empty;
 						_down_Lab_MoCount.GetComponent<UILabel>().text = (cost1 * _com_count) + string.Empty;
