@@ -393,11 +393,12 @@ public class CopyMapAwardUI : UI, NetListener, NetListenerEx, TouchListener
     }
     public static bool callBackHttpSenderOpenUI(int act)
     {
-        // This handler builds the CopyMapUI prefab but checks this class's _self to decide whether
-        // a new panel is needed.
+        // This handler builds the CopyMapUI prefab and checks the CopyMapUI instance to decide
+        // whether a new panel is needed.
         if (act == 2852)
         {
-            if (null == _self || null == _self.gameObject)
+            var copyMapUI = CopyMapUI.GetInstance();
+            if (null == copyMapUI || null == copyMapUI.gameObject)
             {
                 var obj = UIManager.MakeUI("UI/Prefabs/Panel-CopyMapUI", GameRoot.root_AllUI);
                 obj.transform.localPosition = new Vector3(obj.transform.localPosition.x, obj.transform.localPosition.y, obj.transform.localPosition.z - 10);//把它向前移    
@@ -406,7 +407,7 @@ public class CopyMapAwardUI : UI, NetListener, NetListenerEx, TouchListener
             }
             else
             {
-                _self.gameObject.SetActive(true);
+                copyMapUI.gameObject.SetActive(true);
             }
             MainUI.HideMainUI();
             return true;
