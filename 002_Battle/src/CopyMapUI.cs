@@ -1872,7 +1872,7 @@ public class CopyMapUI : UI, NetListener, NetListenerEx, TouchListener
                     int arrCopyMapIndex = Tools.getIndexByInt(CopyMap._copyMapNums, copyMap.CopyMapNum);
                     if (arrCopyMapIndex >= 0)
                     {
-                        GameData.mainRole.CopyMapHaveJoinCounts[arrCopyMapIndex] = copyMap.CopyMapMaxJoinCount;
+                        GameData.mainRole.CopyMapHaveJoinCounts[arrCopyMapIndex] = copyMap.CopyMapHaveJoinCount;
                         GameData.mainRole.CopyMapResetTimes[arrCopyMapIndex] = copyMap.CopyMapResetTimes;
                     }
 
