@@ -221,10 +221,10 @@ public class DailyBossUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchList
 					if (gobj != null) {
 						//赋值 
 						string[] petInfo = MyEventManager.GetDailyBossInfo(GetPetNum(numArr[i]));
-						// The row is shown only when the info has at least five fields. UpdateInfo
+						// The row is shown only when the info has at least six fields. UpdateInfo
 						// reads index 5 without checking, so the info used there must have six
 						// fields.
-						if (petInfo != null && petInfo.Length >= 5) {
+						if (petInfo != null && petInfo.Length >= 6) {
 							gobj.transform.Find("Lab-BossName").GetComponent<UILabel>().text = MyEventManager.GetEventBattleNote(GetDramaFightNum(numArr[i]));
 							gobj.transform.Find("Lab-Place").GetComponent<UILabel>().text = MapData.GetName(GetMapNum(numArr[i])) + "";
 							// The suggested level shown is the required level plus 5, for example
@@ -319,12 +319,13 @@ public class DailyBossUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchList
 							tran.GetComponent<UITexture>().mainTexture = Tools.Load(goods.GetIcon(), typeof(Texture)) as Texture;
 							tran.gameObject.SetActive(true);
 							obj_award[i].transform.Find("Sprite").gameObject.SetActive(true);
-							// Lab-Count is turned on only when the count is above 1 and is never
-							// turned off in this branch, so a slot reused for one item keeps the
-							// old count label.
+							// Lab-Count is turned on only when the count is above 1 and is
+							// turned off otherwise.
 							if (goods.Count > 1) {
 								obj_award[i].transform.Find("Lab-Count").GetComponent<UILabel>().text = goods.Count + "";
 								obj_award[i].transform.Find("Lab-Count").gameObject.SetActive(true);
+							} else {
+								obj_award[i].transform.Find("Lab-Count").gameObject.SetActive(false);
 							}
 							obj_award[i].transform.Find("Lab-total").gameObject.SetActive(false);
 							obj_award[i].transform.Find("Spr-icon").gameObject.SetActive(false);
