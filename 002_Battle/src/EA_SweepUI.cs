@@ -135,7 +135,7 @@ public class EA_SweepUI : MonoBehaviour, TouchListener
         }
         _listRewards.Clear();
         // Eight slots in rows of four, 80 apart, two rows 105 apart. For example, i=5 is at (-40,
-        // -40). A sweep with more than 8 rewards overruns the pool.
+        // -40). Rewards beyond the eighth slot are not shown.
         for (int i = 0; i < 8; ++i)
         {
             GameObject objReward = NGUITools.AddChild(_objParent, _objClone);
@@ -227,7 +227,7 @@ public class EA_SweepUI : MonoBehaviour, TouchListener
 
             /*** 显示某1波的所有奖励 ***/
             object[][] reward = GameTools.GetAwardsNote(strReward);
-            for (int j = 0; j < reward.Length; ++j)
+            for (int j = 0; j < reward.Length && _rewardsCount < _listRewards.Count; ++j)
             {
                 _listRewards[_rewardsCount].gameObject.SetActive(true);
 
