@@ -28,8 +28,12 @@ public class EasyToWearEquipUI : UI, NetListener, NetListenerEx, TouchListener
         public override void callBack(int act, string strData, System.Object objEx)
         {
             Print.printString(TAG + "子类GameListener callBack act=" + act + ",strData=" + strData + ",objEx" + objEx);
-            // This callback runs from the alert buttons after the pop-up was built, so both
-            // branches rely on the queue still holding the equipment it was built for.
+            // This callback runs from the alert buttons after the pop-up was built. Once the
+            // pop-up is destroyed (its queue replaced by an empty list), a press does nothing.
+            if (EasyToWearEquipUI._self == null || EasyToWearEquipUI._goodsList.Count <= 0)
+            {
+                return;
+            }
             Equip equip = (Equip)EasyToWearEquipUI._goodsList[0];
             if (strData.Equals("确定"))
             {
