@@ -216,7 +216,7 @@ public class EndlessAltar
 	public static int NeedLv(int level)
 	{
 		int index = level - 1;
-		if(index < 0)
+		if(index < 0 || EndlessAltar._needLv == null)
 		{
 			return 0;
 		}
