@@ -367,11 +367,11 @@ public class Equip : Goods
 				return false;
 			}
 			// 职业类型
-			return eq.CheckBoolInSuitProf((byte)GameData.mainRole.Series);
+			return eq.CheckBoolInSuitProf((byte)role.Series);
 		}else if(type == GOODS_TYPE._GOODS_TYPE_Equip_Fashion)
 		{
 			// 职业类型
-			return eq.CheckBoolInSuitProf((byte)GameData.mainRole.Series);
+			return eq.CheckBoolInSuitProf((byte)role.Series);
 		}
 		
 		// Equipment types other than common and fashion always fit.
