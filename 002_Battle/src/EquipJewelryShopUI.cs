@@ -37,6 +37,7 @@ public class EquipJewelryShopUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.To
 	EquipJewelry.JewelStand curSelectStand;
 	private bool isSending = false;
 	private MyGameListener unlockListener = new MyGameListener(0, "解锁", null);
+	EquipJewelry.JewelStand unlockStand;
 
     public static EquipJewelryShopUI GetInstance()
     {
@@ -362,15 +363,15 @@ public class EquipJewelryShopUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.To
 			// The slot index comes from the parent object's name, e.g. "Child-Jewel-3" gives 3. It
 			// indexes JewelStands directly, so the prefab's child names must match list positions.
 			int idx = Tools.str2int(tf.name.Replace("Child-Jewel-", string.Empty));
-			curSelectStand = GameData.mainRole.JewelStands[idx];
-			if (curSelectStand != null) {
-				if(curSelectStand.isLock)
+			EquipJewelry.JewelStand stand = GameData.mainRole.JewelStands[idx];
+			if (stand != null) {
+				if(stand.isLock)
 				{
 					for (int i = 0; i < GameData.mainRole.JewelStands.Count; i++)
 					{
 						// Slots unlock in order. A click on a locked slot whose previous slot is
 						// still locked is swallowed with no prompt.
-						if(GameData.mainRole.JewelStands[i].Equals(curSelectStand) && 
+						if(GameData.mainRole.JewelStands[i].Equals(stand) && 
 						   i-1 >= 0 && GameData.mainRole.JewelStands[i-1].isLock)
 						{
 							Print.printString(" i = "+i);
@@ -379,16 +380,18 @@ public class EquipJewelryShopUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.To
 					}	
 					// Unlocking is checked against Diamond only, and the server charge in the 2602
 					// callback also comes from Diamond.
-					if(GameData.mainRole.Diamond < curSelectStand.openCondition[1])
+					if(GameData.mainRole.Diamond < stand.openCondition[1])
 					{
 						UI_Alert.ShowAlert(SysMsg.GetAlertContentByNum(166), 1.0f);//您的钻石不足，不能解锁宝石格子
 						return true;
 					}
 				
-					UI_Alert.ShowOperate ("解锁", "消耗[5fed32]钻石 x"+curSelectStand.openCondition[1]+"[ffffff]解锁|是否解锁", unlockListener);
+					unlockStand = stand;
+					UI_Alert.ShowOperate ("解锁", "消耗[5fed32]钻石 x"+stand.openCondition[1]+"[ffffff]解锁|是否解锁", unlockListener);
 				}
 				else
 				{
+					curSelectStand = stand;
 					SetSelect(obj,curSelectStand);
 				}
 			}
@@ -560,6 +563,7 @@ public class EquipJewelryShopUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.To
                 {
 					// The unlocked stand takes its new contents from the server, and only then is
 					// the unlock cost deducted and the slot redrawn and selected.
+					curSelectStand = unlockStand;
 					curSelectStand.SetJson(JSON.Load(strData));
 					GameData.mainRole.AddDiamond(-curSelectStand.openCondition[1], act, 1, "宝石商店-解锁格子", false);
 					UpdateGameValue();
@@ -640,8 +644,8 @@ public class EquipJewelryShopUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.To
             if (strData.Equals("解锁"))
             {
                 // Runs from the confirm dialog, so it reaches the screen through the static
-                // instance and unlocks whatever stand is selected when the player confirms.
-                self.SendUnlockJewelStand(self.curSelectStand.standNum);
+                // instance and unlocks the locked stand the player last clicked.
+                self.SendUnlockJewelStand(self.unlockStand.standNum);
             }
 			else if ("充值".Equals(strData)){
 				// Opens screen 401 with this screen as the previous UI, so returning comes back
