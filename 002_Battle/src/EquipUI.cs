@@ -1469,9 +1469,9 @@ public class EquipUI : UI, NetListener, NetListenerEx, TouchListener
             SetAutoCast(false);
             return;
         }
-        if (GameData.mainRole.Money < _equip.GetRecNoneyCnt())
+        if (GameData.mainRole.GetTotalDiamond() < _equip.GetRecNoneyCnt())
         {
-            UI_Alert.ShowAlert(SysMsg.GetAlertContentByNum(177), 1.0f);
+            UI_Alert.ShowAlert(SysMsg.GetAlertContentByNum(178), 1.0f);
             SetAutoCast(false);
             return;
         }
@@ -1634,8 +1634,7 @@ public class EquipUI : UI, NetListener, NetListenerEx, TouchListener
                         }
                         else
                         {
-                            opNetArr[1] -= 1;
-                            GameData.mainRole.AddDiamond(opNetArr[1], act, (int)Item.ItemUseFunction_Type._IUFT_CONSUME, "解开装备重铸格子", true);
+                            GameData.mainRole.AddDiamond(-opNetArr[1], act, (int)Item.ItemUseFunction_Type._IUFT_CONSUME, "解开装备重铸格子", true);
                         }
                     }
                     break;
