@@ -519,7 +519,7 @@ public class Equip_Com: Equip
         {
             for (int i = 0; i < intArr2_strengthAttrs.Length; i++)
             {
-                intArr2List_allAttri.Add(GetStrengthenSumArr((GameTools.ROLE_BASE_ATTR)_baseAttris[i][0]));
+                intArr2List_allAttri.Add(GetStrengthenSumArr((GameTools.ROLE_BASE_ATTR)intArr2_strengthAttrs[i][0]));
             }
         }
         return intArr2List_allAttri;
@@ -531,7 +531,7 @@ public class Equip_Com: Equip
     /// <returns></returns>
     public int[][] GetStrengthenAddValueByStrengthenLv()
     {
-        if (CheckStrengthenLvIsMax())
+        if (CheckStrengthenLvIsMax() || _baseAttris == null)
         {
             return null;
         }
@@ -573,7 +573,7 @@ public class Equip_Com: Equip
     /// <returns></returns>
     public int HoleHaveCount_Max
     {
-        get { return _holeHaveCount_Max = 6; }
+        get { return _holeHaveCount_Max; }
     }
 
     public int[][] OpenHoleDatas
@@ -1073,18 +1073,19 @@ public class Equip_Com: Equip
             {
                 if (arr[0] == (int)first_T && arr[1] == subType)
                 {
+                    int value = arr[3];
                     if (arr[2] == (int)GameTools.Second_T.Second_P_TenThousand && _baseAttris != null)
                     {
                         for (int j = 0; j < _baseAttris.Length; j++)
                         {
                             if (_baseAttris[j][0] == subType)
                             {
-                                arr[3] = _baseAttris[j][0] * arr[3] / 100;
+                                value = _baseAttris[j][1] * arr[3] / 10000;
                                 break;
                             }
                         }
                     }
-                    sum += arr[3];
+                    sum += value;
                 }
             }
         }
@@ -1609,6 +1610,19 @@ public class Equip_Com: Equip
         intArr_buy = null;//购买价格
         intArr_sell = null;//出售价格
         strArr_origin = null;
+        strArr_note = null;
+        strArr_mountPoint = null;
+        intArr2_spePro = null;
+        intArr2_holeInfor = null;
+        intArr_qualColorNum = null;
+        strArr_eqColor = null;
+        intArr_strengthGroupNumber = null;
+        intArr_strenghtAddProStyle = null;
+        intArr_strenghtLimiteAdd = null;
+        intArr_lockCnt = null;
+        intArr_recStuffCnt = null;
+        intArr_recMoneyCnt = null;
+        intArr_recProNum = null;
         intArr3_strengthNeed = null;
         intArr2_strenghtAddPro = null;
 
