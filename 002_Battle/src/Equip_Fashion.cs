@@ -228,7 +228,7 @@ public class Equip_Fashion : Equip
                             Sdk.Tools.splitStrToByteArr(strArr2[i][4], ","));
                         intArr_model = Sdk.Tools.addToStrArr(intArr_model, strArr2[i][5]);
                         // Column 6 holds "type,value" pairs separated by "|".
-                        intArr3_addInfor[i] = Sdk.Tools.splitStrToIntArr2(strArr2[i][6], "|", ",");
+                        intArr3_addInfor[intArr_number.Length - 1] = Sdk.Tools.splitStrToIntArr2(strArr2[i][6], "|", ",");
                         intArr_rarity = Sdk.Tools.addToIntArr(intArr_rarity, Sdk.Tools.str2int(strArr2[i][7]));
                         intArr_sell = Sdk.Tools.addToIntArr(intArr_sell, Sdk.Tools.str2int(strArr2[i][8]));
                         strArr_origin = Sdk.Tools.addToStrArr(strArr_origin, strArr2[i][9]);
