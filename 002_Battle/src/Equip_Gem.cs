@@ -254,7 +254,7 @@ public class Equip_Gem : Equip
                         intArr_group = Sdk.Tools.addToIntArr(intArr_group, Sdk.Tools.str2int(strArr2[i][3])); // group
 
                         // Column 4 holds "type,value" pairs separated by "|".
-                        intArr3_addInfor[i] = Sdk.Tools.splitStrToIntArr2(strArr2[i][4], "|", ","); // addinfo
+                        intArr3_addInfor[intArr_number.Length - 1] = Sdk.Tools.splitStrToIntArr2(strArr2[i][4], "|", ","); // addinfo
 
                         intArr_durability = Sdk.Tools.addToIntArr(intArr_durability, Sdk.Tools.str2int(strArr2[i][5])); // durability
 
