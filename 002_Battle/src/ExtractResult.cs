@@ -121,13 +121,14 @@ public class ExtractResultView : MonoBehaviour {
     }
     void ShowResultTween()
     {
-        // The index only grows up to Count, so a call after the last reveal just clears isShowing.
-        if (showIndex < extractResults.Count)
+        // The index only grows up to Count, or the ten slots if fewer, so a call after the last
+        // reveal just clears isShowing.
+        if (showIndex < extractResults.Count && showIndex < resultObjs.Count)
         {
             resultObjs[showIndex].SetActive(true);
             showIndex++;
         }
-        if (showIndex < extractResults.Count)
+        if (showIndex < extractResults.Count && showIndex < resultObjs.Count)
         {
             Invoke("ShowResultTween", 0.2f);
             return;
