@@ -243,7 +243,7 @@ public class FamilyActivityUI : FamilyState, Sdk.TouchListener {
 			return true;
 		}
 
-		if(sender.name.Equals("Btn-act_findpath"))
+		if(sender.name.Equals("Btn-findpath"))
 		{
 			// The parent must be the row root, whose name is the padded activity id.
 			int t_id = int.Parse(sender.transform.parent.name);
