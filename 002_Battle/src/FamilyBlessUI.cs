@@ -92,7 +92,7 @@ public class FamilyBlessUI : FamilyState, NetListener,NetListenerEx , TouchListe
 		{
 			InvokeRepeating( "CoolDown",1.0f,1.0f );
 		}
-		else
+		else if( !show )
 		{
 			CancelInvoke( "CoolDown" );
 		}
@@ -391,7 +391,7 @@ public class FamilyBlessUI : FamilyState, NetListener,NetListenerEx , TouchListe
 		// The old lifetime timer is removed first, so only one expiry is pending at a time.
 		MyTimeManager.GetInstance().RemoveTime( beastExistTimer );
 		// beastExistTime is in hours, and the timer takes seconds.
-		beastExistTimer = new MyTimeManager.MyTime( Family.beastExistTime * 3600,new GameListener( 1 , "家族祈福-召唤兽存在时间" , null ),0);
+		beastExistTimer = new MyTimeManager.MyTime( Family.beastExistTime * 3600,new MyGameListener( 1 , "家族祈福-召唤兽存在时间" , null ),0);
 		MyTimeManager.GetInstance().AddTime( beastExistTimer );
 		Family.RefreshFamilyBlessBoss( true );
 		int blessingvalue = Family.GetBlessingValueByLv( GetBeastLv() );
