@@ -445,7 +445,7 @@ public class FamilyBuildingUI : FamilyState, NetListener, NetListenerEx, TouchLi
         _dcBuildingUI[eType].labName.text = Family.GetBuildingName(eType) + " Lv." + iLevel;
         _dcBuildingUI[eType].labDesc.text = FamilyState.s_family.GetBuildingDesc(eType);
 
-        SetRightInfo(eType);
+        SetRightInfo();
     }
 
     /// <summary>
