@@ -317,7 +317,7 @@ public class FamilyKnowledgeRaceUI : FamilyState, NetListener, NetListenerEx, To
 				{
 					// A cached question, left by the previous answer reply, is shown directly.
 					// Without one, a new array is made and requested, and the reply fills it.
-					if(topicInfo!=null)
+					if(topicInfo!=null && topicInfo[5]!=null)
 					{
 						//取题目
 						if(curTopic<30)curTopic++;
