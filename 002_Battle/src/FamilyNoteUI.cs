@@ -644,7 +644,10 @@ public class FamilyNoteUI : FamilyState, NetListener, NetListenerEx, TouchListen
         // The coroutine is started and stopped by name, so only the string-started instance is
         // affected. Starting it with an empty note list would simply exit.
         if (_listNote.Count > 0)
+        {
+            StopCoroutine("UpdateFactionNoteTime");
             StartCoroutine("UpdateFactionNoteTime");
+        }
     }
 
     void OnDisable()
