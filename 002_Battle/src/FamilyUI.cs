@@ -486,9 +486,9 @@ public class FamilyUI : FamilyState, NetListener,NetListenerEx, TouchListener
 
                 if (flag)//匹配
                 {
-                    // This compares against the stored Weixin, so a stored value must be non-null
-                    // by the time this runs.
-                    if (!GameData.mainRole.Family.Weixin.Equals(_input_Weixin.value))
+                    // This compares against the stored Weixin, which may still be null when none
+                    // has been set.
+                    if (!string.Equals(GameData.mainRole.Family.Weixin, _input_Weixin.value))
                     {
                         sendUpdateFactionInfo(_input_Weixin.value);
                     }
@@ -566,7 +566,7 @@ public class FamilyUI : FamilyState, NetListener,NetListenerEx, TouchListener
 
                 if (flag)//匹配
                 {
-                    if (!GameData.mainRole.Family.QQ.Equals(_input_QQ.value))
+                    if (!string.Equals(GameData.mainRole.Family.QQ, _input_QQ.value))
                     {
                         sendUpdateFactionInfo(_input_QQ.value);
                     }
@@ -2465,12 +2465,13 @@ public class FamilyUI : FamilyState, NetListener,NetListenerEx, TouchListener
                 }
                 else if (pushResult.act == Sdk.NetHelper.ACT_PushShanRangPosition_416)//禅让
                 {
+                    int newMasterId = int.Parse(pushResult.strData);
                     if (FamilyUI.self != null)
                     {
                         for (int i = 0; i < FamilyUI.self._AllHomeboy.Count; i++)
                         {
-                            // The new leader's id arrives as plain text parsed as a short.
-                            if (FamilyUI.self._AllHomeboy[i].homeboy.id == short.Parse(pushResult.strData))
+                            // The new leader's id arrives as plain text, parsed once above.
+                            if (FamilyUI.self._AllHomeboy[i].homeboy.id == newMasterId)
                             {
                                 _Homeboy temp1 = FamilyUI.self._AllHomeboy[i];
                                 temp1.homeboy.id_FamilyPosition = 2;
@@ -2525,7 +2526,7 @@ public class FamilyUI : FamilyState, NetListener,NetListenerEx, TouchListener
 
                     for (int i = 0; GameData.mainRole.Family != null && i < GameData.mainRole.Family.homeboys.Length; i++)
                     {
-                        if (GameData.mainRole.Family.homeboys[i].id == short.Parse(pushResult.strData))
+                        if (GameData.mainRole.Family.homeboys[i].id == newMasterId)
                         {
                             GameData.mainRole.Family.Name_Master = GameData.mainRole.Family.homeboys[i].name;
                             GameData.mainRole.Family.homeboys[i].id_FamilyPosition = 2;
@@ -2546,6 +2547,7 @@ public class FamilyUI : FamilyState, NetListener,NetListenerEx, TouchListener
                     {
                         return true;
                     }
+                    int newMasterId = int.Parse(pushResult.strData);
 
 
 
@@ -2557,7 +2559,7 @@ public class FamilyUI : FamilyState, NetListener,NetListenerEx, TouchListener
                         {
                             GameData.mainRole.Family.homeboys[i].id_FamilyPosition = 0;
                         }
-                        else if (GameData.mainRole.Family.homeboys[i].id == short.Parse(pushResult.strData))
+                        else if (GameData.mainRole.Family.homeboys[i].id == newMasterId)
                         {
                             GameData.mainRole.Family.homeboys[i].id_FamilyPosition = 2;
                             FamilyNoteUI.AddFamilyNote(GameData.GetServerTime(), 23, GameData.mainRole.Family.Name_Master, GameData.mainRole.Family.homeboys[i].name);
@@ -2566,14 +2568,14 @@ public class FamilyUI : FamilyState, NetListener,NetListenerEx, TouchListener
                     }
                     // The shared data is updated even when the screen is closed. PushShanRang
                     // refreshes the view only when it exists.
-                    if (GameData.mainRole.Id == short.Parse(pushResult.strData))
+                    if (GameData.mainRole.Id == newMasterId)
                     {
                         GameData.mainRole.PositionFamily = 2;
                     }
 
                     if (FamilyUI.self != null)
                     {
-                        FamilyUI.self.PushShanRang(short.Parse(pushResult.strData));
+                        FamilyUI.self.PushShanRang(newMasterId);
                     }
                     return true;
                 }
