@@ -186,8 +186,7 @@ public class FlowersGuess
 
         public void callBack(int act, int result, byte[] binData, object objEx)
         {
-            // On failure nothing happens: the URL stays queued and downLoading stays true, so no
-            // later download starts.
+            // On failure the URL is dropped from the queue and the next queued URL is started.
             if (result == 0) {
                 string url = (string)objEx;
                 // The cache file name is the text after the last '/'; two URLs ending in the same
@@ -220,6 +219,15 @@ public class FlowersGuess
                 // in the disk cache for LoadIcon.
                 if (SportQuizUI.GetInstance() != null) {
                     SportQuizUI.GetInstance().SetTeamIcon(url, texture);
+                }
+            }
+            else {
+                loadingIconUrl.Remove((string)objEx);
+                if (loadingIconUrl.Count > 0) {
+                    GameData.DownLoadPic(loadingIconUrl[0], new PicDownloadListener());
+                }
+                else {
+                    downLoading = false;
                 }
             }
         }
@@ -301,12 +309,12 @@ public class FlowersGuess
     {
         float sum = (aSupport + bSupport) * 0.8f;
         // A zero support count gives infinity, which the clamp turns into 10. If both are zero the
-        // result is NaN.
+        // lowest odds are used.
         float ratio1 = sum / aSupport;
         float ratio2 = sum / bSupport;
 
-        ratio1 = Mathf.Clamp(ratio1, 1.1f, 10);
-        ratio2 = Mathf.Clamp(ratio2, 1.1f, 10);
+        ratio1 = Mathf.Clamp(float.IsNaN(ratio1) ? 1.1f : ratio1, 1.1f, 10);
+        ratio2 = Mathf.Clamp(float.IsNaN(ratio2) ? 1.1f : ratio2, 1.1f, 10);
 
         // Casting to int cuts toward zero, so 2.67 becomes 2.6, never 2.7.
         ratio1 = (Int32)(ratio1 * 10) / 10.0f;
