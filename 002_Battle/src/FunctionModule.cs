@@ -979,6 +979,19 @@ public class FunctionModule : MonoBehaviour,Sortable
                 FunctionModule.SetStartRunNewOpenEffectWait();
             }
         }
+        else
+        {
+            // Other bars have no slide animation, so the icon is shown at once and the queue moves on.
+            if (FunctionModule.curNew_UseFunctionModule.IsNewOpen)
+            {
+                FunctionModule.curNew_UseFunctionModule.IsNewOpen = false;
+                FunctionModule.curNew_UseFunctionModule.gameObject.SetActive(true);
+            }
+            FunctionModule.curNewFunctionModule = null;
+            FunctionModule.curNew_FatherFunctionModule = null;
+            FunctionModule.curNew_UseFunctionModule = null;
+            FunctionModule.StartNewOpenEffect();
+        }
     }
 
     /// <summary>
