@@ -110,20 +110,21 @@ public class GameBuff : NetListener, NetListenerEx
 		{
 			role.Buff_MoreExp._useItem = item;
 			role.Buff_MoreExp._continuousUseItem = item;
+			role.Buff_MoreExp.Time = time;
 			
 			if(item != null && time <= 0)
 			{
 				int[] items = item.GetConsumeItem_function();
 				if (items != null && items.Length > 2)
 				{
-					// This path scales the same entry by 60000, so 30 becomes 1800000 ms, while
-					// the constructor path at line 86 scales by 1000. The stored Time is reused on
-					// the server reply.
-					role.Buff_MoreExp.Time = items[2] * 60000;
+					// The entry is in seconds, as in the instance StartGameBuff. The stored Time is
+					// reused on the server reply.
+					role.Buff_MoreExp.Time = items[2] * 1000;
 				}
 			}
 			
-			role.Buff_MoreExp.SendUseConsumeHpMpItem(item);
+			if (item != null)
+				role.Buff_MoreExp.SendUseConsumeHpMpItem(item);
 		}
 	}
 	
