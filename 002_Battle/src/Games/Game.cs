@@ -511,9 +511,9 @@ namespace Games{
                     {
                         OpenSendRoleMove();
                         vc3_TargetPoint = hitInfo.point;
-                        // This sets the parameter, not the walkType field, so the field keeps its
-                        // previous value while in a dungeon.
-                        walkType = RoleSprite.WALK_TYPE.Type_TouchMap_NoFindPath;
+                        // This sets the walkType field, so the timed move send reports a direct tap
+                        // while in a dungeon.
+                        this.walkType = RoleSprite.WALK_TYPE.Type_TouchMap_NoFindPath;
                         GameData.mainRole.SetWalkToPoint(hitInfo.point);
                         GameData.mainRole.SetStateMove(MySprite.MOVE_STATE.STATE_RUN,false);
                     }
@@ -546,8 +546,8 @@ namespace Games{
                 UnityEngine.Vector3 vc3 = Globals.mainRole.transform.position + Globals.mainRole.transform.forward * 1.5f;
                 OpenSendRoleMove();
                 vc3_TargetPoint = vc3;
-                // This sets the parameter, not the walkType field.
-                walkType = RoleSprite.WALK_TYPE.Type_ShotStick;
+                // This sets the walkType field used by the timed move send.
+                this.walkType = RoleSprite.WALK_TYPE.Type_ShotStick;
                 GameData.mainRole.SetWalkToPoint(vc3);
                 GameData.mainRole.SetStateMove(MySprite.MOVE_STATE.STATE_RUN,false);
                 //主角实现移动，并且收缩主界面小按钮
