@@ -353,6 +353,7 @@ public class GatherAreaData{
                 _needLvss = new int[strArr.Length][];
                 _gatherIconPoss = new float[strArr.Length][][];
                 _gatherRoleRanPoss = new float[strArr.Length][][];
+                _gatherRoleActs = new int[strArr.Length];
 
                 for (int i = 0; i < strArr.Length; i++)
                 {
@@ -371,7 +372,7 @@ public class GatherAreaData{
                     if (strArr[i].Length > 8)
                     {
                         _gatherIconPoss[i] = Sdk.Tools.splitStrToFloatArr2(strArr[i][8], "|", ",", false);
-                        _gatherRoleActs = Sdk.Tools.addToIntArr(_gatherRoleActs, Sdk.Tools.str2int(strArr[i][9]));
+                        _gatherRoleActs[i] = Sdk.Tools.str2int(strArr[i][9]);
                         _gatherRoleRanPoss[i] = Sdk.Tools.splitStrToFloatArr2(strArr[i][10], "|", ",", false);
                     }
                 }
@@ -390,6 +391,7 @@ public class GatherAreaData{
                 _taskAreass = new float[strArr.Length][][];
                 _gatherIconPoss_TaskGather = new float[strArr.Length][][];
                 _gatherRoleRanPoss_TaskGather = new float[strArr.Length][][];
+                _gatherRoleActs_TaskGather = new int[strArr.Length];
                 for (int i = 0; i < strArr.Length; i++)
                 {
                     _taskNums= Sdk.Tools.addToIntArr(_taskNums, Sdk.Tools.str2int(strArr[i][0]));
@@ -401,7 +403,7 @@ public class GatherAreaData{
                     if (strArr[i].Length > 4)
                     {
                         _gatherIconPoss_TaskGather[i] = Sdk.Tools.splitStrToFloatArr2(strArr[i][4], "|", ",", false);
-                        _gatherRoleActs_TaskGather = Sdk.Tools.addToIntArr(_gatherRoleActs_TaskGather, Sdk.Tools.str2int(strArr[i][5]));
+                        _gatherRoleActs_TaskGather[i] = Sdk.Tools.str2int(strArr[i][5]);
                         _gatherRoleRanPoss_TaskGather[i] = Sdk.Tools.splitStrToFloatArr2(strArr[i][6], "|", ",", false);
                     }
                 }
@@ -444,6 +446,7 @@ public class GatherAreaData{
         _itemDatass = null;
         _oddss = null;
         _needLvss = null;
+        _notes = null;
         _taskNums = null;
         _taskMapNums = null;
         _taskAreass = null;
