@@ -721,6 +721,19 @@ public class GatherUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchListene
                     }
                 }
             }
+            else if (act == 651 || act == 504)
+            {
+                // A failed request releases the pending flag and restarts the cycle timing.
+                isStartSendMining = false;
+                _progressValue = 0;
+                _startTime_Mining = GameData.GetServerTime();
+                _endTime_Mining = _startTime_Mining + _time_Mining;
+                if (act == 504)
+                {
+                    _isStartMining = false;
+                    DestroyUI();
+                }
+            }
         }
         catch (Exception e)
         {
