@@ -1323,8 +1323,6 @@ abstract public class Goods : Sdk.Sortable
                         {
                             if (goodsId == 0)
                             {
-                                // Item updates read "add" by key, while equipment reads index 4
-                                // below.
                                 int add = (int)temp["add"];
                                 if (add == 2)
                                 {
@@ -1399,7 +1397,7 @@ abstract public class Goods : Sdk.Sortable
                         {
                             if (goodsId == 0)
                             {
-                                int add = (int)temp[4];
+                                int add = (int)temp["add"];
                                 if (add == 2)
                                 {
                                     #region 背包的空间不足，被迫卖出赚绑钻
