@@ -204,15 +204,15 @@ public class HPAgent : MonoBehaviour,CMCallback {
 			return ;
 		}
 		
-		// Runs commands back to back within one frame until one leaves kSTRunning. An action made
-		// only of instant commands would loop past its end and index out of range.
+		// Runs commands back to back within one frame until one leaves kSTRunning or the action
+		// runs out of commands.
 		while (true) {
 			HPMgrAgents.HPCommand cmd = _Actions[_actId].cmds[_cmdIndex];
 			if (cmd.role == HPMgrAgents.HPRole.CMRoleSystem) {
 				if (cmd.act == HPMgrAgents.HPAct.CMActWait) {
 					_State = State.kSTWait4Time;
 					_timeWait = 0;
-					_durWait = float.Parse(cmd.param);
+					_durWait = float.Parse(cmd.param, System.Globalization.CultureInfo.InvariantCulture);
 				} else if (cmd.act == HPMgrAgents.HPAct.CMActWait4Action) {
 					_State = State.kSTWait4Action;
 				} else if (cmd.act == HPMgrAgents.HPAct.CMActSleep) {
@@ -249,7 +249,7 @@ public class HPAgent : MonoBehaviour,CMCallback {
 			// Advances before the break, so the script resumes after the waiting command rather
 			// than running it again.
 			++_cmdIndex;
-			if (_State != State.kSTRunning)
+			if (_State != State.kSTRunning || _cmdIndex >= _Actions[_actId].cmds.Count)
 				break;
 		}
 	}
@@ -272,26 +272,26 @@ public class HPAgent : MonoBehaviour,CMCallback {
 		string[] argsParam = cmd.param.Split(new char[]{' ', '\t', ',', '<', '>'}, 
 												System.StringSplitOptions.RemoveEmptyEntries);
 		if (cmd.param.IndexOf("MOVETHRESHOLD") >= 0) {
-			float moveThreshold = float.Parse(argsParam[1]);
+			float moveThreshold = float.Parse(argsParam[1], System.Globalization.CultureInfo.InvariantCulture);
 			_npc.setMoveThreshold(moveThreshold);
 		} else if (cmd.param.IndexOf("QUITANIM") >= 0) {
 		} else if (cmd.param.IndexOf("ANIMSPEED") >= 0) {
 			string clipName = argsParam[1].Substring(1, argsParam[1].Length - 2);
-			float animSpeed = float.Parse(argsParam[2]);
+			float animSpeed = float.Parse(argsParam[2], System.Globalization.CultureInfo.InvariantCulture);
 			_npc.setAnimSpeed(clipName, animSpeed);
 		} else {
 			// A bare SET needs x y z and three Euler angles; a seventh value sets a uniform scale.
 			if (argsParam.Length < 6) return ;
 			Vector3 transPos = transform.position;
-			transPos.x = float.Parse(argsParam[0]);
-			transPos.y = float.Parse(argsParam[1]);
-			transPos.z = float.Parse(argsParam[2]);
+			transPos.x = float.Parse(argsParam[0], System.Globalization.CultureInfo.InvariantCulture);
+			transPos.y = float.Parse(argsParam[1], System.Globalization.CultureInfo.InvariantCulture);
+			transPos.z = float.Parse(argsParam[2], System.Globalization.CultureInfo.InvariantCulture);
 			Vector3 eulerrot = transform.eulerAngles;
-			eulerrot.x = float.Parse(argsParam[3]);
-			eulerrot.y = float.Parse(argsParam[4]);
-			eulerrot.z = float.Parse(argsParam[5]);
+			eulerrot.x = float.Parse(argsParam[3], System.Globalization.CultureInfo.InvariantCulture);
+			eulerrot.y = float.Parse(argsParam[4], System.Globalization.CultureInfo.InvariantCulture);
+			eulerrot.z = float.Parse(argsParam[5], System.Globalization.CultureInfo.InvariantCulture);
 			if (argsParam.Length >= 7) {
-				float scaleParam = float.Parse(argsParam[6]);
+				float scaleParam = float.Parse(argsParam[6], System.Globalization.CultureInfo.InvariantCulture);
 				transform.localScale = Vector3.one * scaleParam;
 			}
 			// Untouched parts of transPos and eulerrot are overwritten, because all six values are
@@ -350,9 +350,9 @@ public class HPAgent : MonoBehaviour,CMCallback {
 			string[] posparam = strPos.Split(new char[]{' ', ',', '\t'}, System.StringSplitOptions.RemoveEmptyEntries);
 			if (posparam.Length < 1) continue;
 			if (posparam.Length == 3) {
-				float x = float.Parse(posparam[0]);
-				float y = float.Parse(posparam[1]);
-				float z = float.Parse(posparam[2]);
+				float x = float.Parse(posparam[0], System.Globalization.CultureInfo.InvariantCulture);
+				float y = float.Parse(posparam[1], System.Globalization.CultureInfo.InvariantCulture);
+				float z = float.Parse(posparam[2], System.Globalization.CultureInfo.InvariantCulture);
 				poss.Add(new Vector3(x, y, z));
 			}
 		}
@@ -386,8 +386,8 @@ public class HPAgent : MonoBehaviour,CMCallback {
 		// to its inner text.
 		string[] argsParam = cmd.param.Split(new char[]{' ', '\t', ','}, System.StringSplitOptions.RemoveEmptyEntries);
 		string strSpeed = argsParam[0].Substring(1, argsParam[0].Length - 2);
-		float pace = float.Parse(argsParam[1]);
-		float rotSpeed = float.Parse(argsParam[2]);
+		float pace = float.Parse(argsParam[1], System.Globalization.CultureInfo.InvariantCulture);
+		float rotSpeed = float.Parse(argsParam[2], System.Globalization.CultureInfo.InvariantCulture);
 		System.Collections.Generic.List<Vector3> targets = NpcParseMoveTargets(cmd.param);
 		// this is moving act, we should change the move target 
 		if (_Actions[_actId].at == HPMgrAgents.HPActionType.kHPActMove) {
@@ -403,17 +403,17 @@ public class HPAgent : MonoBehaviour,CMCallback {
 		string[] argsParam = cmd.param.Split(new char[]{' ', '\t', ',', '<', '>'}, System.StringSplitOptions.RemoveEmptyEntries);
 		if (argsParam.Length > 3) {
 			string speedstr = argsParam[0].Substring(1, argsParam[0].Length - 2);
-			float pace = float.Parse(argsParam[1]);
-			float rotSpeed = float.Parse(argsParam[2]);
+			float pace = float.Parse(argsParam[1], System.Globalization.CultureInfo.InvariantCulture);
+			float rotSpeed = float.Parse(argsParam[2], System.Globalization.CultureInfo.InvariantCulture);
 			Vector3 target;
 			System.Collections.Generic.List<Vector3> targets = new System.Collections.Generic.List<Vector3>();
 			// The numbers after speed, pace and rotSpeed are read in triples. Leftovers that do
 			// not fill a full triple are ignored; with 10 tokens there are (10-3)/3 = 2 targets.
 			int cntPosParm = (argsParam.Length - 3) / 3;
 			for (int i = 0; i < cntPosParm; ++i) {
-				target.x = float.Parse(argsParam[i * 3 + 3]);
-				target.y = float.Parse(argsParam[i * 3 + 4]);
-				target.z = float.Parse(argsParam[i * 3 + 5]);
+				target.x = float.Parse(argsParam[i * 3 + 3], System.Globalization.CultureInfo.InvariantCulture);
+				target.y = float.Parse(argsParam[i * 3 + 4], System.Globalization.CultureInfo.InvariantCulture);
+				target.z = float.Parse(argsParam[i * 3 + 5], System.Globalization.CultureInfo.InvariantCulture);
 				targets.Add(target);
 			}
             _npc.BackMove2(targets, speedstr, pace, rotSpeed, cmd.waitHere ? this:null);
@@ -425,10 +425,10 @@ public class HPAgent : MonoBehaviour,CMCallback {
 		string[] argsParam = cmd.param.Split(new char[]{' ', ',', '<', '>', '\t'}, System.StringSplitOptions.RemoveEmptyEntries);
 		Vector3 target = Vector3.zero;
 		string speedstr = argsParam[0].Substring(1, argsParam[0].Length - 2);
-		float rotSpeed = float.Parse(argsParam[1]);
-		target.x = float.Parse(argsParam[2]);
-		target.y = float.Parse(argsParam[3]);
-		target.z = float.Parse(argsParam[4]);
+		float rotSpeed = float.Parse(argsParam[1], System.Globalization.CultureInfo.InvariantCulture);
+		target.x = float.Parse(argsParam[2], System.Globalization.CultureInfo.InvariantCulture);
+		target.y = float.Parse(argsParam[3], System.Globalization.CultureInfo.InvariantCulture);
+		target.z = float.Parse(argsParam[4], System.Globalization.CultureInfo.InvariantCulture);
         _npc.Face2(target, speedstr, rotSpeed, cmd.waitHere ? this:null);
 	}
 	
