@@ -335,14 +335,14 @@ public class HPMgrAgents {
 						int firstpos = strMoveParam.IndexOf('<');
 						string strPos = strMoveParam.Substring(firstpos, strMoveParam.Length - firstpos);
 						rstrSplitg = strPos.Split(new char[]{'<', '>',','}, System.StringSplitOptions.RemoveEmptyEntries);
-						act.startPos = new Vector3(float.Parse(rstrSplitg[0]), float.Parse(rstrSplitg[1]), float.Parse(rstrSplitg[2]));
+						act.startPos = new Vector3(float.Parse(rstrSplitg[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(rstrSplitg[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(rstrSplitg[2], System.Globalization.CultureInfo.InvariantCulture));
 						group.actions.Add(act);
 						
 						act.reversed = true;
 						// Points at the last three numbers, for example 9 numbers give index 6,
 						// which is the final waypoint.
 						firstpos = rstrSplitg.Length-3;
-						act.startPos = new Vector3(float.Parse(rstrSplitg[firstpos]), float.Parse(rstrSplitg[firstpos + 1]), float.Parse(rstrSplitg[firstpos + 2]));
+						act.startPos = new Vector3(float.Parse(rstrSplitg[firstpos], System.Globalization.CultureInfo.InvariantCulture), float.Parse(rstrSplitg[firstpos + 1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(rstrSplitg[firstpos + 2], System.Globalization.CultureInfo.InvariantCulture));
 						group.actions.Add(act);
 						pos += 2;
 						continue;
@@ -377,15 +377,15 @@ public class HPMgrAgents {
 				// = 2 points; a partial trailing set is ignored.
 				int cntstart = (pars.Length - 1) / 4;
 				for(int _j = 0; _j < cntstart; ++_j) {
-					group.startPoints.Add(new Vector4(float.Parse(pars[1 + _j * 4]), float.Parse(pars[1 + _j * 4 + 1]), 
-															float.Parse(pars[1 + _j * 4 + 2]), float.Parse(pars[1 + _j * 4 + 3])));
+					group.startPoints.Add(new Vector4(float.Parse(pars[1 + _j * 4], System.Globalization.CultureInfo.InvariantCulture), float.Parse(pars[1 + _j * 4 + 1], System.Globalization.CultureInfo.InvariantCulture), 
+															float.Parse(pars[1 + _j * 4 + 2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(pars[1 + _j * 4 + 3], System.Globalization.CultureInfo.InvariantCulture)));
 				}
 			} else if (strLine.StartsWith("model=")) {
 				string[] pars = strLine.Split(new char[]{'=', ' ', '\t', ','}, System.StringSplitOptions.RemoveEmptyEntries);
 				HPModel model;
 				model.path = pars[1];
-				model.scale = float.Parse(pars[2]);
-				model.shadowScale = float.Parse(pars[3]);
+				model.scale = float.Parse(pars[2], System.Globalization.CultureInfo.InvariantCulture);
+				model.shadowScale = float.Parse(pars[3], System.Globalization.CultureInfo.InvariantCulture);
 				group.models.Add(model);
 			}
 		}
@@ -453,7 +453,7 @@ public class HPMgrAgents {
 			return ;
 		// Checked before the role, so WAITHERE can follow any command.
 		HPAct actWaitHere = getAction(argsCmd[argsCmd.Count - 1]);
-		if (actWaitHere == HPAct.CMActWaitHere) {
+		if (actWaitHere == HPAct.CMActWaitHere && argsCmd.Count > 1) {
 			cmd.waitHere = true;
 			argsCmd.RemoveAt(argsCmd.Count - 1);
 		}
@@ -473,8 +473,11 @@ public class HPMgrAgents {
 			if (act == HPAct.CMActUnknown) return ;
 			cmd.role = HPRole.CMRoleSystem;
 			cmd.act = act;
-			if (argsCmd.Count > 1)
+			if (argsCmd.Count > 1) {
 				cmd.param = cmdStr.Substring(argsCmd[0].Length + 1);
+				if (cmd.waitHere)
+					cmd.param = cmd.param.Substring(0, cmd.param.LastIndexOf(kHpStrActWaitHere)).TrimEnd(' ', '\t', ',');
+			}
 		}
 	}
 	
