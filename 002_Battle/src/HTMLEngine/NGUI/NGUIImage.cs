@@ -34,6 +34,7 @@ namespace HTMLEngine.NGUI
             }
 
             UISpriteData sprite = NGUIDevice.DefaultAtlas.GetSprite(spriteName);
+            if (sprite == null) return;
             this.maxWidth = (short)sprite.width;
             this.maxHeight = (short)sprite.height;
         }
@@ -90,7 +91,7 @@ namespace HTMLEngine.NGUI
                     // link text as the parameter.
                     BoxCollider coll = sprite.gameObject.AddComponent<BoxCollider>();
                     coll.isTrigger = true;
-                    coll.center = new Vector3(rect.Width * 0.5f, 0, 0);
+                    coll.center = Vector3.zero;
                     coll.size = new Vector3(rect.Width, rect.Height, 1);
                     USEventListener t1 = USEventListener.Get(sprite.gameObject);
                     t1.onClick += MGRChat.OnHref;
