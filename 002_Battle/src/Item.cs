@@ -727,8 +727,10 @@ public class Item : Goods
                             effectArea = thisLineArr[11];
                             break;
                         case GOODS_TYPE._GOODS_TYPE_STUFF:
-                        case GOODS_TYPE._GOODS_TYPE_SOUL:
                             effectArea = thisLineArr[10];
+                            break;
+                        case GOODS_TYPE._GOODS_TYPE_SOUL:
+                            effectArea = thisLineArr[9];
                             break;
                         case GOODS_TYPE._GOODS_TYPE_mapIdentify_Card:
                             effectArea = thisLineArr[8];
@@ -1258,7 +1260,7 @@ public class Item : Goods
         }
         if (amount > 0)
         {
-            if (item.MaxStackCount > 1)
+            if (item.MaxStackCount < 1)
             {
                 if (r.GetBagSurplusGrid() > 0)
                 {
@@ -1285,7 +1287,7 @@ public class Item : Goods
                     }
                 }
 
-                if (totalCouldAdd < item.MaxStackCount * amount)
+                if (totalCouldAdd < amount)
                 {
                     flag = false;
                 }
