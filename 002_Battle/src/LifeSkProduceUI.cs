@@ -623,6 +623,7 @@ public class LifeSkProduceUI : UI, NetListener, NetListenerEx, TouchListener
             {
                 _tf_info_Pro1.SetActive(false);
                 _tf_info_Pro2.SetActive(false);
+                UpdataStuff();
                 return;
             }
             else
