@@ -174,6 +174,10 @@ public class LineupUI : UI, NetListener, NetListenerEx, TouchListener
                         }
                         else
                         {
+                            for (int p = 0; p < _self._petList.Count; p++)
+                            {
+                                _self._petList[p].SetLineupPos((int)_state - 1, 0);
+                            }
                             _self._pets[(int)_state - 1] = new Pet[2][];
                             if (_self._pets_Last[(int)_state - 1][0] != null)
                             {
@@ -217,7 +221,10 @@ public class LineupUI : UI, NetListener, NetListenerEx, TouchListener
 		{
 			GetInstance().ShowUI();
 			
-			GetInstance().ChangeLineup((STATE_LINEUP_UI)((int)objEx));
+			if (objEx is int || objEx is STATE_LINEUP_UI)
+			{
+				GetInstance().ChangeLineup((STATE_LINEUP_UI)((int)objEx));
+			}
 			////////////////////////////战斗界面打开确保挂机界面隐藏
 			if (BattleHangUpUI.GetInstance() != null)
 			{
@@ -227,7 +234,7 @@ public class LineupUI : UI, NetListener, NetListenerEx, TouchListener
         
         // objEx is stored as the pet to highlight. When it is set, the list preselects that pet
         // instead of the hero.
-        _self._petNew = (Pet)objEx;
+        _self._petNew = objEx as Pet;
 		UIManager.UISet(id,_self,preUI);
 		return _self;
 	} 
