@@ -341,8 +341,8 @@ public class MGRBattleNames : MonoBehaviour
 			//是否在相机前面，考虑在lateupdate，会导致开始时，匆忙度下看不到血蓝条
 			bool front = l.front( Globals.mainCamera );
 			l.SetActive( front );
-			l.SetLabelActive( l.visible );
-			l.SetHPMPActive( l.hpMpVisible );
+			l.SetLabelActive( l.visible && front );
+			l.SetHPMPActive( l.hpMpVisible && front );
 			
 			Vector3 p = l.calcLabelPos( Globals.mainCamera );			
 			//must integer to avoid pid
