@@ -877,6 +877,13 @@ public class MGRChat
                 else
                     PlayVoiceAnimation(mc.transform, voiceId, true);
             }
+            else
+            {
+                string voiceId = (string)objEx;
+                VoiceClip clip = _voices[voiceId];
+                clip.state = ClipState.kCSRemote;
+                _voices[voiceId] = clip;
+            }
         }
     }
 
