@@ -153,9 +153,9 @@ public class MGRNames : MonoBehaviour, USCameraEventInterface
         int index = _Labels.FindIndex(x => obj == x.owner);
         if (index >= 0)
         {
-            float scale = _labelSize / (float)Globals.uiFont.defaultSize;
+            float scale = size / (float)Globals.uiFont.defaultSize;
             Vector3 lablescale = Vector3.one;
-            lablescale.Set(scale, scale, 1);
+            lablescale.Set(scale * Sdk.Tools._GameScreenWidthScale, scale * Sdk.Tools._GameScreenHeightScale, 1);
 
             _Labels[index].label.transform.localScale = lablescale;
         }
