@@ -10,7 +10,7 @@ public class MZ2Maze : MonoBehaviour
 
     void Update()
     {
-        Vector3 p = transform.position;
+        Vector3 p = transform.localPosition;
 
         transform.localPosition = new Vector3(Rounded(p.x), 0, Rounded(p.z));
     }
