@@ -272,6 +272,10 @@ public class MapData
 				// area rows are position, rotation and scale, each with x,y,z; a row configured as
 				// "0" stays null here.
 				float[][] area = areaArr_Out[i];
+				if(area == null)
+				{
+					continue;
+				}
 				//传送门名称作为物体名称
 				GameObject gO = new GameObject(string.Empty + outNameArr_Out[i]);
 				BoxCollider boxCollider = gO.AddComponent<BoxCollider>();
@@ -428,6 +432,7 @@ public class MapData
             {
             int outDataCount = OutData.Length;
 			MapData.areaArr_Out = new float[OutData.Length][][];
+			MapData.outNameArr_Out = new string[OutData.Length];
 			for(int j = 0; j < outDataCount; j++)
             {
                 MapData.outNumArr_Out = Sdk.Tools.addToIntArr(MapData.outNumArr_Out, Sdk.Tools.str2int(OutData[j][0]));
@@ -444,11 +449,10 @@ public class MapData
 					MapData.inNumArr_Out = Sdk.Tools.addToIntArr(MapData.inNumArr_Out, Sdk.Tools.str2int(OutData[j][4]));
 				}
 				
-				// Names are also appended only when present, so LoadOutMap expects every row to
-				// have one.
+				// Names are stored by row index, so a row without one leaves a null slot.
 				if(OutData[j].Length > 6)
 				{
-					MapData.outNameArr_Out = Sdk.Tools.addToStrArr(MapData.outNameArr_Out, OutData[j][6]);
+					MapData.outNameArr_Out[j] = OutData[j][6];
 				}
             }
             }
