@@ -83,16 +83,15 @@ public class MaskWord{
 										        //对单个字进行匹配
 												tmpStr = mask;
 										}
-										// Joins the words as alternatives with "|". The test uses
-										// the array index, so the last word in the file gets no
-										// separator.
-										if(i!= maskWordArr.Length-1){
-												tmpStr += "|";
+										// Joins the words as alternatives with "|", placed before
+										// every word except the first one added.
+										if(sb.Length > 0){
+												sb.Append("|");
 										}
 										sb.Append(tmpStr);
 								}
 						}
-						adminRegex = new Regex(sb.ToString());
+						adminRegex = sb.Length > 0 ? new Regex(sb.ToString()) : null;
 				}
 		}
 		
@@ -101,6 +100,7 @@ public class MaskWord{
 		{
 				// Returns {src, null} when the text is clean or filtering is off, and {src,
 				// message} when a match is found. The source text is always returned unchanged.
+				ReadFileData();
 				if(isFilter && !Sdk.Tools.isNull(src) && adminRegex != null)
 				{
 						string des = adminRegex.Replace(src, "*");
