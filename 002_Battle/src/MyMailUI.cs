@@ -110,8 +110,8 @@ public class MyMailUI : UI, NetListener, NetListenerEx, TouchListener
 	{
 		if(objEx!=null)
 		{
-			// The caller passes the tab as 1-based, so 2 selects the outbox; a null argument keeps
-			// the previous state.
+			// The caller passes MyMessageUI's tab state, one above this enum (inbox 2, outbox 3); a
+			// null argument keeps the previous state.
 			_state = (STATE_MAIL_UI)((int)objEx - 1);
 		}
 		
@@ -1491,15 +1491,15 @@ public class MyMailUI : UI, NetListener, NetListenerEx, TouchListener
 								{
 									Item item = null;
 									Equip equip = null;
-									int goodsType = (int)js_goods[i]["type"];
+									int goodsType = (int)js_goods[j]["type"];
 									if(goodsType==8){
-										equip = new Equip_Com(js_goods[i]);
+										equip = new Equip_Com(js_goods[j]);
 									}else if(goodsType==9){
-										equip = new Equip_Gem(js_goods[i]);
+										equip = new Equip_Gem(js_goods[j]);
 									}else if(goodsType==10){
-										equip = new Equip_Fashion(js_goods[i]);
+										equip = new Equip_Fashion(js_goods[j]);
 									}else{
-										item = new Item(js_goods[i]);
+										item = new Item(js_goods[j]);
 									}
 									
 									if(equip!=null){
@@ -1804,6 +1804,7 @@ public class MyMailUI : UI, NetListener, NetListenerEx, TouchListener
 			else{
 				// A name longer than the space left is split; below the list it wraps to the next
 				// row, in the top line the rest is replaced by "...".
+				showSize = Math.Max(0, Math.Min(showSize, send_friends[i].Name.Length));
 				String strSmall = send_friends[i].Name.Substring(0 , showSize);
 				String strBig = send_friends[i].Name.Substring(showSize , send_friends[i].Name.Length-showSize);
 				
