@@ -211,8 +211,8 @@ public class Nickname
 					reNicknames = ext<Nickname>.AddOrMake(reNicknames, nicknames[i]);
 				}
 				else if( nicknames[i].IsHaveFinish == true
-						&&i+1 < nicknames.Length
-						&& replaceNum != nicknames[i+1].Number)
+						&&(i+1 >= nicknames.Length
+						|| replaceNum != nicknames[i+1].Number))
 				{
 					reNicknames = ext<Nickname>.AddOrMake(reNicknames, nicknames[i]);
 				}
@@ -246,6 +246,7 @@ public class Nickname
 		}
 		STATE_CT _type = type;
 		Nickname nickname = null;
+		bool pictureCounted = false;
 		for(int i=0;i<role.Nicknames.Length;i++)
 		{
 			if(role.Nicknames[i]._isHaveFinish){continue;}
@@ -308,7 +309,11 @@ public class Nickname
 						 {
 							// Without a total, para is added to the role's stored count before
 							// comparing, so each call adds to that running count.
-							role.PetPictureCount += para;
+							if(!pictureCounted)
+							{
+								role.PetPictureCount += para;
+								pictureCounted = true;
+							}
 							if(role.PetPictureCount >= conditions[1])
 							{
 								state = true;
