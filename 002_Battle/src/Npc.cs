@@ -631,9 +631,9 @@ public class Npc : MySprite
 			string[][] liner = Sdk.Tools.getStrLineArrEx2(content, "role:", "roleEnd", null, "\t");
             if (liner != null)
             {
-                // These per-row tables are sized by the raw row count and filled at index i, while
-                // the addTo... tables only grow for non-null rows; a null row in liner shifts the
-                // two kinds of index apart.
+                // These per-row tables are sized by the raw row count and filled at the row's
+                // compacted index, the same index the addTo... tables reach by growing only for
+                // non-null rows.
                 goodFeelingTaskArr_MapNpc = new int[liner.Length][][];
                 dialogOptionActArr_MapNpc = new int[liner.Length][][];
                 dialogOptionEventArr_MapNpc = new int[liner.Length][];
@@ -654,31 +654,31 @@ public class Npc : MySprite
                         dialogOptionArr_MapNpc = Sdk.Tools.addToStrArr2(dialogOptionArr_MapNpc, Sdk.Tools.splitStr(liner[i][5], ",", false), 1);
                         if (!liner[i][6].Equals("0"))
                         {
-                            dialogOptionActArr_MapNpc[i] = Sdk.Tools.splitStrToIntArr2(liner[i][6], "|", ",", false);
+                            dialogOptionActArr_MapNpc[numberArr_MapNpc.Length - 1] = Sdk.Tools.splitStrToIntArr2(liner[i][6], "|", ",", false);
                         }
                         if (!liner[i][7].Equals("0"))
                         {
-                            dialogOptionEventArr_MapNpc[i] = Sdk.Tools.splitStrToIntArr(liner[i][7], ",", false);
+                            dialogOptionEventArr_MapNpc[numberArr_MapNpc.Length - 1] = Sdk.Tools.splitStrToIntArr(liner[i][7], ",", false);
                         }
                         dialogOptionAppearCondArr_MapNpc = Sdk.Tools.addToStrArr(dialogOptionAppearCondArr_MapNpc, liner[i][8]);
 
                         headIconArr_MapNpc = Sdk.Tools.addToStrArr(headIconArr_MapNpc, liner[i][9]);
 						maxGoodFeelingArr_MapNpc = Sdk.Tools.addToIntArr(maxGoodFeelingArr_MapNpc, Sdk.Tools.str2int(liner[i][10]));
 
-						goodFeelingTaskArr_MapNpc[i] = Sdk.Tools.splitStrToIntArr2(liner[i][11], "|", ",", false);
+						goodFeelingTaskArr_MapNpc[numberArr_MapNpc.Length - 1] = Sdk.Tools.splitStrToIntArr2(liner[i][11], "|", ",", false);
                         goodFeelingTaskDialogArr_MapNpc = Sdk.Tools.addToStrArr2(goodFeelingTaskDialogArr_MapNpc, Sdk.Tools.splitStr(liner[i][12], "|", false), 1);
 
                         shadowSizeArr_MapNpc = Sdk.Tools.addToFloatArr(shadowSizeArr_MapNpc, Sdk.Tools.str2float(liner[i][13]));
                         bodySizeArr_MapNpc = Sdk.Tools.addToFloatArr(bodySizeArr_MapNpc, Sdk.Tools.str2float(liner[i][15]));
 
                         isAllowTouchArr_MapNpc = Sdk.Tools.addToByteArr(isAllowTouchArr_MapNpc, Sdk.Tools.str2byte(liner[i][16]));
-                        appearCondArr_MapNpc[i] = Sdk.Tools.splitStrToIntArr2(liner[i][17], "|", ",", false);
+                        appearCondArr_MapNpc[numberArr_MapNpc.Length - 1] = Sdk.Tools.splitStrToIntArr2(liner[i][17], "|", ",", false);
                         act_LoadInitArr_MapNpc = Sdk.Tools.addToStrArr(act_LoadInitArr_MapNpc, liner[i][18]);
                         name_SmallMapArr_MapNpc = Sdk.Tools.addToStrArr(name_SmallMapArr_MapNpc, liner[i][19]);
                         icon_SmallMapArr_MapNpc = Sdk.Tools.addToStrArr(icon_SmallMapArr_MapNpc, liner[i][20]);
                         if (!liner[i][21].Equals("0"))
                         {
-                            cameraPosArr_OptOpenUI_MapNpc[i] = Sdk.Tools.splitStrToFloatArr2(liner[i][21], "|", ",", false);
+                            cameraPosArr_OptOpenUI_MapNpc[numberArr_MapNpc.Length - 1] = Sdk.Tools.splitStrToFloatArr2(liner[i][21], "|", ",", false);
                         }
                         giveNeedLvArr_MapNpc = Sdk.Tools.addToIntArr(giveNeedLvArr_MapNpc, Sdk.Tools.str2int(liner[i][22]));
                         sountNumArr_MapNpc = Sdk.Tools.addToIntArr(sountNumArr_MapNpc, Sdk.Tools.str2int(liner[i][23]));
@@ -694,8 +694,8 @@ public class Npc : MySprite
             string[][] liner2 = Sdk.Tools.getStrLineArrEx2(content, "pos:", "end", null, "\t");
             if (liner2 != null)
             {
-                // Path rows are stored at index i, while the other pos tables only grow for
-                // non-null rows, so a null row shifts their indices apart.
+                // Path rows are stored at the row's compacted index, the same index the other pos
+                // tables reach by growing only for non-null rows.
                 path_AutoMoveArr_MapNpc = new float[liner2.Length][][];
                 for (int i = 0; i < liner2.Length; i++)
                 {
@@ -709,7 +709,7 @@ public class Npc : MySprite
                         rotationArr_MapNpc = Sdk.Tools.addToFloatArr(rotationArr_MapNpc, Sdk.Tools.str2float(liner2[i][3]));
                         if (!liner2[i][4].Equals("0"))
                         {
-                            path_AutoMoveArr_MapNpc[i] = Sdk.Tools.splitStrToFloatArr2(liner2[i][4], "|", ",", false);
+                            path_AutoMoveArr_MapNpc[mapNumArr_MapNpc.Length - 1] = Sdk.Tools.splitStrToFloatArr2(liner2[i][4], "|", ",", false);
                         }
                         walkSpeedArr_MapNpc = Sdk.Tools.addToFloatArr(walkSpeedArr_MapNpc, Sdk.Tools.str2float(liner2[i][5]));
                         point_MainRoleDialogArr_MapNpc = Sdk.Tools.addToFloatArr2(point_MainRoleDialogArr_MapNpc, Sdk.Tools.splitStrToFloatArr(liner2[i][6], ",", false));
@@ -722,8 +722,8 @@ public class Npc : MySprite
 
         if (numberArr_EventNpc == null)
         {
-            // Event NPCs come from /Bin, not /Data. Column 5 is optional, so bodySizeArr_EventNpc
-            // can end up shorter than the number table when some rows leave it out.
+            // Event NPCs come from /Bin, not /Data. Column 5 is optional; a row that leaves it out
+            // stores a body size of 0.
             string content = Sdk.Tools.readTextFile("/Bin/npc_event.txt");
 			string[][] liner = Sdk.Tools.getStrLineArrEx2(content, "role:", "roleEnd", null, "\t");
             if (liner != null)
@@ -738,11 +738,14 @@ public class Npc : MySprite
                         bodyArr_EventNpc = Sdk.Tools.addToStrArr(bodyArr_EventNpc, liner[i][2]);
                         faceArr_EventNpc = Sdk.Tools.addToStrArr(faceArr_EventNpc, liner[i][3]);
                         shadowSizeArr_EventNpc = Sdk.Tools.addToFloatArr(shadowSizeArr_EventNpc, Sdk.Tools.str2float(liner[i][4]));
-                        // When only some rows carry column 5, Init can index past the end of the
-                        // body-size array for the later NPCs.
+                        // A row without column 5 stores 0, which Init treats as the default size.
                         if (liner[i].Length > 5)
                         {
                             bodySizeArr_EventNpc = Sdk.Tools.addToFloatArr(bodySizeArr_EventNpc, Sdk.Tools.str2float(liner[i][5]));
+                        }
+                        else
+                        {
+                            bodySizeArr_EventNpc = Sdk.Tools.addToFloatArr(bodySizeArr_EventNpc, 0);
                         }
                     }
                 }
@@ -758,8 +761,8 @@ public class Npc : MySprite
 			string[][] liner = Sdk.Tools.getStrLineArrEx2(content, "npc:", "end", null, "\t");
             if (liner != null)
             {
-                // Only the appear conditions are stored by row index i; every other copy-map table
-                // only grows for non-null rows.
+                // The appear conditions are stored at the row's compacted index, the same index the
+                // other copy-map tables reach by growing only for non-null rows.
                 appearCondArr_CopyMapNpc = new int[liner.Length][][];
                 for (int i = 0; i < liner.Length; i++)
                 {
@@ -775,7 +778,7 @@ public class Npc : MySprite
                         battleNumArr_CopyMapNpc = Sdk.Tools.addToIntArr2(battleNumArr_CopyMapNpc, Sdk.Tools.splitStrToIntArr(liner[i][6], ",", false));
                         shadowSizeArr_CopyMapNpc = Sdk.Tools.addToFloatArr(shadowSizeArr_CopyMapNpc, Sdk.Tools.str2float(liner[i][7]));
                         isAllowTouchArr_CopyMapNpc = Sdk.Tools.addToByteArr(isAllowTouchArr_CopyMapNpc, Sdk.Tools.str2byte(liner[i][8]));
-                        appearCondArr_CopyMapNpc[i] = Sdk.Tools.splitStrToIntArr2(liner[i][9], "|", ",", false);
+                        appearCondArr_CopyMapNpc[numberArr_CopyMapNpc.Length - 1] = Sdk.Tools.splitStrToIntArr2(liner[i][9], "|", ",", false);
                         bodySizeArr_CopyMapNpc = Sdk.Tools.addToFloatArr(bodySizeArr_CopyMapNpc, Sdk.Tools.str2float(liner[i][10]));
                         posArr_CopyMapNpc = Sdk.Tools.addToFloatArr2(posArr_CopyMapNpc, Sdk.Tools.splitStrToFloatArr(liner[i][11], ",", false));
                         point_MainRoleDialogArr_CopyMapNpc = Sdk.Tools.addToFloatArr2(point_MainRoleDialogArr_CopyMapNpc, Sdk.Tools.splitStrToFloatArr(liner[i][12], ",", false));
