@@ -1985,15 +1985,17 @@ public class NpcDialogUI : UI, NetListener, NetListenerEx, TouchListener
 			// stays active so the timer callback still reaches it; OpenUI moves it back to the
 			// origin.
 			transform.localPosition = new Vector3(5000,5000,transform.localPosition.z);
-			// The effect objects are static and reused, and each play adds another onTimeOut
-			// handler to the listener of the same object.
+			// The effect objects are static and reused; the onTimeOut handler is added once per
+			// play and removed again when it fires.
 			USTimeListener ustl = USTimeListener.Get(obj,sec);
+			ustl.onTimeOut -= OnTimeOut;
 			ustl.onTimeOut += OnTimeOut;
 		}
 	}
 	
 	void OnTimeOut(USTimeListener sender)
 	{
+		sender.onTimeOut -= OnTimeOut;
 		sender.gameObject.SetActive(false);
 		
 		if(aniType == 1)//接任务
