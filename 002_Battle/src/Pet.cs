@@ -2904,11 +2904,11 @@ public class Pet : MySprite
                             CurExpValue = GetNextExp() - 0; //补上到下一级所需经验.
                         }
                     }
-                    // The loop repeats only while both another level is affordable and the role's
-                    // level allows it. Otherwise it could spin forever when the role's level
-                    // blocks the gain.
+                    // The loop repeats only while another level is affordable and both the role's
+                    // level and the level cap allow it. Otherwise it could spin forever when
+                    // either blocks the gain.
                     if ((CurExpValue - GetNextExp()) >= 0
-                        && PetLv < GameData.mainRole.Lv)
+                        && PetLv < GameData.mainRole.Lv && PetLv < MaxPetLv)
                     {
                         reCalc = true;
                     }
@@ -3220,7 +3220,7 @@ public class Pet : MySprite
         if (data != null && data.Count == 3)
         {
             pet = new Pet();
-            pet.SetPetJsonData(data);
+            pet.SetPetJsonData(data, role);
         }
         return pet;
     }
