@@ -182,9 +182,14 @@ public class PetAbstractInfoUI : MonoBehaviour{
 				// sprites.
 				for(int i=0;i<ElementAttr.Length;i++)
 				{
+					_spr_ElementArr[i].gameObject.SetActive(true);
 					_spr_ElementArr[i].spriteName = GameTools._elementIconNames[ElementAttr[i][0]-1];
 					_spr_ElementArr[i].transform.Find("Label").GetComponent<UILabel>().text = ElementAttr[i][1].ToString();
 					_spr_ElementArr[i].transform.Find("Lab-Font").GetComponent<UILabel>().text = GameTools._elementNames[ElementAttr[i][0]];
+				}
+				for(int i=ElementAttr.Length;i<_spr_ElementArr.Length;i++)
+				{
+					_spr_ElementArr[i].gameObject.SetActive(false);
 				}
 			}
 			else
