@@ -497,7 +497,8 @@ public class PetAppreciate:Sortable
 			pa = PetAppreciate.GetPetAppreciateByNum(GetAppNumByPetNum((int)param));
 		}
 
-		if(!role.PetAppreciateMeets.Contains(pa))
+		if(!role.PetAppreciateMeets.Contains(pa)&&
+		   !role.PetAppreciateUses.Contains(pa))
 		{
 			role.PetAppreciateMeets.Add(pa);
 		}
