@@ -1103,6 +1103,10 @@ public class PetDetailInfoUI : MonoBehaviour ,NetListener ,NetListenerEx
     bool isAutoModify;
     private void AutoModifyNature()
     {
+        if (!isAutoModify)
+        {
+            return;
+        }
         int amount = Item.GetItemCount(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 25, GameData.mainRole);
         if (amount > 0)
         {///可以直接 更改性格
