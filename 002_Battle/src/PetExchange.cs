@@ -102,9 +102,11 @@ public class PetExchange
 	// 加载宠物兑换数据库表
 	public static void ReadLocalData()
 	{
-		// _allExchangeTags and _allExchangeLevels are not reset here. A second load appends to
-		// them, so the tags drift out of step with the pet indexes.
+		// All arrays, _allExchangeTags and _allExchangeLevels included, are reset here. A second
+		// load starts from empty, so the tags stay in step with the pet indexes.
 		_exchangeNums = null;
+		_allExchangeTags = null;
+		_allExchangeLevels = null;
 		_exchangePetNums = null;
 		_exchangeNeeds = null;
 		_exchangeOpenLevels = null;
