@@ -936,6 +936,7 @@ public class PetFarm
                 pet.ChangePetWorkState(Pet.Pet_STATE.State_Free, 0, 0);
                 PetHome.ChangePetHomeAgent(pet, Pet.Pet_STATE.State_Plant, Pet.Pet_STATE.State_Free);
             }
+            curPlanter = null;
             curPlanterId = 0;
         }
 
