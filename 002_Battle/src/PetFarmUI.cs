@@ -56,24 +56,25 @@ public class PetFarmUI : UI, TouchListener
     public static string IsAllowOpenUI(int id, object objEx)
     {
         string strFailInfo = string.Empty;
+        Role owner = objEx == null ? GameData.mainRole : (Role)objEx;
 
         if (PetHome.selectLandIndex <= -1)
         {
             strFailInfo = "打开农场失败";
         }
-        else if (GameData.mainRole.PetHome == null)
+        else if (owner.PetHome == null)
         {
             strFailInfo = "家园未开放";
         }
-        else if (GameData.mainRole.PetHome.PetFarm == null)
+        else if (owner.PetHome.PetFarm == null)
         {
             strFailInfo = "农场未开放";
         }
-        else if (GameData.mainRole.PetHome.PetFarm.farmLands[PetHome.selectLandIndex] == null)
+        else if (owner.PetHome.PetFarm.farmLands[PetHome.selectLandIndex] == null)
         {
             strFailInfo = "此块农田尚未开启";
         }
-        else if (GameData.mainRole.PetHome.PetFarm.farmLands[PetHome.selectLandIndex].GetLandOpenFlag() > 0)
+        else if (owner.PetHome.PetFarm.farmLands[PetHome.selectLandIndex].GetLandOpenFlag() > 0)
         {
             strFailInfo = "此块农田尚未开启";
         }
