@@ -131,10 +131,10 @@ public class PetFuseTools
 		int tempRate = 0;
 		if(mainPet!=null && vicePet!=null)
 		{
-			int tempIndex = Tools.getIndexByInt(fuseMainPetNumbers,mainPet.Number);
-			int tempIndex2 = Tools.getIndexByInt(fuseMixPetNumbers,vicePet.Number);
-			// The main pet and the vice pet must both first match the same row. A pair that only
-			// appears in a later row is not found and gives 0. The same rule applies in
+			int tempIndex = GetFuseRowIndex(mainPet.Number,vicePet.Number);
+			int tempIndex2 = tempIndex;
+			// The main pet and the vice pet must both match the same row. The first such row is
+			// used, and a pair with no such row gives 0. The same rule applies in
 			// GetFuseDstPetNum.
 			if(tempIndex>-1 && tempIndex2 == tempIndex && fuseSuccessRates!=null)
 			{
@@ -171,8 +171,8 @@ public class PetFuseTools
 		int tempIndex1 = -1;
 		int tempIndex2 = -1;
 
-		tempIndex1 = Tools.getIndexByInt(fuseMainPetNumbers,mainPetNum);
-		tempIndex2 = Tools.getIndexByInt(fuseMixPetNumbers,vicePetNum);
+		tempIndex1 = GetFuseRowIndex(mainPetNum,vicePetNum);
+		tempIndex2 = tempIndex1;
 		if(tempIndex1>-1 && tempIndex2>-1 && tempIndex1== tempIndex2 && fusePetNumbers!=null)
 		{
 			return fusePetNumbers[tempIndex1];
@@ -388,6 +388,18 @@ public class PetFuseTools
 				}
 			}
 		}
+	}
+
+	private static int GetFuseRowIndex(int mainPetNum,int vicePetNum)
+	{
+		for(int i=0;fuseMainPetNumbers!=null && fuseMixPetNumbers!=null && i<fuseMainPetNumbers.Length && i<fuseMixPetNumbers.Length;i++)
+		{
+			if(fuseMainPetNumbers[i] == mainPetNum && fuseMixPetNumbers[i] == vicePetNum)
+			{
+				return i;
+			}
+		}
+		return -1;
 	}
 
 	private static void Clear()
