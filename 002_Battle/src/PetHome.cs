@@ -2032,7 +2032,7 @@ public class PetHome : Sdk.NetListener, Sdk.NetListenerEx
             delIndex = -1;
             // Any change to a non-free state first removes the pet's walking agent, if there is
             // one.
-            for (int i = 0; i < curEnterPetHome.freeAgents.Count; i++)
+            for (int i = 0; curEnterPetHome.freeAgents != null && i < curEnterPetHome.freeAgents.Count; i++)
             {
                 agent = curEnterPetHome.freeAgents[i];
                 if (agent)
