@@ -248,7 +248,10 @@ public class PetHomeNoteUI : UI, TouchListener
         TouchCenter.registerListener(this);
         // Re-enabling restarts the timer; OnDisable stops it so no tick runs while hidden.
         if (_listNote.Count > 0)
+        {
+            StopCoroutine("UpdateNoteTime");
             StartCoroutine("UpdateNoteTime");
+        }
      
     }
 
