@@ -1231,9 +1231,9 @@ public class PetHomeReseurchUI : UI, NetListener, NetListenerEx, TouchListener
                         tmpResult.type = 4; //装备
                         tmpResult.id = (Int32)subJson[j];
                         // The equipment number and attributes come from the local temp lists at
-                        // the same index j.
-                        tmpResult.num = this._listTempInfo[j].Num;
-                        tmpResult.extendDataArr = GameData.mainRole._petTempEquips[j].attValue.ToArray();
+                        // index j - 1, since ids start at position 1.
+                        tmpResult.num = this._listTempInfo[j - 1].Num;
+                        tmpResult.extendDataArr = GameData.mainRole._petTempEquips[j - 1].attValue.ToArray();
                         tmpResult.quality = Pet_Equip.GetEquipQuility(tmpResult.num);
                         tmpResult.icon = Pet_Equip.GetPetEquipIconPathByNum(tmpResult.num);
                         this.sb.Length = 0;
