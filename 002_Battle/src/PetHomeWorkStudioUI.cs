@@ -308,13 +308,13 @@ public class PetHomeWorkStudioUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.T
         }
         else
         {
-            // Kept so the confirm listener and the 1227 response know which box is being unlocked.
-            willOpenBoxObj = _listItemInfo[index];
-            // A request is already in flight. The box is remembered, but no new prompt is shown.
+            // A request is already in flight. No new prompt is shown.
             if (isSending)
             {
                 return;
             }
+            // Kept so the confirm listener and the 1227 response know which box is being unlocked.
+            willOpenBoxObj = _listItemInfo[index];
             // Only the box right after the last opened one may be unlocked. Any later box is
             // refused before the prompt is shown.
             if (willOpenBoxObj.BoxNum > GameData.mainRole.PetHome.WorkShopOpenAmount + 1)
@@ -367,6 +367,10 @@ public class PetHomeWorkStudioUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.T
 
 	void ClickExchange()
 	{
+		if (!_listItemInfo[SelectedIndex].IsOpen)
+		{
+			return;
+		}
 		// These client-side checks only avoid pointless requests. The server can still refuse,
 		// which comes back as result 1.
 		if (_listItemInfo[SelectedIndex].SoldOut)
@@ -381,7 +385,8 @@ public class PetHomeWorkStudioUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.T
 			return;
 		}
 
-		SendExchangeWorkShopItem(SelectedIndex);
+		_sendingIndex = _listItemInfo[SelectedIndex].BoxNum - 1;
+		SendExchangeWorkShopItem(_sendingIndex);
 	}
 
 	/// <summary>
@@ -429,6 +434,7 @@ public class PetHomeWorkStudioUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.T
 	}
 
     bool isSending;
+    int _sendingIndex;
 	public void callBack(int act, int result, string strData, string sendDebugInfo, System.Object objEx)
 	{
         try
@@ -479,20 +485,27 @@ public class PetHomeWorkStudioUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.T
 		{
 			return;
 		}
+        // The reply is for the item recorded when the request was sent, whatever is selected now.
+        PetHome.WorkShopItem sentItem = GameData.mainRole.PetHome.listWorkShopItem[_sendingIndex];
+        string sentName = Item.SpecificProperty_forType((Goods.GOODS_TYPE)sentItem.type, sentItem.num, 2);
         int exPoint = PetHome.GetPetHomeScoreByOperate(PetHome.PH_Score_type.PH_Score_WorkStudio);
-        GameData.mainRole.AddPetHomeScore(exPoint, PetHome.HomeLogAct.LogAct_ExchangInWorkStudio, GameData.GetServerTime(), _listItemInfo[SelectedIndex].Name, exPoint);
+        GameData.mainRole.AddPetHomeScore(exPoint, PetHome.HomeLogAct.LogAct_ExchangInWorkStudio, GameData.GetServerTime(), sentName, exPoint);
 
-        UI_Alert.ShowAlert("兑换成功！恭喜获得物品 " + _listItemInfo[SelectedIndex].Name + "，家园积分 [00ff00]+" + exPoint, 1);
+        UI_Alert.ShowAlert("兑换成功！恭喜获得物品 " + sentName + "，家园积分 [00ff00]+" + exPoint, 1);
         // Points are deducted locally here after a successful exchange. Both the top bar and the
         // right panel show them, so both are refreshed.
-        GameData.mainRole.PetHomeProducePoint -= _listItemInfo[SelectedIndex].NeedAmount;
+        GameData.mainRole.PetHomeProducePoint -= sentItem.needAmount;
         UpdateTopAssert();
         UpdatePetHomeProducePoint();
         JSONObject obj = JSON.Load(strData);
 		Goods.UpdateGoodsByJson(1205, 1, obj, GameData.mainRole);
 
-		GameData.mainRole.PetHome.listWorkShopItem[SelectedIndex].soldOut = true;
-		_listItemInfo[SelectedIndex].SoldOut = true;
+		sentItem.soldOut = true;
+		PH_ItemWSInfo sentInfo = _listItemInfo.Find(x => x.gameObject.activeSelf && x.BoxNum == _sendingIndex + 1);
+		if (sentInfo != null)
+		{
+			sentInfo.SoldOut = true;
+		}
 	}
 
 	class MyGameListener : GameListener
