@@ -403,7 +403,7 @@ public class PetSkillBlessUI : UI, NetListener, NetListenerEx, Sdk.TouchListener
         for (int i = 0; i < GameData.mainRole._petSkillStones.Count; i++)
         {
             if (GameData.mainRole._petSkillStones[i].GetOwnPetId() == 0)
-                AddSkill(GameData.mainRole._petSkillStones[i].GetStoneNumber(), 1, 1, GameData.mainRole._petSkillStones[i].GetStoneId());
+                AddSkill(GameData.mainRole._petSkillStones[i].GetStoneNumber(), GameData.mainRole._petSkillStones[i].GetStoneLv(), 1, GameData.mainRole._petSkillStones[i].GetStoneId());
         }
 
         UpdateGameAssets();
@@ -474,9 +474,9 @@ public class PetSkillBlessUI : UI, NetListener, NetListenerEx, Sdk.TouchListener
         {
             Print.printError(string.Format("SelectIndex - > {0}", SelectIndex));
 
-            // This clears the old selection by index before replacing it. With SelectIndex at -1
-            // this indexing throws.
-            lists[SelectIndex].Selected = false;
+            // This clears the old selection by index, when there is one, before replacing it.
+            if (SelectIndex >= 0 && SelectIndex < lists.Count)
+                lists[SelectIndex].Selected = false;
             SelectIndex = newIndex;
         }
     }
@@ -862,9 +862,15 @@ public class PetSkillBlessUI : UI, NetListener, NetListenerEx, Sdk.TouchListener
         exchangeContainerBtn.select = false;
 
         if (curState == (int)PET_BLESS_STATE.TEMPBAG && _listTempInfo.Count > 0)
-            _listTempInfo[SelectIndex].Selected = false;
+        {
+            if (SelectIndex >= 0 && SelectIndex < _listTempInfo.Count)
+                _listTempInfo[SelectIndex].Selected = false;
+        }
         else if (curState == (int)PET_BLESS_STATE.SKILLBAG && _listSkillInfo.Count > 0)
-            _listSkillInfo[SelectIndex].Selected = false;
+        {
+            if (SelectIndex >= 0 && SelectIndex < _listSkillInfo.Count)
+                _listSkillInfo[SelectIndex].Selected = false;
+        }
         else if (curState == (int)PET_BLESS_STATE.EXCHANGE)
         {
 
