@@ -42,6 +42,12 @@ public class PetSkillExchangeUI : UI, NetListener, NetListenerEx, TouchListener 
 
 	private bool isSending = false;
 
+	private int _sendingNum;
+
+	private int _sendingCost;
+
+	private string _sendingName;
+
 	private List<PetSkillExInfo> _listExchangeInfo = new List<PetSkillExInfo>();
 
 	private int curIndex = 1;
@@ -171,9 +177,16 @@ public class PetSkillExchangeUI : UI, NetListener, NetListenerEx, TouchListener 
 			tmp ++;
 		}
 
-		// The first tile is always selected again after every refresh, even when the filtered list
-		// is empty.
-		SelectedIndex = 0;
+		// The first tile is selected again after every refresh when the filtered list has skills;
+		// otherwise the left panel is cleared.
+		if (tmp > 0) {
+			SelectedIndex = 0;
+		} else {
+			_labSkillDesc.text = "";
+			_labSkillName.text = "";
+			_needAmount.text = "";
+			_texSkillIcon.mainTexture = null;
+		}
 
 		// Float division so that a partial page counts: 23 skills give 2.3, rounded up to 3 pages.
 		float d = allSkills.Count / (float) SKILLS_PER_PAGE;
@@ -252,6 +265,7 @@ public class PetSkillExchangeUI : UI, NetListener, NetListenerEx, TouchListener 
 	}
 
 	private void ClickExchange() {
+		if (!_listExchangeInfo[SelectedIndex].gameObject.activeSelf) return;
 		int rate = _listExchangeInfo[SelectedIndex].NeedAmount;
 		// Checked on the client only to warn early; the server reply decides the outcome.
 		if (GameData.mainRole.PetSkillPebble < rate) {
@@ -259,6 +273,9 @@ public class PetSkillExchangeUI : UI, NetListener, NetListenerEx, TouchListener 
 			return;
 		}
 		int num = _listExchangeInfo[SelectedIndex].Num;
+		_sendingNum = num;
+		_sendingCost = rate;
+		_sendingName = _listExchangeInfo[SelectedIndex].Name;
 		SendExchangePetSkill(num);
 	}
 
@@ -313,11 +330,10 @@ public class PetSkillExchangeUI : UI, NetListener, NetListenerEx, TouchListener 
 		if (string.IsNullOrEmpty(strData)) return;
 		int id = Tools.str2int(strData);
 
-		// The reply uses the tile still selected; changing the selection while the request waits
-		// would credit a different skill.
-		UI_Alert.ShowAlert("兑换成功！恭喜获得宠物技能|"+_listExchangeInfo[SelectedIndex].Name, 1);
-		GameData.mainRole.AddPetSkillPebble(-_listExchangeInfo[SelectedIndex].NeedAmount, 0, 0, null);
-		Pet_SkillStone skill = new Pet_SkillStone(_listExchangeInfo[SelectedIndex].Num);
+		// The reply uses the skill recorded when the request was sent, whatever is selected now.
+		UI_Alert.ShowAlert("兑换成功！恭喜获得宠物技能|"+_sendingName, 1);
+		GameData.mainRole.AddPetSkillPebble(-_sendingCost, 0, 0, null);
+		Pet_SkillStone skill = new Pet_SkillStone(_sendingNum);
 		skill.SetStoneId(id);
 		GameData.mainRole._petSkillStones.Add(skill);
 	}
