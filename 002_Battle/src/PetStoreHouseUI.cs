@@ -652,7 +652,7 @@ public class PetStoreHouseUI : UI, DragListener, NetListener, NetListenerEx, Tou
             Print.printString("原长度 -- > petsInStore.Count = " + petsInStore.Count);
             // When the computed list index is past the end, the pet is removed by reference
             // instead of by position, so the list still loses that pet.
-            if (index + (curStorePage - 1) * BAG_AND_STORELINE_MAX > petsInStore.Count)//超过页面长度   <针对 顺着点击的连续出右侧的gridin >
+            if (index + (curStorePage - 1) * BAG_AND_STORELINE_MAX >= petsInStore.Count)//超过页面长度   <针对 顺着点击的连续出右侧的gridin >
             {
                 petsInStore.Remove(pet);
             }
