@@ -102,6 +102,7 @@ public class PetUI : UI, NetListener, NetListenerEx, TouchListener {
             {
                 lineUpPetList.Add(_petList[i]);
                 _petList.Remove(_petList[i]);
+                i--;
             }
         }
         if (_petList != null && _petList.Count > 0)
