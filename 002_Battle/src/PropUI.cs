@@ -574,7 +574,10 @@ public class PropUI :  UI,NetListener,NetListenerEx,TouchListener
 		uiGrid.hideInactive=false;//为了方便寻找和滑动到当前位置
 		uiGrid.Reposition();
 
-		UpdataNicknameInfo();
+		if(null!=_lastSelectnickname_Obj)
+		{
+			UpdataNicknameInfo();
+		}
 	}
 
 	void UpdataChangeNObjs(GameObject sender)
@@ -1065,8 +1068,11 @@ public class PropUI :  UI,NetListener,NetListenerEx,TouchListener
 			}
 			else if(sender.name.StartsWith("IBtn-ChangeName"))
 			{
-				// _lastSelectnickname_Obj is set to the first row in InitChangeNameUI, so this
-				// assumes at least one title row exists.
+				// No row is selected when the role has no titles.
+				if(null==_lastSelectnickname_Obj)
+				{
+					return true;
+				}
 				UILink uiLink=_lastSelectnickname_Obj.GetComponent<UILink>();
 				Nickname nickname_Tmp=uiLink.Nickname;
 				if(!nickname_Tmp.IsHaveFinish)
