@@ -418,6 +418,15 @@ public class QuizHistoryUI : QuizState, NetListener, NetListenerEx, TouchListene
             }
             else if (result == 1) {//failed
                 UI_Alert.ShowAlert(strData, 1.0f);
+                if (act == 2205 && _listGetResult.Count > 0) {
+                    _listGetResult.RemoveAt(0);
+                    if (_listGetResult.Count > 0) {
+                        SendGetQuizResult(_listGetResult[0]);
+                    }
+                    else {
+                        ShowEvents();
+                    }
+                }
             }
 
         } catch (System.Exception ex) {
