@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Sdk;
 using TinyJSON;
 using UnityEngine;
@@ -144,8 +145,10 @@ public class Race
 								break;
 							}
 						}
-						// If no entry matched the requested type, rd stays null and existed stays
-						// true, so this line and Setup receive null.
+						// If no entry matched the requested type, rd stays null and the reply is
+						// ignored.
+						if (rd == null)
+							return;
 						if (existed && rd.hasResult())
 						{
 							if (findById(_raceAwarded, rd.id)==null)
@@ -487,11 +490,11 @@ public class Race
 			model.id = int.Parse(arr[0]);
 			model.name = arr[1];
 			model.model = arr[2];
-			model.scale = float.Parse(arr[3]);
-			model.shadow = float.Parse(arr[4]);
+			model.scale = float.Parse(arr[3], CultureInfo.InvariantCulture);
+			model.shadow = float.Parse(arr[4], CultureInfo.InvariantCulture);
 			model.head = arr[5];
-			model.aniSpeedNormal = float.Parse(arr[6]);
-			model.aniSpeedFrenzy = float.Parse(arr[7]);
+			model.aniSpeedNormal = float.Parse(arr[6], CultureInfo.InvariantCulture);
+			model.aniSpeedFrenzy = float.Parse(arr[7], CultureInfo.InvariantCulture);
 			_cfgModels.Add(model);
 		}
 
@@ -838,7 +841,7 @@ public class Race
                 }
 			}
 		}
-		else
+		// awarded races
 		{
 			JSONObject awd = jd[3];
 			if (awd.Count > 0)
