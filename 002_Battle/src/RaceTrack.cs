@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Catmull-Rom path. The first and last control points only steer the ends, so the drivable path
@@ -121,18 +122,18 @@ public class RaceTrack
 		if (4 * cvs == list.Length - 5)
 		{
 			_subdivide = int.Parse(list[2]);
-			_totlen = float.Parse(list[3]);
-			_groundOffset = float.Parse(list[4]);
+			_totlen = float.Parse(list[3], CultureInfo.InvariantCulture);
+			_groundOffset = float.Parse(list[4], CultureInfo.InvariantCulture);
 
 			_cvs = new Vector3[cvs];
 			_cvdis = new float[cvs];
 
 			for (int i = 0; i < cvs; i++)
 			{
-				float x = float.Parse(list[5 + 4 * i + 0]);
-				float y = float.Parse(list[5 + 4 * i + 1]);
-				float z = float.Parse(list[5 + 4 * i + 2]);
-				_cvdis[i] = float.Parse(list[5 + 4 * i + 3]);
+				float x = float.Parse(list[5 + 4 * i + 0], CultureInfo.InvariantCulture);
+				float y = float.Parse(list[5 + 4 * i + 1], CultureInfo.InvariantCulture);
+				float z = float.Parse(list[5 + 4 * i + 2], CultureInfo.InvariantCulture);
+				_cvdis[i] = float.Parse(list[5 + 4 * i + 3], CultureInfo.InvariantCulture);
 
 				_cvs[i] = new Vector3(x, y, z);
 			}
