@@ -1059,23 +1059,24 @@ public class Role : RoleBase
                     _copyMapHaveJoinCounts = Sdk.Tools.addToIntArr(_copyMapHaveJoinCounts, count);
                 }
 
-                // Maps with no reset entry fall back to the VIP default. Once a value is found, it
-                // carries on to the maps after it.
+                // Maps with no reset entry fall back to the VIP default. A value found for one map
+                // applies to that map only.
                 int resetTimesDef = Vip.GetFunctionMaxTimesByCurVip(Vip.VipType.VipType_copyMapResetTimes, _vipLv);
                 TinyJSON.JSONObject js_everyReset = js_copyMap[5];
                 for (int i = 0; i < CopyMap._copyMapNums.Length; i++)
                 {
+                    int resetTimes = resetTimesDef;
                     if (js_everyReset != null)
                     {
                         for (int j = 0; j < js_everyReset.Count; j++)
                         {
                             if (js_everyReset[string.Empty + CopyMap._copyMapNums[i]] != null)
                             {
-                                resetTimesDef = (int)js_everyReset[string.Empty + CopyMap._copyMapNums[i]];
+                                resetTimes = (int)js_everyReset[string.Empty + CopyMap._copyMapNums[i]];
                             }
                         }
                     }
-                    _copyMapResetTimes = Sdk.Tools.addToIntArr(_copyMapResetTimes, resetTimesDef);
+                    _copyMapResetTimes = Sdk.Tools.addToIntArr(_copyMapResetTimes, resetTimes);
                 }
             }
 
