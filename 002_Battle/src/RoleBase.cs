@@ -1266,29 +1266,28 @@ public class RoleBase : RoleSprite
 		{
 			if(subType == (int)GameTools.ROLE_BASE_ATTR.ROLE_BASE_MaxHP)
 			{
-				// The first call, or any growth in the max value, stores the new max. The inner
-				// test compares against the value just stored, so it is false here and current HP
-				// is not raised to the new max.
+				// The first call, or any growth in the max value, stores the new max. When the max
+				// grows after the first call, current HP is raised to the new max.
 				if(_lastMaxHp <= 0 || _lastMaxHp < value)
 				{
-					_lastMaxHp = value;
-					if(_lastMaxHp < value)
+					if(_lastMaxHp > 0 && _lastMaxHp < value)
 					{
 						CurHp = value; // 当前值这里作处理
 					}
+					_lastMaxHp = value;
 				}
 			}
 			else if(subType == (int)GameTools.ROLE_BASE_ATTR.ROLE_BASE_MaxMP)
 			{
-				// This mirrors the max-HP branch. The inner check follows the assignment above, so
-				// CurMp is not set through this path.
+				// This mirrors the max-HP branch. When the max grows after the first call, CurMp
+				// is set to the new max.
 				if(_lastMaxMp <= 0 || _lastMaxMp < value)
 				{
-					_lastMaxMp = value;
-					if(_lastMaxMp < value)
+					if(_lastMaxMp > 0 && _lastMaxMp < value)
 					{
 						CurMp = value; // 当前值这里作处理
 					}
+					_lastMaxMp = value;
 				}
 			}
 		}
