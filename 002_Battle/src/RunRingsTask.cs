@@ -243,7 +243,7 @@ public class RunRingsTask : Task
 
 										//替换字符
 										string[] strArr = null;
-										strArr = Sdk.Tools.addToStrArr(strArr,""+FinishCond[0][2]);
+										strArr = Sdk.Tools.addToStrArr(strArr,""+FinishCond[0][3]);
 										strArr = Sdk.Tools.addToStrArr(strArr,Item.GetItemName(Goods.GOODS_TYPE._GOODS_TYPE_SpecialTask,FinishCond[0][2]));
 										// This uses the hand-in NPC resolved from element 4
 										// earlier, so that lookup must run before this branch.
