@@ -364,11 +364,11 @@ namespace Sdk
                             }
                             end(netResult.act, RESULT_NET_FAILURE, errStr);
                             SysLog.AddContentToFile(Tools.GetResPathDirectoryInfo().Parent.FullName + "/联网", "HTTP 异常.txt", errStr + "\r\n");
-                            // This return skips the dequeue below, so the failed request stays at
-                            // the head of the queue and the requests after it are never started.
-                            return;
+                            // Leaving the loop runs the dequeue below, so the next queued request
+                            // is started.
+                            break;
                         }
-                        // The loop is left only after a 200 response has been handed to end().
+                        // The loop is left after a response has been handed to end().
                         break;
                     }
                     catch (System.Exception e)
@@ -398,15 +398,25 @@ namespace Sdk
                         {
                             end(netResult.act, RESULT_OTHER_ERROR, errStr);
                             // When the retries run out, the error is reported and the whole queue
-                            // is emptied, so every request waiting behind this one is dropped with
-                            // no result.
-                            netSender.senderArr.Clear();
+                            // is emptied, and every request waiting behind this one gets the same
+                            // error result.
+                            lock (netSender.lockSenderArr)
+                            {
+                                foreach (Sender dropped in netSender.senderArr)
+                                {
+                                    if (dropped != this)
+                                    {
+                                        dropped.end(dropped.netResult.act, RESULT_OTHER_ERROR, errStr);
+                                    }
+                                }
+                                netSender.senderArr.Clear();
+                            }
                             return;
                         }
                     }
 
                 }
-                // This is reached only after a 200 reply. The finished request is removed from the
+                // This is reached after any server response. The finished request is removed from the
                 // head, and the next one is started under the same lock used by send().
                 lock (netSender.lockSenderArr)
                 {
