@@ -384,6 +384,8 @@ namespace Sdk{
 		private void Heart(){
 			while(isRun && httpSender!=null ){
 				Thread.Sleep(2000*15);
+				if(heartThread!=Thread.CurrentThread)
+					break;
 
 				//带上sid验证用户
 				short tmpheartAct=heartAct;
