@@ -4042,6 +4042,9 @@ public class ShopCityUI : UI,Sdk.NetListener,Sdk.NetListenerEx,Sdk.TouchListener
         if (json_prompt != null && json_prompt.Count >= 0)
         {
             _prompt_itemArr = new int[json_prompt.Count][];
+            _prompt_regularPrice = null;
+            _prompt_nowPrice = null;
+            _prompt_MaxCount = null;
             for (int i = 0; i < json_prompt.Count; i++)
             {
                 _prompt_itemArr[i] = new int[]{(int)json_prompt[i][0],(int)json_prompt[i][1]};
@@ -4056,6 +4059,7 @@ public class ShopCityUI : UI,Sdk.NetListener,Sdk.NetListenerEx,Sdk.TouchListener
         {
             _group_itemArr = new int[json_group.Count][];
             _group_area = new int[json_group.Count][][];
+            _group_regularPrice = null;
             for (int i = 0; i < json_group.Count; i++)
             {
                 _group_itemArr[i] = new int[] { (int)json_group[i][0], (int)json_group[i][1] };
@@ -4067,6 +4071,7 @@ public class ShopCityUI : UI,Sdk.NetListener,Sdk.NetListenerEx,Sdk.TouchListener
         JSONObject json_groupPeople = jsonData[2];
         if (json_groupPeople != null && json_groupPeople.Count >= 0)
         {
+            _groupPeople = null;
             for (int i = 0; i < json_groupPeople.Count; i++)
             {
                 _groupPeople = Tools.addToIntArr(_groupPeople, (int)json_groupPeople[i]);
@@ -4102,6 +4107,7 @@ public class ShopCityUI : UI,Sdk.NetListener,Sdk.NetListenerEx,Sdk.TouchListener
         JSONObject json_prompt_buyCount = jsonData[6];
         if (json_prompt_buyCount != null && json_prompt_buyCount.Count > 0)
         {
+            _prompt_buyCount = null;
             for (int i = 0; i < json_prompt_buyCount.Count; i++)
             {
                 _prompt_buyCount = Tools.addToIntArr(_prompt_buyCount, (int)json_prompt_buyCount[i]);
@@ -4110,6 +4116,7 @@ public class ShopCityUI : UI,Sdk.NetListener,Sdk.NetListenerEx,Sdk.TouchListener
 
         //案例00:00_1|18:00_2  表示0-18 播放循环滚动文字1 18-24播放循环滚动文字2
         string[][] str_strArr = Tools.splitStrToStrArr2((string)jsonData[7],"_","|",true);
+        NoticeData = null;
         for (int i = 0; str_strArr != null && i < str_strArr.Length; i++)
         {
             // Each notice window starts and ends at today's midnight plus an offset in seconds,
