@@ -1366,9 +1366,9 @@ public class ShopUI : FamilyState, NetListener, NetListenerEx, TouchListener
             else if (_selectIndex > 0)//用于检测任务是否满足
             {
                 // This turns the task item's index into a 1-based page number. For example, index
-                // 20 gives (21 / 16) + 1 = page 2. Index 15 gives 16 / 16 + 1 = page 2, although
-                // index 15 is the last cell of page 1.
-                _curPage = (byte)((_selectIndex + 1) / _pageNumber + 1);
+                // 20 gives (20 / 16) + 1 = page 2. Index 15 gives 15 / 16 + 1 = page 1, where it
+                // is the last cell.
+                _curPage = (byte)(_selectIndex / _pageNumber + 1);
                 SetActive_obj_forPage(_curPage);
             }
             // Grid and RepoGrid are structs, so _curGrid and _curRepoGrid are copies of list
