@@ -268,8 +268,7 @@ public class StoreUI : UI, NetListener, NetListenerEx, TouchListener
                     if (!_needWait)
                     {
                         // This blocks a second take-out request until the server answers. It is
-                        // cleared only on a successful 753 reply with data, so a failed reply
-                        // keeps take-out blocked until the screen is rebuilt.
+                        // cleared when any 753 reply arrives.
                         _needWait = true;
                         SendMoveGoods();
                     }
@@ -710,9 +709,9 @@ public class StoreUI : UI, NetListener, NetListenerEx, TouchListener
                                 if (count > _curPage * _pageNumber)
                                 {
                                     // With a page above one and goods spilling past it, the slot
-                                    // that moved past the page end is hidden. Index count needs to
-                                    // exist in _Goods.
-                                    _Goods[count]._obj_item.SetActive(false);
+                                    // that moved past the page end is hidden. That emptied slot is
+                                    // at index count-1.
+                                    _Goods[count - 1]._obj_item.SetActive(false);
                                 }
                             }
                         }
@@ -790,7 +789,7 @@ public class StoreUI : UI, NetListener, NetListenerEx, TouchListener
                             {
                                 if (count > _curPage * _pageNumber)
                                 {
-                                    _Goods[count]._obj_item.SetActive(false);
+                                    _Goods[count - 1]._obj_item.SetActive(false);
                                 }
                             }
                         }
@@ -941,6 +940,10 @@ public class StoreUI : UI, NetListener, NetListenerEx, TouchListener
                     Equip_Com equip = (Equip_Com)goods;
                     _label_lv.text = "等级需求：" + equip.NeedLv + "级";
                     _label_lv.gameObject.SetActive(true);
+                }
+                else
+                {
+                    _label_lv.gameObject.SetActive(false);
                 }
                 
 
@@ -1106,14 +1109,14 @@ public class StoreUI : UI, NetListener, NetListenerEx, TouchListener
                 {
                     if (curNum > 0)
                     {
-                        for (int i = (curNum - 1) * _pageNumber; i < curNum * _pageNumber; i++)
+                        for (int i = (curNum - 1) * _pageNumber; i < curNum * _pageNumber && i < _Goods.Count; i++)
                         {
                             _Goods[i]._obj_item.SetActive(true);
                         }
                     }
                     if (preNum > 0)
                     {
-                        for (int i = (preNum - 1) * _pageNumber; i < preNum * _pageNumber; i++)
+                        for (int i = (preNum - 1) * _pageNumber; i < preNum * _pageNumber && i < _Goods.Count; i++)
                         {
                             _Goods[i]._obj_item.SetActive(false);
                         }
@@ -1472,6 +1475,10 @@ public class StoreUI : UI, NetListener, NetListenerEx, TouchListener
         try
         {
             Print.printString("StoreUI 联网监听act=" + act + "(" + sendDebugInfo + ")" + ",result=" + result + ",strData=" + strData);
+            if (act == 753)
+            {
+                _needWait = false;
+            }
             if (result == 0)
             {
                 if (act == 701)
