@@ -637,6 +637,10 @@ public class TakePhotoUI : UI, NetListener, NetListenerEx, TouchListener
                 }
                 Print.printError("Download successed!Name: " + picName);
             }
+            else if (TakePhotoUI.self && TakePhotoUI.self.gameObject.activeSelf)
+            {
+                TakePhotoUI.self.isWait = false;
+            }
         }
     }
 }
