@@ -137,9 +137,9 @@ public class UI_GameSet : UI, NetListener, NetListenerEx, TouchListener
     public static string RegExp_IDCard = "^\\d{15}|\\d{18}$";
     /// <summary>
     /// Optional area code of 3–4 digits, either in parentheses or followed by a hyphen, then 7–8
-    /// digits. For example "(0755)1234567" and "12345678" both match.
+    /// digits; or an 11-digit mobile number. For example "(0755)1234567" and "12345678" both match.
     /// </summary>
-    public static string RegExp_PhoneNumber = "^(\\(\\d{3,4}\\)|\\d{3,4}-)?\\d{7,8}$";
+    public static string RegExp_PhoneNumber = "^((\\(\\d{3,4}\\)|\\d{3,4}-)?\\d{7,8}|\\d{11})$";
     /// <summary>
     /// Word characters, optionally joined by '.', '-' or '+'. Then '@' and a domain that must
     /// contain at least one '.'.
