@@ -421,7 +421,7 @@ public class UI_Login : UI, NetListener, NetListenerEx, TouchListener
 
 				// With no recent servers the first server in the list is used. Otherwise the
 				// server whose virtual id matches the most recent one is chosen; if none matches,
-				// serverInfo stays null and the next line throws.
+				// the first server in the list is used as well.
 				String[] serverInfo=null;
 				if (serverIdArr_Lately == null)
 				{
@@ -439,6 +439,10 @@ public class UI_Login : UI, NetListener, NetListenerEx, TouchListener
 							serverInfo = allServerInfo[i];
 							break;
 						}
+					}
+					if (serverInfo == null)
+					{
+						serverInfo = allServerInfo[0];
 					}
 				}
 				GameData.serverId = Tools.str2int(serverInfo[(int)Index_Server.Id]);
@@ -1025,7 +1029,7 @@ public class UI_Login : UI, NetListener, NetListenerEx, TouchListener
 
 	/// <summary>
 	/// Requires allServerInfo to hold at least one server. With recent servers but no virtual-id
-	/// match, the server label keeps its previous text.
+	/// match, the first server's name is shown, as that server is entered.
 	/// </summary>
 	private void OpenLastLoginServer()
 	{
@@ -1049,6 +1053,7 @@ public class UI_Login : UI, NetListener, NetListenerEx, TouchListener
 		}
 		else
 		{
+			lab_ServerName_LastLoginServer.text = allServerInfo[0][(int)Index_Server.Name];
 			for (int i = 0; i < allServerInfo.Length; i++)
 			{
 				int tempVirtualId = Tools.str2int(allServerInfo[i][(int)Index_Server.VirtualId]);
