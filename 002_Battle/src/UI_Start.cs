@@ -219,6 +219,8 @@ public class UI_Start : UI, UnpackDownloadInterface, NetListener, NetListenerEx,
                             Tools.EnsureFolders(savePath_Patch);
 
                             unpackDownloader.UpdateApk(downPath_Patch, savePath_Patch, size_Patch);
+						} else {
+							StartCoroutine("OpenUnZipRes");
 						}
 					} else{
 						StartCoroutine("OpenUnZipRes");
