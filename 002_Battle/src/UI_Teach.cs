@@ -285,6 +285,14 @@ public class UI_Teach : UI, Sdk.TouchListener
         isPause = false;
         time_Pause = time_PauseStart = 0;
 
+        if (teachElements != null)
+        {
+            for (int j = 0; j < teachElements.Count; j++)
+            {
+                teachElements[j].Clear();
+            }
+        }
+
         // Children are collected first and destroyed afterwards, because destroying while indexing
         // transform.GetChild would shift the indices. The click-area outline is kept because Awake
         // looked it up once.
@@ -309,7 +317,8 @@ public class UI_Teach : UI, Sdk.TouchListener
         }
 
         // The element list is only dropped after the children have been destroyed. Elements that
-        // were reparented under a FunctionModule are not children here, so they survive this loop.
+        // were reparented under a FunctionModule are not children here, so they are cleared through
+        // their elements before this loop.
         teachElements = null;
 
         cond_NextStep = null;
