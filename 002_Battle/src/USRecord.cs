@@ -136,10 +136,10 @@ public class USRecord : MonoBehaviour
                         smin = Mathf.Min(smin, s);
                         smax = Mathf.Max(smax, s);
                     }
-                    // Scales the peak-to-peak span to 1.98, then maps [-1,1] onto 0..255. For
+                    // Scales the largest absolute sample to 0.99, then maps [-1,1] onto 0..255. For
                     // example, a range of -0.25..0.25 gives ampF 3.96, so the samples map to about
                     // 1..254.
-                    float ampF = 1.98f / Mathf.Abs(smax - smin);
+                    float ampF = 0.99f / Mathf.Max(Mathf.Abs(smax), Mathf.Abs(smin));
                     for (int i = 0; i < msc.samples; i++)
                     {
                         float s = ds[i] * ampF;
