@@ -55,7 +55,7 @@ public class USSpecialBg : MonoBehaviour
 
 	private void SetSpecialBgVertical()
 	{
-		if (_specialBg1 != null || _specialBg2 != null)
+		if (_specialBg1 != null && _specialBg2 != null)
 		{
 			if (w > 0 && h > 0)
 			{
@@ -112,7 +112,7 @@ public class USSpecialBg : MonoBehaviour
 	
 	private void SetSpecialBgHorizontal()
 	{
-		if (_specialBg1 != null || _specialBg2 != null)
+		if (_specialBg1 != null && _specialBg2 != null)
 		{
 			if (w > 0 && h > 0)
 			{
