@@ -15,10 +15,14 @@ public class USTimeListener : MonoBehaviour
 	
 	void OnTimeOut()
 	{
-		if (onTimeOut != null) onTimeOut(this);		
-		// The listener component removes itself after firing, so every timeout needs another call
-		// to Get.
-		DestroyObject(this);
+		// The callbacks are taken off before they run, so one added by a Get inside them waits
+		// for its own timeout instead of this one running again.
+		VoidDelegate callback = onTimeOut;
+		onTimeOut = null;
+		if (callback != null) callback(this);
+		// The listener component removes itself after firing when no other timeout is pending, so
+		// every timeout needs another call to Get.
+		if (!IsInvoking("OnTimeOut")) DestroyObject(this);
 	}
 	
 	/// <summary>
