@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -38,11 +39,11 @@ public class UTMaze
 						// the editor it stays.
 						if (Application.isPlaying) GameObject.DestroyImmediate(mInstance.GetComponent<MZ2Block>());
 						Sdk.Tools.Attach(mInstance.transform,mGameObject.transform, 
-							float.Parse(mValueArray[2]),//x
-							float.Parse(mValueArray[3]),//y
-							float.Parse(mValueArray[4]),//z
+							float.Parse(mValueArray[2], CultureInfo.InvariantCulture),//x
+							float.Parse(mValueArray[3], CultureInfo.InvariantCulture),//y
+							float.Parse(mValueArray[4], CultureInfo.InvariantCulture),//z
 							0, 
-							float.Parse(mValueArray[5]),//d
+							float.Parse(mValueArray[5], CultureInfo.InvariantCulture),//d
 							0,
 							1,1,1
 						);
@@ -62,15 +63,15 @@ public class UTMaze
 						GameObject mInstance = GameObject.Instantiate(mBlockObject) as GameObject;
                         if (Application.isPlaying) GameObject.DestroyImmediate(mInstance.GetComponent<MZ2Prop>());
 						Sdk.Tools.Attach(mInstance.transform, mGameObject.transform,
-                            float.Parse(mValueArray[3]),//x
-                            float.Parse(mValueArray[4]),//y
-                            float.Parse(mValueArray[5]),//z
-                            float.Parse(mValueArray[6]),//r
-                            float.Parse(mValueArray[7]),//d
-                            float.Parse(mValueArray[8]),//p
-                            float.Parse(mValueArray[9]),//w
-                            float.Parse(mValueArray[10]),//h
-                            float.Parse(mValueArray[11])//t
+                            float.Parse(mValueArray[3], CultureInfo.InvariantCulture),//x
+                            float.Parse(mValueArray[4], CultureInfo.InvariantCulture),//y
+                            float.Parse(mValueArray[5], CultureInfo.InvariantCulture),//z
+                            float.Parse(mValueArray[6], CultureInfo.InvariantCulture),//r
+                            float.Parse(mValueArray[7], CultureInfo.InvariantCulture),//d
+                            float.Parse(mValueArray[8], CultureInfo.InvariantCulture),//p
+                            float.Parse(mValueArray[9], CultureInfo.InvariantCulture),//w
+                            float.Parse(mValueArray[10], CultureInfo.InvariantCulture),//h
+                            float.Parse(mValueArray[11], CultureInfo.InvariantCulture)//t
                         );
 						mInstance.name = mValueArray[2];//名称
 					}
@@ -78,17 +79,17 @@ public class UTMaze
 			}
 			else if (mBlockString.StartsWith("unit="))
             {
-				// float.Parse uses the current culture and throws on bad text, which stops the
+				// float.Parse throws on bad text, which stops the
 				// whole load.
-				mMazeData._UnitMin = float.Parse(mBlockString.Substring("unit=".Length));
+				mMazeData._UnitMin = float.Parse(mBlockString.Substring("unit=".Length), CultureInfo.InvariantCulture);
 			}
 			else if (mBlockString.StartsWith("unitY="))
             {
-                mMazeData._UnitMinY = float.Parse(mBlockString.Substring("unitY=".Length));
+                mMazeData._UnitMinY = float.Parse(mBlockString.Substring("unitY=".Length), CultureInfo.InvariantCulture);
             }
 			else if (mBlockString.StartsWith("scale="))
             {
-				mMazeData._MazeScale = float.Parse(mBlockString.Substring("scale=".Length));
+				mMazeData._MazeScale = float.Parse(mBlockString.Substring("scale=".Length), CultureInfo.InvariantCulture);
 			}
 			else if (mBlockString.StartsWith("maze="))
             {
@@ -96,7 +97,7 @@ public class UTMaze
 				string[] mValueArray = mBlockString.Split(new char[] { '=', ',' }, StringSplitOptions.RemoveEmptyEntries);
 				if (4 == mValueArray.Length)
                 {
-					mGameObject.transform.position = new Vector3(float.Parse(mValueArray[1]), float.Parse(mValueArray[2]), float.Parse(mValueArray[3]));
+					mGameObject.transform.position = new Vector3(float.Parse(mValueArray[1], CultureInfo.InvariantCulture), float.Parse(mValueArray[2], CultureInfo.InvariantCulture), float.Parse(mValueArray[3], CultureInfo.InvariantCulture));
 				}
 			}
         }
