@@ -300,6 +300,13 @@ public class UnpackDownloader : MonoBehaviour
                 {
                     byte[] bits = ms.ToArray();
                     bool ok = extract(bits, bits.Length, string.Format("{0}{1}.dat", kWritePath, fn.Substring(0, fn.LastIndexOf('.')) ));
+                    if (!ok)
+                    {
+                        zip_reader.Dispose();
+                        File.Delete(kWritePath + "files.txt");
+                        _caller.OnUnpackDone(ErrorCode.kErrorInitBundles);
+                        yield break;
+                    }
                 }
             }
 
