@@ -107,7 +107,7 @@ public class Ztest : MonoBehaviour
                                 // Small menubg_pub02 sprites are only collected here. Destroying
                                 // them mid-walk would free objects whose children are still being
                                 // queued.
-                                if (sp.drawingDimensions.y<=600 && sp.drawingDimensions.z<=450 ) {
+                                if (sp.drawingDimensions.w-sp.drawingDimensions.y<=600 && sp.drawingDimensions.z-sp.drawingDimensions.x<=450 ) {
                                     bgAtlasList1.Add(curObj);
                                 }
                         }
