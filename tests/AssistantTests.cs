@@ -43,6 +43,8 @@ namespace Tests
 			// Signed: the count, the purse and the sign-in activeness task's badge.
 			Assert.Contains("Label-Content: 签到成功", part[2]);
 			Assert.Contains("Child-Sign-Count/Label-Count: 1", part[2]);
+			// Today's two award icons stay two.
+			Assert.DoesNotContain("Child-Today-Award/prefabAward(Clone)[3]", part[2]);
 			Assert.Contains("Panel-ViewSelections/Button-Selection-1004/Buddle/Label: 1", part[2]);
 			Assert.Contains("Spr-TopBar/Lab-Money: " + (1000 + money), part[3]);
 			Assert.Contains("Spr-TopBar/Lab-DiamondBind: " + (100 + bind), part[3]);
