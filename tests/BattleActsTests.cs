@@ -114,7 +114,9 @@ namespace Tests
 			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(
 				"click GameRoot/MainUI/Menus-Top/Menu-1410", "wait 2",
 				"click " + Anchor + "Panel-DailyAcitivities/Panel-Acitivities/Grid/Child-Acitivities-000/Acitivity-1301/Node-1301/Menu-1301", "wait 2",
-				"click " + Anchor + "Panel-AthleticsUI/TF-HeadUI/TF-Left/IBtn-EnterLeft", "wait 2", "print").Then(create).Then(
+				"click " + Anchor + "Panel-AthleticsUI/TF-HeadUI/TF-Left/IBtn-EnterLeft", "wait 2",
+				"type " + random + "TF-RandomUI/TF-RightBottom/Input-SearchRoom 5", "click " + random + "TF-RandomUI/TF-RightBottom/IBtn-Ok", "wait 0.3",
+				"print").Then(create).Then(
 				"click " + random + "Panel-Second/IBtn-SecondCreate", "wait 1", "print",
 				"click " + random + "TF-RoomUI/IBtn-ExitRoom", "wait 1").Then(create).Then(
 				"type " + random + "Panel-Second/Input-RoomName 天下第一武道大会冠军", "click " + random + "Panel-Second/IBtn-SecondCreate", "wait 0.3", "print",
@@ -123,6 +125,8 @@ namespace Tests
 			string[] prints = Regex.Split(screen, "(?m)^== MainUI ");
 			Assert.Contains("== AthleticsRandomUI", prints[0]);
 			Assert.Contains("TF-RandomUI/TF-LeftBottom/Lab-Page: 1/1", prints[0]);
+			// A typed room number is searched for (2769).
+			Assert.Contains("Label-Content: 房间不存在", prints[0]);
 			Assert.Contains("TF-RoomUI/TF-Title/Lab-Num: 001", prints[1]);
 			Assert.Contains("TF-RoomUI/TF-RoleArr/TF-Role-0/Lab-RoleName: 云飞", prints[1]);
 			Assert.Contains("Label-Content: 房间名需为1到8个字", prints[2]);
