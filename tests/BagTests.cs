@@ -82,7 +82,9 @@ namespace Tests
 				"click " + ShopCity + "Panel-Hot/Panel-Right/ImgBtn-Buy", "click " + ShopCity + "Panel-Hot/Panel-alertBuy/ImgBtn-buyOk", "wait 0.5",
 				"click " + ShopCity + "Btn-close", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-701", "wait 2",
 				"click " + A + "panel-EquipUI/TF-LeftButton/Btn-Cast", "wait 0.5", "print",
-				"click " + Cast + "TF-Right/TF-Bottom/IBtn-Cast", "wait 0.5", "print");
+				"click " + Cast + "TF-Right/TF-Bottom/IBtn-Cast", "wait 0.5", "print",
+				"click " + Cast + "Spr-3/TF-OpenImmediately/Lab-ClickOpenRecast", "wait 0.5",
+				"click " + Cast + "Spr-4/TF-OpenImmediately/Lab-ClickOpenRecast", "wait 0.5", "print");
 			InOrder(output,
 				// a second 精炼石 would take 6 of the 5 强化石: alert 118, the count stays 1
 				"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== CompoundUI",
@@ -98,7 +100,9 @@ namespace Tests
 				Alert + "重铸成功！", "Spr-Item-1/Lab-Count: 0", "TF-Bottom/Lab-Diamond: 950",
 				// one bought in the shop city's battle tab (951) is used by the recast
 				"== EquipUI", "Spr-Item-1/Lab-Count: 1", "TF-Bottom/Lab-Diamond: 900",
-				Alert + "重铸成功！", "Spr-Item-1/Lab-Count: 0", "TF-Bottom/Lab-Diamond: 900");
+				Alert + "重铸成功！", "Spr-Item-1/Lab-Count: 0", "TF-Bottom/Lab-Diamond: 900",
+				// the third line for 300 money, the fourth for 10 diamonds, bound ones first (557: 100 → 90)
+				Alert + "属性格子已开启", "== EquipUI", "TF-Bottom/Lab-DiamondBind: 90", "TF-Bottom/Lab-Money: 350");
 		}
 
 		/// <summary>The other half of BagTests, a class of its own so that its player runs go side by side with the first half's.</summary>
@@ -115,6 +119,7 @@ namespace Tests
 					"type " + ShopCity + "Panel-Hot/Panel-alertBuy/Input_num 50", "click " + ShopCity + "Panel-Hot/Panel-alertBuy/ImgBtn-buyOk", "wait 0.5",
 					"click " + ShopCity + "Btn-close", Screens.OpenMenu, "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-703", "wait 2",
 					"click " + Stands + "Child-Jewel-3/Sprite-Bg", "print",
+					"click " + Shop + "Child-JewelInfo/Button-Get", "wait 0.5", "print",
 					"click " + Stands + "Child-Jewel-0/Sprite-Bg", "click " + Shop + "Child-JewelInfo/Button-Get", "wait 0.5",
 					"click " + Stands + "Child-Jewel-1/Sprite-Bg", "click " + Shop + "Child-JewelInfo/Button-Get", "wait 0.5", "print",
 					"click " + Shop + "Button-Close", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-704", "wait 2",
@@ -130,7 +135,9 @@ namespace Tests
 					// the shop city; its bound ones don't count): alert 166, no confirmation
 					"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== EquipJewelryShopUI", "Label-Money: 1000", "Label-Diamond: 0",
 					"Child-Jewel-3/Label-Text: [e30c0c]点击解锁", "Child-Jewel-3/Child-Value/Label-Need: 20",
-					// two 红晶石 for 200 and one 黄晶石 for 150
+					// Button-Get still buys the jewels shown, the first stand's two 红晶石 for 200
+					Alert + "购买成功，获得红晶石×2", "== EquipJewelryShopUI", "Label-Money: 800",
+					// (the first stand bought, its Button-Get is gone) one 黄晶石 for 150
 					"== EquipJewelryShopUI", "Label-Money: 650", "Child-Jewel-0/Label-Text: 红晶石", "Child-Jewel-1/Label-Text: 黄晶石", "Child-Jewel-2/Child-Value/Label-Need: 300",
 					// a 黄宝石 takes four 红晶石: refused
 					"== JewelRefineUI", "Sprite-CurInfo/Label: [e30c0c]2/4",
