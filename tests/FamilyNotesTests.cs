@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests
@@ -83,6 +84,9 @@ namespace Tests
 			Assert.Contains("Backgrounds/Btn-apply: 本族", applies[3]);
 			Assert.Contains("碧落加入了家族", notes[3]);
 			Assert.Contains("云飞修改了家族公告", notes[3]);
+			// The notes' ages tick a second a second (about 9 seconds between the first and the third print).
+			int Age(string shown) => int.Parse(Regex.Match(shown, @"(\d+)秒前，云飞修改了家族公告").Groups[1].Value);
+			Assert.InRange(Age(notes[3]) - Age(notes[1]), 8, 14);
 			// He makes her deputy (1757); her outer notice reaches him (1755, 404); he hands her the
 			// family (1760); his impeachment of her is refused while she is here (1770).
 			Assert.Contains("Label-Content: 职位调整成功", first);
