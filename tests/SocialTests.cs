@@ -92,7 +92,7 @@ namespace Tests
 		{
 			const string Mail = A + "Panel-MyMailUI/";
 			string screen = PlayerRun.Play(Sessions.ToMainScreen.Then(Screens.OpenMenu, "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-501", "wait 2")
-				.Then(AddFriend("凌霄")).Then(
+				.Then(AddFriend("凌霄")).Then(AddFriend("碧瑶")).Then(
 				"click " + Social + "TF-Top/Btn-Close",
 				"click GameRoot/MainUI/Menu-904", "wait 1",
 				"click " + Mail + "TF-Inbox/Panel-Mail-List/Grid/TF-MailInfo-0001", "wait 1",
@@ -108,6 +108,10 @@ namespace Tests
 				"type " + Mail + "TF-Outbox/TF-RightDown/Input-Title 问候",
 				"type " + Mail + "TF-Outbox/TF-RightDown/Input-Content 明日同去野外",
 				"click " + Mail + "TF-Outbox/IBtn-Send", "wait 0.5",
+				"print",
+				"click " + Mail + "TF-Outbox/TF-LeftDown/Panel-FriendList/Grid/friend-0000/Lab-NameAndLv-20001",
+				"click " + Mail + "TF-Outbox/TF-LeftDown/Panel-FriendList/Grid/friend-0000/Lab-NameAndLv-20002",
+				"click " + Mail + "TF-Outbox/TF-RightUp/Btn-Names-Look", "wait 0.3",
 				"print"));
 			// Each part: the mail screen of one print, the main screen, then the next print's alerts.
 			string[] parts = screen.Split("== MyMailUI");
@@ -119,6 +123,8 @@ namespace Tests
 			Assert.Contains("发送成功！", parts[4]);
 			Assert.Contains("Lab-Money: 1400", parts[5]);
 			Assert.Contains("Lab-NameAndLvO-0: 凌霄 Lv.35", parts[5]);
+			// A second receiver whose name fills the row's rest in the full list (2 characters, 3 wide).
+			Assert.Contains("TF-Names/Lab-Names(Clone)[3]: 碧瑶", parts[6]);
 		}
 
 		[Fact]
