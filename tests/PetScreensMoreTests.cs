@@ -67,6 +67,10 @@ namespace Tests
 					"click " + all + "Btn-changeall", "wait 0.5", "print",
 					"click " + bless + "Btn-close", "wait 0.5", "click " + Pet + "Button-Close", "wait 0.5",
 					"click GameRoot/MainUI/Menus-Bottom/Menus/Menu-313", "wait 1",
+					// A quality with no skills (绿色) shows none, and its exchange spends no crystal.
+					"click " + exchange + "Panel-RightInfo/Popup-Quality", "click " + exchange + "Panel-RightInfo/Popup-Quality/绿色",
+					"click " + exchange + "Panel-LeftInfo/Btn-exchange", "wait 0.5",
+					"click " + exchange + "Panel-RightInfo/Popup-Quality", "click " + exchange + "Panel-RightInfo/Popup-Quality/全部",
 					"click " + exchange + "Panel-LeftInfo/Btn-exchange", "wait 0.5", "print", "wait 1",
 					"click " + exchange + "Panel-LeftInfo/Btn-exchange", "wait 0.3");
 				string[] parts = run.Split("== MGRNames");
