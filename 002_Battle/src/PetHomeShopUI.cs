@@ -234,10 +234,14 @@ public class PetHomeShopUI : UI, NetListener, NetListenerEx, TouchListener
 		}
 		// The server expects the shop key held in Num, not the item ID.
 		int id = _listExchangeInfo [SelectedIndex].Num;
+		_sendingAmount = needAmount;
+		_sendingName = _listExchangeInfo [SelectedIndex].Name;
 		SendExchangePetItem (id);
 	}
 		#endregion
 	#region http
+	int _sendingAmount;
+	string _sendingName;
 	void SendExchangePetItem (int num)
 	{
 		short act = 1207;
@@ -281,12 +285,12 @@ public class PetHomeShopUI : UI, NetListener, NetListenerEx, TouchListener
 		if(string.IsNullOrEmpty(strData)) {
 			return;
 		}
-		// The price and name come from whichever slot is selected when the reply arrives.
-		int needAmount = _listExchangeInfo [SelectedIndex].NeedAmount;
-		GameData.mainRole.AddPetHomeScore (0 - needAmount, PetHome.HomeLogAct.LogAct_ShopSpend, GameData.GetServerTime(), _listExchangeInfo[SelectedIndex].Name, needAmount);
+		// The price and name are those recorded when the request was sent, whatever is selected now.
+		int needAmount = _sendingAmount;
+		GameData.mainRole.AddPetHomeScore (0 - needAmount, PetHome.HomeLogAct.LogAct_ShopSpend, GameData.GetServerTime(), _sendingName, needAmount);
 		
-		UI_Alert.ShowAlert("恭喜获得物品 " + _listExchangeInfo[SelectedIndex].Name, 1f);
-		UI_Alert.ShowAlert(string.Format("恭喜获得 {0} ，家园积分 [e30c0c]-{1}[-]", _listExchangeInfo[SelectedIndex].Name, needAmount), 1f);
+		UI_Alert.ShowAlert("恭喜获得物品 " + _sendingName, 1f);
+		UI_Alert.ShowAlert(string.Format("恭喜获得 {0} ，家园积分 [e30c0c]-{1}[-]", _sendingName, needAmount), 1f);
 
 		UpdatePetHomePoint ();
 		JSONObject info = JSON.Load (strData);
