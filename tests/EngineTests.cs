@@ -107,7 +107,7 @@ namespace Tests
 		{
 			const string Address = "Start/UI_Info_Root/Camera/Anchor/UI_SetServerAdress/";
 			const string GiftCode = "GameRoot/UI_Root/Camera/Anchor/UI_Debug/List/Item11/";
-			string screen = PlayerRun.PlayWithOptions("--dev", new[] {
+			string screen = PlayerRun.PlayWithOptions("--dev --verbose", new[] {
 				"wait 1",
 				"click " + Address + "Toggle_SetServerAdress1",
 				"print",
@@ -128,7 +128,9 @@ namespace Tests
 				"wait 1",
 				"click GameRoot/MainUI/Menus-Bottom/Menus/Menu-201",
 				"wait 1",
-				"print"));
+				"print",
+				"click GameRoot/UI_Root/Camera/Anchor/Panel-BagUI/Btn-close",
+				"wait 1").Then(Sessions.Return).Then("wait 40"));
 
 			// The server address screen opens at start; the toggle picked the second address.
 			string address = screen.Substring(0, screen.IndexOf("-- errors --"));
@@ -141,6 +143,9 @@ namespace Tests
 			// Its 5 小红药 and 5 小蓝药 joined the new role's 5 of each, the second time nothing.
 			string bag = screen.Substring(screen.IndexOf("== BagUI"));
 			Assert.Equal(2, Regex.Matches(bag, @"Bag-Grid-All/Grid(\[\d+\])?/Lab-Count: 10\n").Count);
+			// After a return the push socket's heartbeat (act 304, each 30 seconds) is sent by the new
+			// connection alone: in 40 seconds, once.
+			Assert.Single(Regex.Matches(screen, "SocketClient 发送心跳"));
 		}
 	}
 }
