@@ -70,19 +70,19 @@ public class LMTools {
 				backgroundColor = NGUIText.ParseColor(tokens[1], 0);
 			}
 			else if ("layersmallobjects" == keyWord) {
-				layerCullDistances[20] = float.Parse(tokens[1]);
+				layerCullDistances[20] = float.Parse(tokens[1], System.Globalization.CultureInfo.InvariantCulture);
 			}
 			else if ("layerbigobjects" == keyWord) {
-				layerCullDistances[19] = float.Parse(tokens[1]);
+				layerCullDistances[19] = float.Parse(tokens[1], System.Globalization.CultureInfo.InvariantCulture);
 			}
 			else if ("layersprites" == keyWord) {
-				layerCullDistances[10] = float.Parse(tokens[1]);
+				layerCullDistances[10] = float.Parse(tokens[1], System.Globalization.CultureInfo.InvariantCulture);
 			}
 			else if ("fog" == keyWord && Application.isPlaying) {
 				RenderSettings.fog = true;
 				RenderSettings.fogColor = NGUIText.ParseColor(tokens[1], 0);
 				RenderSettings.fogMode = FogMode.ExponentialSquared;
-				RenderSettings.fogDensity = float.Parse(tokens[2]);
+				RenderSettings.fogDensity = float.Parse(tokens[2], System.Globalization.CultureInfo.InvariantCulture);
                 // Also we update the camera's farClip, see kGoldenRatio-related.
                 camera.farClipPlane = CalculateFarPlaneByFog();
                 // The background matches the fog so geometry fades into the sky at the clipped far
