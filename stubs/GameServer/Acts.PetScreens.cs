@@ -55,7 +55,7 @@ namespace GameServer
 			json["petskill"] = p.Stones.DeepClone();
 			json["petequip"] = p.Equips.DeepClone();
 			// The handbook (pet_appreciates.txt): the cards of the pets the role has met (those it has) but not used, and
-			// the cards used (the map cards of Acts.Bag2.cs).
+			// the cards used (the map cards of Acts.BagUse.cs).
 			var used = SetOf(rolePicturesUsed, role);
 			json["petpicture"] = new JsonArray(new JsonArray(PetsOf(role).Select(pet => (int?)PetScreens["appreciates"][((int)pet[1]).ToString()])
 				.Where(n => n != null && !used.Contains(n.Value)).Distinct().Select(n => (JsonNode)n.Value).ToArray()), new JsonArray(used.Select(n => (JsonNode)n).ToArray()));

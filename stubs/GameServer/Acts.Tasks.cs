@@ -69,7 +69,7 @@ namespace GameServer
 			return Ok("");
 		}, 503) && Register((r, sid) =>
 		{
-			// 505: task number, 1 a common task / 2 a family task (Acts.Family2.cs): the talk with the task's NPC is done. Answer: goods changed (none).
+			// 505: task number, 1 a common task / 2 a family task (Acts.FamilyTasks.cs): the talk with the task's NPC is done. Answer: goods changed (none).
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
 			int num = r.Int();
 			if (r.Byte() == 2) return FamilyTaskTalk(role, num);
