@@ -1,6 +1,6 @@
 // Stand-in for the game's server (not rebuilt): the bag's gifts, boxes and map cards (BagUI, acts
 // 752, 756, 758) and EquipUI's souls (555), answered from the request, the role's goods
-// (Acts.ScreensB's ItemsOf) and data/bag2.json (each gift's and box's awards, each map card's
+// (Acts.ScreensB's ItemsOf) and data/baguse.json (each gift's and box's awards, each map card's
 // picture and stack and each soul's equipment style, as item.txt gives them; the style of each equipment, as
 // equip.txt's). A role's used pictures are kept in memory and sent with the login data.
 using System;
@@ -12,7 +12,7 @@ namespace GameServer
 {
 	static partial class Acts
 	{
-		static JsonNode Bag2Data => Data.Of("bag2.json");
+		static JsonNode BagUseData => Data.Of("baguse.json");
 
 		// The pictures each role has used, sent in the login data's "petpicture" (Acts.PetScreens.cs).
 		static readonly Dictionary<int, HashSet<int>> rolePicturesUsed = new Dictionary<int, HashSet<int>>();
@@ -39,14 +39,14 @@ namespace GameServer
 			return left;
 		}
 
-		static readonly bool bag2Acts = Register((r, sid) =>
+		static readonly bool bagUseActs = Register((r, sid) =>
 		{
 			// 752 open a gift: goods id. Every award of the gift is given. Answer: [the bag's goods
 			// that changed (the gift's stack too, while some are left), new pets].
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
 			JsonNode stack = GoodsIn(role, 0, r.Int());
 			if (stack == null || (int)stack["type"] != 6) return Fail("背包中没有该物品");
-			JsonNode gift = Bag2Data["gifts"][((int)stack["num"]).ToString()];
+			JsonNode gift = BagUseData["gifts"][((int)stack["num"]).ToString()];
 			if (gift == null) return Fail("该物品不能使用");
 			if (LevelOf(role).lv < (int)gift["lv"]) return Fail("等级不足，无法使用");
 			var awards = gift["awards"].AsArray();
@@ -69,7 +69,7 @@ namespace GameServer
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
 			JsonNode stack = GoodsIn(role, 0, r.Int());
 			if (stack == null || (int)stack["type"] != 4) return Fail("背包中没有该物品");
-			JsonNode box = Bag2Data["boxes"][((int)stack["num"]).ToString()];
+			JsonNode box = BagUseData["boxes"][((int)stack["num"]).ToString()];
 			if (box == null) return Fail("该物品不能使用");
 			if (roleItems[role.Id][0].AsArray().Count >= BagGridsOf(role)) return Fail("背包或宠物栏已满");
 			var awards = box["awards"].AsArray();
@@ -88,7 +88,7 @@ namespace GameServer
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
 			JsonNode stack = GoodsIn(role, 0, r.Int());
 			if (stack == null || (int)stack["type"] != 11) return Fail("背包中没有该物品");
-			JsonNode card = Bag2Data["mapCards"][((int)stack["num"]).ToString()];
+			JsonNode card = BagUseData["mapCards"][((int)stack["num"]).ToString()];
 			if (card == null) return Fail("该物品不能使用");
 			if (!SetOf(rolePicturesUsed, role).Add((int)card["appreciate"])) return Fail("该图鉴已经使用过");
 			TakeOne(role, stack);
@@ -104,8 +104,8 @@ namespace GameServer
 			if (eq == null) return Fail("没有这件装备");
 			JsonNode stack = GoodsIn(role, 0, r.Int());
 			if (stack == null || (int)stack["type"] != 7) return Fail("请选择要附的魂");
-			JsonNode soul = Bag2Data["souls"][((int)stack["num"]).ToString()];
-			if (soul == null || (int?)Bag2Data["equipStyles"][((int)eq["num"]).ToString()] != (int)soul["style"]) return Fail("该魂不适用于此装备");
+			JsonNode soul = BagUseData["souls"][((int)stack["num"]).ToString()];
+			if (soul == null || (int?)BagUseData["equipStyles"][((int)eq["num"]).ToString()] != (int)soul["style"]) return Fail("该魂不适用于此装备");
 			if ((int)eq["info"][11] == (int)stack["num"]) return Fail("装备已附上该魂");
 			eq["info"][11] = (int)stack["num"];
 			TakeOne(role, stack);

@@ -63,7 +63,7 @@ namespace GameServer
 		}
 
 		// plafac's liveness awards taken (its 4th part); factask: [[[the task taken, [its talk's progress]]], the tasks handed in today].
-		static readonly bool family2Data = AddRoleData((role, json) =>
+		static readonly bool familyTasksData = AddRoleData((role, json) =>
 		{
 			if (json["plafac"] is JsonArray plafac && plafac.Count > 3)
 				plafac[3] = new JsonArray(ChestsTaken(role).Select(i => (JsonNode)i).ToArray());
@@ -71,7 +71,7 @@ namespace GameServer
 			json["factask"] = new JsonArray(t.Accepted == 0 ? new JsonArray() : new JsonArray(new JsonArray(t.Accepted, new JsonArray(t.Talked ? 1 : 0))), t.Done);
 		});
 
-		static readonly bool family2Acts = Register((r, sid) =>
+		static readonly bool familyTasksActs = Register((r, sid) =>
 		{
 			var role = RoleOf(sid);
 			if (role == null) return Fail(SessionLost);

@@ -1,5 +1,5 @@
 // Stand-in for the game's server (not rebuilt): the acts of the NPC give screen (NpcGiveUI, opened
-// from an NPC's dialog), answered from the request's fields and data/npc2.json (the favour of the
+// from an NPC's dialog), answered from the request's fields and data/npcgive.json (the favour of the
 // goods that can be given, the gives a day). Each role's gives of the day and favour with each NPC
 // are kept in memory.
 using System;
@@ -12,14 +12,14 @@ namespace GameServer
 {
 	static partial class Acts
 	{
-		static JsonNode Npc2 => Data.Of("npc2.json");
+		static JsonNode NpcGiveData => Data.Of("npcgive.json");
 
 		static readonly Dictionary<int, (DateTime Day, int Count)> roleGives = new Dictionary<int, (DateTime, int)>();
 		static readonly Dictionary<int, Dictionary<int, int>> roleFavour = new Dictionary<int, Dictionary<int, int>>();
 		static int GivesToday(RoleRec role) => roleGives.TryGetValue(role.Id, out var g) && g.Day == DateTime.Today ? g.Count : 0;
 
 		// The login data: the give count (plarole's last slot) and "npcfav" [[npc number, favour]...].
-		static readonly bool npc2Role = AddRoleData((role, json) =>
+		static readonly bool npcGiveRole = AddRoleData((role, json) =>
 		{
 			var plarole = json["plarole"].AsArray();
 			plarole[plarole.Count - 1] = GivesToday(role);
@@ -29,16 +29,16 @@ namespace GameServer
 
 		// 601 give: npc number, id of the bag's goods. One of the goods leaves the bag and the NPC's
 		// favour grows by the goods' favour. Answer: the role's gives today, as plain text.
-		static readonly bool npc2Acts = Register((r, sid) =>
+		static readonly bool npcGiveActs = Register((r, sid) =>
 		{
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
 			int npc = r.Int(), id = r.Int();
 			ItemsOf(role);
 			var bag = roleItems[role.Id][0].AsArray();
 			JsonNode stack = bag.FirstOrDefault(b => (int)b["id"] == id);
-			int favour = stack == null ? 0 : (int?)Npc2["favour"][((int)stack["num"]).ToString()] ?? 0;
+			int favour = stack == null ? 0 : (int?)NpcGiveData["favour"][((int)stack["num"]).ToString()] ?? 0;
 			if (favour <= 0) return Fail("背包中无可赠送的物品");
-			if (GivesToday(role) >= (int)Npc2["givesPerDay"]) return Fail("今日已无赠送次数，请明天再来！");
+			if (GivesToday(role) >= (int)NpcGiveData["givesPerDay"]) return Fail("今日已无赠送次数，请明天再来！");
 			stack["amount"] = (int)stack["amount"] - 1;
 			if ((int)stack["amount"] <= 0) bag.Remove(stack);
 			if (!roleFavour.TryGetValue(role.Id, out var f)) roleFavour[role.Id] = f = new Dictionary<int, int>();

@@ -6,7 +6,7 @@
 // opened for its crystal stuff) and the shop (PetHomeShopUI: 1207 goods for the home's points); in the
 // login data's "homeland" the sciences' levels, the pets training and at work, the lands and the
 // opened crops. A new role's home keeps a pet, at work since the role was made. From
-// data/pethome2.json (pet_home_train.txt's training, pet_home_work.txt's work, pet_farm.txt's lands and
+// data/pethomebuildings.json (pet_home_train.txt's training, pet_home_work.txt's work, pet_farm.txt's lands and
 // crops, pet_home.txt's points and shop, pet.txt's stars and talents); each role's home is kept in
 // memory.
 using System;
@@ -18,7 +18,7 @@ namespace GameServer
 {
 	static partial class Acts
 	{
-		static JsonNode PetHome2Data => Data.Of("pethome2.json");
+		static JsonNode PetHomeBuildingsData => Data.Of("pethomebuildings.json");
 
 		class FarmLandRec
 		{
@@ -44,7 +44,7 @@ namespace GameServer
 		static PetFarmRec PetFarmOf(RoleRec role)
 		{
 			if (petFarms.TryGetValue(role.Id, out var f)) return f;
-			JsonNode n = PetHome2Data["newRole"];
+			JsonNode n = PetHomeBuildingsData["newRole"];
 			f = petFarms[role.Id] = new PetFarmRec();
 			foreach (var sc in n["sciences"].AsObject()) f.Sciences[int.Parse(sc.Key)] = (int)sc.Value;
 			foreach (JsonNode land in n["lands"].AsArray()) f.Lands[(int)land] = new FarmLandRec();
@@ -66,7 +66,7 @@ namespace GameServer
 
 		// The science of the building (train, work) at the home's level of it.
 		static JsonNode ScienceOf(PetFarmRec f, string building, int number) =>
-			PetHome2Data[building][f.Sciences.TryGetValue(number, out int lv) ? lv.ToString() : "0"];
+			PetHomeBuildingsData[building][f.Sciences.TryGetValue(number, out int lv) ? lv.ToString() : "0"];
 
 		static JsonNode WorkScience(PetFarmRec f) => ScienceOf(f, "work", WorkBuilding);
 
@@ -101,7 +101,7 @@ namespace GameServer
 			json["pet"] = PetsOf(role).DeepClone();
 		});
 
-		static JsonNode CropOf(int crop) => PetHome2Data["crops"][crop.ToString()];
+		static JsonNode CropOf(int crop) => PetHomeBuildingsData["crops"][crop.ToString()];
 
 		static bool PetBusy(PetFarmRec f, int petId) =>
 			f.Working.ContainsKey(petId) || f.Training.ContainsKey(petId) || f.Lands.Values.Any(l => l.Crop != 0 && l.Pet == petId)
@@ -124,7 +124,7 @@ namespace GameServer
 			int petId = (int)pet[0];
 			if (PetBusy(f, petId)) return Fail("该宠物正忙");
 			int buildingLv = PetHomeOf(role).Buildings.TryGetValue(number, out int lv) ? lv : 0;
-			JsonNode room = PetHome2Data[building + "Room"][buildingLv.ToString()];
+			JsonNode room = PetHomeBuildingsData[building + "Room"][buildingLv.ToString()];
 			if (room == null || list(f).Count >= (int)room) return Fail("无空闲位置");
 			list(f)[petId] = JavaTime(DateTimeOffset.Now) + (int)ScienceOf(f, building, number)["minutes"] * 60000L;
 			return Ok("");
@@ -145,8 +145,8 @@ namespace GameServer
 			JsonNode science = ScienceOf(f, "train", TrainBuilding);
 			f.Training.Remove((int)pet[0]);
 			int exp = (int)science["exp"] * (int)science["efficiency"] / 100;
-			pet[4] = (int)pet[4] + exp + exp * (int)PetHome2Data["trainTalent"][((int)pet[1]).ToString()] / 100;
-			PetHomeOf(role).Score += (int)PetHome2Data["trainScore"];
+			pet[4] = (int)pet[4] + exp + exp * (int)PetHomeBuildingsData["trainTalent"][((int)pet[1]).ToString()] / 100;
+			PetHomeOf(role).Score += (int)PetHomeBuildingsData["trainScore"];
 			return Ok("");
 		}, 1210) && Register((r, sid) =>
 		{
@@ -165,11 +165,11 @@ namespace GameServer
 			if (pet == null || !f.Working.TryGetValue((int)pet[0], out long end)) return Fail("该宠物没有在打工");
 			if (JavaTime(DateTimeOffset.Now) < end) return Fail("打工尚未结束");
 			JsonNode science = WorkScience(f);
-			int stars = (int)PetHome2Data["stars"][((int)pet[1]).ToString()];
+			int stars = (int)PetHomeBuildingsData["stars"][((int)pet[1]).ToString()];
 			int pay = (int)science["money"] * (stars * 10 + 100) * ((int)science["efficiency"] * (int)pet[5] + 100) / 10000;
 			f.Working.Remove((int)pet[0]);
 			roleMoney[role.Id] = MoneyOf(role) + pay;
-			PetHomeOf(role).Score += (int)PetHome2Data["workScore"];
+			PetHomeOf(role).Score += (int)PetHomeBuildingsData["workScore"];
 			return Ok("");
 		}, 1214) && Register((r, sid) =>
 		{
@@ -219,7 +219,7 @@ namespace GameServer
 			}
 			var h = PetHomeOf(role);
 			h.Assets += (int)CropOf(land.Crop)["assets"];
-			h.Score += (int)PetHome2Data["harvestScore"];
+			h.Score += (int)PetHomeBuildingsData["harvestScore"];
 			f.Lands[landNum] = new FarmLandRec();
 			return Ok("");
 		}, 1221) && Register((r, sid) =>
@@ -251,7 +251,7 @@ namespace GameServer
 		{
 			// 1207 the home's shop: a row of pet_home.txt's shop for its home points, into the bag.
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
-			JsonNode row = PetHome2Data["shop"][r.Int().ToString()];
+			JsonNode row = PetHomeBuildingsData["shop"][r.Int().ToString()];
 			if (row == null) return Fail("没有这种物品");
 			var h = PetHomeOf(role);
 			if (h.Score < (int)row["score"]) return Fail("家园积分不够哦~");

@@ -91,7 +91,7 @@ namespace GameServer
 			if (!f.Exploring.TryGetValue(num, out var team)) return Fail("该队伍没有在探险");
 			if (JavaTime(DateTimeOffset.Now) < team.Over) return Fail("探险尚未结束");
 			int share = team.Pets.Select(id => PetsOf(role).First(p => (int)p[0] == id))
-				.Sum(p => (int)PetHome2Data["stars"][((int)p[1]).ToString()] + (int)p[5] / 10);
+				.Sum(p => (int)PetHomeBuildingsData["stars"][((int)p[1]).ToString()] + (int)p[5] / 10);
 			f.Exploring.Remove(num);
 			PetHomeOf(role).Score += (int)PetHomeExploreData["exploreScore"];
 			return Ok(new JsonArray(PetHomeExploreData["award"].AsArray()

@@ -29,8 +29,8 @@ namespace GameServer
 			return items.DeepClone();
 		}
 
-		/// <summary>Whether the goods stack in the bag: not a map card whose item row holds one a stack (bag2.json's mapCards).</summary>
-		static bool Stacks(int type, int num) => type != 11 || (int?)Bag2Data["mapCards"][num.ToString()]?["stack"] != 1;
+		/// <summary>Whether the goods stack in the bag: not a map card whose item row holds one a stack (baguse.json's mapCards).</summary>
+		static bool Stacks(int type, int num) => type != 11 || (int?)BagUseData["mapCards"][num.ToString()]?["stack"] != 1;
 
 		/// <summary>Adds count of the goods to the role's bag (to its stack of the same binding, or a new one, bound as the goods' item row gives it; goods that don't stack always a new one) and gives the stack as a bag change (zone 0).</summary>
 		static JsonNode AddToBag(RoleRec role, int type, int num, int count)

@@ -4,7 +4,7 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>The bag's gifts, boxes and map cards and EquipUI's souls, bought in the shop city, from the player.</summary>
-	public class Bag2Tests
+	public class BagUseTests
 	{
 		const string A = "GameRoot/UI_Root/Camera/Anchor/";
 		const string Shop = A + "Panel-ShopCityUI/";
