@@ -33,7 +33,7 @@ namespace GameServer
 		static JsonNode FamilyData => Data.Of("family.json");
 
 		// The family's growth; a new server date moves today's liveness to yesterday's (0 after a gap).
-		static Growth G(FamilyRec f)
+		static Growth GrowthOf(FamilyRec f)
 		{
 			if (!growth.TryGetValue(f.Id, out var g))
 			{
@@ -60,7 +60,7 @@ namespace GameServer
 		// client counts the liveness itself), 2 all.
 		static void Liveness(FamilyRec f, RoleRec role, int item, int pushSelf)
 		{
-			var g = G(f);
+			var g = GrowthOf(f);
 			var row = FamilyData["liveness"][item.ToString()];
 			if (!g.Done.TryGetValue(role.Id, out var done)) g.Done[role.Id] = done = new Dictionary<int, int>();
 			done.TryGetValue(item, out int n);
@@ -88,7 +88,7 @@ namespace GameServer
 		{
 			Liveness(f, role, 1, 0);
 			AnnounceRace(inWorld.FirstOrDefault(kv => kv.Value == role).Key);
-			var g = G(f);
+			var g = GrowthOf(f);
 			g.Done.TryGetValue(role.Id, out var done);
 			var items = new JsonArray((done ?? new Dictionary<int, int>()).Select(kv => (JsonNode)new JsonArray(kv.Key, kv.Value)).ToArray());
 			var me = f.Members.First(m => (int)m["id"] == role.Id);
@@ -98,13 +98,13 @@ namespace GameServer
 
 		static JsonArray FacInfo(FamilyRec f)
 		{
-			var g = G(f);
+			var g = GrowthOf(f);
 			return BlessFacInfo(f, new JsonArray(f.Name, f.Lv, g.Exp, 0, "", f.Notice, g.Capital, g.Today, 0, 0, "", "", 0, 0, 0L));
 		}
 
-		static JsonArray FacBuildings(FamilyRec f) => new JsonArray(G(f).Buildings.Select(kv => (JsonNode)new JsonArray(kv.Key, kv.Value)).ToArray());
+		static JsonArray FacBuildings(FamilyRec f) => new JsonArray(GrowthOf(f).Buildings.Select(kv => (JsonNode)new JsonArray(kv.Key, kv.Value)).ToArray());
 
-		static JsonArray FacSkills(FamilyRec f) => new JsonArray(G(f).Skills.Select(kv => (JsonNode)new JsonArray(kv.Key, kv.Value)).ToArray());
+		static JsonArray FacSkills(FamilyRec f) => new JsonArray(GrowthOf(f).Skills.Select(kv => (JsonNode)new JsonArray(kv.Key, kv.Value)).ToArray());
 
 		// The race of the schedule (family.json "race": weekday, hour) that has not ended yet; the client
 		// ends it 10 minutes less 2 seconds after its start, 30 questions of 20 seconds.
@@ -152,7 +152,7 @@ namespace GameServer
 			int type = r.Int();
 			var b = FamilyData["buildings"][type.ToString()];
 			if (b == null || f.Lv < (int)b["open"]) return Fail("家族等级不足");
-			var g = G(f);
+			var g = GrowthOf(f);
 			g.Buildings.TryGetValue(type, out int lv);
 			var cost = b["cost"].AsArray();
 			if (lv >= cost.Count) return Fail("已达上限");
@@ -174,7 +174,7 @@ namespace GameServer
 			if ((int)f.Members.First(m => (int)m["id"] == role.Id)["pos"] != 2) return Fail("只有族长才能升级家族技能");
 			int type = r.Int();
 			var s = FamilyData["skills"][type.ToString()];
-			var g = G(f);
+			var g = GrowthOf(f);
 			g.Buildings.TryGetValue(5, out int hall);
 			if (s == null || hall < (int)s["open"]) return Fail("技能未开放");
 			g.Skills.TryGetValue(type, out int lv);
@@ -194,7 +194,7 @@ namespace GameServer
 			if (role == null) return Fail(SessionLost);
 			var f = FamilyOfRole(role.Id);
 			if (f == null) return Fail("你还没有家族");
-			var g = G(f);
+			var g = GrowthOf(f);
 			if (g.Yesterday == 0) return Fail("无工资可领取");
 			if (!g.Welfare.Add(role.Id)) return Fail("今日工资已领取");
 			roleMoney[role.Id] = MoneyOf(role) + g.Yesterday * (int)FamilyData["welfare"]["money"];
@@ -211,7 +211,7 @@ namespace GameServer
 			if (role == null) return Fail(SessionLost);
 			var f = FamilyOfRole(role.Id);
 			if (f == null) return Fail("你还没有家族");
-			int round = RaceRound(G(f));
+			int round = RaceRound(GrowthOf(f));
 			return round < 0 || round >= 30 ? Fail("活动未开始或已结束") : Ok(Question(round));
 		}, 2502) && Register((r, sid) =>
 		{
@@ -221,7 +221,7 @@ namespace GameServer
 			if (role == null) return Fail(SessionLost);
 			var f = FamilyOfRole(role.Id);
 			if (f == null) return Fail("你还没有家族");
-			var g = G(f);
+			var g = GrowthOf(f);
 			int round = RaceRound(g), answer = r.Byte();
 			if (round < 0 || round >= 30) return Fail("活动未开始或已结束");
 			bool right = answer == 0;
@@ -241,8 +241,8 @@ namespace GameServer
 			if (role == null) return Fail(SessionLost);
 			int capital = (int)FamilyData["race"]["capital"], rank = 0;
 			var mine = FamilyOfRole(role.Id);
-			var rows = Families.Where(x => x == mine || growth.ContainsKey(x.Id) && RaceRound(G(x)) >= 0 && G(x).RaceRight.Count > 0)
-				.Select(x => (f: x, won: G(x).RaceRight.Values.Sum() * capital)).OrderByDescending(x => x.won).ToList();
+			var rows = Families.Where(x => x == mine || growth.ContainsKey(x.Id) && RaceRound(GrowthOf(x)) >= 0 && GrowthOf(x).RaceRight.Count > 0)
+				.Select(x => (f: x, won: GrowthOf(x).RaceRight.Values.Sum() * capital)).OrderByDescending(x => x.won).ToList();
 			return Ok(new JsonArray(rows.Select(x => (JsonNode)new JsonArray((++rank).ToString(), x.f.Id, x.f.Name, x.won)).ToArray()));
 		}, 2505) && Register((r, sid) =>
 		{
@@ -251,7 +251,7 @@ namespace GameServer
 			if (role == null) return Fail(SessionLost);
 			var f = FamilyOfRole(role.Id);
 			if (f == null) return Fail("你还没有家族");
-			var g = G(f);
+			var g = GrowthOf(f);
 			RaceRound(g);
 			int capital = (int)FamilyData["race"]["capital"], rank = 0;
 			return Ok(new JsonArray(g.RaceRight.OrderByDescending(kv => kv.Value).Select(kv => (JsonNode)new JsonArray((++rank).ToString(), kv.Key,

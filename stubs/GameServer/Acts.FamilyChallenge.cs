@@ -101,7 +101,7 @@ namespace GameServer
 
 		static int SkillRate(FamilyRec f, int skill)
 		{
-			G(f).Skills.TryGetValue(skill, out int lv);
+			GrowthOf(f).Skills.TryGetValue(skill, out int lv);
 			return lv == 0 ? 0 : (int)ChallengeData["skillRate"][lv - 1];
 		}
 
@@ -169,7 +169,7 @@ namespace GameServer
 			var f = FamilyOpen(role, "challengeLv", "挑战场地", out var refused);
 			if (f == null) return refused;
 			var c = ChallengeOf(role);
-			G(f).Skills.TryGetValue(4, out int hunting);
+			GrowthOf(f).Skills.TryGetValue(4, out int hunting);
 			var next = Monster(c.Quality + 1);
 			if (next == null || (int)next["openLv"] > hunting) return Fail("已达上限");
 			int count = c.Refreshes + 1;
@@ -214,7 +214,7 @@ namespace GameServer
 			int before = b.Wish;
 			b.Wish = Math.Min(b.Wish + (int)wish["blessing"] * (100 + SkillRate(f, 3)) / 100, (int)ChallengeData["blessingValue"][f.Lv - 1]);
 			int capital = (int)wish["capital"];
-			G(f).Capital += capital;
+			GrowthOf(f).Capital += capital;
 			var me = f.Members.First(m => (int)m["id"] == role.Id);
 			me["contribution"] = (int)me["contribution"] + (int)wish["merit"];
 			Liveness(f, role, 5, 1);
@@ -233,7 +233,7 @@ namespace GameServer
 			var f = FamilyOpen(role, "blessLv", "全家祝福", out var refused);
 			if (f == null) return refused;
 			if ((int)f.Members.First(m => (int)m["id"] == role.Id)["pos"] != 2) return Fail("只有族长才能召唤神兽");
-			G(f).Buildings.TryGetValue(4, out int hall);
+			GrowthOf(f).Buildings.TryGetValue(4, out int hall);
 			if (lv < 1 || lv > hall) return Fail("神兽殿等级不足");
 			var b = BlessOf(f);
 			int need = (int)ChallengeData["blessingValue"][lv - 1];

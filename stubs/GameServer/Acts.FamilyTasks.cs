@@ -40,7 +40,7 @@ namespace GameServer
 		// The day's tasks: perDay, and more by the task hall's (building 6) level (family_task.txt's taskCountAdd).
 		static int FamilyTasksADay(RoleRec role)
 		{
-			G(FamilyOfRole(role.Id)).Buildings.TryGetValue(6, out int hall);
+			GrowthOf(FamilyOfRole(role.Id)).Buildings.TryGetValue(6, out int hall);
 			return (int)FamilyTaskData["perDay"] + ((int?)FamilyTaskData["countAdd"][hall.ToString()] ?? 0);
 		}
 
@@ -93,7 +93,7 @@ namespace GameServer
 			var chests = FamilyData["livenessReward"][f.Lv.ToString()]?.AsArray();
 			if (chests == null || chest < 0 || chest >= chests.Count) return Fail("没有这个宝箱");
 			if (ChestsTaken(role).Contains(chest)) return Fail("该宝箱已经领取过了");
-			if (G(f).Today < (int)chests[chest]["need"]) return Fail("家族活跃度不足");
+			if (GrowthOf(f).Today < (int)chests[chest]["need"]) return Fail("家族活跃度不足");
 			ChestsTaken(role).Add(chest);
 			var changed = new JsonArray();
 			foreach (var row in chests[chest]["goods"].AsArray()) changed.Add(AddToBag(role, (int)row[0], (int)row[1], (int)row[2]));
