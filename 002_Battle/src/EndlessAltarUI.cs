@@ -427,11 +427,11 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
         {
             this._labPassTip[2].text = "第" + (pass + 2) + "波";
         }
-        int num = GameData.mainRole.endlessAltar.GetPassByLevel(this.ShowLevel); // 获取玩家挑战到哪个波数
+        int passReached = GameData.mainRole.endlessAltar.GetPassByLevel(this.ShowLevel); // 获取玩家挑战到哪个波数
         // Browsing right stops one wave past the stored progress. For example, with 2 waves
         // cleared, index 2 (wave 3) can be shown, but its right arrow is disabled and the next
         // label is grayed.
-        if (pass + 1 > num) // 展现的波数大于挑战到的波数时
+        if (pass + 1 > passReached) // 展现的波数大于挑战到的波数时
         {
             this._labPassTip[2].color = Color.gray;
             this._btnThirdRight.collider.enabled = false;
@@ -443,11 +443,11 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
         // entries per floor.
         List<EndlessAltar.EndlessPlot> list = EndlessAltar.dcPlotId[this.ShowLevel];
         string[][] eventBattleEnemy = MyEventManager.GetEventBattleEnemy(list[pass].id);
-        string[] array = list[pass].scales.Split(new char[]
+        string[] scaleTexts = list[pass].scales.Split(new char[]
         {
             ','
         });
-        int num = 0;
+        int monsterCount = 0;
         for (int i = 0; i < eventBattleEnemy.Length; i++)
         {
             if (i >= 3) // 最多只展现3个怪
@@ -455,22 +455,22 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
                 break;
             }
             // 只记录必要信息
-            this._threeMonsterInfo[num].Num = Sdk.Tools.str2int(eventBattleEnemy[i][0]);
-            this._threeMonsterInfo[num].Lv = Sdk.Tools.str2int(eventBattleEnemy[i][1]);
-            this._threeMonsterInfo[num].Name = eventBattleEnemy[i][2];
-            this._threeMonsterInfo[num].HeadIcon = (Sdk.Tools.Load(eventBattleEnemy[i][3], null) as UnityEngine.Texture);
-            this._threeMonsterInfo[num].ModelPath = eventBattleEnemy[i][4];
+            this._threeMonsterInfo[monsterCount].Num = Sdk.Tools.str2int(eventBattleEnemy[i][0]);
+            this._threeMonsterInfo[monsterCount].Lv = Sdk.Tools.str2int(eventBattleEnemy[i][1]);
+            this._threeMonsterInfo[monsterCount].Name = eventBattleEnemy[i][2];
+            this._threeMonsterInfo[monsterCount].HeadIcon = (Sdk.Tools.Load(eventBattleEnemy[i][3], null) as UnityEngine.Texture);
+            this._threeMonsterInfo[monsterCount].ModelPath = eventBattleEnemy[i][4];
             // Scales come from a comma-separated list in the plot data. A monster with no entry in
             // that list falls back to 100.
-            this._threeMonsterInfo[num].ModelScale = ((num < array.Length) ? Sdk.Tools.str2int(array[num]) : 100);
-            num++; // 理论上最大为3
+            this._threeMonsterInfo[monsterCount].ModelScale = ((monsterCount < scaleTexts.Length) ? Sdk.Tools.str2int(scaleTexts[monsterCount]) : 100);
+            monsterCount++; // 理论上最大为3
         }
         // Centers the visible monsters 80 apart. With 3 monsters the offset is -80, giving -80, 0
         // and 80. With 1 monster it is 0. With none, all slots are hidden.
-        float num2 = (float)(-40 * (num - 1));
+        float startX = (float)(-40 * (monsterCount - 1));
         for (int i = 0; i < 3; i++)
         {
-            if (i >= num)
+            if (i >= monsterCount)
             {
                 this._threeMonsterInfo[i].gameObject.SetActive(false);
             }
@@ -478,7 +478,7 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
             {
                 this._threeMonsterInfo[i].gameObject.SetActive(true);
             }
-            this._threeMonsterInfo[i].transform.localPosition = Tools.GetVector3(num2 + 80 * i, -15f, 0f); // 居中展现
+            this._threeMonsterInfo[i].transform.localPosition = Tools.GetVector3(startX + 80 * i, -15f, 0f); // 居中展现
         }
         // If a monster model is on screen, the selection is cleared and set again. OnClickPet
         // returns early when the same slot is picked, so this reselection is needed to load the
@@ -509,17 +509,17 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
         // Shows five rewards per page. For example, with 7 rewards, page 2 starts at index 5 with
         // 2 left, so the start x is -40 and the items sit at -40 and 40. A full page runs from
         // -160 to 160.
-        int num = (this._pageControl.CurrentPage - 1) * 5;
-        int num2 = this._rewards.Length - num;
-        float num3 = -160f;
+        int firstIndex = (this._pageControl.CurrentPage - 1) * 5;
+        int num2 = this._rewards.Length - firstIndex;
+        float startX = -160f;
         if (num2 < 5)
         {
-            num3 = (float)(-40 * (num2 - 1)); // 居中展现
+            startX = (float)(-40 * (num2 - 1)); // 居中展现
         }
         // num2 is reused here as the slot index 0 to 4 within the page. Slots past the end of the
         // reward list are hidden.
         num2 = 0;
-        for (int i = num; i < num + 5; i++)
+        for (int i = firstIndex; i < firstIndex + 5; i++)
         {
             if (i >= this._rewards.Length)
             {
@@ -560,7 +560,7 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
                     this._listReward[num2].Name = pet.Name;
                     this._listReward[num2].Icon = pet.IconPath;
                 }
-                this._listReward[num2].transform.localPosition = Tools.GetVector3(num3 + 80 * num2, 10f, 0f);
+                this._listReward[num2].transform.localPosition = Tools.GetVector3(startX + 80 * num2, 10f, 0f);
                 num2++;
             }
         }
@@ -606,10 +606,10 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
         }
         // Gives the number of waves cleared on this floor. For example, on level 2 with
         // BeingPassed 7, this is 7 - 5 = 2.
-        int num = GameData.mainRole.endlessAltar.BeingPassed - (level - 1) * 5; // 当前层挑战掉了几个
+        int wavesCleared = GameData.mainRole.endlessAltar.BeingPassed - (level - 1) * 5; // 当前层挑战掉了几个
         // On the latest floor the next-floor button stays disabled until all five waves are
         // cleared.
-        if (level == LastestLevel && num < 5)
+        if (level == LastestLevel && wavesCleared < 5)
         {
             if (this._labDownRight)
             {
@@ -681,18 +681,18 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
         {
             uiLabel2 = this._listBusyLabel[this._listBusyLabel.Count - 1];
         }
-        float num = 0f;
+        float startX = 0f;
         if (uiLabel2 != null)
         {
             // The new text starts 50 units past the right edge of the last moving label. It never
             // starts left of x = 330, so it always enters from off to the right.
-            num += uiLabel2.transform.localPosition.x + uiLabel2.width * uiLabel2.transform.localScale.x + 50f;
+            startX += uiLabel2.transform.localPosition.x + uiLabel2.width * uiLabel2.transform.localScale.x + 50f;
         }
-        if (num < 330f)
+        if (startX < 330f)
         {
-            num = 330f;
+            startX = 330f;
         }
-        uiLabel.transform.localPosition = Tools.GetVector3(num, 0f, 0f);
+        uiLabel.transform.localPosition = Tools.GetVector3(startX, 0f, 0f);
         this._listBusyLabel.Add(uiLabel);
     }
     private void Update()
@@ -705,11 +705,11 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
             {
                 this._listBusyLabel[i].transform.localPosition += Tools.GetVector3(this.speed * Time.deltaTime, 0f, 0f);
             }
-            float num = this._listBusyLabel[0].width * this._listBusyLabel[0].transform.localScale.x;
+            float width = this._listBusyLabel[0].width * this._listBusyLabel[0].transform.localScale.x;
             // Only the first label is checked for leaving the screen. It was added first and moves
             // at the same speed, so it is always the leftmost. A label goes back to the pool once
             // its right edge passes x = -270.
-            if (this._listBusyLabel[0].transform.localPosition.x < -270f - num)
+            if (this._listBusyLabel[0].transform.localPosition.x < -270f - width)
             {
                 this._listFreeLabel.Add(this._listBusyLabel[0]);
                 this._listBusyLabel.RemoveAt(0);
@@ -936,15 +936,15 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
     }
     private void OnBtnChallenge() // 挑战按钮
     {
-        int num = GameData.mainRole.endlessAltar.GetPassByLevel(this.ShowLevel); // 当前层已挑战到的波数
+        int passReached = GameData.mainRole.endlessAltar.GetPassByLevel(this.ShowLevel); // 当前层已挑战到的波数
         // A challenge is sent only for the wave matching the stored progress. Browsing an earlier
         // or later wave shows an alert instead.
-        if (this._showPass < num) // 若当前展现波数小于挑战波数时（意味着向上切换了）
+        if (this._showPass < passReached) // 若当前展现波数小于挑战波数时（意味着向上切换了）
         {
             UI_Alert.ShowAlert(SysMsg.GetAlertContentByNum(157), 1f);
             return;
         }
-        if (this._showPass > num) // 若当前展现波数大于挑战波数时（意味着向下切换了）
+        if (this._showPass > passReached) // 若当前展现波数大于挑战波数时（意味着向下切换了）
         {
             UI_Alert.ShowAlert(SysMsg.GetAlertContentByNum(158), 1f);
             return;
@@ -956,15 +956,15 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
     }
     private void OnBtnSweep() // 扫荡按钮
     {
-        int num = GameData.mainRole.endlessAltar.GetPassByLevel(this.ShowLevel); // 当前层已挑战到的波数
+        int passReached = GameData.mainRole.endlessAltar.GetPassByLevel(this.ShowLevel); // 当前层已挑战到的波数
         // 检查自动扫荡条件
-        if (num >= 5)
+        if (passReached >= 5)
         {
             UI_Alert.ShowAlert(SysMsg.GetAlertContentByNum(159), 1f);
             return;
         }
-        int num2 = GameData.mainRole.endlessAltar.GetRankByLevel(this.ShowLevel);
-        if (num2 < 3)
+        int rank = GameData.mainRole.endlessAltar.GetRankByLevel(this.ShowLevel);
+        if (rank < 3)
         {
             UI_Alert.ShowAlert(SysMsg.GetAlertContentByNum(160), 1f);
             return;
@@ -989,55 +989,55 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
     {
         // Each request writes a short action code, then the server time, the session id (empty
         // when there is none) and one int. callBack matches replies by the same code.
-        short num = 2253;
+        short type = 2253;
         DataOutputStream dataOutputStream = new DataOutputStream();
-        dataOutputStream.writeShort(num);
+        dataOutputStream.writeShort(type);
         dataOutputStream.writeLong(GameData.GetServerTime());
         dataOutputStream.writeUTF((GameData.sessionId != null) ? GameData.sessionId : string.Empty);
         dataOutputStream.writeInt(this.ShowLevel);
         string text = "发送重置关卡数据: ShowLevel = " + this.ShowLevel;
         Sdk.Print.printString(TAG + text);
-        GameData.httpSender.send((int)num, dataOutputStream.toByteArray(), this, text, null, true, 4000L);
+        GameData.httpSender.send((int)type, dataOutputStream.toByteArray(), this, text, null, true, 4000L);
     }
     private void SendEndlessChallenge(int pass) // 发送挑战请求
     {
-        short num = 2251;
+        short type = 2251;
         DataOutputStream dataOutputStream = new DataOutputStream();
-        dataOutputStream.writeShort(num);
+        dataOutputStream.writeShort(type);
         dataOutputStream.writeLong(GameData.GetServerTime());
         dataOutputStream.writeUTF((GameData.sessionId != null) ? GameData.sessionId : string.Empty);
         dataOutputStream.writeInt(pass);
         string text = "发送挑战无尽祭坛: pass = " + pass;
         Sdk.Print.printString(TAG + text);
-        GameData.httpSender.send((int)num, dataOutputStream.toByteArray(), this, text, null, true, 4000L);
+        GameData.httpSender.send((int)type, dataOutputStream.toByteArray(), this, text, null, true, 4000L);
     }
     private void SendEndlessSweep() // 发送扫荡请求
     {
-        short num = 2252;
+        short type = 2252;
         DataOutputStream dataOutputStream = new DataOutputStream();
-        dataOutputStream.writeShort(num);
+        dataOutputStream.writeShort(type);
         dataOutputStream.writeLong(GameData.GetServerTime());
         dataOutputStream.writeUTF((GameData.sessionId != null) ? GameData.sessionId : string.Empty);
         dataOutputStream.writeInt(this.ShowLevel);
         string text = "发送扫荡无尽祭坛: ShowLevel = " + this.ShowLevel;
         Sdk.Print.printString(TAG + text);
-        GameData.httpSender.send((int)num, dataOutputStream.toByteArray(), this, text, null, true, 4000L);
+        GameData.httpSender.send((int)type, dataOutputStream.toByteArray(), this, text, null, true, 4000L);
     }
     private void SendGetRankInfo() // 发送获取排名信息请求
     {
         // Uses the same 1-based global wave number as the challenge request.
         int pass = this.ShowPass + 1;
-        int num = (this.ShowLevel - 1) * 5;
-        int num2 = pass + num;
-        short num3 = 2254;
+        int firstPass = (this.ShowLevel - 1) * 5;
+        int globalPass = pass + firstPass;
+        short type = 2254;
         DataOutputStream dataOutputStream = new DataOutputStream();
-        dataOutputStream.writeShort(num3);
+        dataOutputStream.writeShort(type);
         dataOutputStream.writeLong(GameData.GetServerTime());
         dataOutputStream.writeUTF((GameData.sessionId != null) ? GameData.sessionId : string.Empty);
-        dataOutputStream.writeInt(num2);
-        string text = "发送获取排名信息: pass = " + num2;
+        dataOutputStream.writeInt(globalPass);
+        string text = "发送获取排名信息: pass = " + globalPass;
         Sdk.Print.printString(TAG + text);
-        GameData.httpSender.send((int)num3, dataOutputStream.toByteArray(), this, text, null, true, 4000L);
+        GameData.httpSender.send((int)type, dataOutputStream.toByteArray(), this, text, null, true, 4000L);
     }
     public void callBack(int act, int result, string strData)
     {
@@ -1089,9 +1089,9 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
             return;
         }
         // Only a result of 1 counts as a win. Any other value leaves the screen unchanged.
-        int num = (int)js["result"];
-        bool flag = num == 1;
-        if (!flag)
+        int battleResult = (int)js["result"];
+        bool won = battleResult == 1;
+        if (!won)
         {
             return;
         }
@@ -1115,10 +1115,10 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
             endlessAltar.BeingPassed++; // 已挑战一波
             // Integer division gives the number of fully cleared floors. For example, BeingPassed
             // 10 gives 2. A new best floor also records three stars in the rank list.
-            int num = endlessAltar.BeingPassed / 5; // 当前层数
-            if (endlessAltar.BestLevel < num) // 玩家到达最高层时
+            int level = endlessAltar.BeingPassed / 5; // 当前层数
+            if (endlessAltar.BestLevel < level) // 玩家到达最高层时
             {
-                endlessAltar.BestLevel = num;
+                endlessAltar.BestLevel = level;
                 endlessAltar.listRank.Add(3);
             }
             // ▲展示数据
