@@ -989,7 +989,7 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
     {
         // Each request writes a short action code, then the server time, the session id (empty
         // when there is none) and one int. callBack matches replies by the same code.
-        short type = 2253;
+        short type = NetAct.ACT_PLAENDLESS_RESET;
         DataOutputStream dataOutputStream = new DataOutputStream();
         dataOutputStream.writeShort(type);
         dataOutputStream.writeLong(GameData.GetServerTime());
@@ -1001,7 +1001,7 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
     }
     private void SendEndlessChallenge(int pass) // 发送挑战请求
     {
-        short type = 2251;
+        short type = NetAct.ACT_PLAENDLESS_CHA;
         DataOutputStream dataOutputStream = new DataOutputStream();
         dataOutputStream.writeShort(type);
         dataOutputStream.writeLong(GameData.GetServerTime());
@@ -1013,7 +1013,7 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
     }
     private void SendEndlessSweep() // 发送扫荡请求
     {
-        short type = 2252;
+        short type = NetAct.ACT_PLAENDLESS_SWEEP;
         DataOutputStream dataOutputStream = new DataOutputStream();
         dataOutputStream.writeShort(type);
         dataOutputStream.writeLong(GameData.GetServerTime());
@@ -1029,7 +1029,7 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
         int pass = this.ShowPass + 1;
         int firstPass = (this.ShowLevel - 1) * 5;
         int globalPass = pass + firstPass;
-        short type = 2254;
+        short type = NetAct.ACT_PLAENDLESS_GETRANK;
         DataOutputStream dataOutputStream = new DataOutputStream();
         dataOutputStream.writeShort(type);
         dataOutputStream.writeLong(GameData.GetServerTime());
@@ -1051,19 +1051,19 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
             // show. Any exception while handling a reply is logged rather than thrown.
             if (result == 0)
             {
-                if (act == 2251) // 挑战无尽祭坛
+                if (act == NetAct.ACT_PLAENDLESS_CHA) // 挑战无尽祭坛
                 {
                     this.SendEndlessChallengeRes();
                 }
-                if (act == 2252) // 扫荡无尽祭坛
+                if (act == NetAct.ACT_PLAENDLESS_SWEEP) // 扫荡无尽祭坛
                 {
                     this.SendEndlessSweepRes(strData);
                 }
-                else if (act == 2253) // 重置无尽祭坛数据
+                else if (act == NetAct.ACT_PLAENDLESS_RESET) // 重置无尽祭坛数据
                 {
                     this.SendEndlessResetRes();
                 }
-                else if (act == 2254) // 获得通关与挑战前几的玩家信息
+                else if (act == NetAct.ACT_PLAENDLESS_GETRANK) // 获得通关与挑战前几的玩家信息
                 {
                     this.SendGetRankInfoRes(strData);
                 }
@@ -1177,15 +1177,15 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
                 int count = (int)js[0][i][j][1];
                 if (type == 2)
                 {
-                    GameData.mainRole.AddMoney(count, 2252, 1, "扫荡无尽祭坛");
+                    GameData.mainRole.AddMoney(count, NetAct.ACT_PLAENDLESS_SWEEP, 1, "扫荡无尽祭坛");
                 }
                 else if (type == 3)
                 {
-                    GameData.mainRole.AddDiamondOfBind(count, 2252, 1, "扫荡无尽祭坛");
+                    GameData.mainRole.AddDiamondOfBind(count, NetAct.ACT_PLAENDLESS_SWEEP, 1, "扫荡无尽祭坛");
                 }
                 else if (type == 4)
                 {
-                    GameData.mainRole.AddDiamond(count, 2252, 1, "扫荡无尽祭坛", false);
+                    GameData.mainRole.AddDiamond(count, NetAct.ACT_PLAENDLESS_SWEEP, 1, "扫荡无尽祭坛", false);
                 }
             }
         }
@@ -1194,7 +1194,7 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
         {
             if (js[1][i].Count > 0)
             {
-                Goods.UpdateGoodsByJson(2252, 1, js[1][i], GameData.mainRole);
+                Goods.UpdateGoodsByJson(NetAct.ACT_PLAENDLESS_SWEEP, 1, js[1][i], GameData.mainRole);
             }
         }
         EndlessAltar endlessAltar = GameData.mainRole.endlessAltar;
