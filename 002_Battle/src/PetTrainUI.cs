@@ -77,28 +77,28 @@ public class PetTrainUI : MonoBehaviour, NetListener, NetListenerEx
 	{
 		if (this.assetsObj != null)
 		{
-			GameObject gameObject = null;
+			GameObject child = null;
 			// Children are looked up as "Child-0".."Child-n". Only indices 0 to 2 get labels:
 			// diamonds, bound diamonds and money.
 			for (int i = 0; i < this.assetsObj.transform.childCount; i++)
 			{
-				gameObject = Tools.findObjInChild(this.assetsObj, "Child-" + i);
-				GameObject gameObject2 = Tools.findObjInChild(gameObject, "Label");
+				child = Tools.findObjInChild(this.assetsObj, "Child-" + i);
+				GameObject label = Tools.findObjInChild(child, "Label");
 				if (i == 0)
 				{
-					Tools.setLabelText(gameObject2, GameData.mainRole.Diamond + string.Empty);
+					Tools.setLabelText(label, GameData.mainRole.Diamond + string.Empty);
 				}
 				else
 				{
 					if (i == 1)
 					{
-						Tools.setLabelText(gameObject2, GameData.mainRole.DiamondOfBind + string.Empty);
+						Tools.setLabelText(label, GameData.mainRole.DiamondOfBind + string.Empty);
 					}
 					else
 					{
 						if (i == 2)
 						{
-							Tools.setLabelText(gameObject2, GameData.mainRole.Money + string.Empty);
+							Tools.setLabelText(label, GameData.mainRole.Money + string.Empty);
 						}
 					}
 				}
@@ -124,26 +124,26 @@ public class PetTrainUI : MonoBehaviour, NetListener, NetListenerEx
 			this.trainRateLable.text = string.Format("{0}%", Pet.GetTrainRateByType(aptitudeValueByType, 1));
 			this.SetSelectParent(this.generalTrain, true);
 			this.labelUseDiamond.text = string.Format("[ffff00]x {0}[-] 购买", this.generalNeed);
-			int num = 0;
+			int count = 0;
 			string value = null;
-			num = Item.GetItemCount(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 26, GameData.mainRole, -1);
-			if (num > 0)
+			count = Item.GetItemCount(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 26, GameData.mainRole, -1);
+			if (count > 0)
 			{
-				value = num.ToString();
+				value = count.ToString();
 			}
 			else
 			{
-				value = string.Format("[e30c0c]{0}[-]", num);
+				value = string.Format("[e30c0c]{0}[-]", count);
 			}
 			this.generalAmount.text = value;
-			num = Item.GetItemCount(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 27, GameData.mainRole, -1);
-			if (num > 0)
+			count = Item.GetItemCount(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 27, GameData.mainRole, -1);
+			if (count > 0)
 			{
-				value = num + string.Empty;
+				value = count + string.Empty;
 			}
 			else
 			{
-				value = string.Format("[e30c0c]{0}[-]", num);
+				value = string.Format("[e30c0c]{0}[-]", count);
 			}
 			this.higherAamout.text = value;
 			this.trainOperateObj.SetActive(true);
@@ -169,12 +169,12 @@ public class PetTrainUI : MonoBehaviour, NetListener, NetListenerEx
 		// Traits 1 to 5 have cells; numbers of 6 or more are ignored.
 		if (this.trainListObj != null && this.currentPet != null && aptitudeType < 6)
 		{
-			GameObject gameObject = this.trainListObj.transform.FindChild(string.Format("Child-Train-Attr-{0}", aptitudeType)).gameObject;
-			GameObject labelObj = gameObject.transform.FindChild("Label-Aptitude-Value").gameObject;
-			int num = 0;
+			GameObject aptitudeCell = this.trainListObj.transform.FindChild(string.Format("Child-Train-Attr-{0}", aptitudeType)).gameObject;
+			GameObject labelObj = aptitudeCell.transform.FindChild("Label-Aptitude-Value").gameObject;
+			int starLevel = 0;
 			int aptitudeValueByType = this.currentPet.GetAptitudeValueByType((TYPE_Character)aptitudeType);
 			Tools.setLabelText(labelObj, aptitudeValueByType + string.Empty);
-			labelObj = gameObject.transform.FindChild("Label-Aptitude-Talent").gameObject;
+			labelObj = aptitudeCell.transform.FindChild("Label-Aptitude-Talent").gameObject;
 			// tanlentCondition holds the trait number at [0] and the value that unlocks the skill
 			// at [1].
 			if (this.tanlentCondition[0] == aptitudeType)
@@ -193,19 +193,19 @@ public class PetTrainUI : MonoBehaviour, NetListener, NetListenerEx
 			{
 				labelObj.SetActive(false);
 			}
-			GameObject gameObject2 = gameObject.transform.FindChild("Button-Up-Aptitude").gameObject;
-			GameObject gameObject3 = gameObject.transform.FindChild("Sprite-Max").gameObject;
+			GameObject upButton = aptitudeCell.transform.FindChild("Button-Up-Aptitude").gameObject;
+			GameObject maxSprite = aptitudeCell.transform.FindChild("Sprite-Max").gameObject;
 			if (aptitudeValueByType >= 30)
 			{
-				gameObject3.SetActive(true);
-				gameObject2.SetActive(false);
+				maxSprite.SetActive(true);
+				upButton.SetActive(false);
 			}
 			else
 			{
-				gameObject3.SetActive(false);
-				gameObject2.SetActive(true);
+				maxSprite.SetActive(false);
+				upButton.SetActive(true);
 			}
-			num = this.currentPet.GetAttrStarLvByType((TYPE_Character)aptitudeType);
+			starLevel = this.currentPet.GetAttrStarLvByType((TYPE_Character)aptitudeType);
 			// The result tween is delayed one second after the cell updates.
 			if (isActiveTalent && this.trainResult)
 			{
@@ -328,12 +328,12 @@ public class PetTrainUI : MonoBehaviour, NetListener, NetListenerEx
 		{
 			if (this.currentPet != null)
 			{
-				GameObject gameObject = obj.transform.parent.gameObject;
+				GameObject aptitudeCell = obj.transform.parent.gameObject;
 				// The trait number is taken from the parent's name. For example,
 				// "Child-Train-Attr-3" gives trait 3, which must match the TYPE_Character value
 				// and the cell built in InitTrainView.
-				int num = Tools.str2int(gameObject.name.Replace("Child-Train-Attr-", string.Empty));
-				int aptitudeValueByType = this.currentPet.GetAptitudeValueByType((TYPE_Character)num);
+				int aptitudeNum = Tools.str2int(aptitudeCell.name.Replace("Child-Train-Attr-", string.Empty));
+				int aptitudeValueByType = this.currentPet.GetAptitudeValueByType((TYPE_Character)aptitudeNum);
 				// 30 is the trait cap, the same limit UpdateTrainCellView uses to swap the button
 				// for the max sprite.
 				if (aptitudeValueByType >= 30)
@@ -341,7 +341,7 @@ public class PetTrainUI : MonoBehaviour, NetListener, NetListenerEx
 					UI_Alert.ShowAlert("已到最大", 1f);
 					return;
 				}
-				this.UpdateTrainOperateView(num);
+				this.UpdateTrainOperateView(aptitudeNum);
 				Globals.uIRole.Show(false);
 				return;
 			}
@@ -350,20 +350,20 @@ public class PetTrainUI : MonoBehaviour, NetListener, NetListenerEx
 		{
 			if (obj.name.Equals("Button-Train-Commit"))
 			{
-				int num2 = 0;
+				int itemCount = 0;
 				string name = string.Empty;
 				if (this._trainType == 1)
 				{
-					num2 = Item.GetItemCount(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 26, GameData.mainRole, -1);
+					itemCount = Item.GetItemCount(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 26, GameData.mainRole, -1);
 				}
 				else
 				{
-					num2 = Item.GetItemCount(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 27, GameData.mainRole, -1);
+					itemCount = Item.GetItemCount(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 27, GameData.mainRole, -1);
 				}
 				// With no item left, the request goes ahead only if the player pays diamonds:
 				// either by ticking the toggle or by confirming the dialog. A shop price of -1
 				// means the item can't be bought.
-				if (num2 <= 0)
+				if (itemCount <= 0)
 				{
 					if (this._trainType == 1)
 					{
@@ -463,9 +463,9 @@ public class PetTrainUI : MonoBehaviour, NetListener, NetListenerEx
 		this.isSending = true;
 		// Request code 1004; callBack matches on the same code. The field order (code, time,
 		// session, pet, trait, item type) forms the wire format.
-		short num = 1004;
+		short type = 1004;
 		DataOutputStream dataOutputStream = new DataOutputStream();
-		dataOutputStream.writeShort(num);
+		dataOutputStream.writeShort(type);
 		dataOutputStream.writeLong(GameData.GetServerTime());
 		dataOutputStream.writeUTF((GameData.sessionId != null) ? GameData.sessionId : string.Empty);
 		dataOutputStream.writeInt(petId);
@@ -484,7 +484,7 @@ public class PetTrainUI : MonoBehaviour, NetListener, NetListenerEx
 		});
 		string sendDebugInfo = "发送宠养成:本地参数" + text;
 		Print.printString("宠物网络请求：" + sendDebugInfo);
-		GameData.httpSender.send(num, dataOutputStream.toByteArray(), this, sendDebugInfo, text, true, 4000L);
+		GameData.httpSender.send(type, dataOutputStream.toByteArray(), this, sendDebugInfo, text, true, 4000L);
 	}
 
 	public void callBack(int act, int result, string strData)
@@ -510,29 +510,29 @@ public class PetTrainUI : MonoBehaviour, NetListener, NetListenerEx
 			{
 				if (act == 1004)
 				{
-					bool flag = false;
-					bool flag2 = false;
-					int num = 0;
-					int num2 = 0;
+					bool succeeded = false;
+					bool paidWithDiamonds = false;
+					int price = 0;
+					int itemCount = 0;
 					// Item counts are read before the response JSON updates goods. A count of zero
-					// here means the request had to be paid for with diamonds, so flag2 selects
+					// here means the request had to be paid for with diamonds, so paidWithDiamonds selects
 					// the diamond deduction branch instead of refreshing the item label.
 					if (this._trainType == 1)
 					{
-						num2 = Item.GetItemCount(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 26, GameData.mainRole, -1);
-						num = ShopCityUI.GetGoodsIsExist(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 26);
-						if (0 >= num2)
+						itemCount = Item.GetItemCount(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 26, GameData.mainRole, -1);
+						price = ShopCityUI.GetGoodsIsExist(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 26);
+						if (0 >= itemCount)
 						{
-							flag2 = true;
+							paidWithDiamonds = true;
 						}
 					}
 					else
 					{
-						num = ShopCityUI.GetGoodsIsExist(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 27);
-						num2 = Item.GetItemCount(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 27, GameData.mainRole, -1);
-						if (0 >= num2)
+						price = ShopCityUI.GetGoodsIsExist(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 27);
+						itemCount = Item.GetItemCount(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 27, GameData.mainRole, -1);
+						if (0 >= itemCount)
 						{
-							flag2 = true;
+							paidWithDiamonds = true;
 						}
 					}
 					if (!Tools.isNull(strData))
@@ -543,39 +543,39 @@ public class PetTrainUI : MonoBehaviour, NetListener, NetListenerEx
 						if (jsonobject != null && 2 <= jsonobject.Count)
 						{
 							Goods.UpdateGoodsByJson(act, 1, jsonobject[0], GameData.mainRole);
-							flag = (((int)jsonobject[1] != 0) ? true : false);
+							succeeded = (((int)jsonobject[1] != 0) ? true : false);
 						}
 						else
 						{
-							flag = (((int)jsonobject[0] != 0) ? true : false);
+							succeeded = (((int)jsonobject[0] != 0) ? true : false);
 						}
 					}
-					if (!flag2)
+					if (!paidWithDiamonds)
 					{
 						string text = string.Empty;
 						if (this._trainType == 1)
 						{
-							num2 = Item.GetItemCount(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 26, GameData.mainRole, -1);
-							if (num2 > 0)
+							itemCount = Item.GetItemCount(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 26, GameData.mainRole, -1);
+							if (itemCount > 0)
 							{
-								text = num2.ToString();
+								text = itemCount.ToString();
 							}
 							else
 							{
-								text = string.Format("[e30c0c]{0}[-]", num2);
+								text = string.Format("[e30c0c]{0}[-]", itemCount);
 							}
 							this.generalAmount.text = text;
 						}
 						else
 						{
-							num2 = Item.GetItemCount(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 27, GameData.mainRole, -1);
-							if (num2 > 0)
+							itemCount = Item.GetItemCount(Goods.GOODS_TYPE._GOODS_TYPE_STUFF, 27, GameData.mainRole, -1);
+							if (itemCount > 0)
 							{
-								text = num2.ToString();
+								text = itemCount.ToString();
 							}
 							else
 							{
-								text = string.Format("[e30c0c]{0}[-]", num2);
+								text = string.Format("[e30c0c]{0}[-]", itemCount);
 							}
 							this.higherAamout.text = text;
 						}
@@ -584,11 +584,11 @@ public class PetTrainUI : MonoBehaviour, NetListener, NetListenerEx
 					{
 						// The diamond cost is deducted locally, using the shop price looked up at
 						// response time, because the response carries no diamond total.
-						GameData.mainRole.AddDiamond(-num, act, 1, "宠物养成", false);
+						GameData.mainRole.AddDiamond(-price, act, 1, "宠物养成", false);
 						this.trainDiamondLabe.text = GameData.mainRole.Diamond.ToString();
 						this.UpdateAssets();
 					}
-					if (!flag)
+					if (!succeeded)
 					{
 						UI_Alert.ShowAlert("[ff0000]提升资质失败", 1f);
 					}
@@ -598,10 +598,10 @@ public class PetTrainUI : MonoBehaviour, NetListener, NetListenerEx
 						// SendPetTrain, so index 0 is the pet, 1 the trait and 2 the item type;
 						// the trait raised comes from the request, not the response.
 						JSONObject jsonobject2 = JSON.Load((string)objEx);
-						int num3 = (int)jsonobject2[1];
-						int num4 = (int)jsonobject2[2];
-						int num5 = (int)jsonobject2[0];
-						int aptitudeValueByType = this.currentPet.GetAptitudeValueByType((TYPE_Character)num3);
+						int aptitudeType = (int)jsonobject2[1];
+						int itemType = (int)jsonobject2[2];
+						int petId = (int)jsonobject2[0];
+						int aptitudeValueByType = this.currentPet.GetAptitudeValueByType((TYPE_Character)aptitudeType);
 						this.isParentWillChange = true;
 						if (aptitudeValueByType < 30)
 						{
@@ -609,7 +609,7 @@ public class PetTrainUI : MonoBehaviour, NetListener, NetListenerEx
 							// The talent unlocks when this trait reaches exactly the threshold.
 							// For example, threshold 20 and value 19 gives 19 + 1 == 20, so the
 							// unlock animation plays instead of the success alert.
-							if (num3 == this.tanlentCondition[0] && aptitudeValueByType + 1 == this.tanlentCondition[1])
+							if (aptitudeType == this.tanlentCondition[0] && aptitudeValueByType + 1 == this.tanlentCondition[1])
 							{
 								isActiveTalent = true;
 							}
@@ -617,14 +617,14 @@ public class PetTrainUI : MonoBehaviour, NetListener, NetListenerEx
 							{
 								UI_Alert.ShowAlert("[00ff00]提升资质成功", 1f);
 							}
-							this.currentPet.InCreaseAptitudeByType((TYPE_Character)num3, 1);
-							this.UpdateTrainCellView(num3, isActiveTalent);
+							this.currentPet.InCreaseAptitudeByType((TYPE_Character)aptitudeType, 1);
+							this.UpdateTrainCellView(aptitudeType, isActiveTalent);
 							// The label is set from the value read before the increment. For
 							// example, 12 becomes "13 >> 14".
 							this.improveApDesc.text = string.Format("{0} >> {1}", aptitudeValueByType + 1, aptitudeValueByType + 2);
 							int aptitudeValueByType2 = this.currentPet.GetAptitudeValueByType((TYPE_Character)this._selectAptitudeNum);
-							this.trainRateLable.text = string.Format("{0}%", Pet.GetTrainRateByType(aptitudeValueByType2, num4));
-							aptitudeValueByType = this.currentPet.GetAptitudeValueByType((TYPE_Character)num3);
+							this.trainRateLable.text = string.Format("{0}%", Pet.GetTrainRateByType(aptitudeValueByType2, itemType));
+							aptitudeValueByType = this.currentPet.GetAptitudeValueByType((TYPE_Character)aptitudeType);
 							// The value is read again after the increment, so the panel closes as
 							// soon as the trait reaches the cap of 30.
 							if (aptitudeValueByType >= 30)
@@ -632,7 +632,7 @@ public class PetTrainUI : MonoBehaviour, NetListener, NetListenerEx
 								if (this.trainOperateObj)
 								{
 									this.trainOperateObj.SetActive(false);
-									UI_Alert.ShowAlert(string.Format("{0}成长资质已到最顶峰", Pet.PetCharacterNameArr[num3 - 1]), 1f);
+									UI_Alert.ShowAlert(string.Format("{0}成长资质已到最顶峰", Pet.PetCharacterNameArr[aptitudeType - 1]), 1f);
 									Globals.uIRole.Show(true);
 									Globals.uIRole.SetRoleAnimation(Pet.GetPetActionOnUI(this.currentPet.Number));
 								}
