@@ -463,7 +463,7 @@ public class PetTrainUI : MonoBehaviour, NetListener, NetListenerEx
 		this.isSending = true;
 		// Request code 1004; callBack matches on the same code. The field order (code, time,
 		// session, pet, trait, item type) forms the wire format.
-		short type = 1004;
+		short type = NetAct.ACT_PET_RAISE;
 		DataOutputStream dataOutputStream = new DataOutputStream();
 		dataOutputStream.writeShort(type);
 		dataOutputStream.writeLong(GameData.GetServerTime());
@@ -508,7 +508,7 @@ public class PetTrainUI : MonoBehaviour, NetListener, NetListenerEx
 			}));
 			if (result == 0)
 			{
-				if (act == 1004)
+				if (act == NetAct.ACT_PET_RAISE)
 				{
 					bool succeeded = false;
 					bool paidWithDiamonds = false;
