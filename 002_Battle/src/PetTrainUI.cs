@@ -378,24 +378,23 @@ public class PetTrainUI : MonoBehaviour, NetListener, NetListenerEx
 					if (!this.isAutoUseDiamond)
 					{
 						string text = "*当前背包中没有发现";
-						string empty = name;
 						if (this._trainType == 1)
 						{
 							if (this.spendValue == -1)
 							{
-								UI_Alert.ShowAlert(string.Format("背包中未发现{0}[-]", empty), 1f);
+								UI_Alert.ShowAlert(string.Format("背包中未发现{0}[-]", name), 1f);
 								return;
 							}
-							text = text + "[00ff00]" + empty + "|[ffffff]*可使用[f5de20]钻石 x " + this.spendValue + " [ffffff]直接购买并使用|是否使用?";
+							text = text + "[00ff00]" + name + "|[ffffff]*可使用[f5de20]钻石 x " + this.spendValue + " [ffffff]直接购买并使用|是否使用?";
 						}
 						else
 						{
 							if (this.spendValue == -1)
 							{
-								UI_Alert.ShowAlert(string.Format("背包中未发现{0}[-]", empty), 1f);
+								UI_Alert.ShowAlert(string.Format("背包中未发现{0}[-]", name), 1f);
 								return;
 							}
-							text = text + "[00ff00]" + empty + "|[ffffff]*可使用[f5de20]钻石 x " + this.spendValue + " [ffffff]直接购买并使用|是否使用?";
+							text = text + "[00ff00]" + name + "|[ffffff]*可使用[f5de20]钻石 x " + this.spendValue + " [ffffff]直接购买并使用|是否使用?";
 						}
 						// The dialog listener reads spendValue and the selected trait through
 						// PetTrainUI.self when confirmed, so those fields must still hold this
