@@ -272,23 +272,23 @@ public class PetFarmCheckLandUI : MonoBehaviour, NetListener, NetListenerEx
 
 	private void SendClearCrop()
 	{
-		short num = 1222;
+		short type = 1222;
 		DataOutputStream dataOutputStream = new DataOutputStream();
-		dataOutputStream.writeShort(num);
+		dataOutputStream.writeShort(type);
 		dataOutputStream.writeLong(GameData.GetServerTime());
 		// A null session id is sent as an empty string so writeUTF always gets a value.
 		dataOutputStream.writeUTF((GameData.sessionId != null) ? GameData.sessionId : string.Empty);
 		dataOutputStream.writeInt(curLand.LandNum);
 		string text = "发送铲除作物 -- >  土地编号 -- > curLand.landNum = " + curLand.LandNum;
 		Print.printString("农场网络 -- > " + text);
-		GameData.httpSender.send(num, dataOutputStream.toByteArray(), this, text, null, true, 4000L);
+		GameData.httpSender.send(type, dataOutputStream.toByteArray(), this, text, null, true, 4000L);
 	}
 
 	private void SendGatherCrop(byte gatherType = 1)
 	{
-		short num = 1221;
+		short type = 1221;
 		DataOutputStream dataOutputStream = new DataOutputStream();
-		dataOutputStream.writeShort(num);
+		dataOutputStream.writeShort(type);
 		dataOutputStream.writeLong(GameData.GetServerTime());
 		dataOutputStream.writeUTF((GameData.sessionId != null) ? GameData.sessionId : string.Empty);
 		dataOutputStream.writeInt(curLand.LandNum);
@@ -297,7 +297,7 @@ public class PetFarmCheckLandUI : MonoBehaviour, NetListener, NetListenerEx
 		curGatherType = gatherType;
 		string text = "发送收获作物 -- >  土地编号 -- > curLand.landNum = " + curLand.LandNum + " -- > 收获类型 -- > gatherType = " + gatherType;
 		Print.printString("农场网络 -- > " + text);
-		GameData.httpSender.send(num, dataOutputStream.toByteArray(), this, text, null, true, 4000L);
+		GameData.httpSender.send(type, dataOutputStream.toByteArray(), this, text, null, true, 4000L);
 	}
 
 	public void callBack(int act, int result, string strData)
