@@ -272,7 +272,7 @@ public class PetFarmCheckLandUI : MonoBehaviour, NetListener, NetListenerEx
 
 	private void SendClearCrop()
 	{
-		short type = 1222;
+		short type = NetAct.ACT_HOMELAND_FARM_WEED;
 		DataOutputStream dataOutputStream = new DataOutputStream();
 		dataOutputStream.writeShort(type);
 		dataOutputStream.writeLong(GameData.GetServerTime());
@@ -286,7 +286,7 @@ public class PetFarmCheckLandUI : MonoBehaviour, NetListener, NetListenerEx
 
 	private void SendGatherCrop(byte gatherType = 1)
 	{
-		short type = 1221;
+		short type = NetAct.ACT_HOMELAND_FARM_HARVEST;
 		DataOutputStream dataOutputStream = new DataOutputStream();
 		dataOutputStream.writeShort(type);
 		dataOutputStream.writeLong(GameData.GetServerTime());
@@ -311,7 +311,7 @@ public class PetFarmCheckLandUI : MonoBehaviour, NetListener, NetListenerEx
 			Print.printString("农场 -> act  = " + act + " result = " + result + " strData = " + strData + " sendDebugInfo = " + sendDebugInfo + " objEx  = " + objEx);
 			if (result == 0)
 			{
-				if (act == 1222)
+				if (act == NetAct.ACT_HOMELAND_FARM_WEED)
 				{
 					Print.printString(" ---- > 铲除作物 curLand.planterId = " + curLand.CurPlanterId);
 					UI_Alert.ShowAlert("成功铲除[5fed32]" + curLand.CurCrop.CropName, 1f);
@@ -320,7 +320,7 @@ public class PetFarmCheckLandUI : MonoBehaviour, NetListener, NetListenerEx
 					// curLand.
 					PetFarmUI.ClearCrop(PetHome.selectBuildGroup[PetHome.selectLandIndex].transform);
 				}
-				else if (act == 1221)
+				else if (act == NetAct.ACT_HOMELAND_FARM_HARVEST)
 				{
 					// Diamonds are taken from the local copy only after the server succeeds, using
 					// the cost at reply time. That cost can differ from the one shown in the
