@@ -1,6 +1,6 @@
 // Stand-in for the game's server (not rebuilt): the bag's gifts, boxes and map cards (BagUI, acts
 // 752, 756, 758) and EquipUI's souls (555), answered from the request, the role's goods
-// (Acts.ScreensB's ItemsOf) and data/baguse.json (each gift's and box's awards, each map card's
+// (Acts.Goods's ItemsOf) and data/baguse.json (each gift's and box's awards, each map card's
 // picture and stack and each soul's equipment style, as item.txt gives them; the style of each equipment, as
 // equip.txt's). A role's used pictures are kept in memory and sent with the login data.
 using System;

@@ -1,5 +1,5 @@
 // Stand-in for the game's server (not rebuilt): the family's elite monster, blessing, beast and scene,
-// answered from the request, the families of Acts.ScreensC.cs and data/familychallenge.json (family.txt's
+// answered from the request, the families of Acts.Families.cs and data/familychallenge.json (family.txt's
 // monster_refresh_info/price, blessing_value, bless_award and beast_award rows as the server has them).
 // A data family can hold its state (yesterday's liveness, funds, buildings, skills, blessing, a beast
 // called) and take an application at once ("acceptAtOnce": its master is the stand-in's): the role

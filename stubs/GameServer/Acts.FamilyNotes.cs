@@ -1,5 +1,5 @@
 // Stand-in for the game's server (not rebuilt): the family's own affairs of FamilyUI and FamilyNoteUI,
-// answered from the request and the families of Acts.ScreensC.cs. An application (1752, 1753) is
+// answered from the request and the families of Acts.Families.cs. An application (1752, 1753) is
 // pushed to the family's members online (401, 402); 1754 a master or deputy takes the applicant in
 // (the applicant gets 403 with the family, the others 411) or refuses it (403, 412); 1755 edits the
 // inner or outer notice, the weixin or the qq (404); 1757 the master makes a member a deputy or a

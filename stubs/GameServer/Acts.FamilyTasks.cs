@@ -1,5 +1,5 @@
 // Stand-in for the game's server (not rebuilt): more acts of the family (FamilyUI, FamilyLivenessUI),
-// answered from the request, the families of Acts.ScreensC.cs and data/family.json: 1759 a member
+// answered from the request, the families of Acts.Families.cs and data/family.json: 1759 a member
 // leaves the family (a master alone dissolves it; else the master's place goes to the deputy, then
 // the member, of the most contribution), 1801 takes a chest of the family's liveness of the day
 // ("livenessReward": per family level, each chest's liveness needed and its goods, as family.txt's

@@ -1,6 +1,6 @@
 // Stand-in for the game's server (not rebuilt): the acts of the bag and the store (BagUI, StoreUI,
 // PropUI's HP/MP store, EasyToWearEquipUI's use), answered from the request, the role's goods
-// (Acts.ScreensB's ItemsOf) and data/bag.json (each goods' function and sell price of item.txt).
+// (Acts.Goods's ItemsOf) and data/bag.json (each goods' function and sell price of item.txt).
 // A role's stored HP/MP and open bag grids are kept in memory.
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for the game's server (not rebuilt): the life skills' acts (CompoundUI's blend,
-// LifeSkProduceUI's making), answered from the request, the role's goods (Acts.ScreensB's ItemsOf)
+// LifeSkProduceUI's making), answered from the request, the role's goods (Acts.Goods's ItemsOf)
 // and data/lifeskill.json (item.txt's recipes: the goods made, how many of the source one takes,
 // and its group's cost of equip.txt's groupcost; lifeskproduce.txt's: the skill and level, the
 // stuff, the stamina and the equipment made) and data/gather.json (gather.txt's areas: the goods

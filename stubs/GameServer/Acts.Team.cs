@@ -1,11 +1,11 @@
 // Stand-in for the game's server (not rebuilt): a team's members after act 2001 made it (its leader
-// in teamLeaders, Acts.ScreensA.cs): invite (2002, push 451 to the invited) and its answer (2003,
+// in teamLeaders, Acts.Social.cs): invite (2002, push 451 to the invited) and its answer (2003,
 // push 453 to the team, or 459 to the leader when refused), apply (2004, push 452 to the leader)
 // and its answer (2005, push 453 to the team, its leader too, and 460 or 461 to the applicant), the
 // leader handed over (2006, push 454), a member kicked (2007, pushes 455 and 456), leave (2008, push
 // 457) and dissolve (2009, push 458). Kept in memory. The members follow their leader: his moves
 // (push 465, Acts.cs) and his map changes (push 462). The roles around, out of the team, see it
-// change: made (1056, Acts.ScreensA.cs), joined (1054), left or kicked from (1055), dissolved (1057)
+// change: made (1056, Acts.Social.cs), joined (1054), left or kicked from (1055), dissolved (1057)
 // and handed over (1058).
 using System.Collections.Generic;
 using System.Linq;
