@@ -4,7 +4,7 @@
 // layer's win shows). 2854 makes the player's room, 2864 enters layer 1 (push 1012: the layers' maps,
 // entry and exit points), 2872 moves in it, 2868 fights the layer's NPC (a story battle of
 // Acts.Battle.cs, from 2868), 2865 goes down a layer, 2870 turns the wheel once, 2871 and 2856 leave.
-// A role's vigor (a new role's from data/screensC.json), its entries of each copy map today (at most
+// A role's vigor (a new role's from data/families.json), its entries of each copy map today (at most
 // the data's "joins") and the resets of them are kept with the rooms, in memory, and sent in the login
 // data ("placm"); entering takes the copy map's vigor (copymap.txt's column 11); 2877 buys vigor and
 // 2876 resets a copy map's entries once they are used up, both for bound diamonds, as CopyMapUI takes
@@ -31,7 +31,7 @@ namespace GameServer
 		static readonly Dictionary<int, int> roleVigor = new Dictionary<int, int>();
 		static readonly Dictionary<int, Dictionary<int, int>> copyMapJoins = new Dictionary<int, Dictionary<int, int>>(), copyMapResets = new Dictionary<int, Dictionary<int, int>>();
 
-		static int VigorOf(RoleRec role) => roleVigor.TryGetValue(role.Id, out int v) ? v : (int)ScreensC["copyMap"]["vigor"];
+		static int VigorOf(RoleRec role) => roleVigor.TryGetValue(role.Id, out int v) ? v : (int)FamiliesData["copyMap"]["vigor"];
 		static Dictionary<int, int> CountsOf(Dictionary<int, Dictionary<int, int>> counts, RoleRec role) => counts.TryGetValue(role.Id, out var c) ? c : counts[role.Id] = new Dictionary<int, int>();
 
 		// placm: [vigor, its regeneration's start, [passed copy maps], [their passes], {copy map: entries today}, {copy map: resets left}]

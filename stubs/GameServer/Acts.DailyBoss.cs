@@ -1,5 +1,5 @@
 // Stand-in for the game's server (not rebuilt): the daily bosses (the login data's "dailyboss", from
-// data/screensC.json) and their fight (act 2351, NpcDialogUI's 点击战斗 on the boss). The bosses are
+// data/families.json) and their fight (act 2351, NpcDialogUI's 点击战斗 on the boss). The bosses are
 // the world's, one state for all: an appeared boss (state 2) that a role challenges is fighting
 // (state 1, push 602, gone from the map); won, it is killed (state 3, push 603) and comes back after
 // its respawn minutes (data/dailyboss.json, dailyboss.txt's refresh time); lost or escaped, it appears
@@ -27,7 +27,7 @@ namespace GameServer
 		}
 
 		// [[boss number, "x,y,z,rotY", state (1 fighting, 2 appeared, 3 waiting), respawn time, kind, next time, last time, flag]]
-		static JsonArray DailyBossRows() => new JsonArray(ScreensC["dailyBoss"].AsArray().Select(b =>
+		static JsonArray DailyBossRows() => new JsonArray(FamiliesData["dailyBoss"].AsArray().Select(b =>
 		{
 			var s = BossState(b);
 			return (JsonNode)new JsonArray((int)b["num"], (string)b["pos"], s.State, JavaTime(s.Back), (int)b["kind"], 0L, 0L, 0);
@@ -37,7 +37,7 @@ namespace GameServer
 		{
 			if (RoleOf(sid) == null) return Fail(SessionLost);
 			int num = r.Int();
-			JsonNode boss = ScreensC["dailyBoss"].AsArray().FirstOrDefault(b => (int)b["num"] == num);
+			JsonNode boss = FamiliesData["dailyBoss"].AsArray().FirstOrDefault(b => (int)b["num"] == num);
 			JsonNode battle = DailyBossData["bosses"][num.ToString()];
 			if (boss == null || battle == null) return Fail("没有编号为" + num + "的BOSS");
 			if (BossState(boss).State != 2) return Fail("该boss已被打过");
@@ -51,7 +51,7 @@ namespace GameServer
 		// The end of a boss's fight (Acts.Battle.cs, 9002): killed, or back on the map.
 		static void DailyBossFought(Fight fight)
 		{
-			JsonNode boss = ScreensC["dailyBoss"].AsArray().FirstOrDefault(b => (int)DailyBossData["bosses"][((int)b["num"]).ToString()]?["battle"] == fight.Num);
+			JsonNode boss = FamiliesData["dailyBoss"].AsArray().FirstOrDefault(b => (int)DailyBossData["bosses"][((int)b["num"]).ToString()]?["battle"] == fight.Num);
 			if (boss == null) return;
 			int num = (int)boss["num"];
 			if (fight.Result == 1)

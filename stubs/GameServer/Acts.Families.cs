@@ -1,5 +1,5 @@
 // Stand-in for the game's server (not rebuilt): the acts of the family, activity and copy-map
-// screens, answered from the request's fields and data/screensC.json. Families (the data file's and
+// screens, answered from the request's fields and data/families.json. Families (the data file's and
 // those the players create) and applications are kept in memory.
 using System;
 using System.Collections.Generic;
@@ -20,27 +20,27 @@ namespace GameServer
 			public string Leader => (string)Members.FirstOrDefault(m => (int)m["pos"] == 2)?["name"] ?? "";
 		}
 
-		static JsonNode screensC;
+		static JsonNode familiesData;
 		static List<FamilyRec> families;
 		static readonly Dictionary<int, List<int>> familyApplies = new Dictionary<int, List<int>>();
 
-		static JsonNode ScreensC
+		static JsonNode FamiliesData
 		{
 			get
 			{
-				if (screensC != null) return screensC;
-				screensC = Data.Of("screensC.json");
-				families = screensC["families"].AsArray().Select(f =>
+				if (familiesData != null) return familiesData;
+				familiesData = Data.Of("families.json");
+				families = familiesData["families"].AsArray().Select(f =>
 				{
 					var rec = new FamilyRec { Id = (int)f["id"], Name = (string)f["name"], Lv = (int)f["lv"], Notice = (string)f["notice"] };
 					rec.Members.AddRange(f["members"].AsArray().Select(m => m.DeepClone().AsObject()));
 					return rec;
 				}).ToList();
-				return screensC;
+				return familiesData;
 			}
 		}
 
-		static List<FamilyRec> Families { get { _ = ScreensC; return families; } }
+		static List<FamilyRec> Families { get { _ = FamiliesData; return families; } }
 
 		static RoleRec RoleOf(string sid) => inWorld.TryGetValue(sid, out var r) ? r : null;
 
@@ -80,7 +80,7 @@ namespace GameServer
 			if (FamilyOfRole(role.Id) != null) return Fail("你已经有家族了");
 			if (!familyApplies.TryGetValue(role.Id, out var list)) familyApplies[role.Id] = list = new List<int>();
 			if (list.Contains(id)) list.Remove(id);
-			else if (list.Count >= (int)ScreensC["maxApply"]) return Fail("最多同时申请" + (int)ScreensC["maxApply"] + "个家族");
+			else if (list.Count >= (int)FamiliesData["maxApply"]) return Fail("最多同时申请" + (int)FamiliesData["maxApply"] + "个家族");
 			else list.Add(id);
 			FamilyApplyChanged(role, id);
 			if (list.Contains(id)) AcceptedAtOnce(sid, role, id);
@@ -91,11 +91,11 @@ namespace GameServer
 			var role = RoleOf(sid);
 			if (role == null) return Fail(SessionLost);
 			string name = r.Utf().Trim();
-			int min = (int)ScreensC["familyName"]["min"], max = (int)ScreensC["familyName"]["max"];
+			int min = (int)FamiliesData["familyName"]["min"], max = (int)FamiliesData["familyName"]["max"];
 			if (name.Length < min || name.Length > max) return Fail("家族名需为" + min + "到" + max + "个字");
 			if (FamilyOfRole(role.Id) != null) return Fail("你已经有家族了");
 			if (Families.Any(f => f.Name == name)) return Fail("该家族名已被使用");
-			int fee = (int)ScreensC["familyFee"];
+			int fee = (int)FamiliesData["familyFee"];
 			if (MoneyOf(role) < fee) return Fail("金币不足");
 			roleMoney[role.Id] = MoneyOf(role) - fee;
 			var rec = new FamilyRec { Id = Families.Max(f => f.Id) + 1, Name = name, Lv = 1, Notice = "" };

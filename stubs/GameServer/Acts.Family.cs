@@ -38,7 +38,7 @@ namespace GameServer
 			if (!growth.TryGetValue(f.Id, out var g))
 			{
 				growth[f.Id] = g = new Growth();
-				foreach (JsonNode b in ScreensC["familyBuildings"].AsArray()) g.Buildings[(int)b[0]] = (int)b[1];
+				foreach (JsonNode b in FamiliesData["familyBuildings"].AsArray()) g.Buildings[(int)b[0]] = (int)b[1];
 				SeedGrowth(f, g);
 			}
 			if (g.Day != DateTime.Today)

@@ -1,7 +1,7 @@
 // Stand-in for the game's server (not rebuilt): the friend lists (act 801 add to friends or the
 // black list, 802 delete from them), flowers given to a friend (804: the role's flowers, the shortfall
 // in diamonds), another player's data (act 307, in the login data's layout) and the role's skills and lucky draws in
-// the login data (data/friends.json), answered from the request, the players of data/screensA.json and the roles in the
+// the login data (data/friends.json), answered from the request, the players of data/social.json and the roles in the
 // world. The lists are kept in memory.
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for the game's server (not rebuilt): the acts of the bag, equipment, shop, pay and
-// assistant screens, answered from the request's fields and data/screensB.json. Each role's goods
+// assistant screens, answered from the request's fields and data/goods.json. Each role's goods
 // are kept in memory.
 using System.Collections.Generic;
 using System.IO;
@@ -10,7 +10,7 @@ namespace GameServer
 {
 	static partial class Acts
 	{
-		static JsonNode ScreensB => Data.Of("screensB.json");
+		static JsonNode GoodsData => Data.Of("goods.json");
 
 		static readonly Dictionary<int, JsonArray> roleItems = new Dictionary<int, JsonArray>();
 		static int nextItemId = 1;
@@ -20,7 +20,7 @@ namespace GameServer
 		{
 			if (!roleItems.TryGetValue(role.Id, out var items))
 			{
-				JsonArray Goods(string where) => new JsonArray(ScreensB["newRoleItems"][where].AsArray().Select(g => (JsonNode)new JsonObject
+				JsonArray Goods(string where) => new JsonArray(GoodsData["newRoleItems"][where].AsArray().Select(g => (JsonNode)new JsonObject
 				{
 					["id"] = nextItemId++, ["type"] = (int)g["type"], ["num"] = (int)g["num"], ["amount"] = (int)g["amount"], ["bind"] = BindOf((int)g["type"], (int)g["num"]),
 				}).ToArray());
@@ -54,7 +54,7 @@ namespace GameServer
 		/// <summary>The assistant's saved data (Assistant's constructor): [signed days of the month, claimed sign awards, activeness, task progress, claimed activeness awards, claimed experience awards].</summary>
 		static JsonNode WelfareOf(RoleRec role)
 		{
-			JsonNode w = ScreensB["welfare"];
+			JsonNode w = GoodsData["welfare"];
 			return new JsonArray(w["signedDays"].DeepClone(), w["signAwards"].DeepClone(), (int)w["activeness"], new JsonArray(), new JsonArray(), new JsonArray());
 		}
 	}

@@ -1,5 +1,5 @@
 // Stand-in for the game's server (not rebuilt): the hang-up settings (act 2701, BattleHangUpUI's
-// save; the login data's "conf", a new role's from data/screensC.json "hangUpConf") and the hang-up's
+// save; the login data's "conf", a new role's from data/families.json "hangUpConf") and the hang-up's
 // random battle (act 1556: the map's random enemy group, fought as a random encounter, Acts.Battle.cs).
 // The server keeps the settings in their layout [auto skill, skill, hp potion, hp %, mp potion, mp %,
 // double exp, escape, auto battle, pet auto skill, front pet defends (1 off / 2 on), auto close]:
@@ -15,7 +15,7 @@ namespace GameServer
 	{
 		static readonly Dictionary<int, JsonArray> hangUpConfs = new Dictionary<int, JsonArray>();
 
-		static JsonArray HangUpConfOf(RoleRec role) => (JsonArray)(hangUpConfs.TryGetValue(role.Id, out var conf) ? conf : ScreensC["hangUpConf"]).DeepClone();
+		static JsonArray HangUpConfOf(RoleRec role) => (JsonArray)(hangUpConfs.TryGetValue(role.Id, out var conf) ? conf : FamiliesData["hangUpConf"]).DeepClone();
 
 		static readonly bool hangUpActs = Register((r, sid) =>
 		{

@@ -4,7 +4,7 @@
 // the friend at the farm (1223), at work (1216) or training (1212), or weeds or sprays a land of the
 // friend's farm (1229), each for the home's action points and points; at home the role waters its own
 // growing crop (1228). The role's action points (the login data's "plahl") grow back with time. The
-// friends' homes are the players' of data/screensA.json that data/pethomefriends.json holds (their
+// friends' homes are the players' of data/social.json that data/pethomefriends.json holds (their
 // times counted from the first look at them); pet_home.txt's homeoperateactionvaluedata and
 // pethome_score give the costs and points. Each home and role's points are kept in memory.
 using System;

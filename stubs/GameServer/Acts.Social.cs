@@ -1,5 +1,5 @@
 // Stand-in for the game's server (not rebuilt): the acts of the team, social and ranking screens,
-// answered from the request's fields, the roles in the world and data/screensA.json (the server's
+// answered from the request's fields, the roles in the world and data/social.json (the server's
 // other players). Teams are kept in memory; the mails are Acts.Mail.cs's.
 using System;
 using System.Collections.Generic;
@@ -11,7 +11,7 @@ namespace GameServer
 {
 	static partial class Acts
 	{
-		static JsonNode ScreensA => Data.Of("screensA.json");
+		static JsonNode SocialData => Data.Of("social.json");
 
 		// Leader role id of each team made with act 2001.
 		static readonly HashSet<int> teamLeaders = new HashSet<int>();
@@ -21,10 +21,10 @@ namespace GameServer
 		// The data file's players, then the roles of every account (online when in the world).
 		static List<Player> Players()
 		{
-			var list = ScreensA["players"].AsArray().Select(p => new Player { Id = (int)p["id"], Name = (string)p["name"], Number = (int)p["number"],
+			var list = SocialData["players"].AsArray().Select(p => new Player { Id = (int)p["id"], Name = (string)p["name"], Number = (int)p["number"],
 				Series = (int)p["series"], Lv = (int)p["lv"], Sex = (int)p["sex"], Arena = (int)p["arenaRank"] }).ToList();
 			foreach (var role in accounts.Values.SelectMany(a => a.Roles.Values))
-				list.Add(new Player { Id = role.Id, Name = role.Name, Number = role.Number, Series = (int)ScreensA["seriesOfNumber"][role.Number.ToString()],
+				list.Add(new Player { Id = role.Id, Name = role.Name, Number = role.Number, Series = (int)SocialData["seriesOfNumber"][role.Number.ToString()],
 					Lv = LevelOf(role).lv, Sex = 1, Online = inWorld.Values.Contains(role) });
 			return list;
 		}
@@ -32,10 +32,10 @@ namespace GameServer
 		static IEnumerable<RoleRec> Nearby(string sid) => inWorld.TryGetValue(sid, out var me)
 			? inWorld.Values.Where(o => o != me && o.VirtualId == me.VirtualId && o.Map == me.Map).Distinct() : Enumerable.Empty<RoleRec>();
 
-		static readonly bool screensAActs = new short[] { 2010, 2001, 2011, 2051, 2054, 803, 806 }
-			.All(act => Register((r, sid) => ScreensAAct(act, r, sid), act));
+		static readonly bool socialActs = new short[] { 2010, 2001, 2011, 2051, 2054, 803, 806 }
+			.All(act => Register((r, sid) => SocialAct(act, r, sid), act));
 
-		static byte[] ScreensAAct(short act, WireReader r, string sid)
+		static byte[] SocialAct(short act, WireReader r, string sid)
 		{
 			inWorld.TryGetValue(sid, out var me);
 			Player Row(RoleRec o) => Players().First(p => p.Id == o.Id);
