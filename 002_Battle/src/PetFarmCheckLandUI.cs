@@ -135,30 +135,30 @@ public class PetFarmCheckLandUI : MonoBehaviour, NetListener, NetListenerEx
 
 	private void ObtainComponents()
 	{
-		Transform transform = base.gameObject.transform.FindChild("Child-CheckLand");
-		vipLimitLabel = transform.FindChild("Label-Vip-Limit").GetComponent<UILabel>();
-		Transform transform2 = transform.FindChild("Child-Force-Gather-Spend");
-		forceGatherSpendObj = transform2.gameObject;
-		forceGatherSpendValueLab = transform2.FindChild("Lab-Spend-Value").GetComponent<UILabel>();
-		forceGatherBtn = transform.FindChild("Button-Force-Gather").gameObject;
-		gatherBtn = transform.FindChild("Button-Gather").gameObject;
-		clearBtn = transform.FindChild("Button-Clear-Planted").gameObject;
-		Transform transform3 = transform.FindChild("Child-Planted-Pet");
-		curPlanterContainer = transform3.gameObject;
-		plantedPetIconTex = transform3.FindChild("Tex-Icon").GetComponent<UITexture>();
-		plantedPetLvLab = transform3.FindChild("Lab-Lv").GetComponent<UILabel>();
-		plantedPetNameLab = transform3.FindChild("Lab-Name").GetComponent<UILabel>();
-		plantedPetStars = transform3.FindChild("Child-Star").gameObject;
-		transform3 = transform.FindChild("Child-Planted-Crop");
-		curCropContainer = transform3.gameObject;
-		plantedCropNameLab = transform3.FindChild("Lab-Name").GetComponent<UILabel>();
-		plantedCropIconTex = transform3.FindChild("Tex-Icon").GetComponent<UITexture>();
-		transform3 = transform.FindChild("Child-Planted-Harvest");
-		curHarvestContainer = transform3.gameObject;
-		plantedHarvestIconTex = transform3.FindChild("Tex-Icon").GetComponent<UITexture>();
-		plantedHarvestAmountLab = transform3.FindChild("Lab-Amount").GetComponent<UILabel>();
-		plantedHarvestNameLab = transform3.FindChild("Lab-Harvest-Name").GetComponent<UILabel>();
-		plantedHarvestTimeLab = transform3.FindChild("Lab-Harvest-Time").GetComponent<UILabel>();
+		Transform checkLand = base.gameObject.transform.FindChild("Child-CheckLand");
+		vipLimitLabel = checkLand.FindChild("Label-Vip-Limit").GetComponent<UILabel>();
+		Transform spend = checkLand.FindChild("Child-Force-Gather-Spend");
+		forceGatherSpendObj = spend.gameObject;
+		forceGatherSpendValueLab = spend.FindChild("Lab-Spend-Value").GetComponent<UILabel>();
+		forceGatherBtn = checkLand.FindChild("Button-Force-Gather").gameObject;
+		gatherBtn = checkLand.FindChild("Button-Gather").gameObject;
+		clearBtn = checkLand.FindChild("Button-Clear-Planted").gameObject;
+		Transform planted = checkLand.FindChild("Child-Planted-Pet");
+		curPlanterContainer = planted.gameObject;
+		plantedPetIconTex = planted.FindChild("Tex-Icon").GetComponent<UITexture>();
+		plantedPetLvLab = planted.FindChild("Lab-Lv").GetComponent<UILabel>();
+		plantedPetNameLab = planted.FindChild("Lab-Name").GetComponent<UILabel>();
+		plantedPetStars = planted.FindChild("Child-Star").gameObject;
+		planted = checkLand.FindChild("Child-Planted-Crop");
+		curCropContainer = planted.gameObject;
+		plantedCropNameLab = planted.FindChild("Lab-Name").GetComponent<UILabel>();
+		plantedCropIconTex = planted.FindChild("Tex-Icon").GetComponent<UITexture>();
+		planted = checkLand.FindChild("Child-Planted-Harvest");
+		curHarvestContainer = planted.gameObject;
+		plantedHarvestIconTex = planted.FindChild("Tex-Icon").GetComponent<UITexture>();
+		plantedHarvestAmountLab = planted.FindChild("Lab-Amount").GetComponent<UILabel>();
+		plantedHarvestNameLab = planted.FindChild("Lab-Harvest-Name").GetComponent<UILabel>();
+		plantedHarvestTimeLab = planted.FindChild("Lab-Harvest-Time").GetComponent<UILabel>();
 		UpdatePlantedView();
 	}
 
