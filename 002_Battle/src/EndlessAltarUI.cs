@@ -467,7 +467,7 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
         }
         // Centers the visible monsters 80 apart. With 3 monsters the offset is -80, giving -80, 0
         // and 80. With 1 monster it is 0. With none, all slots are hidden.
-        float startX = (float)(-40 * (monsterCount - 1));
+        float startX = -40 * (monsterCount - 1);
         for (int i = 0; i < 3; i++)
         {
             if (i >= monsterCount)
@@ -514,7 +514,7 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
         float startX = -160f;
         if (num2 < 5)
         {
-            startX = (float)(-40 * (num2 - 1)); // 居中展现
+            startX = -40 * (num2 - 1); // 居中展现
         }
         // num2 is reused here as the slot index 0 to 4 within the page. Slots past the end of the
         // reward list are hidden.
@@ -997,7 +997,7 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
         dataOutputStream.writeInt(this.ShowLevel);
         string text = "发送重置关卡数据: ShowLevel = " + this.ShowLevel;
         Sdk.Print.printString(TAG + text);
-        GameData.httpSender.send((int)type, dataOutputStream.toByteArray(), this, text, null, true, 4000L);
+        GameData.httpSender.send(type, dataOutputStream.toByteArray(), this, text, null, true, 4000L);
     }
     private void SendEndlessChallenge(int pass) // 发送挑战请求
     {
@@ -1009,7 +1009,7 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
         dataOutputStream.writeInt(pass);
         string text = "发送挑战无尽祭坛: pass = " + pass;
         Sdk.Print.printString(TAG + text);
-        GameData.httpSender.send((int)type, dataOutputStream.toByteArray(), this, text, null, true, 4000L);
+        GameData.httpSender.send(type, dataOutputStream.toByteArray(), this, text, null, true, 4000L);
     }
     private void SendEndlessSweep() // 发送扫荡请求
     {
@@ -1021,7 +1021,7 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
         dataOutputStream.writeInt(this.ShowLevel);
         string text = "发送扫荡无尽祭坛: ShowLevel = " + this.ShowLevel;
         Sdk.Print.printString(TAG + text);
-        GameData.httpSender.send((int)type, dataOutputStream.toByteArray(), this, text, null, true, 4000L);
+        GameData.httpSender.send(type, dataOutputStream.toByteArray(), this, text, null, true, 4000L);
     }
     private void SendGetRankInfo() // 发送获取排名信息请求
     {
@@ -1037,7 +1037,7 @@ public class EndlessAltarUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.TouchL
         dataOutputStream.writeInt(globalPass);
         string text = "发送获取排名信息: pass = " + globalPass;
         Sdk.Print.printString(TAG + text);
-        GameData.httpSender.send((int)type, dataOutputStream.toByteArray(), this, text, null, true, 4000L);
+        GameData.httpSender.send(type, dataOutputStream.toByteArray(), this, text, null, true, 4000L);
     }
     public void callBack(int act, int result, string strData)
     {
