@@ -167,8 +167,11 @@ namespace Player
 					Type(p < 0 ? rest : rest.Substring(0, p), p < 0 ? "" : rest.Substring(p + 1));
 					break;
 				case "wait":
-					if (float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out float s)) Wait(s);
-					else Debug.LogError("Player: wait <seconds>");
+					int until = rest.IndexOf(" until ");
+					if (!float.TryParse(until < 0 ? rest : rest.Substring(0, until), NumberStyles.Float, CultureInfo.InvariantCulture, out float s))
+						Debug.LogError("Player: wait <seconds> [until <text>]");
+					else if (until < 0) Wait(s);
+					else WaitUntil(s, rest.Substring(until + 7).Trim());
 					return null;
 				case "print": shown = Screen(); break;
 				case "quit": Ended = true; return null;
@@ -318,6 +321,18 @@ namespace Player
 				int ahead = (int)((i + 1) * Step * 1000) - (int)clock.ElapsedMilliseconds;
 				if (ahead > 0) Thread.Sleep(ahead);
 			}
+		}
+
+		// Lets the game run until print would show the text (another player's doing, an answer), at most
+		// that long; a user looks at the screen again about four times a second.
+		public void WaitUntil(float seconds, string text)
+		{
+			for (float waited = 0f; waited < seconds && !Ended; waited += 0.25f)
+			{
+				if (Screen().Contains(text)) return;
+				Wait(0.25f);
+			}
+			if (!Ended && !Screen().Contains(text)) Debug.LogError("Player: not shown within " + seconds + " s: " + text);
 		}
 
 		// A path from the roots: "RootName/child/...". On a placeholder tree Find makes the path's last part
