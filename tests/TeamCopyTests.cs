@@ -38,7 +38,7 @@ namespace Tests
 			string[] owner = Sessions.LogIn("abc123", "云飞").Concat(ToFreeArena).ToArray().Then(
 				"click " + Room + "TF-RandomUI/TF-RightBottom/IBtn-CreateRoom", "wait 1",
 				"click " + Room + "Panel-Second/IBtn-SecondCreate", "wait 1",
-				"type " + Room + "TF-RoomUI/TF-Title/Input-Room 123", "wait 18",
+				"type " + Room + "TF-RoomUI/TF-Title/Input-Room 123", "wait 40 until TF-Role-6/Lab-RoleName: 碧落", "wait 4",
 				"print",
 				"click " + Room + "TF-RoomUI/Btn-StartBattle", "wait 4",
 				"click " + Fight + "Auto/btnAuto", "wait 6",
@@ -56,7 +56,7 @@ namespace Tests
 				"click " + Room + "TF-RoomUI/Btn-Prepare", "wait 1",
 				"print", "wait 6",
 				"click " + Fight + "Auto/btnAuto", "wait 6",
-				"print", "wait 6", "print", "wait 6", "print", "wait 10",
+				"print", "wait 6", "print", "wait 6", "print", "wait 40 until TF-Item-1/Lab-RoomNum: 001", "wait 1",
 				"print");
 			var (first, second) = PlayerRun.PlayTogether(owner, member);
 			// Each print ends with the main screen's part.
@@ -85,14 +85,14 @@ namespace Tests
 				"click " + Copy + "TF-CopyMaps/TF-CopyMapLeft/IBtn-CreateRoom", "wait 1",
 				"click " + Copy + "Panel-CreateRoomUI/IBtn-SecondCreate", "wait 1",
 				"type " + Copy + "TF-CopyMaps/TF-RoomLeft/Input-RoomPassword 123", "wait 0.3",
-				"print", "wait 17",
+				"print", "wait 40 until Spr-RoomRoleClone(Clone)[2]/Lab-Name: 碧落",
 				"print",
 				"click " + Copy + "TF-CopyMaps/TF-RoomLeft/IBtn-Go", "wait 0.5",
 				"print",
 				"click " + Copy + "TF-CopyMaps/TF-RoomLeft/Spr-RoomRoleClone(Clone)[2]/Lab-Alert", "wait 0.5",
 				"print",
 				"click " + Copy + "TF-CopyMaps/TF-RoomLeft/Spr-RoomRoleClone(Clone)[3]/Lab-Alert", "wait 0.5",
-				"print", "wait 8",
+				"print", "wait 10",
 				"print",
 				"click " + Copy + "TF-CopyMaps/TF-RoomLeft/IBtn-Go", "wait 8",
 				"print");
@@ -101,8 +101,8 @@ namespace Tests
 				"print",
 				"click " + Copy + "TF-Rooms/TF-RoomRight/Spr-RoomRole/IBtn-JoinCopyMap", "wait 0.5",
 				"type " + Copy + "Panel-PasswordUI/Input-PasswordUI 123",
-				"click " + Copy + "Panel-PasswordUI/IBtn-JoinRoomPassswordUI", "wait 5.5",
-				"click " + Copy + "TF-CopyMaps/TF-RoomLeft/IBtn-Prefare", "wait 14",
+				"click " + Copy + "Panel-PasswordUI/IBtn-JoinRoomPassswordUI", "wait 8",
+				"click " + Copy + "TF-CopyMaps/TF-RoomLeft/IBtn-Prefare", "wait 40 until SmallMap/Lab_MapName: 落霞谷·组队一", "wait 2",
 				"print");
 			var (first, second) = PlayerRun.PlayTogether(owner, member);
 			// Each print ends with the main screen's part.
