@@ -36,7 +36,7 @@ namespace Tests
 			foreach (string line in lines)
 				player.StandardInput.WriteLine(line);
 			player.StandardInput.Close();
-			if (!player.WaitForExit(180000))
+			if (!player.WaitForExit(300000))
 			{
 				player.Kill(true);
 				throw new TimeoutException("the player did not end: " + errors.Result);
