@@ -254,25 +254,29 @@ namespace Tests
 			[Fact]
 			public void ARoleEnteringTheMapIsSeenByALeaderWhoTakesHimInAndSeesHimWalkOffAndLeave()
 			{
+				// The leader's screen shows his coming onto the map, his leaving the team and nothing between nor after:
+				// the apply (push 452) only fills the mail's request list, his walk and his going out show no text, so
+				// fixed margins after what is shown stay for those.
 				string[] leader = Sessions.LogIn("abc123", "云飞").Then(
 					"click GameRoot/MainUI/Team/Menu-802", "wait 1",
 					"click " + A + "Panel-TeamUI/ImgBtn-CreateTeam", "wait 1",
-					"click " + A + "Panel-TeamUI/Btn-Close", "wait 22",
+					"click " + A + "Panel-TeamUI/Btn-Close", "wait 40 until UILabel[5]: 碧落", "wait 16",
 					"print",
 					"click GameRoot/MainUI/Menu-904", "wait 2",
 					"click " + A + "Panel-MyMailUI/Panel-TopButton/Btn-Request", "wait 1",
 					"print",
 					"click " + A + "Panel-MyMessageUI/Root-Request/List/Table/RequestItem0000/Btn-Ok", "wait 0.5",
-					"print", "wait 14",
-					"touch GameRoot/Game_Root/碧落,id=10002", "wait 12",
+					"print", "wait 40 until 碧落退出队伍了", "wait 10",
+					"touch GameRoot/Game_Root/碧落,id=10002", "wait 15",
 					"print", "touch GameRoot/Game_Root/碧落,id=10002");
-				// The second role enters the world once the team is made, so the team is among the map's.
+				// The second role enters the world once the team is made, so the team is among the map's. Taken in, he
+				// stays a while, so that the leader has shown his joining before he leaves.
 				string[] member = new[] { "wait 12" }.Concat(Sessions.LogIn("xyz789", "碧落")).ToArray().Then(
 					"wait 2",
 					"click GameRoot/MainUI/Team/Menu-802", "wait 2",
 					"print",
 					"click " + A + "Panel-TeamUI/List/Item_云飞/Btn-Apply", "wait 0.5",
-					"print", "wait 13",
+					"print", "wait 40 until Team/Member/MemberItem1", "wait 3",
 					"click GameRoot/MainUI/Team/Menu-802", "wait 1",
 					"click " + Operate + "Btn-OK", "wait 0.5",
 					"print",
@@ -306,9 +310,13 @@ namespace Tests
 				string[] leader = new[] { "wait 4" }.Concat(Sessions.LogIn("abc123", "云飞")).ToArray().Then(
 					"click GameRoot/MainUI/Team/Menu-802", "wait 1",
 					"click " + A + "Panel-TeamUI/ImgBtn-CreateTeam", "wait 1.5",
-					"click " + Invite, "wait 3.5").Then(Enumerable.Repeat("print", 7).ToArray()).Then(
-					"wait 5.5",
-					"click " + Invite, "wait 7",
+					"click " + Invite, "wait 40 until 您的组队邀请被碧落拒绝",
+					"print",
+					// The same role is invited again once the invite's 10 s are over and its button is back.
+					"wait 40 until [click] " + Invite,
+					"click " + Invite, "wait 40 until Team/Member/MemberItem1",
+					// The team's new member's effect (5 s) holds the leader still; then he leaves the team's screen.
+					"wait 5",
 					"click " + A + "Panel-TeamUI/Btn-Close", "wait 2",
 					"click GameRoot/MainUI/Menus-Right/Menu-1204",
 					"click " + A + "Panel-WorldMap/Tex-WorldMap",
@@ -316,16 +324,19 @@ namespace Tests
 					"click GameRoot/MainUI/SmallMap/Base2-SmallMap/bg_SmallMap",
 					"click " + A + "Panel-Bigmap/List/Lab-Object", "wait 10",
 					"print");
+				// An invite (push 451) only fills the mail's request list, and the leader's walk does not move the
+				// member's position label: the member opens his mail a while after the leader has come onto the map
+				// and after his refusal, and touches 猎户 a while after the leader's map change has brought him along.
 				string[] member = Sessions.LogIn("xyz789", "碧落").Then(
-					"wait 10",
+					"wait 40 until UILabel[5]: 云飞", "wait 12",
 					"click GameRoot/MainUI/Menu-904", "wait 1",
 					"click " + A + "Panel-MyMailUI/Panel-TopButton/Btn-Request", "wait 1.5",
 					"click " + Request + "Btn-Cancel",
-					"click " + A + "Panel-MyMessageUI/Top/Btn-Close", "wait 7.5",
+					"click " + A + "Panel-MyMessageUI/Top/Btn-Close", "wait 9",
 					"click GameRoot/MainUI/Menu-904", "wait 1",
 					"click " + A + "Panel-MyMailUI/Panel-TopButton/Btn-Request", "wait 1",
-					"click " + Request + "Btn-Ok", "wait 19",
-					"print", "wait 13",
+					"click " + Request + "Btn-Ok", "wait 40 until SmallMap/Lab_MapName: 野外", "wait 2",
+					"print", "wait 20",
 					"touch GameRoot/Game_Root/GameScene/Npc/猎户");
 				var (first, second) = PlayerRun.PlayTogether(leader, member);
 				// The refusal (act 2003 with 1) is told to the leader (push 459); the second invite is taken.
