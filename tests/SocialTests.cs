@@ -250,7 +250,11 @@ namespace Tests
 				Assert.Contains("Lab_NpcName: 杂货商", screen.Substring(screen.LastIndexOf("== NpcDialogUI")));
 				Assert.DoesNotContain("Exception", screen);
 			}
+		}
 
+		/// <summary>The team's two-player runs, a class of their own so that they go side by side with More's.</summary>
+		public class Teams
+		{
 			[Fact]
 			public void ARoleEnteringTheMapIsSeenByALeaderWhoTakesHimInAndSeesHimWalkOffAndLeave()
 			{
