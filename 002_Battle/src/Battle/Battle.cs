@@ -2935,12 +2935,12 @@ namespace Battle
                             {
                                 result.guarder = guarder;
                                 target.myGuarder = guarder;
+								// Friends stand on +x and enemies on -x (see the team centres in
+								// load). The guarder is therefore placed protectFrontDist in front of
+								// the target, on the side facing the other team.
+								guarder.changePosition(target.position + (target.isFriend ? new Vector3(-BattleConfig.protectFrontDist,0,0) : new Vector3(BattleConfig.protectFrontDist,0,0)));
+								guarder.setInDefence(true);
                             }
-							// Friends stand on +x and enemies on -x (see the team centres in
-							// load). The guarder is therefore placed protectFrontDist in front of
-							// the target, on the side facing the other team.
-							guarder.changePosition(target.position + (target.isFriend ? new Vector3(-BattleConfig.protectFrontDist,0,0) : new Vector3(BattleConfig.protectFrontDist,0,0)));
-							guarder.setInDefence(true);
 						}
 
 						int[] toRoleHpChange = cmdResult.optIntArr(BattleConfig.RES_TO_CHANGE_HP + "");
@@ -3051,8 +3051,8 @@ namespace Battle
                                            {
                                                target.myGuarder = guarder_2;
                                                results[j].guarder = guarder_2;
+                                               guarder_2.changePosition(target.position + (target.isFriend ? new Vector3(-BattleConfig.protectFrontDist, 0, 0) : new Vector3(BattleConfig.protectFrontDist, 0, 0)));
                                            }
-                                           guarder_2.changePosition(target.position + (target.isFriend ? new Vector3(-BattleConfig.protectFrontDist, 0, 0) : new Vector3(BattleConfig.protectFrontDist, 0, 0)));
                                        }
                                    }
 
@@ -3155,8 +3155,8 @@ namespace Battle
                                        {
                                            target.myGuarder = guarder_2;
                                            results[j].guarder = guarder_2;
+                                           guarder_2.changePosition(target.position + (target.isFriend ? new Vector3(-BattleConfig.protectFrontDist, 0, 0) : new Vector3(BattleConfig.protectFrontDist, 0, 0)));
                                        }
-                                       guarder_2.changePosition(target.position + (target.isFriend ? new Vector3(-BattleConfig.protectFrontDist, 0, 0) : new Vector3(BattleConfig.protectFrontDist, 0, 0)));
 
                                    }
 
