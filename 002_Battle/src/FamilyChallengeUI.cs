@@ -270,6 +270,7 @@ public class FamilyChallengeUI : FamilyState, NetListener, NetListenerEx, TouchL
                 else
                 {
                     starslist[i].localPosition = Tools.GetVector3(i * 20, 0, 0);
+                    starslist[i].gameObject.SetActive(true);
                 }
             }
         }
