@@ -50,17 +50,28 @@ namespace Tests
 				"click " + A + "Panel-BagUI/Btn-store", "print",
 				"click " + A + "Panel-BagUI/Panel-Right/Bag-Grid-All/Grid[2]",
 				"click " + A + "Panel-BagUI/Panel-Left/ImgBtn-enterStore", "wait 0.5",
+				"click " + A + "Panel-BagUI/Btn-store", "wait 2", "print",
+				"click " + A + "Panel-StoreUI/Panel-Right/Bag-Grid-All/Store-Grid",
+				"click " + A + "Panel-StoreUI/Panel-Left/ImgBtn-takeOut", "wait 0.5",
+				"click " + A + "Panel-StoreUI/Btn-close", "wait 1",
+				"click GameRoot/MainUI/Menus-Bottom/Menus/Menu-201", "wait 2",
+				"click " + A + "Panel-BagUI/Btn-store",
+				"click " + A + "Panel-BagUI/Panel-Right/Bag-Grid-All/Grid[2]",
+				"click " + A + "Panel-BagUI/Panel-Left/ImgBtn-enterStore", "wait 0.5",
 				"click " + A + "Panel-BagUI/Btn-store", "wait 2");
 			InOrder(output,
 				// 小红药 (the second stack, after the pets' 洗点符) used: 5 → 4, stored HP on the role
 				"Bag-Grid-All/Grid[2]/Lab-Count: 4", "SelectInfo/Lab-name: [ffffff]小红药[-]",
 				// the stack of 4 sold at 50 each
 				"Lab-money-num: 1200", "SelectInfo/Lab-name: [ffffff]小蓝药[-]", "Lab-Money: 1200",
-				// 烟雾弹 taken out of the store; the store, empty, doesn't open (alert 86)
+				// 烟雾弹 taken out of the store; the store, empty, shows the bag to put goods in
 				Alert + "取出成功！", "== StoreUI", "Lab-num: 0/30",
-				"== UI_Alert  TopUI_Root/TopUI_Info_Root/Camera/Anchor/UI_Alert_A", "== BagUI", "Lab-num: 9/30", "== MainUI",
+				"== BagUI", "Lab-num: 9/30", "== MainUI",
 				// 小蓝药 (5) put into the store
+				"== StoreUI", "Lab-num: 1/30", "Store-Grid/Lab-Count: 5", "SelectInfo/Lab-name: [ffffff]小蓝药[-]",
+				// taken out again, the bag of the menu puts it into the empty store (not 仓库已满, alert 86)
 				"== StoreUI", "Lab-num: 1/30", "Store-Grid/Lab-Count: 5", "SelectInfo/Lab-name: [ffffff]小蓝药[-]");
+			Assert.DoesNotContain("仓库已满", output);
 		}
 
 		[Fact]

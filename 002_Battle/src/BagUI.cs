@@ -520,7 +520,7 @@ public class BagUI:UI, NetListener, NetListenerEx, TouchListener
         {  
 			// The store can be opened only while it has used fewer than all of its open slots.
 			// Otherwise alert 86 is shown.
-			if(GameData.mainRole.GetStoreSurplusGrid()>=GameData.mainRole._storeGrid_Open)
+			if(GameData.mainRole.GetStoreSurplusGrid()<=0)
 			{
 				UI_Alert.ShowAlert(SysMsg.GetAlertContentByNum(86));
 			}
