@@ -67,7 +67,7 @@ namespace GameServer
 		// 951 buy: goods number, count, way (0 diamonds, 1 bound diamonds first), period (fashion).
 		// Diamonds give a point each 10. Answer: the bag's goods that changed.
 		// 952 present: goods number, count, period, friend id, words: paid as a buy, for a friend (the
-		// stand-in's other players keep no goods).
+		// stand-in's other players keep no goods); period 4: the point exchange's row, paid in points.
 		static readonly bool shopCityActs = Register((r, sid) =>
 		{
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
@@ -88,14 +88,19 @@ namespace GameServer
 			&& Register((r, sid) =>
 		{
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
-			int number = r.Int(), count = r.Int();
-			r.Byte();
+			int number = r.Int(), count = r.Int(), period = r.Byte();
 			int friend = r.Int();
-			JsonNode g = ShopGoods(number);
+			JsonNode g = period == 4 ? ShopData["integral"].AsArray().FirstOrDefault(x => (int)x["number"] == number) : ShopGoods(number);
 			if (g == null) return Fail("没有这件商品");
 			if (!FriendsOf(role.Id).TryGetValue(friend, out int kind) || kind != 1) return Fail("对方不是你的好友");
 			if (count < 1 || count > 99) return Fail("赠送数量有误");
 			int cost = (int)g["price"] * count;
+			if (period == 4)
+			{
+				if (DiamondScoreOf(role) < cost) return Fail("积分不足！");
+				roleDiamondScore[role.Id] = DiamondScoreOf(role) - cost;
+				return Ok("");
+			}
 			if (!SpendDiamonds(role, cost, false)) return Fail("钻石不足！");
 			roleDiamondScore[role.Id] = DiamondScoreOf(role) + cost / 10;
 			return Ok("");
