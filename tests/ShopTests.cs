@@ -6,6 +6,8 @@ namespace Tests
 	public class ShopTests
 	{
 		const string ShopCity = Screens.Anchor + "Panel-ShopCityUI/";
+		const string Social = Screens.Anchor + "Panel-SocialContactUI/";
+		const string Pay = Screens.Anchor + "UI_Pay/";
 
 		[Fact]
 		public void ShopCityUISellsForDiamondsBoundDiamondsAndPointsAndRefusesTooFewPoints()
@@ -30,7 +32,31 @@ namespace Tests
 				"print",
 				"click " + ShopCity + "Panel-Integral/Panel-Right/ImgBtn-Buy",
 				"click " + ShopCity + "Panel-Integral/Panel-alertExChange/ImgBtn-buyOk",
-				"wait 0.2");
+				"wait 0.2",
+				"print",
+				// A gift from the points tab (VIP 3, to 凌霄, picked in the consume tab's gift box).
+				"click " + ShopCity + "Btn-close", Screens.OpenMenu, "wait 1", "click GameRoot/MainUI/Menus-Bottom/Menus/Menu-501", "wait 2",
+				"click " + Social + "TF-LeftBottom/IBtn-Left", "wait 1",
+				"type " + Social + "Panel-AddFriendUI/TF-InputFriend/Input-NameOrId 凌霄",
+				"click " + Social + "Panel-AddFriendUI/IBtn-SearchOne-Ok", "wait 1",
+				"click " + Social + "Panel-AddFriendUI/ImgBtn-AddFriend-OK", "wait 2",
+				"click " + Social + "TF-Top/Btn-Close", "wait 1",
+				"click GameRoot/MainUI/Menus-Top/Menu-401", "wait 1",
+				"click " + Pay + "Btn_Pay", "click " + Pay + "Btn_Pay", "click " + Pay + "Btn_Pay", "click " + Pay + "Top/Btn_Close", "wait 1",
+				"click GameRoot/MainUI/Menus-Top/Menu-603", "wait 1",
+				"click " + ShopCity + "Left-button/Btn-Consume",
+				"click " + ShopCity + "Panel-Hot/Panel-Right/ImgBtn-Buy",
+				"type " + ShopCity + "Panel-Hot/Panel-alertBuy/Input_num 5",
+				"click " + ShopCity + "Panel-Hot/Panel-alertBuy/ImgBtn-buyOk",
+				"wait 0.5",
+				"click " + ShopCity + "Left-button/Btn-Integral",
+				"click " + ShopCity + "Panel-Integral/Panel-Right/ImgBtn-Present",
+				"click " + ShopCity + "Left-button/Btn-Consume",
+				"click " + ShopCity + "Panel-Hot/Panel-Right/ImgBtn-Present",
+				"click " + ShopCity + "Panel-Hot/Panel-alertPresent/Panel-left2/Panel-friendList/Friend",
+				"click " + ShopCity + "Left-button/Btn-Integral",
+				"click " + ShopCity + "Panel-Integral/Panel-alertPresent/ImgBtn-presentOk",
+				"wait 0.5");
 
 			// Five 小红药 of the consume tab at 20 diamonds: 100 diamonds, 10 points.
 			Assert.Contains("购买成功！", output);
@@ -43,6 +69,11 @@ namespace Tests
 			Assert.Contains("Bottom-info/Lab-Integral: 0", output);
 			Assert.Contains("Bottom-info/Lab-bagNum: 10/30", output);
 			Assert.Contains("积分不足！", output);
+			// Five more 小红药 (800 diamonds, 10 points), and 烟雾弹 given for those 10 points.
+			Assert.Contains("赠送成功！", output);
+			string[] gift = output.Split("== ShopCityUI");
+			Assert.Contains("Bottom-info/Lab-Integral: 0", gift[^1]);
+			Assert.Contains("Spr-TopBar/Lab-Diamond: 800", gift[^1]);
 		}
 
 		[Fact]

@@ -3676,11 +3676,13 @@ public class ShopCityUI : UI,Sdk.NetListener,Sdk.NetListenerEx,Sdk.TouchListener
         }
         else
         {
-            dos.writeInt(_curGrid.good.Number);
+            // The points tab sends its exchange row's number and its own count, with 4 in the
+            // period byte (1-3 are the fashion periods): the gift is paid in points.
+            dos.writeInt(state == STATE_ShopCityUI._STATE_integral ? _curGrid.good.Id : _curGrid.good.Number);
             // Int16.Parse caps the gift amount at 32767. The earlier check already keeps it at 99
             // or less.
-            dos.writeInt(Int16.Parse(input_03.value));
-            dos.writeByte(0);
+            dos.writeInt(Int16.Parse(state == STATE_ShopCityUI._STATE_integral ? _label_num_Integral.text : input_03.value));
+            dos.writeByte((byte)(state == STATE_ShopCityUI._STATE_integral ? 4 : 0));
             dos.writeInt(_playId);
             dos.writeUTF(_input_zengyan.value);
         }
@@ -3961,6 +3963,10 @@ public class ShopCityUI : UI,Sdk.NetListener,Sdk.NetListenerEx,Sdk.TouchListener
                         }
                         GameData.mainRole.AddDiamond(-givemoney, Protocol.MSG_SHOPPING_CITY_GIVE, 1, "商城赠送物品");
                         GameData.mainRole.AddDiamondScore(givemoney / 10, Protocol.MSG_SHOPPING_CITY_GIVE, 1, "商城赠送物品获取积分");
+                    }
+                    else if (state == STATE_ShopCityUI._STATE_integral)
+                    {
+                        GameData.mainRole.AddDiamondScore(-_curGrid.good.BuyPrice * Int16.Parse(_label_num_Integral.text), Protocol.MSG_SHOPPING_CITY_GIVE, 1, "商城积分赠送物品");
                     }
                     else
                     {
