@@ -409,7 +409,7 @@ public partial class AuctionUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.Tou
 				GameObject tempObj = grid_Arr[i];
 				// A row with no UILink, or with neither goods nor a pet, ranks as int.MinValue, so
 				// it sinks to the front in ascending order.
-				if(grid_Arr[i].GetComponent<UILink>() == null || ( grid_Arr[i].GetComponent<UILink>().Goods == null && grid_Arr[i].GetComponent<UILink>().MySprite == null)){
+				if(grid_Arr[i].GetComponent<UILink>() == null || ( grid_Arr[i].GetComponent<UILink>().Goods == null && grid_Arr[i].GetComponent<UILink>().PetItem == null)){
 					value = int.MinValue;
 				}else{
 					tempObj = grid_Arr[i];
@@ -421,18 +421,17 @@ public partial class AuctionUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.Tou
 							Item item = (Item)tempObj.GetComponent<UILink>().Goods;
 							value = item.BuyPrice;
 						}
-					}else if(tempObj.GetComponent<UILink>().MySprite != null){
-						// A pet row keeps value at 0, so pets sort as if priced at zero against
-						// goods.
-						Pet my_pet = (Pet)tempObj.GetComponent<UILink>().MySprite;
-						
+					}else if(tempObj.GetComponent<UILink>().PetItem != null){
+						// A pet listing's price is its current price, as its row's Lab-curPrice shows.
+						value = tempObj.GetComponent<UILink>().PetItem.CurPrice;
 					}	
 				}
 				_gap =i-gap;
-				// The earlier row's key depends only on Goods: a pet row here counts as
-				// int.MinValue.
-				if(grid_Arr[_gap].GetComponent<UILink>() == null || grid_Arr[_gap].GetComponent<UILink>().Goods == null){
+				// The earlier row's key is read the same way.
+				if(grid_Arr[_gap].GetComponent<UILink>() == null || ( grid_Arr[_gap].GetComponent<UILink>().Goods == null && grid_Arr[_gap].GetComponent<UILink>().PetItem == null)){
 					value1 = int.MinValue;
+				}else if(grid_Arr[_gap].GetComponent<UILink>().Goods == null){
+					value1 = grid_Arr[_gap].GetComponent<UILink>().PetItem.CurPrice;
 				}else if(Goods.IsEquipType(grid_Arr[_gap].GetComponent<UILink>().Goods.GoodsType)){
 					Equip equip = (Equip)grid_Arr[_gap].GetComponent<UILink>().Goods;
 					value1 = equip.BuyPrice;
@@ -447,8 +446,10 @@ public partial class AuctionUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.Tou
 						grid_Arr[_gap+gap] = grid_Arr[_gap];  
 						_gap = _gap - gap;
 						if(_gap < 0 || _gap >= len)break;
-						if(grid_Arr[_gap].GetComponent<UILink>() == null || grid_Arr[_gap].GetComponent<UILink>().Goods == null){
+						if(grid_Arr[_gap].GetComponent<UILink>() == null || ( grid_Arr[_gap].GetComponent<UILink>().Goods == null && grid_Arr[_gap].GetComponent<UILink>().PetItem == null)){
 							value1 = int.MinValue;
+						}else if(grid_Arr[_gap].GetComponent<UILink>().Goods == null){
+							value1 = grid_Arr[_gap].GetComponent<UILink>().PetItem.CurPrice;
 						}else if(Goods.IsEquipType(grid_Arr[_gap].GetComponent<UILink>().Goods.GoodsType)){
 							Equip equip = (Equip)grid_Arr[_gap].GetComponent<UILink>().Goods;
 							value1 = equip.BuyPrice;
@@ -462,10 +463,12 @@ public partial class AuctionUI : UI, Sdk.NetListener, Sdk.NetListenerEx, Sdk.Tou
 						grid_Arr[_gap+gap] = grid_Arr[_gap];  
 						_gap = _gap - gap;
 						if(_gap < 0 || _gap >= len)break;
-						if(grid_Arr[_gap].GetComponent<UILink>() == null || grid_Arr[_gap].GetComponent<UILink>().Goods == null){
+						if(grid_Arr[_gap].GetComponent<UILink>() == null || ( grid_Arr[_gap].GetComponent<UILink>().Goods == null && grid_Arr[_gap].GetComponent<UILink>().PetItem == null)){
 							// In descending order an empty earlier row counts as int.MaxValue, so
 							// the shift stops at it.
 							value1 = int.MaxValue;
+						}else if(grid_Arr[_gap].GetComponent<UILink>().Goods == null){
+							value1 = grid_Arr[_gap].GetComponent<UILink>().PetItem.CurPrice;
 						}else if(Goods.IsEquipType(grid_Arr[_gap].GetComponent<UILink>().Goods.GoodsType)){
 							Equip equip = (Equip)grid_Arr[_gap].GetComponent<UILink>().Goods;
 							value1 = equip.BuyPrice;
