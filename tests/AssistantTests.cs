@@ -34,17 +34,19 @@ namespace Tests
 			// Each print lists the alert and the assistant before MainUI: part k holds print k's
 			// MainUI and print k + 1's alert and assistant.
 			string[] part = run.Split("== MainUI");
-			// Today's award (money, then bound diamonds) as the sign-in part shows it before signing.
+			// Today's award (money, and on assistant.txt's every seventh day bound diamonds too) as
+			// the sign-in part shows it before signing.
 			int money = Label(part[0], "Child-Today-Award/prefabAward(Clone)/Child-Virtual/Label");
-			int bind = Label(part[0], "Child-Today-Award/prefabAward(Clone)[2]/Child-Virtual/Label");
+			bool twoAwards = part[0].Contains("Child-Today-Award/prefabAward(Clone)[2]/");
+			int bind = twoAwards ? Label(part[0], "Child-Today-Award/prefabAward(Clone)[2]/Child-Virtual/Label") : 0;
 			Assert.Contains("Child-Sign-Count/Label-Count: 0", part[0]);
 			// Not signed yet: no activeness for its award (no request).
 			Assert.Contains("Label-Content: 活跃度不足", part[1]);
 			// Signed: the count, the purse and the sign-in activeness task's badge.
 			Assert.Contains("Label-Content: 签到成功", part[2]);
 			Assert.Contains("Child-Sign-Count/Label-Count: 1", part[2]);
-			// Today's two award icons stay two.
-			Assert.DoesNotContain("Child-Today-Award/prefabAward(Clone)[3]", part[2]);
+			// Today's award icons are not added again.
+			Assert.DoesNotContain("Child-Today-Award/prefabAward(Clone)" + (twoAwards ? "[3]" : "[2]"), part[2]);
 			Assert.Contains("Panel-ViewSelections/Button-Selection-1004/Buddle/Label: 1", part[2]);
 			Assert.Contains("Spr-TopBar/Lab-Money: " + (1000 + money), part[3]);
 			Assert.Contains("Spr-TopBar/Lab-DiamondBind: " + (100 + bind), part[3]);
