@@ -794,9 +794,25 @@ public class Pet_Equip : MySprite, Sortable
         _petEquipNumDatas = null;
         _petEquipNameDatas = null;
         _petEquipIconPathDatas = null;
+        _petEquipNeedLvDatas = null;
+        _petEquipQualityDatas = null;
         _petEquipTypeDatas = null;
         _petEquipGroupDatas = null;
-        _petEquipGroupDatas = null;
+        _petEquipAttrTypeDatas = null;
+        _petEquipNoteDatas = null;
+        equipBoxNumDatas = null;
+        equipBoxOpendSpendDatas = null;
+        strengthAttrTypeDatas = null;
+        strengthAttrNameDatas = null;
+        strengthBasicAttrDatas = null;
+        strengthLvDatas = null;
+        strengthWhiteNeedDatas = null;
+        strengthGreenNeedDatas = null;
+        strengthBlueNeedDatas = null;
+        strengthPurpleNeedDatas = null;
+        strengthRedNeeds = null;
+        strengthOrangeNeeds = null;
+        _listBlessCost.Clear();
     }
 
     /// <summary>
