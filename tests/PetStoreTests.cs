@@ -27,7 +27,11 @@ namespace Tests
 				"click " + Cells + "Child-Store-0001/Sprite-Store",
 				"drag " + Store + "Child-Clone/Spr-Store-Select " + Bag + "Child-Bag-0001", "wait 0.3", "print",
 				"click " + Cells + "Child-Store-0000/Sprite-Store",
-				"drag " + Store + "Child-Clone/Spr-Store-Select " + Bag + "Child-Bag-0001", "wait 2", "print"));
+				"drag " + Store + "Child-Clone/Spr-Store-Select " + Bag + "Child-Bag-0001", "wait 2", "print",
+				"click " + Store + "Btn-Close", "wait 1", "click GameRoot/MainUI/PetHome/Btn-ClosePetHome", "wait 8")
+				.Then(Sessions.Return).Then("click GameRoot/MainUI/Menus-Right/Menu-1204", "wait 1",
+				"click " + world, "wait 1", "click " + world + "/TF-Icon/Str-MapIcon[3]", "wait 12")
+				.Then(open).Then("click " + Store + "Panel-Popu/SelectPop", "print"));
 			string[] parts = run.Split("== MainUI");
 			// The store not built (level 0) holds no pet, and the home's working 灵狐 is in it (act 1201 refused).
 			Assert.Contains("Label-Content: 仓库已满，当前仓库只能存放0只宠物", parts[0]);
@@ -40,6 +44,9 @@ namespace Tests
 			Assert.Contains("[ffffff]，尚不能携带", parts[2]);
 			Assert.Contains("Child-Bag-0001/Lab-Name: [ff9000]石猴[-]", parts[3]);
 			Assert.Contains("Child-Store-0000/Label-Name: [0090ff]灵狐[-]", parts[3]);
+			// After a return (pet.txt read again) the race filter lists each race once.
+			Assert.Contains("Panel-Popu/SelectPop/妖兽: 妖兽", parts[4]);
+			Assert.DoesNotContain("Panel-Popu/SelectPop/灵兽[2]", parts[4]);
 			Assert.DoesNotContain("Exception", run);
 		}
 	}

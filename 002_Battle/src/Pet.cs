@@ -3233,7 +3233,7 @@ public class Pet : MySprite
     public static void ReadFileData()
     {
         //清空加载缓存临时数据.
-        _numbers = null;
+        Clear();
         if (_numbers == null)
         {
             var fileData =
@@ -3622,6 +3622,67 @@ public class Pet : MySprite
     public static void Clear()
     {
         _numbers = null;
+        _names = null;
+        _modelPaths = null;
+        _iconPaths = null;
+        _widgetNums = null;
+        _types = null;
+        _starLevels = null;
+        _forceLvUpStars = null;
+        _bodyLvUpStars = null;
+        _strongLvUpStars = null;
+        _quickLvUpStars = null;
+        _magicLvUpStars = null;
+        _talentSkills = null;
+        _goodDataStrs = null;
+        _goodsGetRates = null;
+        _shadowRadius = null;
+        _crits = null;
+        _sleepImmunities = null;
+        _petrificationImmunities = null;
+        _poisionImmunities = null;
+        _chaosImmunities = null;
+        _scaleRates = null;
+        _petWidgetDockNames = null;
+        _petActions = null;
+        cultivateTypes = null;
+        petModelTypes = null;
+        _petTypeNums = null;
+        _petTypeNames = null;
+        _aptitudeData = null;
+        _petAptitudeAddRates = null;
+        _petNatureNums = null;
+        _petNatureNames = null;
+        _cultivateAttrTypes = null;
+        _cultivateNames = null;
+        _cultivateValues = null;
+        cultivateMaxTypes = null;
+        hpCultivateDatas = null;
+        mpCultivateDatas = null;
+        atkCultivateDatas = null;
+        defCultivateDatas = null;
+        magicAtkCultivateDatas = null;
+        magicDefCultivateDatas = null;
+        _aptitudeLevels = null;
+        _generalRates = null;
+        _higherRates = null;
+        _talentSkillNumDatas = null;
+        _talentSkillNameDatas = null;
+        _talentSkillIconPaths = null;
+        _talentBuff2ActiveConditionDatas = null;
+        _talentBuff3ActiveConditionDatas = null;
+        _triggerConditions = null;
+        _talentSkillBuff1Datas = null;
+        _talentSkillBuff2Datas = null;
+        _talentSkillBuff3Datas = null;
+        _talentSkillBuff4Datas = null;
+        _talentSkillNotesInPetUI = null;
+        _talentSkillNotesInOtherUI = null;
+        _talentSkillNotesOthers = null;
+        _leftValues = null;
+        _rightValues = null;
+        _cultivateSpends = null;
+        delockSkillBoxStarLevelDatas = null;
     }
 
     public static void AddPetToListByJsonArr(Role role, JSONObject data = null)
