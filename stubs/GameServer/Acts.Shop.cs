@@ -63,6 +63,7 @@ namespace GameServer
 		});
 
 		static JsonNode ShopGoods(int number) => ShopData["shopcity"].AsArray().FirstOrDefault(g => (int)g["number"] == number);
+		static JsonNode ExchangeRow(int number) => ShopData["integral"].AsArray().FirstOrDefault(g => (int)g["number"] == number);
 
 		// 951 buy: goods number, count, way (0 diamonds, 1 bound diamonds first), period (fashion).
 		// Diamonds give a point each 10. Answer: the bag's goods that changed.
@@ -90,7 +91,7 @@ namespace GameServer
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
 			int number = r.Int(), count = r.Int(), period = r.Byte();
 			int friend = r.Int();
-			JsonNode g = period == 4 ? ShopData["integral"].AsArray().FirstOrDefault(x => (int)x["number"] == number) : ShopGoods(number);
+			JsonNode g = period == 4 ? ExchangeRow(number) : ShopGoods(number);
 			if (g == null) return Fail("没有这件商品");
 			if (!FriendsOf(role.Id).TryGetValue(friend, out int kind) || kind != 1) return Fail("对方不是你的好友");
 			if (count < 1 || count > 99) return Fail("赠送数量有误");
@@ -142,7 +143,7 @@ namespace GameServer
 			// 955 point exchange: the exchange row's number, count; paid in diamond points.
 			if (!inWorld.TryGetValue(sid, out var role)) return Fail(SessionLost);
 			int number = r.Int(), count = r.Int();
-			JsonNode g = ShopData["integral"].AsArray().FirstOrDefault(x => (int)x["number"] == number);
+			JsonNode g = ExchangeRow(number);
 			if (g == null) return Fail("没有这件商品");
 			if (count < 1 || count > 99) return Fail("兑换数量有误");
 			int cost = (int)g["price"] * count;
